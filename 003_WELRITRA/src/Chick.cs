@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Chick animal type.
+/// </summary>
+public class Chick : Animal
+{
+
+}

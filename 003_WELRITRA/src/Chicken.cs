@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Chicken animal type.
+/// </summary>
+public class Chicken : Animal
+{
+
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ContinuePlayingAndMenuButton : MonoBehaviour
+{
+    void Start()
+    {
+        GetComponent<Button>().onClick.AddListener(ClickedBtn);
+    }
+
+    void ClickedBtn()
+    {
+        
+    }
+}

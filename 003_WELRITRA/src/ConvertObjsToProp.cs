@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ConvertObjsToProp : MonoBehaviour
+{
+    public PlaceObjects placeObjects;
+
+    void Start()
+    {
+
+    }
+}

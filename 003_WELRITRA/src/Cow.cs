@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Cow animal type.
+/// </summary>
+public class Cow : Animal
+{
+
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Default is 0, the default value.
+/// </summary>
+public enum EntityType {
+	Default,
+	BoathouseBlock,
+	CannonBlock
+}

@@ -1,0 +1,17 @@
+using DevLocker.Utils;
+
+public class LoadAchievementStrings : LoadLocalizedStrings<LoadAchievementStrings>
+{
+	private void Awake()
+	{
+		stringTableCollectionName = "AchievementTable";
+	}
+
+	/// <summary>
+	/// Returns the table lookup unchanged, with no fallback for missing keys.
+	/// </summary>
+	public static string GetKey(string key)
+	{
+		return instance.GetLocalizedString(key);
+	}
+}

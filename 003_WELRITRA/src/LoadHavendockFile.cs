@@ -1,0 +1,22 @@
+using UnityEngine;
+using TMPro;
+using System.Security.Cryptography;
+using System.Linq;
+
+public class LoadHavendockFile : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+		// Runs every frame, reloading the save and logging the path each time.
+		Debug.Log(Application.persistentDataPath);
+		Game game = JsonManager.LoadGameFromJson();
+        GetComponent<TMP_Text>().text = "HAVENDOCK SAVE DATA" +
+            "\nBuildings: " + game.buildingSaveDatas.Count.ToString() +
+			"\nSettlers:" + game.characterSaveDatas.Count.ToString() +
+			"\nResearches:" + game.researchLevels.Sum().ToString();
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no code.
+/// </summary>
+public class OnEnableHideGameCanvas : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses only the behaviour inherited from Animal.
+/// </summary>
+public class Peacock : Animal
+{
+}

@@ -1,0 +1,11 @@
+using TMPro;
+using UnityEngine;
+using Debug = UnityEngine.Debug;
+
+/// <summary>
+/// Empty component.
+/// </summary>
+public class TestInEditor : MonoBehaviour
+{
+
+}
