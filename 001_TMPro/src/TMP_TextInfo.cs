@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 namespace TMPro
 {
     [System.Serializable]
-    public class TMP_TextInfo
+    public partial class TMP_TextInfo
     {
         /// <summary>
         /// Delegate that maps a mark-to-mark adjustment record to a uint; invoking it while null

@@ -65,6 +65,12 @@ public enum AchievementType {
 	MagicWhale,
 	Creatures10,
 	Creatures50,
+	AmuletTo1000,
+	AmuletTo500,
+	BuildThreeForges,
+	GetBalanceTo10000,
+	Home,
+	UnlockHiddenPower,
 	/// <summary>
 	/// All is the last member, so its value equals the count of achievements before it.
 	/// </summary>

@@ -1,6 +1,8 @@
 using NaughtyAttributes;
 using UnityEngine;
 using UnityStandardAssets.Characters.ThirdPerson;
+using WELRITRA;
+using Research = ResearchType;
 
 /// <summary>
 /// Keeps the flying base's weight against its uplift, turns the ratio into a speed multiplier, a

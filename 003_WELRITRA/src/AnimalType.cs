@@ -9,5 +9,7 @@ public enum AnimalType {
 	Mouse,
 	Frog,
 	Cow,
-	Parrot
+	Parrot,
+	Creature,
+	GoldenWhale,
 }

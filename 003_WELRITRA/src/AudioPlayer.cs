@@ -32,6 +32,27 @@ public class AudioPlayer : MonoBehaviour {
 
 	}
 
+	public const string BuyClick = "BuyClick";
+	public const string ShinyUpgradeClick = "ShinyUpgradeClick";
+
+	public static void PlaySound( SoundType sound ) { PlaySound( sound.ToString() ); }
+	public static void PlaySound( SoundId sound ) { PlaySound( sound.ToString() ); }
+	public static void PlaySound( Snd sound ) { PlaySound( sound.ToString() ); }
+	public static void PlaySound( SfxType sound ) { PlaySound( sound.ToString() ); }
+	public static void PlaySound( SFXType sound ) { PlaySound( sound.ToString() ); }
+
+	/// <summary>
+	/// Plays the clip of audioClips with that name; a name with no clip plays nothing.
+	/// </summary>
+	public static void PlaySound( string clipName ) {
+		foreach ( AudioClip clip in instance.audioClips ) {
+			if ( clip != null && clip.name == clipName ) {
+				instance.PlaySoundNow( clip );
+				return;
+			}
+		}
+	}
+
 	void PlaySoundNow( int soundID ) {
 
 		// soundID indexes audioClips and must be within its range.

@@ -9,5 +9,7 @@ public enum AvatarType {
 	SyntyPirate,
 	SyntyHorror,
 	SyntyScifi,
-	Test
+	Test,
+	Poly1,
+	Poly2,
 }

@@ -284,6 +284,28 @@ public class BarScript : MonoBehaviour {
 	public OnDead onDead;
 
 	/// <summary>
+	/// The colony's name for onDead.
+	/// </summary>
+	public OnDead onHealthReachZero { get { return onDead; } set { onDead = value; } }
+
+	// The colony's world-space bars: the entity the bar follows and how long it stays shown.
+	public GameObject entity;
+	public float durationAlive;
+	public Image flashingImg;
+
+	public void takeDamage( double amt ) {
+		TakeDamage( amt );
+	}
+
+	public void setMaxValue( double maxValue ) {
+		setValues( -1, maxValue );
+	}
+
+	public void decreaseMaxValue( double amt ) {
+		setValues( -1, maxValue - amt );
+	}
+
+	/// <summary>
 	/// Damage to a dead bar does nothing; the damage after defense is recorded as highest damage
 	/// when this bar belongs to the enemy.
 	/// </summary>

@@ -123,6 +123,26 @@ public class Boathouse : MonoBehaviour
             cafeCanvas.propButtonManager.defaultCategoryOnStart = FurnitureCategory.Resources;
     }
 
+    /// <summary>
+    /// Another player's fishing line shows on this player's screen while they fish; it is only
+    /// drawn, so nothing is kept here.
+    /// </summary>
+    [PunRPC]
+    public void ShowBlueLineRpc(int actorNumber, int fishViewId)
+    {
+    }
+
+    [PunRPC]
+    public void HideBlueLineRpc(int actorNumber)
+    {
+    }
+
+    [PunRPC]
+    public void MakeFishDisappearRpc(int fishViewId)
+    {
+        rogueBoat.fishingMinigame.MakeFishDisappearRpc(fishViewId);
+    }
+
     [PunRPC]
     void SyncSeedAndSavefileRpc(int seed)
     {

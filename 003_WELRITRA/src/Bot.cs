@@ -1,4 +1,5 @@
 using UnityEngine;
+using CharacterAIState = CharState;
 
 public class Bot : CharacterBase
 {

@@ -207,6 +207,42 @@ public class BuffManager : MonoBehaviour
     {
         currentBuffs.Remove(buff);
         ApplyEffectsAndUIAndSave();
+        onBuffAddedOrRemoved?.Invoke();
+    }
+
+    // The idle adventure's calls.
+    public System.Action onBuffAddedOrRemoved;
+
+    public void AddBuff(Buff buff)
+    {
+        ActivateBuff(buff);
+        onBuffAddedOrRemoved?.Invoke();
+    }
+
+    /// <summary>
+    /// A buff perk cast: the buff lasts the perk's duration at the perk's level.
+    /// </summary>
+    public void AddBuff(Perk perk)
+    {
+        Buff buff = new Buff(perk.buffType, Mathf.Max(1, perk.baseLevel));
+        buff.maxDuration = buff.durationLeft = perk.duration;
+        AddBuff(buff);
+    }
+
+    /// <summary>
+    /// Seconds left on the active buff of that type; 0 when none is active.
+    /// </summary>
+    public float GetBuffDuration(BuffType buffType)
+    {
+        float duration = 0;
+        foreach (Buff buff in currentBuffs)
+        {
+            if (buff.buffType == buffType && buff.durationLeft > duration)
+            {
+                duration = buff.durationLeft;
+            }
+        }
+        return duration;
     }
 
     public BuffData GetBuffData(BuffType buffType)

@@ -9,4 +9,5 @@ public class BuffSaveData
     /// Set when the buff came from a skill rather than a potion or other source.
     /// </summary>
     public bool isFromSkill;
+    public bool isFromWizardSkill { get { return isFromSkill; } set { isFromSkill = value; } }
 }

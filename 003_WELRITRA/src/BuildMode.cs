@@ -32,6 +32,7 @@ public class BuildMode : MonoBehaviour
     public enum BuildModeType
     {
         Default,
+        None = Default,
         Delete,
         Upgrade,
         Delete_Decks

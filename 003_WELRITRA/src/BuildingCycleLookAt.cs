@@ -43,6 +43,8 @@ public class BuildingCycleLookAt : MonoBehaviour
         target = bs.CenterPosition;
     }
 
+    public bool isLookingAtBuilding => vcamBuilding.gameObject.activeSelf;
+
     public void HideBuildingVcam()
     {
         vcamBuilding.gameObject.SetActive(false);

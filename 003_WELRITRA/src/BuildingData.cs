@@ -6,6 +6,7 @@ using UnityEngine.Localization;
 using UnityEngine.Localization.Settings;
 using UnityEngine.Localization.SmartFormat;
 using System;
+using WELRITRA;
 
 [CreateAssetMenu(fileName = "Building", menuName = "ScriptableObjects/BuildingData")]
 public class BuildingData : ScriptableObject
@@ -240,7 +241,7 @@ public class BuildingData : ScriptableObject
     public ResearchData upgrade2Requirement;
 
     [SerializeField]
-    CostData[] upgradeCosts;
+    public CostData[] upgradeCosts;
 
     [SerializeField]
     CostData[] upgradeCosts2;
@@ -1004,6 +1005,13 @@ public class BuildingData : ScriptableObject
 
         }
     }
+    // The deck sandbox's names for the same data.
+    public CostData[] costs => finalItemCosts;
+    public RecipeData[] recipes => recipeDatas;
+    public CostData[] upgradeCostsB => UpgradeCosts2;
+    public int maxLevelB => maxLevel2;
+    public float speedMultPerUpgrade = 2f;
+
     public CostData[] UpgradeCosts2
     {
         get

@@ -7,6 +7,11 @@ using UnityEngine.UI;
 /// </summary>
 public class BuildingOption : MonoBehaviour
 {
+    // Indexes into a building's options array.
+    public const int GetResources = (int)ActiveExtraOptions.ExtraOptions.GetResources;
+    public const int GiveResources = (int)ActiveExtraOptions.ExtraOptions.GiveResources;
+    public const int Refuel = (int)ActiveExtraOptions.ExtraOptions.Refuel;
+
     [HideInInspector]
     public Toggle toggle;
     PopupScript popupScript;

@@ -69,8 +69,8 @@ public class BuildingPlacer : MonoBehaviour {
 			if(Input.GetKeyDown(KeyCode.R)) {
 				if(ghost != null) ghost.TryToRotate90Degrees();
 				else {
-					if(BM.instance.selectedBuilding != null)
-						BM.instance.selectedBuilding.TryToRotate90Degrees();
+					if(BuildingManager.instance.selectedBuilding != null)
+						BuildingManager.instance.selectedBuilding.TryToRotate90Degrees();
 				}
 			}
 		}
@@ -166,7 +166,7 @@ public class BuildingPlacer : MonoBehaviour {
 	public void EnterBuildingMode() {
 		inBuildingMode = true;
 		gridGroup.SetActive(true);
-		foreach(GridButton gridButton in BM.instance.gridButtons) {
+		foreach(GridButton gridButton in BuildingManager.instance.gridButtons) {
 			gridButton.SetActive(true);
 		}
 
@@ -176,7 +176,7 @@ public class BuildingPlacer : MonoBehaviour {
 		// staying hidden.
 		GridButton startingGrid = null;
 		if(ghost != null) {
-			startingGrid = BM.instance.getGridAtPosition(ghost.position);
+			startingGrid = BuildingManager.instance.getGridAtPosition(ghost.position);
 			// DestroyImmediate is used so the old ghost is gone before the new one is made and
 			// coloured this frame.
 			DestroyImmediate(ghost.gameObject);
@@ -218,9 +218,9 @@ public class BuildingPlacer : MonoBehaviour {
 	/// branches on isMovingBuilding.
 	/// </summary>
 	public void Move() {
-		BuildingScript bs = BM.instance.selectedBuilding;
+		BuildingScript bs = BuildingManager.instance.selectedBuilding;
 		if(bs == null) return;
-		if(BM.instance.selectedBuilding.data.isMovable == false) {
+		if(BuildingManager.instance.selectedBuilding.data.isMovable == false) {
 			MessageScript.instance.DisplayMessageWithKey("Cannot move {0}", bs.data.displayName, 2);
 			return;
 		}
@@ -238,7 +238,7 @@ public class BuildingPlacer : MonoBehaviour {
 	/// occupancy.
 	/// </summary>
 	private void UpdateGridColors() {
-		foreach(GridButton grid in BM.instance.gridButtons) {
+		foreach(GridButton grid in BuildingManager.instance.gridButtons) {
 			if(CheckIfValidToBuildOnGrid(ghost, grid.position)) {
 				grid.image.color = validColor;
 			}
@@ -279,13 +279,13 @@ public class BuildingPlacer : MonoBehaviour {
 	/// </summary>
 	private void ReplaceOldBuildingAtThisSpot(Vector3 position) {
 		if(buildingToBuild.isDeck) {
-			Deck deck = BM.instance.getDeckAtPos(position);
+			Deck deck = BuildingManager.instance.getDeckAtPos(position);
 			if(deck != null)
 			if(!(buildingToBuild.canStack && deck.buildingScript != null && deck.buildingScript.data.buildingType == buildingToBuild.data.buildingType))
 			DeleteDeck(deck);
 		}
 		else {
-			BuildingScript building = BM.instance.GetBuildingAtPosition(position);
+			BuildingScript building = BuildingManager.instance.GetBuildingAtPosition(position);
 			if(building != null)
 			if(!(buildingToBuild.canStack  && building.data.buildingType == buildingToBuild.data.buildingType))
 			deleteBuilding(building);
@@ -324,7 +324,7 @@ public class BuildingPlacer : MonoBehaviour {
 		if(ghost != null) Destroy(ghost.gameObject);
 
 		gridGroup.SetActive(false);
-		foreach(GridButton gridButton in BM.instance.gridButtons) {
+		foreach(GridButton gridButton in BuildingManager.instance.gridButtons) {
 			gridButton.SetActive(false);
 		}
 
@@ -347,9 +347,9 @@ public class BuildingPlacer : MonoBehaviour {
 
 	public void DeleteAllBuildings() {
 		// Iterates backwards because deleteBuilding removes entries from this list.
-		for(int i=BM.instance.buildings.Count-1 ; i >= 0 ; i--) {
-			if(! BM.instance.buildings[i].builtByDefault) {
-				deleteBuilding(BM.instance.buildings[i]);
+		for(int i=BuildingManager.instance.buildings.Count-1 ; i >= 0 ; i--) {
+			if(! BuildingManager.instance.buildings[i].builtByDefault) {
+				deleteBuilding(BuildingManager.instance.buildings[i]);
 			}
 		}
 	}
@@ -366,7 +366,7 @@ public class BuildingPlacer : MonoBehaviour {
 		}
 		if(bs.data.isDeck) {
 			foreach(Vector3 gridPos in bs.gridPositions) {
-				if(BM.instance.GetBuildingAtPosition(gridPos) != null) {
+				if(BuildingManager.instance.GetBuildingAtPosition(gridPos) != null) {
 					MessageScript.instance.DisplayMessageWithKey("Cannot destroy bridge with building on it", "", 2);
 					return false;
 				}
@@ -420,18 +420,18 @@ public class BuildingPlacer : MonoBehaviour {
 	/// </summary>
 	public void deleteBuildingRpc(int viewId, bool isDeck) {
 		if(! PhotonNetwork.OfflineMode) {
-			BM.instance.updateAllBuildingIndexes();
+			BuildingManager.instance.updateAllBuildingIndexes();
 		}
 		
 		BuildingScript bs = null;
 		if(isDeck) {
 			if(useArrayIndexToDelete) {
-				bs = BM.instance.decks[viewId].buildingScript;
+				bs = BuildingManager.instance.decks[viewId].buildingScript;
 			}
 		}
 		else {
 			if(useArrayIndexToDelete) {
-				bs = BM.instance.buildings[viewId];
+				bs = BuildingManager.instance.buildings[viewId];
 			}
 		}
 		
@@ -458,7 +458,7 @@ public class BuildingPlacer : MonoBehaviour {
 			UIManager.instance.seedPanel.Open(building);
 
 		if(building.data.isDeck) {
-			foreach(Deck deck in BM.instance.decks) {
+			foreach(Deck deck in BuildingManager.instance.decks) {
 				if(deck.buildingScript.position.x > Game.current.distance)
 					print("Game.current.distance = Mathf.RoundToInt(deck.buildingScript.position.x)");
 			}
@@ -472,7 +472,7 @@ public class BuildingPlacer : MonoBehaviour {
 	public BuildingScript BuildExisting(BuildingType buildingType, Vector3 pos, int rotationY) {
 		// Registers nothing on failure. The prefab must carry a BuildingScript or the following
 		// calls throw.
-		buildingJustBuilt = Instantiate(BM.instance.GetData(buildingType).prefab, pos, Quaternion.identity, transform).GetComponent<BuildingScript>();
+		buildingJustBuilt = Instantiate(BuildingManager.instance.GetData(buildingType).prefab, pos, Quaternion.identity, transform).GetComponent<BuildingScript>();
 		
 		buildingJustBuilt.setRotationY(rotationY);
 		buildingJustBuilt.Initialize();
@@ -483,11 +483,11 @@ public class BuildingPlacer : MonoBehaviour {
 			print("Game.current.distance++;");
 		}
 		else
-			BM.instance.buildingsBuilt++;
+			BuildingManager.instance.buildingsBuilt++;
 		
 		// The nav mesh is rebuilt and the sound played only after startup, so loading many saved
 		// buildings stays cheap.
-		if(BM.instance.hasStarted) {
+		if(BuildingManager.instance.hasStarted) {
 			SBToolbox.instance.characterManager.navMeshSurface.UpdateNavMesh(SBToolbox.instance.characterManager.navMeshSurface.navMeshData);
 			AudioPlayer.PlaySound(0);
 		}
@@ -497,25 +497,25 @@ public class BuildingPlacer : MonoBehaviour {
 	
 	public void ForcefullyDeleteBuildingLocally(BuildingScript bs) {
 		BuildingData buildingData = bs.data;
-		if(BM.instance.selectedBuilding == bs) BM.instance.DeselectBuilding();
+		if(BuildingManager.instance.selectedBuilding == bs) BuildingManager.instance.DeselectBuilding();
 		
 		// Decks are removed from the decks list and their fences recalculated. Other buildings are
 		// removed from buildings. Indexes are then renumbered so arrayIndex lookups stay valid.
 		if(bs.data.isDeck) {
 			Deck d = bs.deck;
-			BM.instance.decks.Remove(d);
+			BuildingManager.instance.decks.Remove(d);
 			d.recalculateFences(true);
 		}
 		else {
-			BM.instance.buildings.Remove(bs);
+			BuildingManager.instance.buildings.Remove(bs);
 		}
-		BM.instance.updateAllBuildingIndexes();
+		BuildingManager.instance.updateAllBuildingIndexes();
 		
 		AudioPlayer.PlaySound(deleteSnd);
 		ObjectPool.createObject("CFXR Hit C 3D", null, bs.position + new Vector3(0,0.25f,0));
 		Destroy(bs.gameObject);
 		// Saves after every deletion.
-		BM.instance.SaveBuildings();
+		BuildingManager.instance.SaveBuildings();
 
 		onDeletedBuilding?.Invoke(buildingData);
 	}

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 using System.Linq;
 
 [SelectionBase]
-public class BuildingScript : BuildingEntity, IPunObservable
+public partial class BuildingScript : BuildingEntity, IPunObservable
 {
     public BuildingData data;
     public Transform buildingObj;
@@ -49,7 +49,7 @@ public class BuildingScript : BuildingEntity, IPunObservable
     public BoxCollider boxCollider;
     public AudioSource audioSource;
     private float maxAudioVolume;
-    private NavMeshObstacle navMeshObstacle;
+    public NavMeshObstacle navMeshObstacle;
     public int island;
     public int level2;
     [Tooltip("level 0 = default. level 1 = upgraded to require power")]

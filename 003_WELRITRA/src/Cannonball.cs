@@ -8,6 +8,28 @@ public class Cannonball : MonoBehaviour
     public float speed = 1;
     public bool isPlayer;
     public float stunDuration;
+    /// <summary>
+    /// The idle adventure's cannon: the ball flies from start to target in the given time, then
+    /// goes back to the pool.
+    /// </summary>
+    public void Launch(Vector3 start, Vector3 target, float duration)
+    {
+        StopAllCoroutines();
+        StartCoroutine(FlyCR(start, target, duration));
+    }
+
+    System.Collections.IEnumerator FlyCR(Vector3 start, Vector3 target, float duration)
+    {
+        speed = 0;
+        for (float t = 0; t < duration; t += Time.deltaTime)
+        {
+            transform.position = Vector3.Lerp(start, target, t / duration);
+            yield return null;
+        }
+        transform.position = target;
+        ObjectPool.instance.PoolObject(gameObject);
+    }
+
     // Start is called before the first frame update
     void Start()
     {

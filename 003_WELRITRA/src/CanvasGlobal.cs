@@ -19,6 +19,28 @@ public class CanvasGlobal : MonoBehaviour
     public GameObject settingButton;
     public GameObject screenBlocker;
     public Letterbox letterbox;
+    public EscPanel escPanel;
+    public TransitionsPlus.TransitionAnimator transition;
+
+    public void TransitionToScene(string sceneName)
+    {
+        UnityEngine.SceneManagement.SceneManager.LoadScene(sceneName);
+    }
+
+    public void TransitionToMainMenu()
+    {
+        TransitionToScene(Scenes.MAINMENU_SCENE);
+    }
+
+    public void TransitionToAscendScene()
+    {
+        TransitionToScene(Scenes.ASCEND_SCENE);
+    }
+
+    public void TransitionToLoadingOrGameScene()
+    {
+        TransitionToScene(Scenes.getGameScene());
+    }
 
     public void BlockAllMouseClicks()
     {

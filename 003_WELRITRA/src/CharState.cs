@@ -11,5 +11,6 @@ public enum CharState {
 	GoingToTankOrBarOrSnack,
 	MovingToAssignedBuilding,
 	Fainted,
-	OnMission
+	OnMission,
+	UsingConsumerChargingUp,
 }

@@ -162,6 +162,10 @@ public class Character : Entity, IPunObservable {
 	public Learner learner;
 	public bool canLearnNewTraitsAndLevelThemUp { get; private set; }
 	public float happiness;
+	/// <summary>
+	/// A needs record the character panel's debug buttons play with.
+	/// </summary>
+	public CharacterSaveData csd = new CharacterSaveData();
 	public float hunger;
 	public float thirst;
 	public float rest;

@@ -623,6 +623,22 @@ public class CharacterManager : MonoBehaviour
         spawnNewCharacter(name, isMale, creatureType, 1, skinColor, spawnLocation: 4);
     }
 
+    // The deck sandbox's calls.
+    public Unity.AI.Navigation.NavMeshSurface navMeshSurface;
+
+    /// <summary>
+    /// A new settler with a random name, trait and skin.
+    /// </summary>
+    public void SpawnNewCharacter()
+    {
+        editorSpawnCharacter();
+    }
+
+    public void LoadCharacters()
+    {
+        loadCharacters();
+    }
+
     public void editorSpawnCharacter(int spawnLocation = 0)
     {
         bool isMale = Random.Range(0, 2) == 0;

@@ -12,6 +12,30 @@ public class CharacterSaveData
 	public bool isMale;
 	public int skin;
 	public string name;
+	// The colony's settler record.
+	public int characterType;
+	public bool isBot;
+	public float happiness = 100;
+	public float iceCreamBuffDuration, productiveBuffDuration, motivatedBuffDuration, vampiricBuffDuration;
+	public float prayCooldown, slideCooldown, danceCooldown, gazeboCooldown, rideBullCooldown, barCooldown;
+	/// <summary>
+	/// Save indexes of buildings; -1 for none.
+	/// </summary>
+	public int assignedBuilding = -1, interactedBuilding = -1, interactedBar = -1, workBuilding = -1;
+	public List<int> traits = new List<int>();
+	public List<TraitSaveData> traitSaveDatas = new List<TraitSaveData>();
+	public int dayArrived;
+	public List<int> excludedBuildings = new List<int>();
+	public List<int> equips = new List<int>();
+	public float cloneDuration, skeletonDuration;
+	public bool isClone, isSkeleton, isFisherman;
+	public TraitType traitBeingLearnt = TraitType.Unassigned;
+	public float learningDurationElapsed;
+	public int island;
+	public CreatureType creatureType = CreatureType.None;
+	public int skinColor;
+	public int level = 1, exp;
+	public int touristPolyperfectModelIndex = -1;
 }
 [System.Serializable]
 public class TraitSaveData
@@ -23,6 +47,7 @@ public class TraitSaveData
 	public int level = 1;
 
 	public TraitSaveData(TraitType traitType, int level) { this.traitType = traitType; this.level = level; }
+	public TraitSaveData(int traitType, int level) : this((TraitType)traitType, level) { }
 }
 [System.Serializable]
 public class JobSaveData
@@ -32,6 +57,7 @@ public class JobSaveData
 	public int character, source, destination;
 	public JobStatus status;
 	public bool isFuel;
+	public CharacterType characterType;
 }
 [System.Serializable]
 public class RouteSaveData
@@ -59,12 +85,19 @@ public class BuildingSaveData
 	public int level;
 	public int recipeIndex;
 	public int colorIndex;
+	// The colony's building record.
+	public int[] currentResources = new int[0];
+	/// <summary>
+	/// Extra per-building value (a farm's seed type, a cannon's landing pad); -1 for none.
+	/// </summary>
+	public int var1 = -1;
+	public float yPosition { get { return yPos; } set { yPos = value; } }
 }
 [Serializable]
 public class DeadSettlerData
 {
 	public string name;
-	public NeedType causeOfDeath;
+	public ItemType causeOfDeath;
 	public bool isMale;
 	/// <summary>
 	/// Not written to the save, so a loaded record has an empty or null traits list.
@@ -73,7 +106,7 @@ public class DeadSettlerData
 	public List<Trait> traits = new List<Trait>();
 	public int daysSurvived;
 
-	public DeadSettlerData(string name, NeedType causeOfDeath, bool isMale, int daysSurvived)
+	public DeadSettlerData(string name, ItemType causeOfDeath, bool isMale, int daysSurvived)
 	{
 		this.name = name;
 		this.causeOfDeath = causeOfDeath;

@@ -385,7 +385,7 @@ public class CharacterSelection : MonoBehaviour
         // A trait is locked while its required research level in the settings is 0; NONE never
         // locks.
         isCurrentPlayerTraitLocked =
-            trait.requiredResearch != ResearchNode.NONE &&
+            trait.requiredResearch != ResearchType.None &&
             SaveLoad.settings.researchLevels[(int)trait.requiredResearch] == 0;
 
         traitPanelBlackBg.color = isCurrentPlayerTraitLocked

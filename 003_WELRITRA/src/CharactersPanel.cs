@@ -184,7 +184,7 @@ public class CharactersPanel : MonoBehaviour
 		// Bird types come from their own manager rather than the character list.
 		if (this.currentCharacterType == CharacterType.Parrot || this.currentCharacterType == CharacterType.Peacock || this.currentCharacterType == CharacterType.GoldenPheasant)
 		{
-			BirdManager birdManager = BirdManager.GetBirdManager(this.currentCharacterType);
+			ParrotManager birdManager = BirdManager.GetBirdManager(this.currentCharacterType);
 			foreach (Parrot parrot in birdManager.parrots)
 			{
 				this.charactersToShow.Add(parrot.character);

@@ -45,6 +45,10 @@ public class Chat : MonoBehaviour
         Wizard,
     }
 
+    // The colony's message names.
+    public enum MessagePriority { Minor, Major }
+    public static class MessageID { public const int PLAYER_BUILD_PIER = 19; }
+
     public const int FIRST_UPGRADE_BOUGHT = 2;
 
     public const int BUILDING_UNLOCK = 2;
@@ -227,6 +231,35 @@ public class Chat : MonoBehaviour
         }
     }
     
+    /// <summary>
+    /// The sheet message with its arguments given one by one.
+    /// </summary>
+    public void displayMessage(int indexInSheet, MessageType messageType, string arg0, params string[] moreArgs)
+    {
+        displayMessage(indexInSheet, messageType, JoinArgs(arg0, moreArgs));
+    }
+
+    /// <summary>
+    /// The colony's form: the message named after its type, with the arguments formatted in.
+    /// </summary>
+    public void displayMessage(MessagePriority priority, MessageType messageType, params string[] args)
+    {
+        displayMessage(string.Format(LoadMessageStrings.GetKey(messageType.ToString()), args), messageType);
+    }
+
+    public void displayMessageLocal(int indexInSheet, MessageType messageType, string arg0, params string[] moreArgs)
+    {
+        displayMessageLocal(indexInSheet, messageType, JoinArgs(arg0, moreArgs));
+    }
+
+    static string[] JoinArgs(string arg0, string[] moreArgs)
+    {
+        string[] args = new string[1 + moreArgs.Length];
+        args[0] = arg0;
+        moreArgs.CopyTo(args, 1);
+        return args;
+    }
+
     public void displayMessageLocal(string msg)
     {
         displayMessageRpc(msg, DEFAULT);

@@ -5,6 +5,7 @@ using UnityEngine.SceneManagement;
 using Photon.Pun;
 using UnityEngine.AI;
 using CrazyGames;
+using IslandIndex = IslandType;
 
 /// <summary>
 /// Developer cheat hub. Outside the editor the cheat flags are cleared and the object is

@@ -93,6 +93,35 @@ public class DanceCard : MonoBehaviour {
     UpdateGoldenEffects();
   }
 
+  /// <summary>
+  /// Deals this card again as a random card of the side whose turn it is. A gold card is worth
+  /// three times as much; all cards are gold while the side's all-gold turns last, and the gold
+  /// chance triples while its triple-gold turns last.
+  /// </summary>
+  public void Initialize() {
+    DanceData data = DanceParty.instance.data;
+    System.Array types = System.Enum.GetValues(typeof(CardType));
+    cardType = (CardType)types.GetValue(Random.Range(0, types.Length));
+    int goldChance = data.tripleGoldCardTurnsLeft > 0 ? data.goldCardChance * 3 : data.goldCardChance;
+    isGoldCard = data.spawnAllGoldCardsTurnsLeft > 0 || Random.Range(0, 100) < goldChance;
+    isLegendaryCard = false;
+    int mult = isGoldCard ? 3 : 1;
+
+    pointsToAdd = pointsToSteal = stunCount = allGoldTurnCount = tripleGoldCardTurnCount = oreReward = 0;
+    switch (cardType) {
+      case CardType.AddPoint: pointsToAdd = 10 * mult; break;
+      case CardType.StealPoint: pointsToSteal = 5 * mult; break;
+      case CardType.IncreaseChanceOfGoldCard: tripleGoldCardTurnCount = 1 * mult; break;
+      case CardType.StunOpponent: stunCount = 1 * mult; break;
+      case CardType.InstantGoldNextTurn: allGoldTurnCount = 1; break;
+      case CardType.ExtraReward: oreReward = 5 * mult; break;
+    }
+
+    if ((int)cardType < sprites.Length) icon.sprite = sprites[(int)cardType];
+    text.text = cardType.ToString();
+    UpdateGoldenEffects();
+  }
+
   void UpdateGoldenEffects() {
     // Legendary wins over gold for colors, but the sparkle and glow follow isGoldCard alone.
     if (isLegendaryCard) {

@@ -4814,6 +4814,11 @@ public class Dialog : MonoBehaviour
     public delegate void OnClosePopup();
 
 
+    /// <summary>
+    /// Dialogs named by number (the index passed to Display).
+    /// </summary>
+    public enum DialogType { Kewi_StitchNest = 300 }
+
     public enum TextType
     {
         Msg,

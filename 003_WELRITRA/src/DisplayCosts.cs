@@ -72,6 +72,23 @@ public class DisplayCosts : MonoBehaviour {
 		isCompleted = false;
 	}
 
+	/// <summary>
+	/// Shows plain sprites with their labels in the slots instead of costs.
+	/// </summary>
+	public void SetSprites(Sprite[] sprites, string[] labels) {
+		Initialize();
+		int index = 0;
+		foreach (ItemSlot itemSlot in itemSlots) {
+			bool hasSprite = index < sprites.Length;
+			itemSlot.gameObject.SetActive(hasSprite);
+			if (hasSprite) {
+				itemSlot.icon.sprite = sprites[index];
+				itemSlot.countText.text = labels != null && index < labels.Length ? labels[index] : "";
+			}
+			index++;
+		}
+	}
+
 	public void UpdateCostsUI(CostData[] costDatas) {
 		// Initialize have to run here because OnEnable gets called AFTER this function is called,
 		// thus the items will not exist yet if Initialize didn't run at Awake.

@@ -1,4 +1,3 @@
-using PlayFab.ServerModels;
 using UnityEngine;
 
 public class DownloadSavefile : MonoBehaviour

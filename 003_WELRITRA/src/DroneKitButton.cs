@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using ResearchId = ResearchType;
 
 /// <summary>
 /// Shows the drone kit upgrade for the selected building, with its cost, power use or the reason it

@@ -1,6 +1,7 @@
 using Photon.Pun;
 using System.Collections.Generic;
 using UnityEngine;
+using WELRITRA;
 
 /// <summary>
 /// Entity that targets a player's entity and moves towards it to attack.

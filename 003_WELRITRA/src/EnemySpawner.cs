@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using Skill = Perk;
 
 /// <summary>
 /// Picks and shows the next foe from the distance travelled, and runs the respawn timer while the

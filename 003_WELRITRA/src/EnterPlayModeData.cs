@@ -11,4 +11,9 @@ public class EnterPlayModeData : ScriptableObject
     /// </summary>
     public bool saveAndLoadFromScriptableObject;
     public Game game;
+    public bool debugLog;
+    /// <summary>
+    /// Whether the game scene holds the grid group, so its leftover grid objects are cleaned up.
+    /// </summary>
+    public bool hasGridGroup = true;
 }

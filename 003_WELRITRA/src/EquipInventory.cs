@@ -14,6 +14,10 @@ public class EquipInventory : MonoBehaviour
     public Transform equipIconsGroup;
     public TextMeshProUGUI noEquipsText;
     public EquipIcon[] equipIcons;
+    /// <summary>
+    /// The idle adventure's equipment buttons, if this inventory shows them.
+    /// </summary>
+    public EquipButton[] equipButtons = new EquipButton[0];
     public bool isOpen => panel.activeSelf;
 
     private void Awake()

@@ -5,7 +5,6 @@ using UnityEngine.Localization.Settings;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
-using UnityEngine.UI.ProceduralImage;
 
 [CreateAssetMenu(fileName = "EquipSpritesData", menuName = "ScriptableObjects/EquipSpritesData")]
 public class EquipSpritesData : ScriptableObject

@@ -303,7 +303,7 @@ public class FishingVillageRecruitment : MonoBehaviour
 
                 DeadSettlerData deadSettlerData = new DeadSettlerData(fisherman.name, ItemType.Num_NONE, fisherman.isMale, 0);
                 List<Trait> traits = new List<Trait>();
-                if (fisherman.traitType != TraitType.Nothing)
+                if (fisherman.traitType != (int)TraitType.Nothing)
                 {
                     traits.Add(new Trait(fisherman.traitType, fisherman.traitLevel, false));
                 }

@@ -124,6 +124,104 @@ public class GameData : ScriptableObject
     public bool higherEnhanceRequirements { get => !isDemo; }
     public bool canShowMoreCurrencies { get => true; }
 
+    [Header("Colony: store and build")]
+    public bool isSteamDemo;
+    public bool isEpic;
+    public bool isItchExperimental;
+    public bool isPaxBuild;
+    /// <summary>
+    /// Ads are never shown in this build.
+    /// </summary>
+    public bool disableAds { get { return true; } }
+    /// <summary>
+    /// The wizard island is the DLC: it is there only when the DLC is owned.
+    /// </summary>
+    public bool hasWizardIsland { get { return DLCManager.isDlcOwned; } }
+    public bool hasKrexelIsland { get { return hasWizardIsland; } }
+    public bool hasAsteriaIsland { get { return false; } }
+
+    [Header("Colony: debug")]
+    public bool saveAndLoadFromScriptableObject;
+    public bool allowLogs;
+    public bool autoStartMultiplayer;
+    public bool loadLocalMultiplayerInventory;
+    public bool forceAllowLinks;
+    public bool forceDisallowLinks;
+    public bool teleportToRockHack;
+    public bool forceAgentsToMoveOnlyIfSyncrhonousPathCalculated;
+
+    public void SetSimulateGameToTrue() { SimulateGame = true; }
+    public void SetSimulateGameToFalse() { SimulateGame = false; }
+
+    // Colony content of the full build.
+    public bool HasAirEngine { get => !isDemo; }
+    public bool hasIslands { get => true; }
+    public bool hasBoathouse { get => !isDemo; }
+    public bool hasBoathouseRoguelikeExpeditions { get => !isDemo; }
+    public bool hasAstroIsland { get => !isDemo; }
+    public bool hasOuterSpace { get => !isDemo; }
+    public bool hasCave { get => true; }
+    public bool hasFishingVillage { get => true; }
+    public bool hasHomesteads { get => true; }
+    public bool hasCondominiums { get => true; }
+    public bool hasSchools { get => true; }
+    public bool hasBattleships { get => true; }
+    public bool hasBirdPets { get => true; }
+    public bool hasClownfish { get => true; }
+    public bool hasKewis { get => true; }
+    public bool hasKewiTraits { get => true; }
+    public bool hasCows { get => true; }
+    public bool hasCowIslandObjectives { get => true; }
+    public bool hasMice { get => true; }
+    public bool hasSuperChickens { get => true; }
+    public bool hasDrumstick { get => true; }
+    public bool hasPizza { get => true; }
+    public bool hasSeafoodPlatter { get => true; }
+    public bool hasCranes { get => true; }
+    public bool hasDrones { get => true; }
+    public bool hasDrillerBots { get => true; }
+    public bool hasDropperBuilding { get => true; }
+    public bool hasStorageBox { get => true; }
+    public bool hasSprinklers { get => true; }
+    public bool hasNewSprinklers { get => true; }
+    public bool hasNetsAndPalmLeaves { get => true; }
+    public bool canSettlersTakeFromNets { get => true; }
+    public bool hasTeleporters { get => true; }
+    public bool hasLandingPads { get => true; }
+    public bool hasHumanCannons { get => true; }
+    public bool hasJetpack { get => true; }
+    public bool canSwim { get => true; }
+    public bool hasRocketParts { get => true; }
+    public bool hasFerrisWheel { get => true; }
+    public bool hasPianoAndGiantTree { get => true; }
+    public bool hasGoldenBuildings { get => true; }
+    public bool hasDecorativeBoats { get => true; }
+    public bool hasColoredDecks { get => true; }
+    public bool hasDeckSpeed { get => true; }
+    public bool hasHouseBuildingSystem { get => true; }
+    public bool hasHairCustomization { get => true; }
+    public bool hasOutfits { get => true; }
+    public bool hasCosmeticTrader { get => true; }
+    public bool allTradersSellHBSBlueprint { get => true; }
+    public bool canSummonTradersAtLighthouse { get => true; }
+    public bool hasNewGamePlus { get => !isDemo; }
+    public bool hasResearchCostWorldSettingSlider { get => true; }
+    public bool hasHalloweenUpdate { get => true; }
+    public bool hasCnyUpdate { get => true; }
+    public bool hasMooncakeUpdate { get => true; }
+    public bool lockFinalMooncakeUpdateContent { get => false; }
+    public bool hasTwoPointZero { get => true; }
+    public static bool hasRebalancingUpdate { get => true; }
+    public static bool hasWreckage { get => true; }
+    public bool smallerFarms { get => true; }
+    public bool showSettlementStatsUI { get => true; }
+    public bool mergeFishingVillageAndMainDockSettlersInCharacterPanel { get => true; }
+    public bool parrotsDontLoseHungerIfIdle { get => true; }
+    public bool refreshCharacterListEveryFewFrames { get => true; }
+    public bool fixAbleToRespawnAndMoveBuildingExploit { get => true; }
+    public bool teleportStuckNpcsAutomatically { get => true; }
+    public bool tryToRecalculateAiPath { get => true; }
+
 
 
     /// <summary>

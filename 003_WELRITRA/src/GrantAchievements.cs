@@ -44,13 +44,13 @@ public class GrantAchievements : MonoBehaviour
     }
 
     public delegate void UpdateAchievements();
-    public UpdateAchievements onUpdateAchievements;
+    public static UpdateAchievements onUpdateAchievements;
 
     /// <summary>
     /// Progress is always reassigned from current counts, never incremented, so counters can go
     /// down. A lower count still does not take back an unlock.
     /// </summary>
-    void UpdateAchievementsProgressAndGrantIfFulfilled()
+    public static void UpdateAchievementsProgressAndGrantIfFulfilled()
     {
         if (!Main.instance.gameData.hasAchievements)
             return;

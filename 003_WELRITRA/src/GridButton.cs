@@ -238,6 +238,14 @@ public class GridButton : MonoBehaviour
         BuildingManager.instance.ghost.transform.position = new Vector3(transform.position.x, num + ((float)building.house.height * building.house.roofHeightIncreasePerUpgrade + 1f), transform.position.z);
     }
 
+    // The deck sandbox's names.
+    public Vector3 position => transform.position;
+
+    public void OnPointerEnter(UnityEngine.EventSystems.PointerEventData eventData)
+    {
+        PointerEnter();
+    }
+
     public void PointerEnter()
     {
         float num = transform.position.y + OFFSET_Y;

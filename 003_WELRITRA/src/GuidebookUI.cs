@@ -2,8 +2,6 @@ using NaughtyAttributes;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Video;
-using VInspector;
-using VInspector.Libs;
 
 /// <summary>
 /// Implements the UI of the Guidebook and Wikia, with buttons on the left to switch between tabs and display info in the

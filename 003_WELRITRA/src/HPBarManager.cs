@@ -1,6 +1,7 @@
 using Photon.Pun;
 using System.Collections.Generic;
 using UnityEngine;
+using WELRITRA;
 
 public class HPBarManager : MonoBehaviour
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using CharacterState = CharState;
 
 /// <summary>
 /// Shows how many idle workers of one character type exist, refreshing every 0.2 seconds and

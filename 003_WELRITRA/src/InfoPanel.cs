@@ -10,6 +10,10 @@ using UnityEngine.Localization.SmartFormat;
 using Steamworks;
 
 public class InfoPanel : MonoBehaviour {
+    /// <summary>
+    /// The deck sandbox's upgrades panel; it registers itself here.
+    /// </summary>
+    public UpgradesPanel upgradesPanel;
 
     public OnFirePanel onFirePanel;
     public BarScript bar;

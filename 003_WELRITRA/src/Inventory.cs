@@ -18,7 +18,7 @@ public class Inventory : MonoBehaviour
 
     public ItemData[] itemDatas;
     public bool removeItemSlotsWithZeroItems = true;
-    public ItemPanel[] itemSlots = new ItemPanel[0];
+    public ItemSlot[] itemSlots = new ItemSlot[0];
     public const int numItemSlots = 16;
 
     public List<Item> items = new List<Item>();
@@ -51,7 +51,7 @@ public class Inventory : MonoBehaviour
                 items = Game.current.items;
                 // Passing true finds slots on inactive children as well, so hidden slots are
                 // included.
-                itemSlots = GetComponentsInChildren<ItemPanel>(true);
+                itemSlots = GetComponentsInChildren<ItemSlot>(true);
 
                 CalculateInventoryBonuses();
             }
@@ -105,7 +105,7 @@ public class Inventory : MonoBehaviour
 
         if (hasUI == true)
         {
-            if (itemSlots.Length == 0) { itemSlots = GetComponentsInChildren<ItemPanel>(true); }
+            if (itemSlots.Length == 0) { itemSlots = GetComponentsInChildren<ItemSlot>(true); }
             foreach (ItemPanel itemPanel in itemPanels) { itemPanel.gameObject.SetActive(false); }
         }
 
@@ -202,7 +202,7 @@ public class Inventory : MonoBehaviour
         if (hasUI == false) { return; }
 
         int iteration = 0;
-        foreach (ItemPanel itemSlot in itemSlots)
+        foreach (ItemSlot itemSlot in itemSlots)
         {
             // Slot i shows items[i]. Slots past the item count are hidden, and items past the slot
             // count get no slot.
@@ -489,11 +489,11 @@ public class Inventory : MonoBehaviour
         return false;
     }
 
-    public long getItemCount(ItemType itemType)
+    public int getItemCount(ItemType itemType)
     {
         foreach (Item item in items)
         {
-            if (item.itemType == itemType) { return item.count; }
+            if (item.itemType == itemType) { return (int)item.count; }
         }
 
         return 0;
@@ -519,7 +519,7 @@ public class Inventory : MonoBehaviour
 
     public Vector3 GetItemSlotWorldPosition(ItemType itemType)
     {
-        foreach (ItemPanel itemSlot in itemSlots)
+        foreach (ItemSlot itemSlot in itemSlots)
         {
             if (itemSlot.itemType == itemType)
             {

@@ -39,6 +39,11 @@ public class InventoryBonuses : MonoBehaviour
 		inventory.onItemTypeAddedOrRemoved += RecalculateInventoryBonuses;
 	}
 
+	void ShowTutorialIfGottenAnEquipment(ItemType itemType)
+	{
+		ShowTutorialIfGottenAnEquipment(inventory.getItemData(itemType));
+	}
+
 	void ShowTutorialIfGottenAnEquipment(ItemData itemData)
 	{
 		if (itemData.isEquip)

@@ -8,6 +8,15 @@ using UnityEngine.Profiling;
 /// </summary>
 public class Island : MonoBehaviour
 {
+    // The colony's island numbers (as in IslandType): Home is the base island, the rest come
+    // after the IslandType values.
+    public const int Home = (int)IslandType.DefaultBase;
+    public const int Olympus = 11;
+    public const int Turtle_Island = 12;
+    public const int Stairship = 13;
+    public const int Iron_Horse_Fort = 14;
+    public const int Statue_Island = 15;
+
     public string islandName = "Cotton Island";
     public ItemData itemData;
     public int resourcesLeft = 20;

@@ -13,5 +13,8 @@ public enum IslandType {
 	Cabin,
 	Fishing_Village,
 	Moon_Bunny_Island,
-	Krexel_Island
+	Krexel_Island,
+	Main = DefaultBase,
+	Shaktoolik,
+	WizardIsland = Wizard_Island,
 }

@@ -11,6 +11,11 @@ public class Item
 	[System.NonSerialized] public ItemData itemData;
 
 	public Item(ItemType itemType) { this.itemType = itemType; }
+	public Item(ItemType itemType, long count) { this.itemType = itemType; this.count = count; }
+	/// <summary>
+	/// The outfit a red book item unlocks; None for every other item.
+	/// </summary>
+	public OutfitType outfitType = OutfitType.None;
 
 	public static string GetNameAndSprite(ItemType itemType) { return GetName(itemType) + " " + GetSprite(itemType); }
 	public static string GetSpriteAndName(ItemType itemType) { return GetSprite(itemType) + " " + GetName(itemType); }

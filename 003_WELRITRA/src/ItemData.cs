@@ -72,4 +72,44 @@ public class ItemData : ScriptableObject
     }
 
     public int maxQuantity = 9999;
+
+    // The colony's item data.
+    public ItemCategory itemCategory;
+    public string altDisplayName = "";
+    public string rawDescription = "";
+    public LocalizedString descriptionStringReference;
+    public LocalizedString howToGetStringReference;
+    public LocalizedString usesStringReference;
+    /// <summary>
+    /// The untranslated how-to-get note, e.g. "[traders]".
+    /// </summary>
+    public string HowToGetRaw = "";
+    public string HowToGet => howToGetStringReference == null || howToGetStringReference.IsEmpty ? "" : howToGetStringReference.GetLocalizedString();
+    public string HowToUse => usesStringReference == null || usesStringReference.IsEmpty ? "" : usesStringReference.GetLocalizedString();
+    public bool canBeOwned = true;
+    public bool canBeSold = true;
+    public bool canShowInStorageBox = true;
+    public int tradeValue;
+    public int friendshipRequired;
+    public int friendshipAmount;
+    public int wizardExperience;
+    [ShowIf("isFood")] public float happinessRestored;
+    [ShowIf("isFood")] public float SleepRestored;
+    [ShowIf("isFood")] public float vampiricBuffDuration;
+    public int damage;
+    public int maxHP;
+    public bool isEquip;
+    public Color equipColor = Color.white;
+    public System.Collections.Generic.List<CharacterType> equipCharacterTypes = new System.Collections.Generic.List<CharacterType>();
+    public StatBonus[] stats = new StatBonus[0];
+    public TraitType traitToGrant = TraitType.None;
+    public int traitLevel = 1;
+
+    /// <summary>
+    /// The fuel a jetpack burns: the advanced jetpack runs on hydrogen, the others on fuel.
+    /// </summary>
+    public static ItemType GetFuelTypeBasedOnJetpack(ItemType jetpack)
+    {
+        return jetpack == ItemType.JetpackAdvanced ? ItemType.Hydrogen : ItemType.Fuel;
+    }
 }

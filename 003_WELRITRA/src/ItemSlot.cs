@@ -2,7 +2,7 @@ using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
 
-public class ItemSlot : MonoBehaviour {
+public partial class ItemSlot : MonoBehaviour {
     public Image icon;
     public Button button;
     public TMP_Text countText;

@@ -4,7 +4,7 @@ using UnityEngine.Localization;
 using UnityEngine.Localization.Settings;
 using UnityEngine.UI;
 
-public class JournalPanel : MonoBehaviour
+public class JournalPanel : UIPanel
 {
     public BuildingData buildingRequired;
     public BuildingData researchRequired;

@@ -8,6 +8,14 @@ using UnityEngine.UI;
 /// </summary>
 public class Leaderboard : MonoBehaviour
 {
+    /// <summary>
+    /// The demo shows only the distance leaderboard; the others belong to the full version.
+    /// </summary>
+    public static bool IsLockedInDemo(string leaderboardName)
+    {
+        return leaderboardName != "Distance";
+    }
+
     public GameObject leaderboardPanelGroup,
         loadingAnimation,
         blackTransBg,

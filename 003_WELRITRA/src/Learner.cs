@@ -42,7 +42,7 @@ public class Learner : MonoBehaviour
     {
         get
         {
-            return Game.formatTimeSpanToString(new TimeSpan(0, 0, Mathf.CeilToInt(durationRequired - learningDurationElapsed)));
+            return Game.FormatTimeSpanToString(new TimeSpan(0, 0, Mathf.CeilToInt(durationRequired - learningDurationElapsed)));
         }
     }
     public float learnProgress

@@ -1,4 +1,3 @@
-using Com.MyCompany.MyGame;
 using TMPro;
 using UnityEngine;
 

@@ -84,7 +84,7 @@ public class LoadGameButton : MonoBehaviour
 	        }
 
             // Playtime is cut to whole seconds before it is formatted.
-            popupScript.body = buildngCount + " Structures | " + peopleCount + " Settlers | " + totalResearchLevels + " Researches | "+ game.avgHappiness.ToString("F0") + "% Town Happiness" +"\nPlaytime: " + Game.formatTimeSpanToString(new System.TimeSpan(0,0,(int)game.totalPlaytime), false);
+            popupScript.body = buildngCount + " Structures | " + peopleCount + " Settlers | " + totalResearchLevels + " Researches | "+ game.avgHappiness.ToString("F0") + "% Town Happiness" +"\nPlaytime: " + Game.FormatTimeSpanToString(new System.TimeSpan(0,0,(int)game.totalPlaytime), false);
 		        if (game.screenshot != null && game.screenshot != "")
 		        {
 			        popupScript.sprite = TextToImage.ConvertStringToSprite(game.screenshot);

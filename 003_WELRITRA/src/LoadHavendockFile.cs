@@ -15,8 +15,8 @@ public class LoadHavendockFile : MonoBehaviour
 		Debug.Log(Application.persistentDataPath);
 		Game game = JsonManager.LoadGameFromJson();
         GetComponent<TMP_Text>().text = "HAVENDOCK SAVE DATA" +
-            "\nBuildings: " + game.buildingSaveDatas.Count.ToString() +
-			"\nSettlers:" + game.characterSaveDatas.Count.ToString() +
+            "\nBuildings: " + game.buildingSaveDatas.Length.ToString() +
+			"\nSettlers:" + game.characterSaveDatas.Length.ToString() +
 			"\nResearches:" + game.researchLevels.Sum().ToString();
 	}
 }

@@ -54,9 +54,17 @@ public class Main : MonoBehaviour
 	/// <summary>
 	/// Fields are parsed before loading and spawning so that later steps can read them.
 	/// </summary>
+	/// <summary>
+	/// The build's version, major.version.minor.
+	/// </summary>
+	public static string GetVersion()
+	{
+		return instance.majorVersion + "." + instance.version + "." + instance.minorVersion;
+	}
+
 	private void Awake()
 	{
-		gameData.SetIsSteamExperimental(isExperimental: false);
+		gameData.SetIsSteamExperimental(false);
 		instance = this;
 		isGameScene = Scenes.IsGameScene;
 		string[] array = Application.version.Split('.');
@@ -142,7 +150,7 @@ public class Main : MonoBehaviour
 		// Save loading and game selection run once per session, guarded by the static flag.
 		if (!awoken)
 		{
-			if (Game.isMobile)
+			if (Game.isMobile())
 			{
 				// -1 keeps the screen from sleeping.
 				Screen.sleepTimeout = -1;

@@ -80,6 +80,26 @@ public class MainMenu : MonoBehaviour
         }
     }
 
+    // The idle adventure's menu calls.
+    public void GoToCharacterSelect()
+    {
+        SetState(MainMenuState.CharSelect);
+    }
+
+    public void GoBackToMenu()
+    {
+        SetState(MainMenuState.Play);
+    }
+
+    /// <summary>
+    /// 0 is the menu camera, 1 the character select camera.
+    /// </summary>
+    public void SetCamera(int index)
+    {
+        vcamMenu.SetActive(index == 0);
+        vcamCharSelect.SetActive(index == 1);
+    }
+
     public void ClickedBackButton()
     {
         SetState(MainMenuState.Play);

@@ -119,6 +119,54 @@ public class MessageScript : MonoBehaviour
 		displayMessage(key2, messageDuration);
 	}
 
+	/// <summary>
+	/// The colony's form, with a second argument to format into the text.
+	/// </summary>
+	public void DisplayMessageWithKey(string key, string argumentToFormat0, string argumentToFormat1, float messageDuration = 2f)
+	{
+		string text = LoadMessageStrings.GetKey(key);
+		if (text == "Error: Table not loaded yet!" || text == "")
+		{
+			text = key;
+		}
+		if (argumentToFormat0 != "" || argumentToFormat1 != "")
+		{
+			text = string.Format(text, argumentToFormat0, argumentToFormat1);
+		}
+		displayMessage(text, messageDuration);
+	}
+
+	public void DisplayMessageWithKeySmartFormat(string key, object argument, float messageDuration = 2f)
+	{
+		string text = LoadMessageStrings.GetKey(key);
+		if (text == "Error: Table not loaded yet!" || text == "")
+		{
+			text = key;
+		}
+		displayMessage(UnityEngine.Localization.SmartFormat.Smart.Format(text, argument), messageDuration);
+	}
+
+	/// <summary>
+	/// For messages that have no translation: they are shown to English players only.
+	/// </summary>
+	public void DisplayMessageOnEnglishOnly(string message, string argumentToFormat0 = "", string argumentToFormat1 = "")
+	{
+		if (!Game.IsEnglish)
+		{
+			return;
+		}
+		if (argumentToFormat0 != "" || argumentToFormat1 != "")
+		{
+			message = string.Format(message, argumentToFormat0, argumentToFormat1);
+		}
+		displayMessage(message);
+	}
+
+	public void Close()
+	{
+		Hide();
+	}
+
 	public void displayMessageDirectly(string message, float messageDuration = 2f)
 	{
 		displayMessage(message, messageDuration);

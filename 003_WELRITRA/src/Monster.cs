@@ -1,7 +1,6 @@
 using NaughtyAttributes;
 using System.Collections;
 using UnityEngine;
-using Network;
 using UnityEngine.SceneManagement;
 using UnityEngine.Events;
 using UnityEngine.AI;

@@ -14,6 +14,11 @@ using UnityEngine.UI;
 [AddComponentMenu("Camera-Control/Mouse Orbit with zoom")]
 public class MouseOrbitImproved : MonoBehaviour
 {
+    /// <summary>
+    /// Named cameras, by their index in Toolbox.vcams.
+    /// </summary>
+    public enum CameraPositions { nestCam = 16 }
+
     // ============================================
     //   GOAL:
     //   - camera points towards the target object in the center of the screen, so it will be like it's orbitting

@@ -1,5 +1,4 @@
 using System;
-using static CommonTransferScript;
 using System.Collections.Generic;
 using UnityEngine;
 using Photon.Pun;

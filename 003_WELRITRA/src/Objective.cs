@@ -46,4 +46,6 @@ public class Objective
 	public int questToEnable = -1;
 
 	public TraderType traderName = TraderType.None;
+
+	public ObjectivesPanel.ObjectiveType objectiveType;
 }

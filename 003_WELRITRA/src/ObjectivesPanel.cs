@@ -16,6 +16,11 @@ using TMPro;
 /// </summary>
 public class ObjectivesPanel : MonoBehaviour
 {
+    /// <summary>
+    /// Kind of an objective step of the idle adventure's tutorial chain.
+    /// </summary>
+    public enum ObjectiveType { None, Wear_X_Equipment }
+
     [SerializeField]
     private bool isPinnedPanelObject;
     [Header("Game Design")]

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Com.MyCompany.MyGame;
 
 public class OnTriggerEnterShowStatueSpeechBubble : MonoBehaviour
 {

@@ -9,6 +9,10 @@ public class OpenURL : MonoBehaviour, IPointerDownHandler
     public const string discordURL = "https://studio.example/discord";
     public const string forumURL = "https://steamcommunity.com/app/STEAM_APP_ID/discussions/";
     public const string newsURL = "https://steamcommunity.com/app/STEAM_APP_ID/allnews/";
+    /// <summary>
+    /// The community link; no other community link is held here, so it is the Discord one.
+    /// </summary>
+    public static string GetDiscordOrQQurl => discordURL;
 
 
 

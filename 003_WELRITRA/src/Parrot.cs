@@ -121,7 +121,7 @@ public class Parrot : Animal
             {
                 foreach (TraitSaveData trait in psd.traitSaveDatas)
                 {
-                    if (trait.traitType != (int)TraitType.Has_Master_Trainer)
+                    if (trait.traitType != TraitType.Has_Master_Trainer)
                     {
                         character.traitEffects.permTraits.Add(new Trait(trait.traitType, trait.level, false));
                     }

@@ -4,7 +4,6 @@ using Photon.Pun;
 using System.Collections.Generic;
 using System.Collections;
 using System;
-using CoffeeAudio;
 
 /// <summary>
 /// Host-side brain for a companion creature: picks a state each frame, steers toward a job, feeder,

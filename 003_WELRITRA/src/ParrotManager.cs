@@ -105,7 +105,7 @@ public class ParrotManager : MonoBehaviourPun
 
 			if (newParrot.characterType == CharacterType.Seagull)
 			{
-				Toolbox.instance.notificationManager.DisplayIfNotYetSeen(NotificationManager.Notification.NewBabySeagull);
+				Toolbox.instance.notificationManager.DisplayIfNotYetSeen(NotificationType.NewBabySeagull);
 			}
 
 			return newParrot;

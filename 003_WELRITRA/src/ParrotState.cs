@@ -9,5 +9,6 @@ public enum ParrotState {
 	Going_To_Eat,
 	Waiting_For_Food,
 	Eating,
-	Idle_Flying
+	Idle_Flying,
+	InitialSpawn,
 }

@@ -1,4 +1,3 @@
-using CI.QuickSave;
 using NaughtyAttributes;
 using System;
 using TMPro;

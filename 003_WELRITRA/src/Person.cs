@@ -6,6 +6,15 @@ using UnityEngine.AI;
 public class Person : MonoBehaviour
 {
     public FallIfNotColliding fallIfNotColliding;
+
+    /// <summary>
+    /// Turns this person into one of the polyperfect models (sent to every client).
+    /// </summary>
+    [Photon.Pun.PunRPC]
+    public void SetPolyperfectCharacterRpc(int index)
+    {
+        GetComponent<RigController>().SetPolyperfectCharacter(index);
+    }
     PersonSpawner personSpawner;
 
     // Start is called before the first frame update

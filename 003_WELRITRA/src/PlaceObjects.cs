@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using EXPOnline;
 using UnityEngine;
 using NaughtyAttributes;
 using UnityEngine.UI;

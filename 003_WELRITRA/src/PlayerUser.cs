@@ -1,6 +1,5 @@
 using Photon.Pun;
 using UnityEngine;
-using UnityStandardAssets.CrossPlatformInput;
 
 public class PlayerUser : CharacterBase
 {

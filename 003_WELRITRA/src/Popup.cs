@@ -5,23 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Names the side of the cursor or anchor the popup extends toward. Automatic picks one from the
-/// mouse position each frame.
-/// </summary>
-public enum PopupDirection
-{
-    TopLeft,
-    TopMiddle,
-    TopRight,
-    MiddleLeft,
-    Center,
-    MiddleRight,
-    BottomLeft,
-    BottomMiddle,
-    BottomRight,
-    Automatic
-}
-/// <summary>
 /// Tooltip panel that follows the mouse and sizes itself to its title, body, image and costs.
 /// </summary>
 public class Popup : MonoBehaviour
@@ -107,8 +90,8 @@ public class Popup : MonoBehaviour
         defaultSize = maxSize = rectTransform.sizeDelta;
         updateDirection(popupDirection);
 
-        if ((Game.isMobile && dontMovePopupOnMobile) ||
-            (!Game.isMobile && dontMovePopupOnPC)
+        if ((Game.isMobile() && dontMovePopupOnMobile) ||
+            (!Game.isMobile() && dontMovePopupOnPC)
             )
         {
             // On platforms where the popup must not move, it stays where it was placed.
@@ -128,8 +111,8 @@ public class Popup : MonoBehaviour
     public void updateDirection(PopupDirection direction)
     {
         // On a non-moving platform, neither the pivot nor previousPopupDirection changes.
-        if ((Game.isMobile && dontMovePopupOnMobile) ||
-            (!Game.isMobile && dontMovePopupOnPC))
+        if ((Game.isMobile() && dontMovePopupOnMobile) ||
+            (!Game.isMobile() && dontMovePopupOnPC))
         {
             return;
         }

@@ -14,6 +14,11 @@ public class PopupBox : MonoBehaviour
     public delegate void OnClosePopup();
 
     public static PopupBox instance;
+
+    // Popup numbers other versions name (the text is the "popupNNN" entry of the popup table).
+    public static class Popup { public const int FeatureRestriction = 60; }
+    public static class PopupID { public const int PLAYER_DONT_HAVE_PIER_UNLOCK = 61; }
+    public static class PopupType { public const int LanguageChanged = 62; }
     public GameObject popupGroup;
     public RectTransform popupPanel;
     public TextMeshProUGUI titleText;

@@ -53,6 +53,16 @@ public class PopupScript : MonoBehaviour, IPointerEnterHandler, IPointerUpHandle
 
 	public PopupDirection popupDirection;
 
+	/// <summary>
+	/// Shows an item: its name, description and icon.
+	/// </summary>
+	public void SetItemData(ItemData data)
+	{
+		title = data.displayName;
+		body = data.displayDesc;
+		sprite = data.icon;
+	}
+
 	public string finalBody
 	{
 		get

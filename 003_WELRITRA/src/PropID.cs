@@ -26,5 +26,6 @@ public enum PropID {
 	DeckChair = 28,
 	DanceFloor = 7,
 	Fountain = 19,
-	LighthouseCannon = 116
+	LighthouseCannon = 116,
+	BoatHouseFloor = 117,
 }

@@ -8,7 +8,6 @@ using TMPro;
 /// StartedButNotInProgress means the research has progress but a different research is the current
 /// one.
 /// </summary>
-public enum ResearchState { NotStarted, InProgress, Finished, StartedButNotInProgress };
 /// <summary>
 /// Research Button used by ResearchPanel
 /// </summary>

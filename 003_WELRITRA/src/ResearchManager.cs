@@ -205,6 +205,27 @@ public class ResearchManager : MonoBehaviour
 		researchNotification.someoneStartedAResearch(usernameWhoStartedIt, index);
 	}
 
+	// The deck sandbox's calls.
+	public bool researchCompletePanelIsOpen => researchCompletePanel.isOpen;
+
+	public void CloseResearchCompletePanel()
+	{
+		researchCompletePanel.Close();
+	}
+
+	public void Toggle()
+	{
+		researchPanel.gameObject.SetActive(!researchPanel.isOpen);
+	}
+
+	/// <summary>
+	/// The sandbox calls this every frame; research already advances in Update, so nothing more is
+	/// done here.
+	/// </summary>
+	public void manualUpdate()
+	{
+	}
+
 	public void SetElapsed(float _elapsed)
 	{
 		elapsed = _elapsed;

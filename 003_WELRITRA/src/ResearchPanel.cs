@@ -509,7 +509,7 @@ public class ResearchPanel : MonoBehaviour
             ResearchData prereq = rb.data.prerequisites[0];
             startReseachButton.GetComponent<PopupScript>().body = string.Format(LoadMessageStrings.GetKey("RequiresResearchToUnlock"), "<color=yellow>" + prereq.displayName + "</color>");
         }
-        else if (rb.researchState == ResearchState.NotStartedYet)
+        else if (rb.researchState == ResearchState.NotStarted)
         {
             startReseachButton.GetComponent<PopupScript>().body = LoadGeneralStrings.GetKey("Cost") + " <color=yellow>" + rb.data.costString + "</color>\n" + rb.data.finalDuration.ToString() + "s";
         }
@@ -541,7 +541,7 @@ public class ResearchPanel : MonoBehaviour
                 researchBtnText.text = LoadMessageStrings.GetKey("Continue research");
                 startReseachButton.enabled = true;
                 break;
-            case ResearchState.NotStartedYet:
+            case ResearchState.NotStarted:
                 if (rb.checkIfResearchableAndMetPrerequisites())
                 {
                     startReseachButton.enabled = true;
@@ -596,7 +596,7 @@ public class ResearchPanel : MonoBehaviour
         selectionGlow.transform.localPosition = rb.GetComponent<RectTransform>().localPosition;
 
         displayCosts.UpdateCostsUI(rb.data.finalCosts);
-        if (rb.researchState != ResearchState.NotStartedYet)
+        if (rb.researchState != ResearchState.NotStarted)
         {
             displayCosts.SetCostsCompleted();
         }

@@ -9,6 +9,10 @@ public class CostData
     public ItemType itemType { get { return itemData.itemType; } }
     public ItemData itemData;
     public long amount;
+    /// <summary>
+    /// The colony's name for the amount.
+    /// </summary>
+    public int cost { get { return (int)amount; } set { amount = value; } }
 
     /// <summary>
     /// Defaults to 100 for both serialized and constructed costs.

@@ -48,8 +48,8 @@ public class RewardsPanel : UIPanel
                     expRewards[i] = Game.current.islandsLiberated * 100;
                     break;
                 case 2:
-                    t.GetChild(0).GetComponent<TMP_Text>().text = string.Format("{0} Animals saved", Game.current.characterSaveDatas.Count);
-                    expRewards[i] = Game.current.characterSaveDatas.Count;
+                    t.GetChild(0).GetComponent<TMP_Text>().text = string.Format("{0} Animals saved", Game.current.characterSaveDatas.Length);
+                    expRewards[i] = Game.current.characterSaveDatas.Length;
                     break;
                 case 3:
                     t.GetChild(0).GetComponent<TMP_Text>().text = "0 Milestones";
@@ -76,7 +76,7 @@ public class RewardsPanel : UIPanel
         {
             Game.current.islandsLiberated = 3;
             for (int i = 0; i < 15;i++)
-                Game.current.characterSaveDatas.Add(new CharacterSaveData());
+                Game.current.characterSaveDatas = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Append(Game.current.characterSaveDatas, new CharacterSaveData()));
         }
         // Must run before the coroutine starts, since that reads expRewards.
         int expAmount = CalculateExpToGain();

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Photon.Pun;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using BuildingTypes = BuildingType;
 
 public class RocketCinematic : MonoBehaviour
 {
@@ -87,7 +88,7 @@ public class RocketCinematic : MonoBehaviour
             bool anyParrots = false;
             foreach (BuildingSaveData b in Game.current.buildingSaveDatas)
             {
-                if (b.buildingType == (int)BuildingTypes.Parrot)
+                if (b.buildingType == BuildingTypes.Parrot)
                 {
                     anyParrots = true;
                 }

@@ -15,7 +15,7 @@ public class SBToolbox : MonoBehaviour
     public static bool IsMasterOrSinglePlayer = true;
 
     // 各种组件引用
-    public BM bm; // 建筑管理器
+    public BuildingManager bm; // 建筑管理器
     public PlayerScript player; // 玩家控制脚本
     public UIManager uiManager; // UI管理器
     public ResearchManager researchManager; // 研究管理器
@@ -47,7 +47,7 @@ public class SBToolbox : MonoBehaviour
 			instance = this;
             Inventory.instance = inventory;
             UIManager.instance = uiManager;
-            BM.instance = bm;
+            BuildingManager.instance = bm;
             // Entering play mode directly into this scene leaves no Game loaded, so a blank one is
             // made to keep the setup running.
             if (Game.current == null)
@@ -175,9 +175,9 @@ public class SBToolbox : MonoBehaviour
             {
                 researchManager.Toggle();
             }
-            if (Input.GetKeyDown(SaveLoad.shortcutKeys.upgradeKey) && BM.instance.selectedBuilding != null) { BM.instance.selectedBuilding.TryToUpgrade(); } // 升级建筑
-            if (Input.GetKeyDown(SaveLoad.shortcutKeys.upgradeKey2) && BM.instance.selectedBuilding != null) { BM.instance.selectedBuilding.TryToUpgradeB(); } // 升级建筑B
-            if (Input.GetKeyDown(SaveLoad.shortcutKeys.moveKey)) { BM.instance.buildingPlacer.Move(); } // 移动建筑
+            if (Input.GetKeyDown(SaveLoad.shortcutKeys.upgradeKey) && BuildingManager.instance.selectedBuilding != null) { BuildingManager.instance.selectedBuilding.TryToUpgrade(); } // 升级建筑
+            if (Input.GetKeyDown(SaveLoad.shortcutKeys.upgradeKey2) && BuildingManager.instance.selectedBuilding != null) { BuildingManager.instance.selectedBuilding.TryToUpgradeB(); } // 升级建筑B
+            if (Input.GetKeyDown(SaveLoad.shortcutKeys.moveKey)) { BuildingManager.instance.buildingPlacer.Move(); } // 移动建筑
 
             // 建筑循环查看（如果面板打开）
             if (UIManager.instance.infoPanel.isOpen)
@@ -243,13 +243,13 @@ public class SBToolbox : MonoBehaviour
     // 取消选择所有，如果全没有则关闭建筑模式
     public bool DeselectEverything()
     {
-        if (BM.instance.selectedBuilding != null)
+        if (BuildingManager.instance.selectedBuilding != null)
         {
-            BM.instance.DeselectBuilding();
+            BuildingManager.instance.DeselectBuilding();
         }
-        else if (BM.instance.buildingPlacer.inBuildingMode)
+        else if (BuildingManager.instance.buildingPlacer.inBuildingMode)
         {
-            BM.instance.buildingPlacer.ExitBuildingMode();
+            BuildingManager.instance.buildingPlacer.ExitBuildingMode();
         }
         else
         {

@@ -10,7 +10,7 @@ public class SafeAreaFitter : MonoBehaviour
     void Awake()
     {
         panel = GetComponent<RectTransform>();
-        if (Game.isMobile)
+        if (Game.isMobile())
             ApplySafeArea();
     }
 

@@ -58,6 +58,14 @@ public class SaveGame : MonoBehaviour
     /// Copies live scene state into Game.current; it must run before the game is cloned or
     /// serialized, or the save will be stale.
     /// </summary>
+    /// <summary>
+    /// The form the idle adventure calls; the flag changes nothing here.
+    /// </summary>
+    public static void DoSaveOperations(bool flag)
+    {
+        DoSaveOperations();
+    }
+
     public static void DoSaveOperations()
     {
         if (Scenes.isGameScene)

@@ -684,6 +684,42 @@ public static class SaveLoad
         Save();
     }
 
+    /// <summary>
+    /// Writes the current game to the main save (the PlayerPrefs/WebGL path when saves are not
+    /// files).
+    /// </summary>
+    public static void SaveCurrentGame()
+    {
+        Save();
+    }
+
+    public static Game GetGameFromString(string encryptedString)
+    {
+        return GetGameFromString<Game>(encryptedString);
+    }
+
+    public static List<Item> GetInventoryFromString(string encryptedString)
+    {
+        return GetGameFromString<List<Item>>(encryptedString);
+    }
+
+    /// <summary>
+    /// Reads a game from an encrypted (or JSON) string into the given slot, replacing what the
+    /// slot held, and saves it. False when the string holds no readable game.
+    /// </summary>
+    public static bool importGameFromEncryptedStringMarmo(string s, int index, bool isJson = false)
+    {
+        Game g = isJson ? TryToImportGameFromJsonString(s) : GetGameFromString<Game>(s);
+        if (g == null)
+        {
+            return false;
+        }
+        savedGames.RemoveAll(saved => saved.saveFileSlotIndex == index);
+        AddGameSave(g, index);
+        Save();
+        return true;
+    }
+
     public const int MAX_SLOTS = 999;
 
     const string webPath = "/idbfs/lorvobexyyz";

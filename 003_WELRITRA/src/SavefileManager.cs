@@ -651,7 +651,7 @@ public class SavefileManager : MonoBehaviour
             + string.Format(" | <sprite name=Kewi> {0}", g.kewiCount)
             + string.Format("\n<sprite name=Research> {0} {1}\n<sprite name=Happiness> {2}% {3}", g.totalResearchLevels, LoadGeneralStrings.GetKey("Researches"), g.avgHappiness.ToString("F0"), LoadGeneralStrings.GetKey("Happiness"))
             + "\n<sprite name=Bag> " + g.inventoryTotalItemCount.ToString("N0") + " " + LoadGeneralStrings.GetKey("Inventory")
-            + "\n" + LoadMessageStrings.GetKey("Playtime") + ": " + Game.formatTimeSpanToString(new TimeSpan(0, 0, (int)g.totalPlaytime), false)
+            + "\n" + LoadMessageStrings.GetKey("Playtime") + ": " + Game.FormatTimeSpanToString(new TimeSpan(0, 0, (int)g.totalPlaytime), false)
             ;
 
         fileInfoText2.text = string.Format(LoadGeneralStrings.GetKey("Day"), g.currentDay.ToString() ?? "")

@@ -59,6 +59,32 @@ public class Scenes
 
 	public static bool isFullVersionScene => SceneManager.GetActiveScene().name == "FullVersion";
 
+	public static bool isCharSelectScene => SceneManager.GetActiveScene().name == "CharSelectScene";
+
+	public static bool isMainMenuOrCharSelect => isMainMenu || isCharSelectScene;
+
+	public static bool isBoathouseScene => SceneManager.GetActiveScene().name == "BoathouseScene";
+
+	public static bool isCaveScene => SceneManager.GetActiveScene().name == "CaveScene";
+
+	public static bool isLobby => SceneManager.GetActiveScene().name == "LobbyScene";
+
+	public static bool isBeyondTheSeaScene => SceneManager.GetActiveScene().name == "BeyondTheSeaScene";
+
+	public static bool isBuildPlayerBase => SceneManager.GetActiveScene().name == "BuildPlayerBaseScene";
+
+	public static bool isBuildPlayerBaseOrRocketCinematic => isBuildPlayerBase || SceneManager.GetActiveScene().name == "RocketCinematic";
+
+	public static bool isTDIsland => SceneManager.GetActiveScene().name == "TDIsland";
+
+	public static bool isBuildingManagerScene => SceneManager.GetActiveScene().name == "BuildingManagerScene";
+
+	public static bool isSimulatorScene => SceneManager.GetActiveScene().name == "SimulatorScene";
+
+	public static bool isAISimulatorScene => SceneManager.GetActiveScene().name == "AISimulatorScene";
+
+	public static bool isWallpaperScene => SceneManager.GetActiveScene().name == "Wallpaper";
+
 	public static bool IsGameScene
 	{
 		get

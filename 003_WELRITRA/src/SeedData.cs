@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using NaughtyAttributes;
 using SearchableEnum = RoboRyanTron.SearchableEnum.SearchableEnumAttribute;
-using Ryan;
 using Debug = UnityEngine.Debug;
 using static Game;
 using UnityEngine.Localization;

@@ -47,6 +47,15 @@ public class SeedPanel : MonoBehaviour {
         descPanel.gameObject.SetActive(false);
     }
 
+    /// <summary>
+    /// Opens the recipe choice for a building that has just been built.
+    /// </summary>
+    public void Open(BuildingScript building) {
+        BuildingManager.instance.selectedBuilding = building;
+        gameObject.SetActive(true);
+        openPanel(PanelType.ProducePanel);
+    }
+
     public void reopenPanel() {
         openPanel(panelType);
     }

@@ -77,6 +77,17 @@ public class Settings
     public bool ShowLessCompanions;
     public bool hasEnabledChallenges;
 
+    public int gameMajorVersion = 0;
+    public bool DepthOfField = true;
+    public bool Sharks = true;
+    public bool ForceHideWhiteDotCursorOnEpicGames;
+    public bool HasWishlistedStormbridge;
+    /// <summary>
+    /// Highest level of each research reached in any save, one entry per ResearchType; the
+    /// character select unlocks traits from it.
+    /// </summary>
+    public int[] researchLevels = new int[System.Enum.GetValues(typeof(ResearchType)).Length];
+
     public int timesLoadedMenu = 0;
     public int selectedLocaleIndex = -1;
 

@@ -26,4 +26,15 @@ public class SettlerNotes : MonoBehaviour
         int lastNote = noteGroup.childCount - 1;
         noteGroup.GetChild(lastNote).GetComponent<SettlerNote>().Display(msg, messageType, duration);
     }
+
+    /// <summary>
+    /// A note that shows the given icon instead of the one for its message type.
+    /// </summary>
+    public void AddEntry(string msg, Sprite sprite, float duration = 15)
+    {
+        int lastNote = noteGroup.childCount - 1;
+        SettlerNote note = noteGroup.GetChild(lastNote).GetComponent<SettlerNote>();
+        note.Display(msg, Chat.MessageType.Default, duration);
+        note.icon.sprite = sprite;
+    }
 }

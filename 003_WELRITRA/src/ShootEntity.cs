@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using NaughtyAttributes;
+using WELRITRA;
 
 //Put onto BlockEntity or EnemyEntity to make them shoot
 //Requires a BlockEntity or EnemyEntity to be attached

@@ -52,6 +52,22 @@ public class ShortcutKeys
     public KeyCode rotateLeftKey = KeyCode.LeftBracket;
     public KeyCode rotateRightKey = KeyCode.RightBracket;
     public KeyCode photoMode = KeyCode.F11;
+    [Header("Colony")]
+    public KeyCode interactKey = KeyCode.E;
+    public KeyCode interact2Key = KeyCode.Q;
+    public KeyCode inventoryKey = KeyCode.I;
+    public KeyCode characterPanelKey = KeyCode.C;
+    public KeyCode menuPanelKey = KeyCode.Tab;
+    public KeyCode logbookKey = KeyCode.L;
+    public KeyCode guidebook = KeyCode.G;
+    public KeyCode objectivesOverviewKey = KeyCode.O;
+    public KeyCode prioritiesKey = KeyCode.P;
+    public KeyCode settlerPrioritiesKey = KeyCode.N;
+    public KeyCode spellbookKey = KeyCode.B;
+    public KeyCode whistle = KeyCode.H;
+    public KeyCode multiBuildKey = KeyCode.LeftShift;
+    public KeyCode upgradeModeKey = KeyCode.U;
+    public KeyCode deleteModeKey = KeyCode.X;
 
     public ShortcutKeys()
     {

@@ -1,5 +1,4 @@
 using PlayFab;
-using PlayFab.AuthenticationModels;
 using PlayFab.ClientModels;
 using TMPro;
 using UnityEngine;

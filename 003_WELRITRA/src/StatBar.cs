@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Localization.SmartFormat;
 using UnityEngine.UI;
+using Player = PlayerScript;
 
 /// <summary>
 /// One stat bar for a character, with a tooltip giving the rounded value and a type-specific note.

@@ -23,7 +23,7 @@ public class StatsText : MonoBehaviour
         // Rebuilt every frame, so every lookup below runs each Update.
         return $"<b><color=#00ffff>{LoadMessageStrings.GetKey("Statistics")}</color></b>\n\n" +
             $"{LoadMessageStrings.GetKey("Date started")}: {game.dateStartedGame}\n" +
-            $"{LoadMessageStrings.GetKey("Playtime")}: {Game.formatTimeSpanToString(new TimeSpan(0, 0, (int)game.totalPlaytime), false)}\n\n" +
+            $"{LoadMessageStrings.GetKey("Playtime")}: {Game.FormatTimeSpanToString(new TimeSpan(0, 0, (int)game.totalPlaytime), false)}\n\n" +
             $"{LoadMessageStrings.GetKey("Days survived")}: {game.daysSurvived}\n" +
             $"<sprite name=People>{LoadGeneralStrings.GetKey("Settlers")}: {game.humanCount}\n" +
             $"<sprite name=Bot>{LoadGeneralStrings.GetKey("Bots")}: {game.botCount}\n" +

@@ -12,5 +12,7 @@ public enum SubBoatType {
 	Seagulls,
 	GoldenSeagull,
 	PetParrot,
-	Kewi
+	Kewi,
+	Sailors,
+	Santa,
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using WELRITRA;
 
 public class TD : MonoBehaviour
 {

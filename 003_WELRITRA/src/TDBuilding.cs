@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using WELRITRA;
 
 public class TDBuilding : AirEntity
 {

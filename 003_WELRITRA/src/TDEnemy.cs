@@ -1,7 +1,7 @@
-using Timespawn.Optimization;
 using UnityEngine;
 using NaughtyAttributes;
 using Cinemachine;
+using WELRITRA;
 
 public class TDEnemy : AirEntity
 {

@@ -13,7 +13,7 @@ public class TabButtons : MonoBehaviour
 
     [Tooltip("If value is 0, it will click button[0]. Default value of -1 means it won't do anything in Start")]
     public int buttonToPressOnStart = -1;
-    TabButton[] tabButtons; 
+    public TabButton[] tabButtons; 
 
     public float lineMoveSpeed = 15;
     public bool setWidthInUpdate = true;

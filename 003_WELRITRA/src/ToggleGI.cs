@@ -11,7 +11,7 @@ public class ToggleGI : MonoBehaviour
     {
         // Both branches are true, so Radiant GI is always used and EditorSwap is the only way to
         // switch.
-        isUsingRadiantGi = Game.isWebGL() || Game.isMobile ? true : true;
+        isUsingRadiantGi = Game.isWebGL() || Game.isMobile() ? true : true;
 		UpdateRadiantGiEnabled();
 	}
 
@@ -22,7 +22,7 @@ public class ToggleGI : MonoBehaviour
             GetComponent<RadiantGlobalIllumination>().enabled = SaveLoad.settings.GlobalIllumination;
             GetComponent<SunfallGlobalIllumination>().enabled = false;
             
-            if (Game.isWebGL() || Game.isMobile)
+            if (Game.isWebGL() || Game.isMobile())
             {
                 // WebGL and mobile use forward rendering. Desktop uses deferred shading and needs
                 // a RadiantVolume in the scene.

@@ -77,6 +77,52 @@ public class Toolbox : MonoBehaviour {
 	public EndCinematic endCinematic;
 	public TextToImage textToImage;
 
+	[Header("Idle adventure")]
+	public GlobalBonuses globalBonuses;
+	public Ascension ascension;
+	public MilestoneBonuses milestoneBonuses;
+	public PearlBonuses pearlBonuses;
+	public Perks perks;
+	public EnemySpawner enemySpawner;
+	public BossDungeon bossDungeon;
+	public CompanionManager companionManager;
+	public CompanionCamera companionCamera;
+	public EquipManager equipManager;
+	public EnvironmentManager environmentManager;
+	public FishingManager fishingManager;
+	public PotionManager potionManager;
+	public PotionInventory potionInventory;
+	public GrantOfflineRewards grantOfflineRewards;
+	public CardSceneObject card;
+	public System.Action onGainedSP;
+
+	/// <summary>
+	/// The card in the scene shows while cards are waiting to be taken.
+	/// </summary>
+	public void CheckIfCanShowCard() {
+		card.gameObject.SetActive(Game.current.cards > 0 && !Game.current.hasMaxedAllCards);
+	}
+
+	public static int GetIndex(string objectName) {
+		return getIndex(objectName);
+	}
+
+	public static int Choose(params float[] probs) {
+		return TrashSpawner.Choose(probs);
+	}
+
+	/// <summary>
+	/// Spends the gold when there is enough; otherwise says so and spends nothing.
+	/// </summary>
+	public static bool CheckIfEnoughGold(double cost) {
+		if (Game.current.gold >= cost) {
+			Game.current.gold -= cost;
+			return true;
+		}
+		MessageScript.instance.DisplayMessageWithKey("Not enough {0}", Item.GetNameAndSprite(ItemType.Gold), 2);
+		return false;
+	}
+
 	public static bool hasRetrievedMasterSavefileInMultiplayer;
 	public static bool hasEnteredGameSceneAtLeastOnce;
 

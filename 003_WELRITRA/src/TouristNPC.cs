@@ -1,5 +1,4 @@
 using Photon.Pun;
-using Polyperfect.Crafting.Demo;
 using UnityEngine;
 
 [SelectionBase]

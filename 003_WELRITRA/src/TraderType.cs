@@ -2,6 +2,7 @@
 /// Farmer_Dave is 0 and is the default value.
 /// </summary>
 public enum TraderType {
+	None = -1,
 	Farmer_Dave,
 	Scientist,
 	Lone_Blacksmith,
@@ -10,5 +11,7 @@ public enum TraderType {
 	Cattleman_Josh,
 	Moon_Bunny,
 	Sally,
-	Unused
+	Unused,
+	Alchemist,
+	Farmer = Farmer_Dave,
 }

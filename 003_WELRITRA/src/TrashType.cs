@@ -15,5 +15,7 @@ public enum TrashType {
 	Oyster,
 	Starfish,
 	ClownfishEgg2,
+	Plank,
+	Wood,
 	Unused
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Turtle : MonoBehaviour
+public partial class Turtle : MonoBehaviour
 {
     public Wanderer wanderer;
     public UnityEngine.AI.NavMeshAgent agent;
@@ -10,12 +10,15 @@ public class Turtle : MonoBehaviour
     
     void Start()
     {
+        // The adventure's turtle has no wanderer: it fights instead of following the player.
+        if (wanderer == null) return;
         wanderer.onBeginWander += TryToGoTowardPlayer;
     }
 
     // Update is called once per frame
     void Update()
     {
+        if (wanderer == null) { UpdateAdventure(); return; }
         float stoppingDistancePlusBuffer = wanderer.agent.stoppingDistance + 0.1f;
         float remainingDistance = 0;
         

@@ -35,6 +35,30 @@ public class UIManager : UIManagerBase
 
 	public BarScript staminaBar;
 
+	[Header("Idle adventure")]
+	public Canvas worldCanvas;
+	public Canvas charSelectCanvas;
+	public SafeAreaFitter safeArea;
+	public InfoPanel infoPanel;
+	public SeedPanel seedPanel;
+	public MenuButtons menuButtons;
+	public ExpBar expBar;
+	public AttributePanelManager attributePanelManager;
+	public SetBuyQuantityButton setBuyQuantityButton;
+	public SummonSentinelUI summonSentinelUi;
+	public CompanionHiredUI companionHiredUi;
+	public GameObject bossTitle;
+	public GameObject flyingLootUIGroup;
+	public RectTransform coinUI;
+	public RectTransform darkMatterUI;
+	public UIContainer<CompanionUI> companionUIContainer;
+	public UIContainer<BossDungeonPanel> bossDungeonPanelContainer;
+	public UIContainer<UIPanel> cardUIContainer;
+	public FishingUIContainer fishingUIContainer;
+	public PotionUIContainer potionUIContainer;
+	public MilestoneUIContainer milestoneUIContainer;
+	public JournalPanelContainer journalPanelContainer;
+
 	public Button stopFlyingBirdButton;
 
 	[Header("Prefab")]

@@ -78,6 +78,14 @@ public class Underwater : MonoBehaviour
         UpdateUnderwaterEffects();
     }
     
+    // The idle adventure's names: its fishing scene is this underwater side.
+    public GameObject underwaterCanvas => underwaterUI.gameObject;
+
+    public void ToggleEnvironment()
+    {
+        TeleportBetweenLandAndSea();
+    }
+
     [Button]
     public void TeleportBetweenLandAndSea()
     {

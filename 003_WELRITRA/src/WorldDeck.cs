@@ -13,7 +13,7 @@ public class WorldDeck : MonoBehaviour {
     void Awake() {
         if(!hasBeenAddedToWorldDecksList) {
             hasBeenAddedToWorldDecksList = true;
-            BM.instance.worldDecks.Add(deck);
+            BuildingManager.instance.worldDecks.Add(deck);
         }
     }
     /// <summary>

@@ -1,0 +1,8 @@
+/// <summary>
+/// Emotes a chat bubble can show.
+/// </summary>
+public enum EmoticonType {
+	Question,
+	Food,
+	Clam_Food
+}

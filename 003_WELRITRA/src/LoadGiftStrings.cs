@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class LoadGiftStrings : LoadLocalizedStrings<LoadGiftStrings>
+{
+	private void Awake()
+	{
+		stringTableCollectionName = "GiftTable";
+	}
+
+	public static string GetKey(string key)
+	{
+		string localizedString = instance.GetLocalizedString(key);
+		// A missing entry is logged and the raw key is returned.
+		if (localizedString == "")
+		{
+			Debug.LogError(key + " does not exist in " + instance.stringTableCollectionName);
+			return key;
+		}
+		return localizedString;
+	}
+}
