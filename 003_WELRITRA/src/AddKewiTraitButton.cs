@@ -64,7 +64,7 @@ public class AddKewiTraitButton : MonoBehaviour
 
         // Selecting the character first matters because the add-trait click below acts on the
         // selected character panel.
-        School.instance.schoolPanel.SelectCharacter(character, fromAddTraitBtnPress: true);
+        School.instance.schoolPanel.SelectCharacter(character);
         School.instance.schoolPanel.selectedSchoolCharacterPanel.addTraitButton.onClick.Invoke();
     }
 }

@@ -898,7 +898,7 @@ public class AgentAI : MovementAI
                         {
                                 
                             // otherwise if we arrived from the builfing sitHere, drink!
-                            bool drinkSuccess = currentDestination.SitInBarAndDrink(character);
+                            bool drinkSuccess = currentDestination.SitInBarAndDrink(character, true);
                             if (!drinkSuccess)
                             {
                                 canWander = true;

@@ -56,7 +56,7 @@ public class BirdInteractButton : MonoBehaviour
         }
         else if(birdBtnType == BirdButtonType.Fly)
         {
-            Singleton<FlyingDove>.instance.Fly();
+            Singleton<FlyingDove>.instance.Fly(true);
         }
         else if(birdBtnType == BirdButtonType.Kewi)
         {

@@ -400,7 +400,7 @@ public class BoatManager : MonoBehaviour
             int petKewiChance = (BirdManager.GetBirdManager(CharacterType.Bird_Kewi).birdCount >= 100 && !Game.current.birdPetsUnlocked[(int)CharacterType.Bird_Parrot]) ? 3 : 0;
 
             //Increase chance
-            if (Inventory.instance.getItemCount((int) ItemType.BirdBoom) > 0) {
+            if (Inventory.instance.getItemCount(ItemType.BirdBoom) > 0) {
                 goldenSeagullChance *= 3;
                 petParrotChance *= 3;
                 petKewiChance *= 3;
@@ -552,7 +552,7 @@ public class BoatManager : MonoBehaviour
         }
 
         Game.current.durationTraderDocked = 0;
-        MultiplayerEvents.instance.SpawnNewTraderBoat((int)traderType, tax);
+        MultiplayerEvents.instance.SpawnNewTraderBoat((int)traderType, tax, false);
     }
     
     int GetTraderBoatIndexOfTraderType(TraderType traderType) {

@@ -48,7 +48,7 @@ public class BoatUIManager : UIManagerBase
             charactersPanel.close();
             return;
         }
-        charactersPanel.open(isAssigningSettler, fromChestPanel: false);
+        charactersPanel.open(isAssigningSettler);
     }
 
     public void ToggleCanvasUI(bool isCanvasEnabled)

@@ -25,7 +25,7 @@ public class BoathouseCutscene : MonoBehaviour
         // Update only moves the boat while the coroutine keeps the component enabled.
         enabled = inCutscene = true;
 
-        CanvasGlobal.instance.letterbox.showBlackBars();
+        CanvasGlobal.instance.letterbox.showBlackBars(false);
         Boathouse.instance.uiManager.ToggleCanvasUI(false);
 
         vcam1.gameObject.SetActive(true);

@@ -24,7 +24,7 @@ public class BoathouseDestroyedCinematic : Singleton<BoathouseDestroyedCinematic
     IEnumerator PlayCinematicCR()
     {
         deathVcam.gameObject.SetActive(true);
-        CanvasGlobal.instance.letterbox.showBlackBars();
+        CanvasGlobal.instance.letterbox.showBlackBars(false);
         CanvasGlobal.instance.letterbox.SetText("");
         // Both canvases are hidden for the shot and restored together afterwards.
         CafeCanvas.instance.canvas.enabled = Boathouse.instance.uiManager.canvas.enabled = false;

@@ -134,8 +134,8 @@ public class BossButton : MonoBehaviour
             showDecimals: true) +
             ((summonSpReward == 0 || defeatedBefore) ? "" : $"\n{Item.GetSprite(ItemType.Skill_Point)} +{summonSpReward}");
 
-        double enemyHp = Enemy.instance.GetHpAtLevel(level, applyScaleModifier: true, applyHardCap: true);
-        double enemyDamage = Enemy.instance.GetDamageAtLevel(level);
+        double enemyHp = Enemy.instance.GetHpAtLevel(level, true, true);
+        double enemyDamage = Enemy.instance.GetDamageAtLevel(level, true);
 
         double turtleTakenDamage = Turtle.instance.hpBar.PreviewDamageTaken(enemyDamage);
 
@@ -152,7 +152,7 @@ public class BossButton : MonoBehaviour
         // A locked button replaces the reward body with an unlock hint.
         if (isLocked)
         {
-            string perkName = LoadPerkStrings.GetName(SkillId.The_Dark_Awakens);
+            string perkName = LoadPerkStrings.GetName((int)SkillId.The_Dark_Awakens);
             popupScript.title = LoadGeneralStrings.GetKey("Locked").ToUpper();
             popupScript.body = "";
             popupScript.body3 = string.Format(LoadMessageStrings.GetKey("Level up {0} to unlock!"), $"{perkName}");

@@ -258,7 +258,7 @@ public class BuffManager : MonoBehaviour
         {
             BuffSaveData save = new BuffSaveData()
             {
-                buffType = (int)buff.buffType,
+                buffType = buff.buffType,
                 durationLeft = buff.durationLeft,
                 level = buff.level,
                 isFromWizardSkill = buff.isFromWizardSkill

@@ -166,7 +166,7 @@ public class BuildPlayerBase : MonoBehaviour
                 if ((_isUnderwater && bsd.yPosition <= -5f) || (!_isUnderwater && bsd.yPosition > -5f && bsd.yPosition < 5f))
                 {
                     //Build land or sea building.
-                    BuildingScript bs = Build(bsd.buildingType, bsd.xPos, bsd.yPosition, bsd.zPos, bsd.rotationY, bsd);
+                    BuildingScript bs = Build((int)bsd.buildingType, (int)bsd.xPos, bsd.yPosition, (int)bsd.zPos, bsd.rotationY, bsd);
                     yield return new WaitForSeconds(bs.data.isDeck ? deckDelay : delay);
                 }
                 buildingsBuilt++;
@@ -211,7 +211,7 @@ public class BuildPlayerBase : MonoBehaviour
         {
             bm.decks.Add(component.deck);
             bm.buildingListCache.AddDeck(component.deck);
-            component.deck.recalculateFences(recalculateGrids: true);
+            component.deck.recalculateFences(true);
         }
         else if (!hasSpawnedFirstNonDeckBuilding && component.isOnLand)
         {

@@ -358,7 +358,7 @@ public class BuildingButton : MonoBehaviour
                     if (!Toolbox.instance.underwater.submarine.activeSelf)
                     {
                         //buy submarine parts first
-                        if (Inventory.instance.CheckIfEnoughItems(buildingData.finalItemCosts, UseCraftingReserve: true))
+                        if (Inventory.instance.CheckIfEnoughItems(buildingData.finalItemCosts))
                         {
                             Toolbox.instance.underwater.BuildSubmarineForFirstTime();
                         }

@@ -1226,7 +1226,7 @@ public class BuildingManager : MonoBehaviour
     {
         Vector3 position = bs.transform.position;
         BuildingSaveData bsd = new BuildingSaveData();
-        bsd.buildingType = (int)bs.buildingType;
+        bsd.buildingType = bs.buildingType;
         bsd.xPos = Mathf.RoundToInt(position.x);
         bsd.yPosition = position.y;
         bsd.zPos = Mathf.RoundToInt(position.z);

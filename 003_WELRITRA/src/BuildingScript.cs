@@ -4430,7 +4430,7 @@ public partial class BuildingScript : BuildingEntity, IPunObservable
             {
                 if (botAmount < maxAmountOfBots)
                 {
-                    if (Inventory.instance.CheckIfEnoughItems(ItemType.Crude_Parts))
+                    if (Inventory.instance.CheckIfEnoughItems(ItemType.Crude_Parts, 1))
                     {
                         Toolbox.instance.characterManager.SpawnNewBot(standHere[0].transform.position);
                     }
@@ -4447,7 +4447,7 @@ public partial class BuildingScript : BuildingEntity, IPunObservable
             {
                 MessageScript.instance.DisplayMessageWithKey("Upgrade to hold more animals.", "", "", 2f);
             }
-            else if (Inventory.instance.CheckIfEnoughItems(coopAnimal))
+            else if (Inventory.instance.CheckIfEnoughItems(coopAnimal, 1))
             {
                 Toolbox.instance.chickenManager.SpawnChicken(this, coopAnimal);
             }

@@ -30,6 +30,19 @@ public partial class BuildingScript
         RecalculateAndApplyUpgradeEffects();
     }
 
+    /// <summary>
+    /// The sandbox saves a recipe as its place in the building's recipe list.
+    /// </summary>
+    public void SetRecipe(int recipeIndex)
+    {
+        if (recipeIndex < 0 || recipeIndex >= data.recipeDatas.Length)
+        {
+            return;
+        }
+        RecipeData recipeData = data.recipeDatas[recipeIndex];
+        SetRecipe(new Recipe(recipeData.output.itemType, recipeData.index), false);
+    }
+
     public void TryToRotate90Degrees()
     {
         RotateInPlace();

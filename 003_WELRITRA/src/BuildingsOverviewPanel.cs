@@ -157,14 +157,14 @@ public class BuildingsOverviewPanel : Singleton<BuildingsOverviewPanel>
             for (int i = 0; i < bs.resourcesProduced.Length; i++)
             {
                 inventory.AddItem(bs.resourcesProduced[i],
-                    bs.currResources[i], updateUI: true);
+                    bs.currResources[i], showItemPanel: true);
             }
             if (bs.data.buildingType == BuildingType.Water_Tank || bs.data.buildingType == BuildingType.Snack_Stand)
             {
                 for (int i = 0; i < bs.resourcesConsumed.Length; i++)
                 {
                     inventory.AddItem(bs.resourcesConsumed[i],
-                        bs.currConsumables[i], updateUI: true);
+                        bs.currConsumables[i], showItemPanel: true);
                 }
             }
 

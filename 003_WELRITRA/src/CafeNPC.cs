@@ -230,6 +230,6 @@ public class CafeNPC : MonoBehaviour
     /// </summary>
     PlaceableObject FindNearestProp(FurnitureInteractionType furnitureInteractionType, bool requiresAnAvailableFood = false)
     {
-        return PlaceObjects.instance.FindNearestProp(transform.position, furnitureInteractionType, maxDist: float.MaxValue, requiresAnAvailableFood);
+        return PlaceObjects.instance.FindNearestProp(transform.position, furnitureInteractionType, interactionRange: float.MaxValue, requiresAnAvailableFood);
     }
 }

@@ -153,7 +153,7 @@ public class CharSelectUI : MonoBehaviour {
         // Indices are shown one-based: currColor 0 displays as "Skin #1".
         skinText.text = LoadGeneralStrings.GetKey("Skin") + " #" + (turtleSkin.currColor + 1);
         eyeText.text = LoadGeneralStrings.GetKey("Accessories") + " #" + (turtleSkin.currAccessory + 1);
-		cannonText.text = LoadPerkStrings.GetName(SkillId.Cannon) + " #" + (turtleSkin.currCannon + 1);
+		cannonText.text = LoadPerkStrings.GetName((int)SkillId.Cannon) + " #" + (turtleSkin.currCannon + 1);
 	}
 
     void Begin() {

@@ -905,6 +905,14 @@ public class CharacterManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A new settler with a random skin colour.
+    /// </summary>
+    public void spawnNewCharacter(string name, bool isMale, int traitType, int traitLevel)
+    {
+        spawnNewCharacter(name, isMale, traitType, traitLevel, PersonSpawner.GetRandomSkinColor());
+    }
+
     public void spawnNewCharacterOnMaster(string name, bool isMale, int traitType, int traitLevel, int skinColor, float cloneDuration, int spawnLocation)
     {
         Vector3 spawnPosition = personSpawner.getRandomSpawnPosition();
@@ -1285,7 +1293,7 @@ public class CharacterManager : MonoBehaviour
         List<int> traitLevelsToSpawn = new List<int>();
         foreach (TraitSaveData sa in csd.traitSaveDatas)
         {
-            traitsToSpawn.Add(sa.traitType);
+            traitsToSpawn.Add((int)sa.traitType);
             traitLevelsToSpawn.Add(sa.level);
         }
         if (newCharacter.hasEquipEffects && csd.equips != null)

@@ -527,7 +527,7 @@ public class Cheats : MonoBehaviour
         }
         else
         {
-            Toolbox.instance.player.Respawn();
+            Toolbox.instance.player.Respawn(0);
 
             if (CanvasGlobal.instance.settingsPanel.isOpenAndActiveInHierarchy)
             {

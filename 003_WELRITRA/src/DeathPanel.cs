@@ -183,7 +183,7 @@ public class DeathPanel : UIPanel
         Toolbox.instance.enemySpawner.SpawnNewEnemy(EnemyType.Normal);
         Turtle.instance.RecalculateStats();
         Turtle.instance.Revive();
-        Inventory.instance.AddItem(ItemType.Skill_Point, spGained, showAcquiredPopup: true);
+        Inventory.instance.AddItem(ItemType.Skill_Point, spGained, showItemPanel: true);
         Toolbox.instance.onGainedSP?.Invoke();
         Game.current.previousRunSpGained = spGained;
         Toolbox.instance.environmentManager.ResetToDefaultPositions();
@@ -275,7 +275,7 @@ public class DeathPanel : UIPanel
     /// </summary>
     private void CalculatePenalty()
     {
-        int furthestDistance = Game.current.furthestDistance;
+        int furthestDistance = (int)Game.current.furthestDistance;
         // The threshold is 60% of the furthest distance. For example, a furthest distance of 500m
         // gives 300m. With no furthest distance it is 0, so there is never a penalty.
         this.minimumDistanceToAvoidEarlyDeathPenalty = Mathf.RoundToInt(percentageOfMaxDistance / 100.0f * furthestDistance);

@@ -3839,7 +3839,7 @@ public class Dialog : MonoBehaviour
             int quantity = TraitBonuses.SeagullCountFromSeagullRaft;
             // Hunger gained is the egg's restore value times the seagull count. Example: a restore
             // value of 10 with 3 seagulls gives +30.
-            int hungerGain = Inventory.instance.getItemData(ItemType.Egg).HungerRestored * quantity;
+            int hungerGain = (int)Inventory.instance.getItemData(ItemType.Egg).HungerRestored * quantity;
             msg = msg + string.Format("\n<color=blue>+{0} {1}</color>", hungerGain, LoadMessageStrings.GetKey("Hunger"));
 
             if (!isTestScene)

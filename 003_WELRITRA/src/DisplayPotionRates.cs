@@ -61,7 +61,7 @@ public class DisplayPotionRates : MonoBehaviour {
 
     public void ShowNextLevelRates() {
         // The same boxes show one level ahead, tinted green to mark it as a preview.
-        rates = PotionManager.GetPotionDropRates(levelsAboveCurrent: 1);
+        rates = PotionManager.GetPotionDropRates(tierOffset: 1);
         UpdatePercentages();
 
         foreach (var box in potionRateBoxes) {

@@ -327,7 +327,7 @@ public class DogPanel : EntityPanel
 			Rabbit rabbit = entity.GetComponent<Rabbit>();
 			rabbit.PlaySound();
 			RabbitManager.instance.RemoveRabbit(rabbit);
-			Inventory.instance.AddItem(ItemType.Rabbit);
+			Inventory.instance.AddItem(ItemType.Rabbit, 1);
 		}
 	}
 }

@@ -41,7 +41,7 @@ public class EnemyEntity : AirEntity
             // from the shooter's candidates.
             if (target == null || target.isDead)
             {
-                List<AirEntity> targets = shootEntity.GetTargetsToShootAt();
+                List<AirEntity> targets = shootEntity.GetTargetsToShootAt(true);
 
                 if (targets.Count > 0)
                     target = targets[Random.Range(0, targets.Count)];

@@ -68,14 +68,14 @@ public class Entity : MonoBehaviour
 		// Camera slot 12 is the zoomed follow camera. The slot must exist in Toolbox.vcams.
 		Toolbox.instance.vcams[12].m_Follow = base.transform;
 		Toolbox.instance.vcams[12].m_LookAt = base.transform;
-		Toolbox.instance.setCamera(12);
+		Toolbox.instance.setCamera(12, false);
 	}
 
 	public void FollowThisCharacterWithoutZoomIn()
 	{
 		Toolbox.instance.vcams[21].m_Follow = base.transform;
 		Toolbox.instance.vcams[21].m_LookAt = base.transform;
-		Toolbox.instance.setCamera(21, forceSetCam: false);
+		Toolbox.instance.setCamera(21, false);
 		CinemachineOrbitalTransposer cinemachineComponent = Toolbox.instance.vcams[21].GetCinemachineComponent<CinemachineOrbitalTransposer>();
 		if ((bool)cinemachineComponent)
 		{

@@ -232,7 +232,7 @@ public class ExpBar : MonoBehaviour
         Game.current.totalExp += amt;
         Game.current.totalExpLifetime += amt;
 
-		bar.increaseCurrValue(amt, updateText:false);
+		bar.increaseCurrValue(amt);
 		// Loops so one large gain can grant several levels.
 		while (Game.current.exp >= bar.maxValue)
 			LevelUp();

@@ -20,7 +20,7 @@ public class Fairfrozen : MonoBehaviour
         // starts from a single piece.
         Game.current.buildingSaveDatas = new BuildingSaveData[]{
             new BuildingSaveData(){
-                buildingType = (int)BuildingType.Bridge,
+                buildingType = BuildingType.Bridge,
                 xPos = 0,
                 yPosition = 0,
                 zPos = 0,

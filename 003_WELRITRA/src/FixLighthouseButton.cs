@@ -41,7 +41,7 @@ public class FixLighthouseButton : MonoBehaviour
             return;
         }
         lighthouse.fixLighthouse();
-        Toolbox.instance.boatManager.SpawnFirstSteelTrader();
+        Toolbox.instance.boatManager.SpawnFirstSteelTrader(false);
         // The camera switch and dialog wait half a second after the trader is spawned; the method
         // is looked up by name, so renaming it breaks the call.
         Invoke("ActivateTraderCameraCR", 0.5f);

@@ -113,12 +113,12 @@ public class GetSetUserData : MonoBehaviour
 		if (lastClickedImportExportButton != null)
 		{
 			Debug.LogError("NOT NULL");
-			lastClickedImportExportButton.TryToImportString(text, saveToLocalSavedGamesList: true);
+			lastClickedImportExportButton.TryToImportString(text);
 			lastClickedImportExportButton = null;
 		}
 		else if (addNextDownloadedSaveToLocalSavedGamesList)
 		{
-			CanvasGlobal.instance.savefileManager.downloadButton.TryToImportString(text, saveToLocalSavedGamesList: true);
+			CanvasGlobal.instance.savefileManager.downloadButton.TryToImportString(text);
 			addNextDownloadedSaveToLocalSavedGamesList = false;
 		}
 		else

@@ -98,8 +98,8 @@ public class GrantOfflineRewards : MonoBehaviour
         }
 
         // 3) Increment offline timers
-        Game.current.durationOfflineThisRun += diffSeconds;
-        Game.current.totalDurationOfflineThisAscension += diffSeconds;
+        Game.current.durationOfflineThisRun += (float)diffSeconds;
+        Game.current.totalDurationOfflineThisAscension += (float)diffSeconds;
         Game.current.totalOfflineDurationLifetime += diffSeconds;
 
         // 4) Dreamsand offline gains

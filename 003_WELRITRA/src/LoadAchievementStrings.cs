@@ -14,4 +14,14 @@ public class LoadAchievementStrings : LoadLocalizedStrings<LoadAchievementString
 	{
 		return instance.GetLocalizedString(key);
 	}
+
+	public static string GetAchievementName(int saveIndex)
+	{
+		return instance.GetLocalizedString($"achievementName{saveIndex:D3}");
+	}
+
+	public static string GetAchievementDescription(int saveIndex)
+	{
+		return instance.GetLocalizedString($"achievementDesc{saveIndex:D3}");
+	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Localization.Settings;
 
 public class LoadGeneralStrings : LoadLocalizedStrings<LoadGeneralStrings>
 {
@@ -17,6 +18,11 @@ public class LoadGeneralStrings : LoadLocalizedStrings<LoadGeneralStrings>
 			return key;
 		}
 		return localizedString;
+	}
+
+	public static UnityEngine.ResourceManagement.AsyncOperations.AsyncOperationHandle<string> GetKeyAsync(string key)
+	{
+		return LocalizationSettings.StringDatabase.GetLocalizedStringAsync(instance.stringTableCollectionName, key);
 	}
 
 	public static string GetAttributeName(AttributeType attributeType)

@@ -18,4 +18,9 @@ public class LoadJournalStrings : LoadLocalizedStrings<LoadJournalStrings>
 		}
 		return localizedString;
 	}
+
+	public static string GetJournalString(int index)
+	{
+		return GetKey($"journal{index:D3}");
+	}
 }

@@ -368,7 +368,7 @@ public class Monster : MonoBehaviour
         // Loot spawns half a unit up under the monster's parent, so it remains after the monster
         // is destroyed.
         Collectible col = ObjectPool.createObject("Collectible2D", transform.parent, transform.position + new Vector3(0, .5f, 0)).GetComponent<Collectible>();
-        col.SetItemType(reward.itemData, reward.amount);
+        col.SetItemType(reward.itemData, (int)reward.amount);
     }
 
     public void UponHit(Monster attacker)

@@ -75,7 +75,7 @@ public class MoonParty : MonoBehaviour
 				num2++;
 			}
 		}
-		Toolbox.instance.setCamera(8, resetPosition: true, smooth: false);
+		Toolbox.instance.setCamera(8, true);
 		CanvasGlobal.instance.letterbox.SetText(LoadMessageStrings.GetKey("Party_TextOverBottomBlackBar"));
 		// If no settlers were found, the no-settlers text replaces the party text set just above.
 		if (num2 == 0)

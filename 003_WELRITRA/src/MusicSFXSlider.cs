@@ -83,6 +83,14 @@ public class MusicSFXSlider : SettingSlider
         SaveChanges();
     }
 
+    /// <summary>
+    /// Applies the saved volume to the mixer again, e.g. after the audio device changed.
+    /// </summary>
+    public void ReapplyChanges()
+    {
+        ApplyChanges();
+    }
+
     void ApplyChanges()
     {
         float f = slider.value;

@@ -132,9 +132,9 @@ public class ObjectPool : MonoBehaviour
     /// <summary>
     /// Shows text at the mouse position.
     /// </summary>
-    public static void createText(string text)
+    public static GameObject createText(string text)
     {
-        createTextAtActualPosition(text, Input.mousePosition);
+        return createTextAtActualPosition(text, Input.mousePosition);
     }
 
     /// <summary>
@@ -157,9 +157,9 @@ public class ObjectPool : MonoBehaviour
     /// <summary>
     /// Shows text at a screen position on the pool's canvas.
     /// </summary>
-    public static void createTextAtActualPosition(string text, Vector3 screenPosition)
+    public static GameObject createTextAtActualPosition(string text, Vector3 screenPosition)
     {
-        instance.ShowText(text, instance.canvas.transform, screenPosition);
+        return instance.ShowText(text, instance.canvas.transform, screenPosition);
     }
 
     /// <summary>
@@ -188,7 +188,7 @@ public class ObjectPool : MonoBehaviour
         return text;
     }
 
-    private void ShowText(string text, Transform parent, Vector3 position)
+    private GameObject ShowText(string text, Transform parent, Vector3 position)
     {
         GameObject textObj = TakeFromPool(textPrefab.name);
         if (textObj == null)
@@ -209,6 +209,7 @@ public class ObjectPool : MonoBehaviour
             label.text = text;
         }
         StartCoroutine(PoolAfterCR(textObj, textDuration));
+        return textObj;
     }
 
     private IEnumerator PoolAfterCR(GameObject obj, float delay)

@@ -69,7 +69,7 @@ public class OnClickedNPC : MonoBehaviour
             }
             else
             {
-                PopupBox.instance.OpenPopup("Error: Trader null", okayText: "Okay");
+                PopupBox.instance.OpenPopup("Error: Trader null", btn0Text: "Okay");
             }
         }
         else if (npcType == NPCType.Wizard)

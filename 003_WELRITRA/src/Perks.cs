@@ -185,7 +185,7 @@ public class Perks : MonoBehaviour{
 		int timesLeveled = 0;
 		for(int x = 0 ; x < times ; x ++){
 			// Stops at the first level the player cannot afford, so a partial batch is possible.
-			if(!Inventory.instance.CheckIfEnoughItems(skill.cost,inheritModifiers: true)) break;
+			if(!Inventory.instance.CheckIfEnoughItems(skill.cost)) break;
 			timesLeveled ++;
 			skill.LevelUp();
 		}

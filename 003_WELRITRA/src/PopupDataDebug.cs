@@ -86,7 +86,7 @@ public class PopupDataDebug : MonoBehaviour
 	/// </summary>
 	void AddPopup(string body, string title = "", string btnText0 = "", string btnText1 = "", string btnText2 = "", string[] args = null)
 	{
-		PopupData popupData = new(popupDatas.Count);
+		PopupData popupData = new(popupDatas.Count, BtnOptions.PullDefaultValuesSheetTable);
 		popupData.body = body;
 		popupData.title = title;
 		popupData.btnText0 = btnText0;

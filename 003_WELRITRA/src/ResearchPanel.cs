@@ -381,7 +381,7 @@ public class ResearchPanel : MonoBehaviour
         else if (selectedResearchButton.data.researchType == ResearchType.Prelude && Inventory.instance.getItemCount(ItemType.Biodiesel) >= 2)
         {
             var amount = selectedResearchButton.data.finalCost;
-            PopupBox.instance.OpenPopup((int)LoadCouldNotFinishStrings.Type.T17, amount.ToString(), Item.GetNameAndSprite(ItemType.Biodiesel), Item.GetNameAndSprite(ItemType.Crude), BuildingManager.instance.GetBuildingData(BuildingType.Distiller).displayName);
+            PopupBox.instance.OpenPopup((int)LoadCouldNotFinishStrings.Type.T17, new string[] { amount.ToString(), Item.GetNameAndSprite(ItemType.Biodiesel), Item.GetNameAndSprite(ItemType.Crude), BuildingManager.instance.GetBuildingData(BuildingType.Distiller).displayName });
             success = false;
         }
 

@@ -305,7 +305,7 @@ public class RogueBoat : MonoBehaviour
             {
                 if (itemBefore.itemType == item.itemType)
                 {
-                    itemCountBefore = itemBefore.count;
+                    itemCountBefore = (int)itemBefore.count;
                     break;
                 }
             }

@@ -478,7 +478,7 @@ public static class SaveLoad
             }
             else
             {
-                settings = GetGameFromString<Settings>(ReadWriteTextFile.ReadString("Settings/Settings", childFolder: false, extension));
+                settings = GetGameFromString<Settings>(ReadWriteTextFile.ReadString("Settings/Settings", false, extension));
                 if (settings == null)
                 {
                     settings = new Settings();
@@ -487,7 +487,7 @@ public static class SaveLoad
                 {
                     settings.Initialize();
                 }
-                shortcutKeys = GetGameFromString<ShortcutKeys>(ReadWriteTextFile.ReadString("Settings/ShortcutKeys", childFolder: false, extension));
+                shortcutKeys = GetGameFromString<ShortcutKeys>(ReadWriteTextFile.ReadString("Settings/ShortcutKeys", false, extension));
                 if (shortcutKeys == null)
                 {
                     shortcutKeys = new ShortcutKeys();

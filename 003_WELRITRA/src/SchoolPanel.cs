@@ -394,7 +394,7 @@ public class SchoolPanel : MonoBehaviour
                     MessageScript.instance.DisplayMessageWithKey("can't learn any more traits.", selectedCharacter.displayName);
                 else if (selectedCharacter.HasPermTrait(selectedNewTraitToLearn.traitType))
                     MessageScript.instance.DisplayMessageWithKey("already has this trait.", selectedCharacter.displayName);
-                else if (bypassCosts ||  Inventory.instance.CheckIfEnoughItems(costs, deductItemsIfEnough: true))
+                else if (bypassCosts ||  Inventory.instance.CheckIfEnoughItems(costs))
                 {
                     MessageScript.instance.DisplayMessageWithKey("LearningNewTrait", selectedNewTraitToLearn.name);
                     selectedCharacter.learner.StartLearningTrait(selectedNewTraitToLearn);
@@ -409,7 +409,7 @@ public class SchoolPanel : MonoBehaviour
                 {
                     MessageScript.instance.DisplayMessageWithKey("This trait is obtained from equipment and cannot be leveled up or deleted.");
                 }
-                else if (bypassCosts || Inventory.instance.CheckIfEnoughItems(costs, deductItemsIfEnough: true))
+                else if (bypassCosts || Inventory.instance.CheckIfEnoughItems(costs))
                 {
                     selectedCharacter.learner.StartLearningTrait(selectedTrait);
                 }

@@ -687,7 +687,7 @@ public class SelectObjectScript : Singleton<SelectObjectScript>
 											bs.TryToRemoveInputResource (resource);
 										}
 									} else if (bs.isProducingSomething || bs.buildingType == BuildingType.Storage_Box) {
-										if (Toolbox.instance.infoPanel.tryToTakeOutResourcesFromBuilding (bs)) {
+										if (Toolbox.instance.infoPanel.tryToTakeOutResourcesFromBuilding (bs, false)) {
 											Game.current.timesUsedShortcutToCollectResources++;  
 										}
 									}

@@ -113,7 +113,7 @@ public class SnowManager : Singleton<SnowManager>
 		snowPS.gameObject.SetActive(isSnowing);
 		if (MusicPlayer.instance.isPlayingDefaultBGM || MusicPlayer.instance.getCurrentBGMindex() == 22)
 		{
-			Toolbox.instance.playDefaultMusic(forceIfAlreadyPlaying: true);
+			Toolbox.instance.playDefaultMusic();
 		}
 		// snowAmount can overshoot 1 or 0 by one frame's step, because it is not clamped.
 		while ((isSnowing && snowAmount < 1f) || (!isSnowing && snowAmount > 0f))

@@ -312,7 +312,7 @@ public class StoragePanel : MonoBehaviour
         {
             if (bs.currResources.Length > resourceIndexToSet)
             {
-                bs.TryToRemoveOutputResource(resourceIndexToSet);
+                bs.TryToRemoveOutputResource(resourceIndexToSet, false);
             }
             if (bs.data.buildingType == BuildingType.Storage_Box)
             {

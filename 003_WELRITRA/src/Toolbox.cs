@@ -323,9 +323,9 @@ public class Toolbox : MonoBehaviour {
 
 		player.character.LoadAppearance(true);
 
-		HUNGER_RESTORED_PER_MEAL = inventory.getItemData(ItemType.Meal).HungerRestored;
-		THIRST_RESTORED_PER_WATER = inventory.getItemData(ItemType.Fresh_Water3).ThirstRestored;
-		HAPPINESS_RESTORED_AT_HAPPYPLACES = inventory.getItemData(ItemType.Hope_Meal).happinessRestored;
+		HUNGER_RESTORED_PER_MEAL = (int)inventory.getItemData(ItemType.Meal).HungerRestored;
+		THIRST_RESTORED_PER_WATER = (int)inventory.getItemData(ItemType.Fresh_Water3).ThirstRestored;
+		HAPPINESS_RESTORED_AT_HAPPYPLACES = (int)inventory.getItemData(ItemType.Hope_Meal).happinessRestored;
 
 		// vcams 0, 5, 7 and 8 follow and look at the player. vcam 13, the first-person camera,
 		// only follows. vcam 0 also drives the orbit controller.

@@ -277,7 +277,7 @@ public class TradePanel : MonoBehaviour
                     {
                         if (item.itemType == sellTradeRows[i].itemData.itemType)
                         {
-                            sellTradeRows[i].SetBuyAmount(item.count);
+                            sellTradeRows[i].SetBuyAmount((int)item.count);
                         }
                     }
                 }

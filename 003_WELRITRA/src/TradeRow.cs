@@ -126,7 +126,7 @@ public class TradeRow : MonoBehaviour {
 		buyAmt = Mathf.Clamp(buyAmt, 0, quantity);
 		inputField.text = buyAmt.ToString();
 
-		quantity = item.count;
+		quantity = (int)item.count;
 		quantityText.text = quantity.ToString() ?? "";
 
 		minusBtn.gameObject.SetActive(buyAmt > 0);

@@ -121,7 +121,7 @@ public class Wizard : MonoBehaviourPun
 					skill.elapsed = 0f;
 					Game.current.wizardSkillStacks[skill.saveIndex]++;
 				}
-				if (skill.autocast && skill.CheckIfCanCast(checkInteractedWith: false))
+				if (skill.autocast && skill.CheckIfCanCast())
 				{
 					Cast(skill);
 				}

@@ -35,6 +35,11 @@ namespace UnityEngine.UI
 
         // As in the engine: an enabled CanvasGroup above that is not interactable blocks the
         // control, up to the first group that ignores its parents.
+        // Selecting only matters for keyboard navigation and focus, which nothing here draws.
+        public virtual void Select()
+        {
+        }
+
         public virtual bool IsInteractable()
         {
             if (!m_Interactable) return false;
