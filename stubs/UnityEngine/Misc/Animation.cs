@@ -9,7 +9,7 @@ namespace UnityEngine
 
     public partial struct AnimatorStateInfo
     {
-        public float normalizedTime { get; set; }
+        public float normalizedTime { get; internal set; }
     }
 
     public partial class Animator : Behaviour

@@ -130,9 +130,9 @@ namespace UnityEngine
         public Texture2D texture;
         public Rect rect;
         public Rect textureRect;
-        public float pixelsPerUnit = 100f;
+        const float PixelsPerUnit = 100f;
 
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f));
+        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / PixelsPerUnit, rect.height / PixelsPerUnit, 0f));
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {

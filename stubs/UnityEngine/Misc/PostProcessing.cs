@@ -6,8 +6,6 @@ namespace UnityEngine.Rendering.PostProcessing
     public partial class ParameterOverride<T>
     {
         public T value;
-
-        public static implicit operator T(ParameterOverride<T> prop) => prop.value;
     }
 
     public sealed partial class FloatParameter : ParameterOverride<float>
@@ -44,7 +42,7 @@ namespace UnityEngine.Rendering.PostProcessing
                     return true;
                 }
             }
-            outSetting = (T)System.Activator.CreateInstance(typeof(T));
+            outSetting = (T)CreateInstance(typeof(T));
             settings.Add(outSetting);
             return true;
         }
@@ -54,18 +52,13 @@ namespace UnityEngine.Rendering.PostProcessing
     {
         PostProcessProfile internalProfile;
 
-        public PostProcessProfile sharedProfile;
         public float weight = 1f;
 
         public PostProcessProfile profile
         {
             get
             {
-                if (internalProfile == null)
-                {
-                    internalProfile = new PostProcessProfile();
-                    if (sharedProfile != null) internalProfile.settings.AddRange(sharedProfile.settings);
-                }
+                if (internalProfile == null) internalProfile = ScriptableObject.CreateInstance<PostProcessProfile>();
                 return internalProfile;
             }
             set => internalProfile = value;

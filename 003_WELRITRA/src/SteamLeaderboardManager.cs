@@ -1,5 +1,5 @@
-// Stand-in for the Steam leaderboard helper script: Steam is never initialised, so no leaderboard is found or
-// updated (see README).
+// The game's Steam leaderboard helper. Steam is never initialised here (see README), so no leaderboard is found
+// or updated.
 using Steamworks;
 
 public static partial class SteamLeaderboardManager
