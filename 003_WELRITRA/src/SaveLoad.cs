@@ -598,7 +598,7 @@ public static class SaveLoad
         {
             if (filePath.EndsWith(extension))
             {
-                string fileNameNoExtension = filePath.Replace(ReadWriteTextFile.saveFilePath, "").Replace("\\", "").Replace(extension, "");
+                string fileNameNoExtension = filePath.Replace(ReadWriteTextFile.saveFilePath, "").Replace("\\", "").Replace("/", "").Replace(extension, "");
 
                 // Skip autosaves in editor mode
                 if (showAutosaveLogs && fileNameNoExtension.Contains("Autosave"))

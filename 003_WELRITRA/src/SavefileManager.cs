@@ -342,7 +342,7 @@ public class SavefileManager : MonoBehaviour
                 Game g = Game.current.Clone();
 
                 SaveLoad.setCurrentGame();
-                success = ReadWriteTextFile.WriteString(savefileName, SaveLoad.getSaveFileStringEncrypted(g), "", ".hvd");
+                success = ReadWriteTextFile.WriteString(savefileName, SaveLoad.getSaveFileStringEncrypted(g));
 
                 JsonManager.SaveGameToJson(g);
 

@@ -18,7 +18,9 @@ namespace UnityEngine.Localization.Tables
         public StringTableEntry GetEntry(string key)
         {
             StringTableEntry entry;
-            return key != null && m_Entries.TryGetValue(key, out entry) ? entry : null;
+            if (key == null) return null;
+            // No table here holds the game's strings (PLAN.md): an entry that is missing reads as its key.
+            return m_Entries.TryGetValue(key, out entry) ? entry : new StringTableEntry(key, key);
         }
 
         // Entries are kept by key only, so an id reference finds none.

@@ -1,0 +1,421 @@
+// The start's scenes: the root objects of each scene on the way into a new game, made with the game's own classes (see README).
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// What the engine's scene files would hold: SceneManager.LoadScene calls Build with the scene's
+/// name. Tests build their scenes through the same calls.
+/// </summary>
+public static class SceneBuilders
+{
+    public static readonly List<string> BuildSettings = new List<string>
+    {
+        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE
+    };
+
+    static GameData gameData;
+    static List<ItemData> items;
+    static List<BuildingData> buildings;
+    static List<ResearchData> research;
+    static EnterPlayModeData enterPlayModeData;
+    static GameObject[] oneTimePrefabs;
+
+    /// <summary>Plays the engine's part: the build's scene list, and a builder for each scene.</summary>
+    public static void Install()
+    {
+        SceneManager.scenesInBuildSettings = BuildSettings;
+        SceneManager.sceneBuilder = Build;
+        if (gameData == null)
+        {
+            gameData = SceneKit.Load<GameData>("GameData");
+            enterPlayModeData = SceneKit.Load<EnterPlayModeData>("EnterPlayModeData");
+            SceneKit.Art(SceneKit.Load<PlayerSkinData>("PlayerSkinData"), 12);
+            items = SceneKit.LoadAll<ItemData>("Items");
+            buildings = SceneKit.LoadAll<BuildingData>("Buildings");
+            research = SceneKit.LoadAll<ResearchData>("Research");
+            SceneKit.LoadAll<RecipeData>("Recipes");
+            SceneKit.LinkAll();
+            items.ForEach(i => SceneKit.Art(i));
+            research.ForEach(r => SceneKit.Art(r));
+            foreach (BuildingData b in buildings) SceneKit.Art(b).prefab = BuildingPrefab(b);
+            oneTimePrefabs = new[] { CanvasGlobalPrefab(), AudioPrefab(), ManagersPrefab() };
+        }
+    }
+
+    public static void Build(string name)
+    {
+        switch (name)
+        {
+            case Scenes.MAINMENU_SCENE: MainMenuScene(); break;
+            case Scenes.CUTSCENE: CutsceneScene(); break;
+            case Scenes.LOADING_SCENE: LoadingScene(); break;
+            case Scenes.GAME_SCENE: GameScene(); break;
+            default: Debug.LogError("The start has no scene named " + name); break;
+        }
+    }
+
+    // ---- one-time prefabs (Main spawns them once and keeps them across scenes) ----
+
+    static GameObject CanvasGlobalPrefab()
+    {
+        var k = new SceneKit(isPrefab: true);
+        GameObject root = k.Root("CanvasGlobal");
+        k.Add<Canvas>(root);
+        CanvasGlobal cg = k.Add<CanvasGlobal>(root);
+        k.New<CanvasManager>("CanvasManager", root);
+        SettingsPanel settings = k.New<SettingsPanel>("SettingsPanel", root, active: false);
+        settings.initializeSettings = k.New<InitializeSettings>("InitializeSettings", settings.gameObject);
+        settings.uiScaleSlider = k.New<Slider>("UiScaleSlider", settings.initializeSettings.gameObject);
+        k.Add<SettingSlider>(settings.uiScaleSlider.gameObject).settingType = SettingType.UiScale;
+        SavefileManager files = k.New<SavefileManager>("SavefileManager", root, active: false);
+        files.savefileBtnPrefab = SavefileButtonPrefab();
+        k.New<SaveIcon>("SaveIcon", root);
+        PopupBox popup = k.New<PopupBox>("PopupBox", root);
+        popup.popupGroup = k.Go("Popup", popup.gameObject, active: false);
+        GameObject buttons = k.Go("Buttons", popup.gameObject);
+        k.Add<Animator>(buttons);
+        popup.button0 = k.Button("Button0", buttons);
+        popup.button1 = k.Button("Button1", buttons);
+        popup.button2 = k.Button("Button2", buttons);
+        cg.dialog = k.Go("Dialog", root, active: false);
+        k.Add<Dialog>(cg.dialog);
+        k.New<Letterbox>("Letterbox", root);
+        k.Add<MessageScript>(k.New<CanvasGroup>("MessageScript", root).gameObject);
+        k.Wake();
+        return root;
+    }
+
+    /// <summary>
+    /// A character as the spawners instantiate it: the character with its rig and avatar models, and
+    /// for the player its skin, traits and controls.
+    /// </summary>
+    static GameObject CharacterPrefab(string name, bool isMale, bool isPlayer)
+    {
+        var k = new SceneKit(isPrefab: true);
+        GameObject root = k.Root(name);
+        k.Add<Animator>(root);
+        k.Add<Rigidbody>(root);
+        Character c = k.Add<Character>(root);
+        c.isMale = isMale;
+        c.isPlayer = isPlayer;
+        k.Own(c, "accessoryManager", "carryItem", "traitEffects", "aiCharacterControl");
+        RigController rig = k.Add<RigController>(root);
+        int n = System.Enum.GetValues(typeof(AvatarType)).Length - 1;
+        rig.avatars = new Avatar[n];
+        rig.characterObjs = new GameObject[n];
+        rig.weapons = new Weapons[n];
+        rig.headAccessories = new HeadAccessories[n];
+        rig.itemBoxes = new ItemBox[n];
+        for (int i = 0; i < n; i++)
+        {
+            rig.characterObjs[i] = k.Go(((AvatarType)i).ToString(), root);
+            rig.headAccessories[i] = k.Add<HeadAccessories>(rig.characterObjs[i]);
+        }
+        c.accessoryManager.headAccessories = rig.headAccessories[isMale ? 0 : 1];
+        rig.polyperfect = k.Go("Models", rig.characterObjs[(int)AvatarType.PolyperfectAvatar]).transform;
+        k.New<SkinnedMeshRenderer>("Model", rig.polyperfect.gameObject);
+        rig.skinColorMats = rig.skinColorMatsMale = rig.skinColorMatsFemale = new[] { new Material((Shader)null) };
+        if (isPlayer)
+        {
+            c.photonView = k.Add<Photon.Pun.PhotonView>(root);
+            PlayerScript ps = k.Add<PlayerScript>(root);
+            ps.character = c;
+            k.Add<PlayerManager>(root).playerScript = ps;
+            c.playerSkin = k.New<PlayerSkin>("Skin", rig.characterObjs[isMale ? 0 : 1]);
+            c.playerSkin.isMale = isMale;
+            c.playerSkin.skin = k.New<SkinnedMeshRenderer>("Body", c.playerSkin.gameObject);
+            c.playerSkin.skin.sharedMaterials = new[] { new Material((Shader)null), new Material((Shader)null) };
+            k.New<Light>("Light", root);
+        }
+        else
+        {
+            k.Add<Person>(root);
+        }
+        k.Wake();
+        return root;
+    }
+
+    /// <summary>A building as BuildingManager.Build instantiates it: the script, its model and its collider.</summary>
+    static GameObject BuildingPrefab(BuildingData data)
+    {
+        var k = new SceneKit(isPrefab: true);
+        GameObject root = k.Root(data.name);
+        BuildingScript bs = k.Add<BuildingScript>(root);
+        bs.data = data;
+        k.Slots(bs, "buildingObj");
+        k.Add<BoxCollider>(bs.buildingObj.gameObject);
+        k.Add<PopupScript>(root);
+        k.New<BuildingStatusIcon>("StatusIcon", root);
+        k.Wake();
+        return root;
+    }
+
+    static readonly Dictionary<CharacterType, Parrot> parrots = new Dictionary<CharacterType, Parrot>();
+
+    /// <summary>A bird (or drone, fish, wisp) as its manager spawns it.</summary>
+    static Parrot ParrotPrefab(CharacterType kind)
+    {
+        if (parrots.TryGetValue(kind, out Parrot p)) return p;
+        var k = new SceneKit(isPrefab: true);
+        p = k.Add<Parrot>(k.Root(kind.ToString()));
+        p.characterType = kind;
+        k.Wake();
+        return parrots[kind] = p;
+    }
+
+    /// <summary>A save file's button in the save/load panel.</summary>
+    static GameObject SavefileButtonPrefab()
+    {
+        var k = new SceneKit(isPrefab: true);
+        GameObject root = k.Root("SavefileButton");
+        k.Add<Button>(root);
+        k.Own(k.Add<SavefileButton>(root), "doubleClick");
+        k.Wake();
+        return root;
+    }
+
+    static GameObject AudioPrefab()
+    {
+        var k = new SceneKit(isPrefab: true);
+        GameObject root = k.Root("Audio");
+        k.Add<AudioSource>(root);
+        k.Add<MusicPlayer>(root);
+        AudioPlayer player = k.Add<AudioPlayer>(root);
+        player.audioClips = new AudioClip[64];
+        for (int i = 0; i < player.audioClips.Length; i++) player.audioClips[i] = new AudioClip { name = "Sound" + i };
+        k.Wake();
+        return root;
+    }
+
+    /// <summary>The trait manager and the string table loaders of every table.</summary>
+    static GameObject ManagersPrefab()
+    {
+        var k = new SceneKit(isPrefab: true);
+        GameObject root = k.Root("Managers");
+        k.Add<TraitManager>(root);
+        foreach (System.Type t in typeof(Main).Assembly.GetTypes())
+            if (!t.IsAbstract && t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(LoadLocalizedStrings<>))
+                k.Add(root, t);
+        k.Wake();
+        return root;
+    }
+
+    // ---- scenes ----
+
+    static Camera mainCamera;
+
+    static Main AddMain(SceneKit k)
+    {
+        Main main = k.Add<Main>(k.Root("Main"));
+        main.gameData = gameData;
+        main.enterPlayModeData = enterPlayModeData;
+        main.oneTimePrefabs = oneTimePrefabs;
+        k.Add<UnityEngine.EventSystems.EventSystem>(k.Root("EventSystem"));
+        GameObject cam = k.Root("Main Camera");
+        cam.tag = "MainCamera";
+        mainCamera = k.Add<Camera>(cam);
+        return main;
+    }
+
+    static GameObject malePerson, femalePerson;
+
+    static void MainMenuScene()
+    {
+        var k = new SceneKit();
+        AddMain(k);
+        GameObject canvas = k.Root("Canvas");
+        k.Add<Canvas>(canvas);
+        MainMenu menu = k.Add<MainMenu>(k.Root("MainMenu"));
+        menu.playButton = k.New<PlayButton>("PlayButton", canvas);
+        menu.playButton.button = k.Add<Button>(menu.playButton.gameObject);
+        menu.canvasCredits = k.Go("CanvasCredits", canvas, active: false);
+
+        CharacterSelection cs = k.New<CharacterSelection>("CharacterSelection", canvas, active: false);
+        k.Slots(cs, "playerInputField", "sandboxUI", "outfitSelection", "colorButtonsSkin", "colorButtonsCloth", "colorButtonsEye",
+            "colorButtonsMouth", "colorButtonsHairColor", "colorButtonsHairType");
+        menu.characterSelection = cs;
+        // The name field keeps the typed name in PlayerPrefs, where the confirm step reads it.
+        k.Add<Com.LormeNex.MyGame.PlayerNameInputField>(cs.playerInputField.gameObject);
+        k.Slots(cs.sandboxUI, "tabButtons");
+        k.Add<TabButton>(k.Button("Tab0", cs.sandboxUI.tabButtons.gameObject).gameObject);
+
+        PersonSpawner spawner = menu.personSpawner = k.New<PersonSpawner>("PersonSpawner", menu.gameObject);
+        if (malePerson == null)
+        {
+            malePerson = CharacterPrefab("Male", true, false);
+            femalePerson = CharacterPrefab("Female", false, false);
+        }
+        spawner.malePrefab = malePerson;
+        spawner.femalePrefab = femalePerson;
+
+        ContinueLatestSaveButton cont = k.New<ContinueLatestSaveButton>("ContinueLatestSaveButton", canvas);
+        cont.button = k.Add<Button>(cont.gameObject);
+        k.Wake();
+    }
+
+    static GameObject playerMale, playerFemale;
+
+    static void PlayerPrefabs()
+    {
+        if (playerMale != null) return;
+        playerMale = CharacterPrefab("PlayerMale", true, true);
+        playerFemale = CharacterPrefab("PlayerFemale", false, true);
+    }
+
+    static void CutsceneScene()
+    {
+        var k = new SceneKit();
+        AddMain(k);
+        PlayerPrefabs();
+        GameObject canvas = k.Root("Canvas");
+        k.Add<Canvas>(canvas);
+        Cutscene cutscene = k.Add<Cutscene>(k.Root("Cutscene"));
+        k.Add<AudioSource>(cutscene.gameObject);
+        cutscene.playerMalePrefab = playerMale;
+        cutscene.playerFemalePrefab = playerFemale;
+        cutscene.text = k.Add<AnimatedTextTMP>(k.New<TMPro.TextMeshProUGUI>("Subtitle", canvas).gameObject);
+        cutscene.sun = k.New<MoveScript>("Sun", cutscene.gameObject);
+        cutscene.sun.enabled = false;
+        const int shots = 7;
+        cutscene.playerPos = new Transform[shots];
+        cutscene.vcams = new Cinemachine.CinemachineVirtualCamera[shots];
+        cutscene.audioClips = new AudioClip[shots];
+        for (int i = 0; i < shots; i++)
+        {
+            cutscene.playerPos[i] = k.Go("PlayerPos" + i, cutscene.gameObject).transform;
+            cutscene.vcams[i] = k.New<Cinemachine.CinemachineVirtualCamera>("Vcam" + i, cutscene.gameObject);
+        }
+        k.Wake();
+    }
+
+    static void LoadingScene()
+    {
+        var k = new SceneKit();
+        LoadingScene loading = k.Add<LoadingScene>(k.Root("LoadingScene"));
+        loading.sceneToLoad.ScenePath = "Assets/Scenes/" + Scenes.GAME_SCENE + ".unity";
+        k.Wake();
+    }
+
+    static void GameScene()
+    {
+        var k = new SceneKit();
+        AddMain(k);
+        PlayerPrefabs();
+        GameObject canvas = k.Root("Canvas");
+        k.Add<Canvas>(canvas);
+
+        // The grid cells are collected in BuildingManager.Awake, before Toolbox.Awake builds on them.
+        BuildingManager bm = k.Add<BuildingManager>(k.Root("BuildingManager"));
+        bm.buildingDatas = buildings.ToArray();
+        k.Slots(bm, "buildMode", "gridGroups");
+        k.Own(bm, "buildingListCache");
+        k.New<GridButton>("Grid (0)", bm.gridGroups).transform.position = Game.positionOfFirstOrePatch;
+        k.Slots(bm.buildMode, "wireframeBoxRed", "wireframeBoxGreen");
+        k.Go("Arrow", bm.buildMode.wireframeBoxRed.gameObject);
+        k.Go("Arrow", bm.buildMode.wireframeBoxGreen.gameObject);
+
+        Toolbox tb = k.Add<Toolbox>(k.Root("Toolbox"));
+        tb.buildingManager = bm;
+        tb.camera = mainCamera;
+        k.Add<cakeslice.OutlineEffect>(mainCamera.gameObject);
+        k.Slots(tb, "objectPool", "uiManager", "inventory", "islandManager", "buffManager", "notificationManager", "speakManager",
+            "researchManager", "resourceManager", "jobManager", "boatyard", "storyObjects", "photonManager", "!infoPanel", "air",
+            "landingPadManager", "birdManager", "fairfrozen", "navMeshManager", "navMeshManagerUnderwater", "characterManager",
+            "underwater", "houseManager", "sun", "mouseOrbitImproved", "snowManager", "dayNightManager", "selectObjectScript",
+            "placeObjects", "inputFieldManager", "objectivesManager", "seedPanelContainer", "buildPierButton", "vcamsGroup",
+            "buildingPriorities", "aiManager", "buildingInteriors");
+        tb.inventory.isSingleton = true;
+        tb.inventory.itemDatas = items.ToArray();
+        tb.inventoryBonuses = k.Add<InventoryBonuses>(tb.inventory.gameObject);
+        tb.researchManager.datas = research.ToArray();
+        tb.photonManager.playerMalePrefab = playerMale;
+        tb.photonManager.playerFemalePrefab = playerFemale;
+        k.Slots(tb.buffManager, "runeManager", "buffDisplay");
+        k.Slots(tb.underwater, "botManager");
+        k.Slots(tb.dayNightManager, "rainParticleSystemComponent");
+        k.Slots(tb.placeObjects, "!cafeCanvas");
+        k.Add<Button>(tb.buildPierButton.gameObject);
+        k.Add<DoveManager>(k.Root("DoveManager"));
+        k.Add<MultiplayerEvents>(k.Root("MultiplayerEvents"));
+        var birdManagers = new List<ParrotManager>();
+        foreach (var (type, kind) in new[] { (typeof(DroneManager), CharacterType.Drone), (typeof(SeagullManager), CharacterType.Seagull),
+            (typeof(ClownfishManager), CharacterType.Clownfish), (typeof(KewiManager), CharacterType.Kewi), (typeof(WispManager), CharacterType.Wisp) })
+        {
+            var pm = (ParrotManager)k.Add(k.Go(type.Name, tb.birdManager.gameObject), type);
+            pm.prefabToSpawn = ParrotPrefab(kind);
+            birdManagers.Add(pm);
+        }
+        tb.birdManager.parrotManagers = birdManagers.ToArray();
+
+        // World: sun, cameras, the air engine, the player's boat and the story objects.
+        tb.sun.name = "Sun";
+        k.Add<Light>(tb.sun.gameObject);
+        k.Add<Animator>(tb.sun.gameObject);
+        for (int i = 0; i < 14; i++) k.New<Cinemachine.CinemachineVirtualCamera>("Vcam" + i, tb.vcamsGroup.gameObject);
+        tb.mouseOrbitImproved.profile = ScriptableObject.CreateInstance<UnityEngine.Rendering.PostProcessing.PostProcessProfile>();
+        tb.air.airBuildings = tb.air.airGridGroup = tb.air.transform;
+        k.Slots(tb.air, "!airEngineBuilding");
+        tb.air.airEngineBuilding.data = buildings.Find(b => b.buildingType == BuildingType.Air_Engine);
+        tb.playerBoat = k.New<PlayerBoat>("PlayerBoat", k.Go("Boats", k.Root("World")));
+        k.Own(tb.playerBoat, "aiCharacterControl");
+        k.Slots(tb.playerBoat, "rotateScript");
+        k.Slots(tb.storyObjects, "!boatyard");
+
+        // UI: chat and log, info panel, resource bars, objectives, settlement stats, building buttons.
+        tb.inputFieldManager.canvases = new[] { canvas.GetComponent<Canvas>(), null };
+        k.Slots(tb.uiManager, "chat", "logbook", "stopFlyingBirdButton");
+        Chat chat = tb.uiManager.chat;
+        chat.enableInSinglePlayer = true;
+        chat.chatGroup = k.Ui("ChatGroup", chat.gameObject).transform;
+        k.Add<VerticalLayoutGroupCustom>(chat.chatGroup.gameObject);
+        k.New<TMPro.TextMeshProUGUI>("Text", k.Add<ChatPanel>(k.Ui("ChatPanel", chat.chatGroup.gameObject)).gameObject);
+        GameObject chatSettings = k.Slots(chat, "chatSettings");
+        k.Button("AllOff", chatSettings);
+        k.Button("AllOn", chatSettings);
+        LogEntry log = k.New<LogEntry>("LogEntry", k.Slots(tb.uiManager.logbook, "logGroup"));
+        int kinds = System.Enum.GetValues(typeof(Chat.MessageType)).Length;
+        log.sprites = new Sprite[kinds];
+        log.messageBgColors = new Color[kinds];
+        k.Add<Button>(k.Slots(tb.uiManager, "timeButton"));
+
+        k.Slots(tb.infoPanel, "buildingOptions", "droneKitButton", "addPipeButton", "inputItemSlots");
+        k.Slots(tb.infoPanel.buildingOptions, "sliderPopupScript");
+        k.Add<RestPanel>(k.Button("RestPanel", k.Go("RestPanels", tb.infoPanel.gameObject)).gameObject);
+        tb.infoPanel.buildingOptions.defaultBools = new List<bool>();
+        for (int i = 0; i < 6; i++)
+        {
+            GameObject option = k.Go("Option (" + i + ")", tb.infoPanel.buildingOptions.gameObject);
+            k.Add<Toggle>(option);
+            k.Add<PopupScript>(option);
+            k.Add<BuildingOption>(option);
+            tb.infoPanel.buildingOptions.defaultBools.Add(true);
+        }
+
+        GameObject resources = k.Go("Resources", tb.resourceManager.gameObject);
+        tb.resourceManager.resources = resources.transform;
+        foreach (ResourceType r in System.Enum.GetValues(typeof(ResourceType)))
+            if (r != ResourceType.None) k.Slots(k.New<ResourceBar>("Resource (" + (int)r + ")", resources), "barScript", "popupScript");
+
+        k.Slots(tb.objectivesManager, "objectivesOverviewPanel");
+        k.Slots(k.New<ObjectivesPanel>("ObjectivesPanel", tb.objectivesManager.objectivesOverviewPanel), "popupScript");
+
+        SettlementStats stats = k.New<SettlementStats>("SettlementStats", canvas);
+        stats.settlementFoodWaterIndicators = new SettlementFoodWaterIndicator[3];
+        for (int i = 0; i < 3; i++) stats.settlementFoodWaterIndicators[i] = k.New<SettlementFoodWaterIndicator>("Indicator (" + i + ")", stats.gameObject);
+
+        BuildingButtons buttons = bm.buildingButtons = k.New<BuildingButtons>("BuildingButtons", canvas);
+        buttons.buildingButtonsGroup = k.Go("BuildingButtonsGroup", buttons.gameObject);
+        buttons.buildingButtons = new BuildingButton[9];
+        for (int i = 0; i < 9; i++)
+        {
+            buttons.buildingButtons[i] = k.Add<BuildingButton>(k.Go("BuildingButton (" + i + ")", buttons.buildingButtonsGroup, active: false));
+            buttons.buildingButtons[i].button = k.Add<Button>(buttons.buildingButtons[i].gameObject);
+        }
+
+        UnderwaterUI underwaterUI = k.Slots(tb.underwater, "underwaterUI").GetComponent<UnderwaterUI>();
+        k.New<TMPro.TextMeshProUGUI>("Text", k.Slots(underwaterUI, "lowPowerWarningSign"));
+        k.Wake();
+    }
+}
