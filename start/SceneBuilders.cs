@@ -144,7 +144,7 @@ public static class SceneBuilders
         GameObject root = k.Root(data.name);
         BuildingScript bs = k.Add<BuildingScript>(root);
         bs.data = data;
-        k.Slots(bs, "buildingObj");
+        k.Slots(bs, "buildingObj", "buildingUpgradeVisuals");
         k.Add<BoxCollider>(bs.buildingObj.gameObject);
         k.Add<PopupScript>(root);
         k.New<BuildingStatusIcon>("StatusIcon", root);
@@ -163,6 +163,30 @@ public static class SceneBuilders
         p.characterType = kind;
         k.Wake();
         return parrots[kind] = p;
+    }
+
+    static ResearchPanel researchPanel;
+
+    /// <summary>The research panel as its container instantiates it: a button for each research entry.</summary>
+    static ResearchPanel ResearchPanelPrefab()
+    {
+        if (researchPanel != null) return researchPanel;
+        var k = new SceneKit(isPrefab: true);
+        GameObject root = k.Root("ResearchPanel");
+        researchPanel = k.Add<ResearchPanel>(root);
+        k.Add<DisplayCosts>(root);
+        k.Slots(researchPanel, "researchBar", "startReseachButton", "helpButton");
+        k.Add<PopupScript>(researchPanel.startReseachButton.gameObject);
+        k.Add<PopupScript>(researchPanel.helpButton.gameObject);
+        researchPanel.researchButtons = research.ConvertAll(r =>
+        {
+            ResearchButton rb = k.New<ResearchButton>(r.name, root);
+            k.Add<RectTransform>(rb.gameObject);
+            rb.data = r;
+            return rb;
+        }).ToArray();
+        k.Wake();
+        return researchPanel;
     }
 
     /// <summary>A save file's button in the save/load panel.</summary>
@@ -312,6 +336,10 @@ public static class SceneBuilders
         k.Slots(bm, "buildMode", "gridGroups");
         k.Own(bm, "buildingListCache");
         k.New<GridButton>("Grid (0)", bm.gridGroups).transform.position = Game.positionOfFirstOrePatch;
+        // A free seabed cell beside it (underwater cells need no deck).
+        GridButton seabed = k.New<GridButton>("Grid (1)", bm.gridGroups);
+        seabed.transform.position = Game.positionOfFirstOrePatch + Vector3.right;
+        seabed.requiresDeck = false;
         k.Slots(bm.buildMode, "wireframeBoxRed", "wireframeBoxGreen");
         k.Go("Arrow", bm.buildMode.wireframeBoxRed.gameObject);
         k.Go("Arrow", bm.buildMode.wireframeBoxGreen.gameObject);
@@ -330,6 +358,10 @@ public static class SceneBuilders
         tb.inventory.itemDatas = items.ToArray();
         tb.inventoryBonuses = k.Add<InventoryBonuses>(tb.inventory.gameObject);
         tb.researchManager.datas = research.ToArray();
+        k.Slots(tb.researchManager, "researchNotification");
+        k.Add<PopupScript>(k.Slots(tb.researchManager.researchNotification, "!notification0"));
+        tb.researchPanelContainer = k.New<ResearchPanelContainer>("ResearchPanelContainer", canvas);
+        tb.researchPanelContainer.researchPanelPrefab = ResearchPanelPrefab();
         tb.photonManager.playerMalePrefab = playerMale;
         tb.photonManager.playerFemalePrefab = playerFemale;
         k.Slots(tb.buffManager, "runeManager", "buffDisplay");
@@ -356,6 +388,8 @@ public static class SceneBuilders
         for (int i = 0; i < 14; i++) k.New<Cinemachine.CinemachineVirtualCamera>("Vcam" + i, tb.vcamsGroup.gameObject);
         tb.mouseOrbitImproved.profile = ScriptableObject.CreateInstance<UnityEngine.Rendering.PostProcessing.PostProcessProfile>();
         tb.air.airBuildings = tb.air.airGridGroup = tb.air.transform;
+        // The air base sits under the object whose animator plays its sink animation.
+        tb.air.transform.SetParent(k.Add<Animator>(k.Go("AirBase", tb.gameObject)).transform, false);
         k.Slots(tb.air, "!airEngineBuilding");
         tb.air.airEngineBuilding.data = buildings.Find(b => b.buildingType == BuildingType.Air_Engine);
         tb.playerBoat = k.New<PlayerBoat>("PlayerBoat", k.Go("Boats", k.Root("World")));

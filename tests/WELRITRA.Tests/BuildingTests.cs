@@ -1,0 +1,92 @@
+// Tests of building in the game scene: the player places a building, pays for it, and the rules placing rests on.
+using UnityEngine;
+using Xunit;
+using Loop = UnityEngine.PlayerLoop.PlayerLoop;
+
+public class BuildingTests
+{
+    // The free seabed cell of the start's game scene (underwater cells need no deck).
+    static readonly Vector3 freeCell = Game.positionOfFirstOrePatch + Vector3.right;
+
+    static BuildingManager StartGame(Game game)
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, game, 30);
+        TestScenes.AssertNoException();
+        return BuildingManager.instance;
+    }
+
+    /// <summary>What the building button does: picks the building and enters building mode; then a click on a cell.</summary>
+    static bool PlaceBuilding(BuildingManager bm, BuildingType type, Vector3 cell)
+    {
+        bm.buildingToBuild = bm.GetBuildingData(type);
+        bm.enterBuildingMode();
+        return bm.tryToBuildSelectedBuildingHere(cell);
+    }
+
+    static int Wood => Inventory.instance.getItemCount(ItemType.Wood);
+
+    [Fact]
+    public void PlacedBuildingIsPaidForAndStandsOnItsCell()
+    {
+        BuildingManager bm = StartGame(null);
+        Inventory.instance.AddItem(ItemType.Wood, 15, false);
+
+        Assert.True(PlaceBuilding(bm, BuildingType.Storage_Box, freeCell));
+        Loop.RunFrames(2);
+
+        Assert.Equal(5, Wood);
+        BuildingScript box = bm.buildings.Find(b => b.buildingType == BuildingType.Storage_Box);
+        Assert.NotNull(box);
+        Assert.Same(box, bm.GetBuildingAtPositionImproved(freeCell));
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void NotEnoughOfOneCostRefusesAndTakesNothing()
+    {
+        // The distiller costs wood and potatoes; the player has the wood but no potatoes.
+        BuildingManager bm = StartGame(null);
+        Inventory.instance.AddItem(ItemType.Wood, 10, false);
+        int count = bm.buildings.Count;
+
+        Assert.False(PlaceBuilding(bm, BuildingType.Distiller, freeCell));
+
+        Assert.Equal(10, Wood);
+        Assert.Equal(count, bm.buildings.Count);
+        Assert.Null(bm.GetBuildingAtPositionImproved(freeCell));
+    }
+
+    [Fact]
+    public void OccupiedCellIsRefused()
+    {
+        BuildingManager bm = StartGame(null);
+        Inventory.instance.AddItem(ItemType.Wood, 20, false);
+        Assert.True(PlaceBuilding(bm, BuildingType.Storage_Box, freeCell));
+        int count = bm.buildings.Count;
+
+        Assert.False(PlaceBuilding(bm, BuildingType.Mattress, freeCell));
+
+        Assert.Equal(10, Wood);
+        Assert.Equal(count, bm.buildings.Count);
+        Assert.Equal(BuildingType.Storage_Box, bm.GetBuildingAtPositionImproved(freeCell).buildingType);
+    }
+
+    [Fact]
+    public void BuiltBuildingSurvivesSaveAndLoad()
+    {
+        BuildingManager bm = StartGame(null);
+        Inventory.instance.AddItem(ItemType.Wood, 10, false);
+        Assert.True(PlaceBuilding(bm, BuildingType.Storage_Box, freeCell));
+        bm.saveBuildings();
+
+        // A fresh game scene with the saved game (cloned as the save file would hold it).
+        bm = StartGame(Game.current.Clone());
+
+        BuildingScript box = bm.GetBuildingAtPositionImproved(freeCell);
+        Assert.NotNull(box);
+        Assert.Equal(BuildingType.Storage_Box, box.buildingType);
+        Assert.Equal(freeCell, box.transform.position);
+        Assert.Contains(box, bm.buildings);
+        Assert.Single(bm.buildings, b => b.buildingType == BuildingType.Mineral_Patch);
+    }
+}
