@@ -19,6 +19,7 @@ public static class SceneBuilders
     static List<ItemData> items;
     static List<BuildingData> buildings;
     static List<ResearchData> research;
+    static List<TraderData> traders;
     static EnterPlayModeData enterPlayModeData;
     static GameObject[] oneTimePrefabs;
 
@@ -36,10 +37,12 @@ public static class SceneBuilders
             buildings = SceneKit.LoadAll<BuildingData>("Buildings");
             research = SceneKit.LoadAll<ResearchData>("Research");
             SceneKit.LoadAll<RecipeData>("Recipes");
+            traders = SceneKit.LoadAll<TraderData>("Traders");
             SceneKit.LinkAll();
             items.ForEach(i => SceneKit.Art(i));
             research.ForEach(r => SceneKit.Art(r));
             foreach (BuildingData b in buildings) SceneKit.Art(b).prefab = BuildingPrefab(b);
+            foreach (TraderData t in traders) SceneKit.Art(t).prefab = TraderBoatPrefab(t);
             oneTimePrefabs = new[] { CanvasGlobalPrefab(), AudioPrefab(), ManagersPrefab() };
         }
     }
@@ -132,6 +135,9 @@ public static class SceneBuilders
         else
         {
             k.Add<Person>(root);
+            k.Add<Wanderer>(root);
+            k.Own(c, "agent", "agentAi", "speaker", "doJobs");
+            k.Slots(c, "charCanvas");
         }
         k.Wake();
         return root;
@@ -148,6 +154,40 @@ public static class SceneBuilders
         k.Add<BoxCollider>(bs.buildingObj.gameObject);
         k.Add<PopupScript>(root);
         k.New<BuildingStatusIcon>("StatusIcon", root);
+        k.Wake();
+        return root;
+    }
+
+    /// <summary>An inventory's item slots (the inventory fills an item's data through its slots).</summary>
+    static void ItemSlots(SceneKit k, Inventory inventory)
+    {
+        inventory.hasUI = true;
+        for (int i = 0; i < Inventory.numItemSlots; i++) k.New<ItemSlot>("ItemSlot (" + i + ")", inventory.gameObject);
+    }
+
+    /// <summary>A trader's boat as BoatManager instantiates it: the boat, its trader and the trader's stock.</summary>
+    static Boat TraderBoatPrefab(TraderData data)
+    {
+        var k = new SceneKit(isPrefab: true);
+        Boat boat = k.Add<Boat>(k.Root(data.name + "Boat"));
+        boat.boatType = Boat.BoatType.Trader;
+        boat.trader = k.Add<Trader>(boat.gameObject);
+        boat.trader.traderData = data;
+        boat.trader.inventory = k.Add<Inventory>(boat.gameObject);
+        boat.trader.inventory.itemDatas = items.ToArray();
+        ItemSlots(k, boat.trader.inventory);
+        k.Wake();
+        return boat;
+    }
+
+    /// <summary>A row of the trade panel, as the panel clones it for each item.</summary>
+    static GameObject TradeRowPrefab()
+    {
+        var k = new SceneKit(isPrefab: true);
+        GameObject root = k.Root("TradeRow (0)");
+        k.Add<Image>(root);
+        k.Add<TradeRow>(root);
+        k.Add<PopupScript>(root);
         k.Wake();
         return root;
     }
@@ -356,6 +396,7 @@ public static class SceneBuilders
             "buildingPriorities", "aiManager", "buildingInteriors");
         tb.inventory.isSingleton = true;
         tb.inventory.itemDatas = items.ToArray();
+        ItemSlots(k, tb.inventory);
         tb.inventoryBonuses = k.Add<InventoryBonuses>(tb.inventory.gameObject);
         tb.researchManager.datas = research.ToArray();
         k.Slots(tb.researchManager, "researchNotification");
@@ -364,6 +405,15 @@ public static class SceneBuilders
         tb.researchPanelContainer.researchPanelPrefab = ResearchPanelPrefab();
         tb.photonManager.playerMalePrefab = playerMale;
         tb.photonManager.playerFemalePrefab = playerFemale;
+        // Where new settlers arrive, and the prefabs they are made from.
+        PersonSpawner settlers = tb.characterManager.personSpawner = k.New<PersonSpawner>("PersonSpawner", tb.characterManager.gameObject);
+        if (malePerson == null)
+        {
+            malePerson = CharacterPrefab("Male", true, false);
+            femalePerson = CharacterPrefab("Female", false, false);
+        }
+        settlers.malePrefab = malePerson;
+        settlers.femalePrefab = femalePerson;
         k.Slots(tb.buffManager, "runeManager", "buffDisplay");
         k.Slots(tb.underwater, "botManager");
         k.Slots(tb.dayNightManager, "rainParticleSystemComponent");
@@ -396,6 +446,16 @@ public static class SceneBuilders
         k.Own(tb.playerBoat, "aiCharacterControl");
         k.Slots(tb.playerBoat, "rotateScript");
         k.Slots(tb.storyObjects, "!boatyard");
+        // Trade: the trader boats' manager with its pier, the traders, and the trade panel.
+        k.Slots(tb, "boatManager", "traderManager", "!tradePanel");
+        tb.boatManager.boatSpeedMult = 1;
+        k.Slots(tb.boatManager, "spawnPointTrader", "dockPointTrader", "destinationPointTrader");
+        tb.traderManager.traderDatas = traders.ToArray();
+        k.Add<Button>(k.Slots(tb.traderManager, "!traderArrivingButton"));
+        tb.tradePanel.tradeRowPrefab = TradeRowPrefab();
+        k.Slots(tb.tradePanel, "buyPanelScrollRectContent", "sellPanelScrollRectContent");
+        k.Add<SpriteCache>(k.Root("SpriteCache"));
+        k.Add<GrantOutfits>(k.Root("GrantOutfits"));
 
         // UI: chat and log, info panel, resource bars, objectives, settlement stats, building buttons.
         tb.inputFieldManager.canvases = new[] { canvas.GetComponent<Canvas>(), null };

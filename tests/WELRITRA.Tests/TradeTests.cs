@@ -1,0 +1,86 @@
+// Tests of trading in the game scene: the first trader's boat docks, the player sells items for their value and buys
+// the trader's items at the trader's taxed price.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Loop = UnityEngine.PlayerLoop.PlayerLoop;
+
+public class TradeTests
+{
+    /// <summary>
+    /// A new game where the first trader (the one the repaired lighthouse brings) docks with the stock the game gives
+    /// it (100 candles among it), the player holds 12 wood and clicks the boat's speech bubble, which opens the trade panel.
+    /// </summary>
+    static TradePanel DockTraderAndTalk()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Toolbox.instance.boatManager.SpawnFirstSteelTrader(true);
+        Loop.RunFrames(2);
+        Boat boat = Toolbox.instance.boatManager.traderBoat;
+        Inventory.instance.AddItem(ItemType.Wood, 12, false);
+        boat.ClickedSpeechBubble();
+        Loop.RunFrames(1);
+        Assert.True(Toolbox.instance.tradePanel.isOpen);
+        return Toolbox.instance.tradePanel;
+    }
+
+    /// <summary>What the player does in a row: types the amount into its field.</summary>
+    static void Type(Transform rows, ItemType item, int amount)
+    {
+        TradeRow row = rows.GetComponentsInChildren<TradeRow>().Single(r => r.itemData.itemType == item);
+        row.inputField.text = amount.ToString();
+        row.inputField.onEndEdit.Invoke(row.inputField.text);
+    }
+
+    /// <summary>Clicks the trade button and confirms the popup, if one opened.</summary>
+    static void TradeAndConfirm(TradePanel panel)
+    {
+        panel.ClickedTradeButton();
+        PopupBox.instance.button0.onClick.Invoke();
+        Loop.RunFrames(1);
+    }
+
+    static int Player(ItemType item) => Inventory.instance.getItemCount(item);
+
+    [Fact]
+    public void SoldValuePaysForTheTaxedPriceAndTheGoodsChangeHands()
+    {
+        TradePanel panel = DockTraderAndTalk();
+        Inventory trader = panel.inventory;
+
+        // A candle is worth 2 and the first trader's tax is 50%: 4 candles cost 12, what 12 wood is worth.
+        Type(panel.sellPanelScrollRectContent, ItemType.Wood, 12);
+        Type(panel.buyPanelScrollRectContent, ItemType.Candle, 4);
+        TradeAndConfirm(panel);
+
+        Assert.Equal(0, Player(ItemType.Wood));
+        Assert.Equal(4, Player(ItemType.Candle));
+        Assert.Equal(96, trader.getItemCount(ItemType.Candle));
+        Assert.Equal(12, trader.getItemCount(ItemType.Wood));
+        // An even trade gains no friendship, and the trader leaves.
+        Assert.Equal(0, Game.current.traderFriendships[(int)TraderType.Alchemist]);
+        Assert.Equal(1, Game.current.tradersDismissed);
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void BuyingForMoreThanTheSoldValueIsRefusedAndNothingChanges()
+    {
+        TradePanel panel = DockTraderAndTalk();
+        Inventory trader = panel.inventory;
+
+        // 5 candles are worth 10 untaxed, but cost 15 with the tax: 12 wood does not pay for them.
+        Type(panel.sellPanelScrollRectContent, ItemType.Wood, 12);
+        Type(panel.buyPanelScrollRectContent, ItemType.Candle, 5);
+        Assert.False(panel.tradeButton.interactable);
+        TradeAndConfirm(panel);
+
+        Assert.Equal(12, Player(ItemType.Wood));
+        Assert.Equal(0, Player(ItemType.Candle));
+        Assert.Equal(100, trader.getItemCount(ItemType.Candle));
+        Assert.Equal(0, trader.getItemCount(ItemType.Wood));
+        Assert.True(panel.isOpen);
+        Assert.Equal(0, Game.current.tradersDismissed);
+        TestScenes.AssertNoException();
+    }
+}
