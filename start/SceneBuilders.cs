@@ -20,6 +20,7 @@ public static class SceneBuilders
     static List<BuildingData> buildings;
     static List<ResearchData> research;
     static List<TraderData> traders;
+    static List<BoatData> boats;
     static EnterPlayModeData enterPlayModeData;
     static GameObject[] oneTimePrefabs;
 
@@ -38,6 +39,7 @@ public static class SceneBuilders
             research = SceneKit.LoadAll<ResearchData>("Research");
             SceneKit.LoadAll<RecipeData>("Recipes");
             traders = SceneKit.LoadAll<TraderData>("Traders");
+            boats = SceneKit.LoadAll<BoatData>("Boats");
             SceneKit.LinkAll();
             items.ForEach(i => SceneKit.Art(i));
             research.ForEach(r => SceneKit.Art(r));
@@ -104,6 +106,7 @@ public static class SceneBuilders
         c.isMale = isMale;
         c.isPlayer = isPlayer;
         k.Own(c, "accessoryManager", "carryItem", "traitEffects", "aiCharacterControl");
+        k.Slots(c.carryItem, "!itemBox");
         RigController rig = k.Add<RigController>(root);
         int n = System.Enum.GetValues(typeof(AvatarType)).Length - 1;
         rig.avatars = new Avatar[n];
@@ -125,6 +128,7 @@ public static class SceneBuilders
             c.photonView = k.Add<Photon.Pun.PhotonView>(root);
             PlayerScript ps = k.Add<PlayerScript>(root);
             ps.character = c;
+            ps.jetpack = k.Add<Jetpack>(root);
             k.Add<PlayerManager>(root).playerScript = ps;
             c.playerSkin = k.New<PlayerSkin>("Skin", rig.characterObjs[isMale ? 0 : 1]);
             c.playerSkin.isMale = isMale;
@@ -380,6 +384,10 @@ public static class SceneBuilders
         GridButton seabed = k.New<GridButton>("Grid (1)", bm.gridGroups);
         seabed.transform.position = Game.positionOfFirstOrePatch + Vector3.right;
         seabed.requiresDeck = false;
+        // And one more beside that (a building that feeds or takes from the first).
+        GridButton seabed2 = k.New<GridButton>("Grid (2)", bm.gridGroups);
+        seabed2.transform.position = Game.positionOfFirstOrePatch + 2 * Vector3.right;
+        seabed2.requiresDeck = false;
         k.Slots(bm.buildMode, "wireframeBoxRed", "wireframeBoxGreen");
         k.Go("Arrow", bm.buildMode.wireframeBoxRed.gameObject);
         k.Go("Arrow", bm.buildMode.wireframeBoxGreen.gameObject);
@@ -444,7 +452,25 @@ public static class SceneBuilders
         tb.air.airEngineBuilding.data = buildings.Find(b => b.buildingType == BuildingType.Air_Engine);
         tb.playerBoat = k.New<PlayerBoat>("PlayerBoat", k.Go("Boats", k.Root("World")));
         k.Own(tb.playerBoat, "aiCharacterControl");
-        k.Slots(tb.playerBoat, "rotateScript");
+        k.Slots(tb.playerBoat, "rotateScript", "boatMeshGroup");
+        k.New<StandHere>("StandHere", k.Go("Boat (0)", tb.playerBoat.boatMeshGroup.gameObject));
+        k.Add<Animator>(k.Slots(tb.playerBoat.aiCharacterControl, "target"));
+        // Islands: what boarding and leaving the player's boat (a rowboat) touches, and the docks of home and the moon island.
+        k.Slots(tb, "!endCinematic");
+        tb.boatyard.datas = boats.ToArray();
+        k.Slots(k.Add<PropGroupManager>(k.Root("PropGroupManager")), "!mainBasePropGroup");
+        k.Add<UIController>(k.Root("UIController"));
+        k.Slots(tb.uiManager, "condominiumUIContainer");
+        k.Add<RabbitManager>(k.Root("RabbitManager"));
+        k.Add<OffMeshLinkManager>(k.Root("OffMeshLinkManager"));
+        k.Slots(tb, "houseCanvas");
+        foreach (IslandType island in new[] { IslandType.DefaultBase, IslandType.Moon_Bunny_Island })
+        {
+            Dock dock = k.New<Dock>("Dock (" + (int)island + ")", tb.islandManager.gameObject);
+            dock.islandType = island;
+            k.Slots(dock, "boatPos");
+            dock.interactButtons = new[] { k.Button("InteractButton", dock.gameObject) };
+        }
         k.Slots(tb.storyObjects, "!boatyard");
         // Trade: the trader boats' manager with its pier, the traders, and the trade panel.
         k.Slots(tb, "boatManager", "traderManager", "!tradePanel");

@@ -1221,6 +1221,6 @@ public enum JobStatus
 	Completed,
 	LookingForDestination,
 	LookingForSource,
-	deliveringItem,
-	gettingItem,
+	deliveringItem = GoingToDestination,
+	gettingItem = GoingToSource,
 };
