@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// What the engine's scene files would hold: SceneManager.LoadScene calls Build with the scene's
 /// name. Tests build their scenes through the same calls.
 /// </summary>
-public static class SceneBuilders
+public static partial class SceneBuilders
 {
     public static readonly List<string> BuildSettings = new List<string>
     {
