@@ -88,6 +88,7 @@ public static partial class SceneBuilders
         k.Add<Dialog>(cg.dialog);
         k.New<Letterbox>("Letterbox", root);
         k.Add<MessageScript>(k.New<CanvasGroup>("MessageScript", root).gameObject);
+        GlobalUi(k, root, cg);
         k.Wake();
         return root;
     }
@@ -253,6 +254,7 @@ public static partial class SceneBuilders
         AudioPlayer player = k.Add<AudioPlayer>(root);
         player.audioClips = new AudioClip[64];
         for (int i = 0; i < player.audioClips.Length; i++) player.audioClips[i] = new AudioClip { name = "Sound" + i };
+        Voices(k, root);
         k.Wake();
         return root;
     }
@@ -480,7 +482,7 @@ public static partial class SceneBuilders
         k.Add<Button>(k.Slots(tb.traderManager, "!traderArrivingButton"));
         tb.tradePanel.tradeRowPrefab = TradeRowPrefab();
         k.Slots(tb.tradePanel, "buyPanelScrollRectContent", "sellPanelScrollRectContent");
-        k.Add<SpriteCache>(k.Root("SpriteCache"));
+        SettlerIcons(k.Add<GetSettlerIcon>(k.Add<SpriteCache>(k.Root("SpriteCache")).gameObject));
         k.Add<GrantOutfits>(k.Root("GrantOutfits"));
 
         // UI: chat and log, info panel, resource bars, objectives, settlement stats, building buttons.
@@ -536,6 +538,7 @@ public static partial class SceneBuilders
 
         UnderwaterUI underwaterUI = k.Slots(tb.underwater, "underwaterUI").GetComponent<UnderwaterUI>();
         k.New<TMPro.TextMeshProUGUI>("Text", k.Slots(underwaterUI, "lowPowerWarningSign"));
+        GameUi(k, tb, canvas);
         k.Wake();
     }
 }
