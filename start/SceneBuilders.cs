@@ -141,6 +141,7 @@ public static partial class SceneBuilders
         {
             k.Add<Person>(root);
             k.Add<Wanderer>(root);
+            k.Add<Learner>(root);
             k.Own(c, "agent", "agentAi", "speaker", "doJobs");
             k.Slots(c, "charCanvas");
         }

@@ -58,6 +58,7 @@ public static partial class SceneBuilders
         // The wizard island's manager sleeps without the island's DLC.
         k.Slots(tb, "riotManager", "!wizardManager");
         k.Slots(tb.uiManager, "!renameSettlerPanel");
+        ManageSettlers(k, tb, canvas);
     }
 
     static MenuPanel menuPanel;
@@ -78,7 +79,6 @@ public static partial class SceneBuilders
         menuPanel.statsText = k.Add<StatsText>(menuPanel.tabs[2]);
         menuPanel.charactersPanel = CharactersPanelParts(k, k.Add<CharactersPanel>(menuPanel.tabs[MenuPanel.CHARACTERS_PANEL_TAB]));
         k.Wake();
-        root.SetActive(false);
         return menuPanel;
     }
 
@@ -114,7 +114,7 @@ public static partial class SceneBuilders
     static CharactersPanel CharactersPanelParts(SceneKit k, CharactersPanel panel)
     {
         GameObject tabs = k.Go("CharTypeButtons", panel.gameObject);
-        foreach (CharacterType type in new[] { CharacterType.Settler, CharacterType.Bot, CharacterType.DeadSettler })
+        foreach (CharacterType type in new[] { CharacterType.Human, CharacterType.Bot, CharacterType.DeadSettler })
         {
             Button b = k.Button("Tab" + (int)type, tabs);
             SelectCharTypeBtn tab = k.Add<SelectCharTypeBtn>(b.gameObject);

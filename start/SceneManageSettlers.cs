@@ -1,0 +1,70 @@
+// The start's panels for managing settlers (see README): the settler panel, the work priorities, the school.
+using UnityEngine;
+using UnityEngine.Localization;
+using UnityEngine.UI;
+
+public static partial class SceneBuilders
+{
+    /// <summary>The settler panel, the priorities panel's container and the school of the game scene.</summary>
+    static void ManageSettlers(SceneKit k, Toolbox tb, GameObject canvas)
+    {
+        CharacterManager cm = tb.characterManager;
+        k.Slots(cm, "!charPanel", "settlerPrioritiesContainer");
+        CharPanelParts(k, cm.charPanel, 6);
+        cm.charPanel.talkDialogs = new LocalizedString[6];
+        for (int i = 0; i < 6; i++) cm.charPanel.talkDialogs[i] = new LocalizedString("Dialog", "talk" + i);
+        cm.settlerPrioritiesContainer.settlerPrioritiesPrefab = SettlerPrioritiesPrefab();
+        if (tb.seedPanelContainer.prefab == null) tb.seedPanelContainer.prefab = SeedPanelPrefab();
+
+        // The school panel opens under the canvas named "Canvas~".
+        k.Add<Canvas>(k.Root("Canvas~"));
+        School school = k.New<School>("School", canvas);
+        school.uiPrefab = SchoolPanelPrefab();
+    }
+
+    /// <summary>The priorities panel: a button per building that a settler can be kept from.</summary>
+    static SettlerPriorities SettlerPrioritiesPrefab()
+    {
+        var k = new SceneKit(isPrefab: true);
+        SettlerPriorities p = k.Add<SettlerPriorities>(k.Root("SettlerPriorities"));
+        p.btnGroup = k.Go("Buttons", p.gameObject).transform;
+        foreach (BuildingData b in buildings)
+        {
+            ExcludeBuildingPriorityButton btn = k.Add<ExcludeBuildingPriorityButton>(k.Button("Exclude (" + b.name + ")", p.btnGroup.gameObject).gameObject);
+            btn.image = btn.GetComponent<Image>();
+            k.Slots(btn, "popupScript");
+        }
+        k.Wake();
+        return p;
+    }
+
+    static SchoolPanel SchoolPanelPrefab()
+    {
+        var k = new SceneKit(isPrefab: true);
+        SchoolPanel panel = k.Add<SchoolPanel>(k.Root("SchoolPanel"));
+        k.Wake();
+        return panel;
+    }
+
+    /// <summary>
+    /// The panel of item buttons its container instantiates (seeds, recipes, food, gifts): nine buttons, and the
+    /// items a settler takes as a gift (the meals).
+    /// </summary>
+    static SeedPanel SeedPanelPrefab()
+    {
+        var k = new SceneKit(isPrefab: true);
+        GameObject root = k.Root("SeedPanel");
+        SeedPanel panel = k.Add<SeedPanel>(root);
+        panel.rectTransform = k.Add<RectTransform>(root);
+        panel.seedButtonsGroup = k.Go("SeedButtons", root).transform;
+        for (int i = 0; i < 9; i++)
+        {
+            SeedButton b = k.New<SeedButton>("SeedButton (" + i + ")", panel.seedButtonsGroup.gameObject);
+            b.button = k.Add<Button>(b.gameObject);
+            k.Slots(b, "popupScript", "showRecipeTooltip");
+        }
+        panel.giftDatas = items.FindAll(i => i.itemType == ItemType.Meal).ToArray();
+        k.Wake();
+        return panel;
+    }
+}
