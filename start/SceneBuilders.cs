@@ -41,6 +41,9 @@ public static partial class SceneBuilders
             traders = SceneKit.LoadAll<TraderData>("Traders");
             boats = SceneKit.LoadAll<BoatData>("Boats");
             SceneKit.LinkAll();
+            // Each building and research asset points at itself (BuildingData.data, ResearchData.researchData).
+            buildings.ForEach(b => b.data = b);
+            research.ForEach(r => r.researchData = r);
             items.ForEach(i => SceneKit.Art(i));
             research.ForEach(r => SceneKit.Art(r));
             foreach (BuildingData b in buildings) SceneKit.Art(b).prefab = BuildingPrefab(b);
@@ -158,6 +161,7 @@ public static partial class SceneBuilders
         k.Add<BoxCollider>(bs.buildingObj.gameObject);
         k.Add<PopupScript>(root);
         k.New<BuildingStatusIcon>("StatusIcon", root);
+        BuildingParts(k, bs);
         k.Wake();
         return root;
     }
@@ -380,12 +384,13 @@ public static partial class SceneBuilders
         k.Slots(bm, "buildMode", "gridGroups");
         k.Own(bm, "buildingListCache");
         k.New<GridButton>("Grid (0)", bm.gridGroups).transform.position = Game.positionOfFirstOrePatch;
+        DeckCells(k, bm);
         // A free seabed cell beside it (underwater cells need no deck).
-        GridButton seabed = k.New<GridButton>("Grid (1)", bm.gridGroups);
+        GridButton seabed = k.New<GridButton>("Grid (3)", bm.gridGroups);
         seabed.transform.position = Game.positionOfFirstOrePatch + Vector3.right;
         seabed.requiresDeck = false;
         // And one more beside that (a building that feeds or takes from the first).
-        GridButton seabed2 = k.New<GridButton>("Grid (2)", bm.gridGroups);
+        GridButton seabed2 = k.New<GridButton>("Grid (4)", bm.gridGroups);
         seabed2.transform.position = Game.positionOfFirstOrePatch + 2 * Vector3.right;
         seabed2.requiresDeck = false;
         k.Slots(bm.buildMode, "wireframeBoxRed", "wireframeBoxGreen");
@@ -393,6 +398,7 @@ public static partial class SceneBuilders
         k.Go("Arrow", bm.buildMode.wireframeBoxGreen.gameObject);
 
         Toolbox tb = k.Add<Toolbox>(k.Root("Toolbox"));
+        IslandDecks(k);
         tb.buildingManager = bm;
         tb.camera = mainCamera;
         k.Add<cakeslice.OutlineEffect>(mainCamera.gameObject);
@@ -402,6 +408,7 @@ public static partial class SceneBuilders
             "underwater", "houseManager", "sun", "mouseOrbitImproved", "snowManager", "dayNightManager", "selectObjectScript",
             "placeObjects", "inputFieldManager", "objectivesManager", "seedPanelContainer", "buildPierButton", "vcamsGroup",
             "buildingPriorities", "aiManager", "buildingInteriors");
+        tb.objectPool.prefab = PoolPrefabs();
         tb.inventory.isSingleton = true;
         tb.inventory.itemDatas = items.ToArray();
         ItemSlots(k, tb.inventory);
@@ -480,7 +487,7 @@ public static partial class SceneBuilders
         k.Add<Button>(k.Slots(tb.traderManager, "!traderArrivingButton"));
         tb.tradePanel.tradeRowPrefab = TradeRowPrefab();
         k.Slots(tb.tradePanel, "buyPanelScrollRectContent", "sellPanelScrollRectContent");
-        k.Add<SpriteCache>(k.Root("SpriteCache"));
+        k.Add<GetSettlerIcon>(k.Add<SpriteCache>(k.Root("SpriteCache")).gameObject);
         k.Add<GrantOutfits>(k.Root("GrantOutfits"));
 
         // UI: chat and log, info panel, resource bars, objectives, settlement stats, building buttons.
@@ -500,7 +507,8 @@ public static partial class SceneBuilders
         log.messageBgColors = new Color[kinds];
         k.Add<Button>(k.Slots(tb.uiManager, "timeButton"));
 
-        k.Slots(tb.infoPanel, "buildingOptions", "droneKitButton", "addPipeButton", "inputItemSlots");
+        k.Slots(tb.infoPanel, "buildingOptions", "droneKitButton", "addPipeButton");
+        InfoPanelParts(k, tb.infoPanel);
         k.Slots(tb.infoPanel.buildingOptions, "sliderPopupScript");
         k.Add<RestPanel>(k.Button("RestPanel", k.Go("RestPanels", tb.infoPanel.gameObject)).gameObject);
         tb.infoPanel.buildingOptions.defaultBools = new List<bool>();

@@ -1,0 +1,142 @@
+// The start's building parts of the game scene: the info panel a selected building opens (see README).
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class SceneBuilders
+{
+    const int InfoPanelSlots = 4;
+
+    /// <summary>The info panel's parts that openPanel, LateUpdate, RestPanel and BotsUI read.</summary>
+    static void InfoPanelParts(SceneKit k, InfoPanel panel)
+    {
+        k.Slots(panel, "!onFirePanel", "bar", "inputProgressBar", "pipeUpIcon", "pipeDownIcon", "unreachableWarningIcon", "bodyText3Popup",
+            "resetStorageInput", "resetStorageOutput", "botsUI", "seagullItemSlot", "colorPalette");
+        k.Slots(panel.onFirePanel, "bar");
+        panel.onFirePanel.seawaterBtn = k.Button("SeawaterBtn", panel.onFirePanel.gameObject);
+        panel.onFirePanel.waterBtn = k.Button("WaterBtn", panel.onFirePanel.gameObject);
+        panel.resetStorageRecipes = new[] { panel.resetStorageOutput };
+        panel.storagePanelPrefab = StoragePanelPrefab();
+        panel.botsUI.botButton = InfoPanelSlot(k, panel.botsUI.gameObject, "BotButton (0)");
+        panel.botsUI.botButton2 = InfoPanelSlot(k, panel.botsUI.gameObject, "BotButton (1)");
+        panel.botsUI.botButtonClickableItemSlot = panel.botsUI.botButton.GetComponent<ClickableItemSlot>();
+        panel.botsUI.botButtonClickableItemSlot2 = panel.botsUI.botButton2.GetComponent<ClickableItemSlot>();
+        k.Slots(panel.seagullItemSlot, "itemSlot");
+
+        GameObject slots = k.Go("Slots", panel.gameObject);
+        panel.inputItemSlots = new ItemSlot[InfoPanelSlots];
+        panel.outputSlots = new ItemSlot[InfoPanelSlots];
+        for (int i = 0; i < InfoPanelSlots; i++)
+        {
+            panel.inputItemSlots[i] = InfoPanelSlot(k, slots, "InputSlot (" + i + ")");
+            panel.inputItemSlots[i].GetComponent<ClickableItemSlot>().isInput = true;
+            panel.outputSlots[i] = InfoPanelSlot(k, slots, "OutputSlot (" + i + ")");
+            panel.outputSlots[i].GetComponent<ClickableItemSlot>().isOutput = true;
+        }
+        panel.fuelSlot = InfoPanelSlot(k, slots, "FuelSlot (0)");
+        panel.fuelSlot.GetComponent<ClickableItemSlot>().isFuel = true;
+
+        // The buttons' shine, and the assign button's tooltip.
+        k.Slots(panel, "upgradeButton", "upgradeButton2", "powerUpgradeButton", "goldifyButton", "assignButton");
+        foreach (Component b in new Component[] { panel.upgradeButton, panel.upgradeButton2, panel.powerUpgradeButton, panel.goldifyButton,
+            panel.droneKitButton, panel.addPipeButton })
+        {
+            k.Go("ShineMask*", b.gameObject);
+            if (b is Button) k.Add<PopupScript>(b.gameObject);
+        }
+        k.Add<PopupScript>(panel.assignButton.gameObject);
+        k.Slots(panel.droneKitButton, "button", "popupScript");
+        k.Slots(panel.addPipeButton, "button", "popupScript");
+    }
+
+    /// <summary>An item slot of the info panel, clickable, with its tooltip and the "settlers coming" icon.</summary>
+    static ItemSlot InfoPanelSlot(SceneKit k, GameObject parent, string name)
+    {
+        GameObject go = k.Go(name, parent);
+        ItemSlot slot = k.Add<ItemSlot>(go);
+        slot.button = k.Add<Button>(go);
+        slot.popupScript = k.Add<PopupScript>(go);
+        k.Add<ClickableItemSlot>(go);
+        k.Slots(slot, "icon", "countText", "personText", "personPopupScript");
+        return slot;
+    }
+
+    static StoragePanel storagePanel;
+
+    /// <summary>The storage panel the info panel instantiates beside itself.</summary>
+    static StoragePanel StoragePanelPrefab()
+    {
+        if (storagePanel != null) return storagePanel;
+        var k = new SceneKit(isPrefab: true);
+        storagePanel = k.Add<StoragePanel>(k.Root("StoragePanel"));
+        k.Slots(storagePanel, "itemBtnGroup", "enterAmount");
+        k.Wake();
+        return storagePanel;
+    }
+
+    /// <summary>
+    /// What every building prefab holds beside its script: the clickable model tagged "Building", the spots
+    /// where a settler stands and deposits, the rarity of its outputs, and the component of its own type.
+    /// </summary>
+    static void BuildingParts(SceneKit k, BuildingScript bs)
+    {
+        bs.buildingObj.gameObject.tag = "Building";
+        k.New<StandHere>("StandHere (0)", bs.gameObject);
+        k.New<DepositHere>("DepositHere (0)", bs.gameObject);
+        k.Add<RarityEntity>(bs.gameObject);
+        System.Type own = typeof(Main).Assembly.GetType(bs.data.buildingType.ToString());
+        if (own != null && own.IsSubclassOf(typeof(MonoBehaviour))) k.Add(bs.gameObject, own);
+    }
+
+    static readonly Vector3[] deckCells = { new Vector3(1, 0, 0), new Vector3(-1, 0, 0) };
+
+    /// <summary>The first island's deck-level cells, on either side of where the player stands.</summary>
+    static void DeckCells(SceneKit k, BuildingManager bm)
+    {
+        for (int i = 0; i < deckCells.Length; i++) k.New<GridButton>("Grid (" + (i + 1) + ")", bm.gridGroups).transform.position = deckCells[i];
+    }
+
+    /// <summary>
+    /// The decks the first island holds on its deck-level cells, each registered by itself as the scene's decks
+    /// are (after the Toolbox, which makes the game when the scene is played on its own).
+    /// </summary>
+    static void IslandDecks(SceneKit k)
+    {
+        GameObject island = k.Root("Island");
+        foreach (Vector3 cell in deckCells)
+        {
+            Deck deck = k.New<Deck>("Deck", island);
+            deck.transform.position = cell;
+            k.Add<AddToWorldDecksInAwake>(deck.gameObject).assignGridBtn = true;
+        }
+    }
+
+    static GameObject[] poolPrefabs;
+    /// <summary>The debris the trash spawners pool, in the order of their probabilities: fish, big fish, planks, crate.</summary>
+    public static Trash[] trashPrefabs;
+
+    /// <summary>The object pool's prefabs (found by name): the item that flies to the inventory, and the debris.</summary>
+    static GameObject[] PoolPrefabs()
+    {
+        if (poolPrefabs != null) return poolPrefabs;
+        var k = new SceneKit(isPrefab: true);
+        GameObject fly = k.Root("FlyToInventory");
+        k.Add<RectTransform>(fly);
+        k.Slots(k.Add<FlyToInventory>(fly), "icon");
+        var list = new System.Collections.Generic.List<GameObject> { fly };
+        var trash = new System.Collections.Generic.List<Trash>();
+        foreach (var (name, type) in new[] { ("Fish", TrashType.Fish), ("FishBig", TrashType.BigFish), ("Planks", TrashType.Planks), ("Crate", TrashType.Crate) })
+        {
+            GameObject go = k.Root(name);
+            go.layer = LayerMask.NameToLayer("ClickableDebris");
+            k.Add<Rigidbody>(go);
+            Trash t = k.Add<Trash>(go);
+            t.trashType = type;
+            t.meshCollider = k.Add<BoxCollider>(go);
+            trash.Add(t);
+            list.Add(go);
+        }
+        k.Wake();
+        trashPrefabs = trash.ToArray();
+        return poolPrefabs = list.ToArray();
+    }
+}
