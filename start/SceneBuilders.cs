@@ -92,22 +92,16 @@ public static partial class SceneBuilders
         return root;
     }
 
-    /// <summary>
-    /// A character as the spawners instantiate it: the character with its rig and avatar models, and
-    /// for the player its skin, traits and controls.
-    /// </summary>
-    static GameObject CharacterPrefab(string name, bool isMale, bool isPlayer)
+    /// <summary>A character's model: the character with its rig and avatar models, on the given object.</summary>
+    static Character CharacterModel(SceneKit k, GameObject root, bool isMale, bool isPlayer)
     {
-        var k = new SceneKit(isPrefab: true);
-        GameObject root = k.Root(name);
         k.Add<Animator>(root);
         k.Add<Rigidbody>(root);
         Character c = k.Add<Character>(root);
         c.isMale = isMale;
         c.isPlayer = isPlayer;
         k.Own(c, "accessoryManager", "carryItem", "traitEffects", "aiCharacterControl");
-        k.Slots(c.carryItem, "!itemBox");
-        RigController rig = k.Add<RigController>(root);
+        RigController rig = c.rig = k.Add<RigController>(root);
         int n = System.Enum.GetValues(typeof(AvatarType)).Length - 1;
         rig.avatars = new Avatar[n];
         rig.characterObjs = new GameObject[n];
@@ -118,11 +112,33 @@ public static partial class SceneBuilders
         {
             rig.characterObjs[i] = k.Go(((AvatarType)i).ToString(), root);
             rig.headAccessories[i] = k.Add<HeadAccessories>(rig.characterObjs[i]);
+            rig.itemBoxes[i] = k.New<ItemBox>("ItemBox", rig.characterObjs[i], active: false);
         }
         c.accessoryManager.headAccessories = rig.headAccessories[isMale ? 0 : 1];
         rig.polyperfect = k.Go("Models", rig.characterObjs[(int)AvatarType.PolyperfectAvatar]).transform;
-        k.New<SkinnedMeshRenderer>("Model", rig.polyperfect.gameObject);
-        rig.skinColorMats = rig.skinColorMatsMale = rig.skinColorMatsFemale = new[] { new Material((Shader)null) };
+        // The models a settler's look picks from (7 and 59 are the default man and woman), and a skin for each colour.
+        for (int i = 0; i < 60; i++) k.New<SkinnedMeshRenderer>("Model (" + i + ")", rig.polyperfect.gameObject);
+        rig.skinColorMats = rig.skinColorMatsMale = rig.skinColorMatsFemale = new Material[5];
+        for (int i = 0; i < 5; i++) rig.skinColorMats[i] = new Material((Shader)null);
+        c.chatBubble = k.New<ChatBubble>("ChatBubble", root, active: false);
+        k.Add<Animator>(c.chatBubble.gameObject);
+        c.chatIcon = c.chatBubble.icon = k.New<Image>("ChatIcon", c.chatBubble.gameObject);
+        c.chatBubble.emoticons = new Sprite[26];
+        for (int i = 0; i < 26; i++) c.chatBubble.emoticons[i] = (Sprite)SceneKit.NewArt(typeof(Sprite), "Emoticon" + i);
+        return c;
+    }
+
+    /// <summary>
+    /// A character as the spawners instantiate it: the character with its rig and avatar models, and
+    /// for the player its skin, traits and controls.
+    /// </summary>
+    static GameObject CharacterPrefab(string name, bool isMale, bool isPlayer)
+    {
+        var k = new SceneKit(isPrefab: true);
+        GameObject root = k.Root(name);
+        Character c = CharacterModel(k, root, isMale, isPlayer);
+        RigController rig = c.rig;
+        c.characterType = CharacterType.Human;
         if (isPlayer)
         {
             c.photonView = k.Add<Photon.Pun.PhotonView>(root);
@@ -142,6 +158,7 @@ public static partial class SceneBuilders
             k.Add<Wanderer>(root);
             k.Own(c, "agent", "agentAi", "speaker", "doJobs");
             k.Slots(c, "charCanvas");
+            k.Add<LoseHungerThirstHappiness>(root).canDie = true;
         }
         k.Wake();
         return root;
@@ -476,6 +493,7 @@ public static partial class SceneBuilders
         k.Slots(tb, "boatManager", "traderManager", "!tradePanel");
         tb.boatManager.boatSpeedMult = 1;
         k.Slots(tb.boatManager, "spawnPointTrader", "dockPointTrader", "destinationPointTrader");
+        SettlerPier(k, tb.boatManager);
         tb.traderManager.traderDatas = traders.ToArray();
         k.Add<Button>(k.Slots(tb.traderManager, "!traderArrivingButton"));
         tb.tradePanel.tradeRowPrefab = TradeRowPrefab();
@@ -522,6 +540,7 @@ public static partial class SceneBuilders
         k.Slots(k.New<ObjectivesPanel>("ObjectivesPanel", tb.objectivesManager.objectivesOverviewPanel), "popupScript");
 
         SettlementStats stats = k.New<SettlementStats>("SettlementStats", canvas);
+        k.Slots(stats, "foodGraph", "waterGraph", "boozeGraph");
         stats.settlementFoodWaterIndicators = new SettlementFoodWaterIndicator[3];
         for (int i = 0; i < 3; i++) stats.settlementFoodWaterIndicators[i] = k.New<SettlementFoodWaterIndicator>("Indicator (" + i + ")", stats.gameObject);
 

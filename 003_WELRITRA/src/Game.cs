@@ -311,7 +311,7 @@ public partial class Game
     public bool hasRiddenBoatBefore;
     public bool hasMetEnchantedWitch;
     public bool hasTalkedToAlf, hasTalkedToAlfForFirstTime, hasHiredAlf;
-    public bool hasNewArrival;
+    public bool hasNewArrival = true;
     public int newSettlerRequiredItem;
     public int newSettlerRequiredResources;
     public bool hasTalkedToRaftPenguin;

@@ -37,7 +37,7 @@ public class SettlerTests
         Character back = Assert.Single(cm.characters);
         Assert.Equal("Ada", back.charName);
         Assert.False(back.isMale);
-        Assert.Equal(hunger, back.hunger, 1);
+        Assert.InRange(back.hunger, hunger - 1, hunger); // it drains a little over the frames of the load
         Assert.Equal(ada.dayArrived, back.dayArrived);
     }
 
