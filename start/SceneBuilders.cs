@@ -537,6 +537,7 @@ public static partial class SceneBuilders
         UnderwaterUI underwaterUI = k.Slots(tb.underwater, "underwaterUI").GetComponent<UnderwaterUI>();
         k.New<TMPro.TextMeshProUGUI>("Text", k.Slots(underwaterUI, "lowPowerWarningSign"));
         Achievements(k, tb, canvas);
+        Guidance(k, tb, canvas);
         k.Wake();
     }
 }

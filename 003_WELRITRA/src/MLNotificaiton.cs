@@ -1,14 +1,15 @@
 /// <summary>
-/// Guidebook notifications shown the first time a building is chosen (indexes of the guidebook
-/// entries).
+/// Guidebook notifications shown the first time a building is chosen: the index of the guidebook
+/// page about that building (GuidebookUI: 2 water, 3 farms, 5 feeding settlers, 7 water tanks, 13
+/// the clownfish feeder and coral reef). The smelter has no page; its tip keeps index 15.
 /// </summary>
 public enum MLNotificaiton {
-	Pump = 12,
-	Farm,
-	Cookhouse,
-	Smelter,
-	Water_Tank,
-	Aquarium
+	Pump = 2,
+	Farm = 3,
+	Cookhouse = 5,
+	Smelter = 15,
+	Water_Tank = 7,
+	Aquarium = 13
 }
 
 /// <summary>
