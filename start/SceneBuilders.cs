@@ -130,6 +130,7 @@ public static partial class SceneBuilders
             ps.character = c;
             ps.jetpack = k.Add<Jetpack>(root);
             k.Add<PlayerManager>(root).playerScript = ps;
+            k.Own(c, "speaker");
             c.playerSkin = k.New<PlayerSkin>("Skin", rig.characterObjs[isMale ? 0 : 1]);
             c.playerSkin.isMale = isMale;
             c.playerSkin.skin = k.New<SkinnedMeshRenderer>("Body", c.playerSkin.gameObject);
