@@ -150,6 +150,7 @@ public static partial class SceneBuilders
             ps.character = c;
             ps.jetpack = k.Add<Jetpack>(root);
             k.Add<PlayerManager>(root).playerScript = ps;
+            k.Own(c, "speaker");
             c.playerSkin = k.New<PlayerSkin>("Skin", rig.characterObjs[isMale ? 0 : 1]);
             c.playerSkin.isMale = isMale;
             c.playerSkin.skin = k.New<SkinnedMeshRenderer>("Body", c.playerSkin.gameObject);
@@ -567,6 +568,8 @@ public static partial class SceneBuilders
         UnderwaterUI underwaterUI = k.Slots(tb.underwater, "underwaterUI").GetComponent<UnderwaterUI>();
         k.New<TMPro.TextMeshProUGUI>("Text", k.Slots(underwaterUI, "lowPowerWarningSign"));
         GameUi(k, tb, canvas);
+        Achievements(k, tb, canvas);
+        Guidance(k, tb, canvas);
         k.Wake();
     }
 }
