@@ -143,6 +143,8 @@ public static partial class SceneBuilders
         Character c = CharacterModel(k, root, isMale, isPlayer);
         RigController rig = c.rig;
         c.characterType = CharacterType.Human;
+        k.Add<Human>(root);
+        k.Own(c, "equipEffects");
         if (isPlayer)
         {
             c.photonView = k.Add<Photon.Pun.PhotonView>(root);
