@@ -527,10 +527,14 @@ public class TradePanel : MonoBehaviour
                 if (!allowMultipleTrades)
                 {
                     // The dismissal is deferred until the reaction dialog closes, so the dialog is
-                    // not cut off by the boat leaving.
-                    Dialog.instance.close += ()=>{
+                    // not cut off by the boat leaving. The thanks dialogs run close twice on a click,
+                    // so the dismissal takes itself off at its first run.
+                    Dialog.OnClosePopup dismiss = null;
+                    dismiss = ()=>{
+                        Dialog.instance.close -= dismiss;
                         Dismiss();
                     };
+                    Dialog.instance.close += dismiss;
                 }
                 AudioPlayer.PlaySound(3);
             }
@@ -615,6 +619,7 @@ public class TradePanel : MonoBehaviour
         Toolbox.instance.boatManager.traderBoat.leave();
         Close();
         Game.current.tradersDismissed++;
+        Game.current.hasDismissedBoatBefore = true;
         Game.current.hasTraderDocked = false;
     }
 
