@@ -80,4 +80,19 @@ public class ResearchTests
         Assert.Equal(1, Game.current.researchLevels[Interaction]);
         TestScenes.AssertNoException();
     }
+
+    [Fact]
+    public void ACompletedResearchShowsItsPanelAndUnlocksItsFollower()
+    {
+        ResearchPanel panel = OpenGame(null);
+        Inventory.instance.AddItem(ItemType.Science, 20, false);
+        ClickResearch(panel, ResearchType.Jetpack_Duration);
+        Assert.Equal((int)ResearchType.Jetpack_Duration, Game.current.currentResearch);
+
+        Loop.RunFrames((int)(Toolbox.instance.researchManager.duration * 30) + 15);
+        Assert.Equal(1, Game.current.researchLevels[(int)ResearchType.Jetpack_Duration]);
+        Assert.True(Toolbox.instance.researchManager.researchCompletePanel.isOpen);
+        Assert.False(panel.getButton(ResearchType.Jetpack_Fuel_Duration).isLocked);
+        TestScenes.AssertNoException();
+    }
 }

@@ -83,4 +83,31 @@ public class TradeTests
         Assert.Equal(0, Game.current.tradersDismissed);
         TestScenes.AssertNoException();
     }
+
+    [Fact]
+    public void AGenerousTradeIsThankedTheTraderLeavesOnceAndTheNextTraderComes()
+    {
+        TradePanel panel = DockTraderAndTalk();
+        Boat first = Toolbox.instance.boatManager.traderBoat;
+
+        // 12 wood for 2 candles (6 taxed): 6 surplus gains a friendship point, and the trader thanks.
+        Type(panel.sellPanelScrollRectContent, ItemType.Wood, 12);
+        Type(panel.buyPanelScrollRectContent, ItemType.Candle, 2);
+        TradeAndConfirm(panel);
+        Assert.Equal(1, Game.current.traderFriendships[(int)TraderType.Alchemist]);
+        Assert.Equal(87, Dialog.instance.index);
+        Dialog.instance.btn1.onClick.Invoke();
+        Loop.RunFrames(3);
+        Assert.Equal(1, Game.current.tradersDismissed);
+        Assert.Equal(Boat.BoatState.Leaving, first.state);
+
+        // With the lighthouse repaired, the next trader comes after the interval; before the explorers' map it is
+        // the Lone Blacksmith.
+        Game.current.fixedLighthouse = true;
+        Loop.RunFrames(30 * 40);
+        Boat next = Toolbox.instance.boatManager.traderBoat;
+        Assert.True(first == null && next != null);
+        Assert.Equal(TraderType.Lone_Blacksmith, next.trader.traderData.traderType);
+        TestScenes.AssertNoException();
+    }
 }
