@@ -442,7 +442,8 @@ public static partial class SceneBuilders
         // World: sun, cameras, the air engine, the player's boat and the story objects.
         tb.sun.name = "Sun";
         k.Add<Light>(tb.sun.gameObject);
-        k.Add<Animator>(tb.sun.gameObject);
+        // The animator stand-in plays no clip, so no clip event ends the day: with it off the Sun counts the day itself.
+        k.Add<Animator>(tb.sun.gameObject).enabled = false;
         for (int i = 0; i < 14; i++) k.New<Cinemachine.CinemachineVirtualCamera>("Vcam" + i, tb.vcamsGroup.gameObject);
         tb.mouseOrbitImproved.profile = ScriptableObject.CreateInstance<UnityEngine.Rendering.PostProcessing.PostProcessProfile>();
         tb.air.airBuildings = tb.air.airGridGroup = tb.air.transform;

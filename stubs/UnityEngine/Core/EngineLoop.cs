@@ -24,6 +24,7 @@ namespace UnityEngine
             RuntimeInitialize.BeforeFirstScene();
             SceneManager.ProcessPendingLoads();
             Time.BeginFrame();
+            Input.BeginFrame();
             RunPendingStarts();
             while (Time.NextFixedStep())
             {

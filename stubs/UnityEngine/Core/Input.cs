@@ -1,4 +1,8 @@
-// Stand-in for the Unity engine: Input. No device is here: no key or button is ever pressed (see README).
+// Stand-in for the Unity engine: Input. No device is here: the player's side (the start, a test) presses and
+// releases keys with PressKey/ReleaseKey; the next frame reads them as the engine does (down for one frame,
+// held until released, up for one frame). Axes are the keys' plain -1/0/1 (no smoothing); the mouse never moves (see README).
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public enum TouchPhase
@@ -18,21 +22,96 @@ namespace UnityEngine
 
     public static partial class Input
     {
+        static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
+        static readonly List<KeyValuePair<KeyCode, bool>> s_Pending = new List<KeyValuePair<KeyCode, bool>>();
+
+        /// <summary>The player presses a key: from the next frame on it is down, then held.</summary>
+        public static void PressKey(KeyCode key) => s_Pending.Add(new KeyValuePair<KeyCode, bool>(key, true));
+
+        /// <summary>The player lets go of a key: the next frame reads it up.</summary>
+        public static void ReleaseKey(KeyCode key) => s_Pending.Add(new KeyValuePair<KeyCode, bool>(key, false));
+
+        // At the start of each frame, the presses and releases since the last frame take effect.
+        internal static void BeginFrame()
+        {
+            s_Down.Clear();
+            s_Up.Clear();
+            inputString = "";
+            foreach (var p in s_Pending)
+            {
+                if (p.Value && s_Held.Add(p.Key))
+                {
+                    s_Down.Add(p.Key);
+                    if ((int)p.Key < 128)
+                    {
+                        char ch = (char)p.Key;
+                        inputString += s_Held.Contains(KeyCode.LeftShift) || s_Held.Contains(KeyCode.RightShift) ? char.ToUpperInvariant(ch) : ch;
+                    }
+                }
+                else if (!p.Value && s_Held.Remove(p.Key)) s_Up.Add(p.Key);
+            }
+            s_Pending.Clear();
+        }
+
         public static Vector3 mousePosition => Vector3.zero;
         public static Vector2 mouseScrollDelta => Vector2.zero;
-        public static bool anyKeyDown => false;
+        public static bool anyKeyDown => s_Down.Count > 0;
+        public static string inputString { get; private set; } = "";
         public static Touch[] touches => new Touch[0];
 
-        public static bool GetKey(KeyCode key) => false;
-        public static bool GetKey(string name) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetKeyDown(string name) => false;
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
-        public static bool GetButtonDown(string buttonName) => false;
-        public static float GetAxis(string axisName) => 0f;
-        public static float GetAxisRaw(string axisName) => 0f;
+        public static bool GetKey(KeyCode key) => s_Held.Contains(key);
+        public static bool GetKey(string name) => GetKey(KeyNamed(name));
+        public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
+        public static bool GetKeyDown(string name) => GetKeyDown(KeyNamed(name));
+        public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
+        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
+        public static bool GetButton(string buttonName) => System.Array.Exists(ButtonKeys(buttonName), GetKey);
+        public static bool GetButtonDown(string buttonName) => System.Array.Exists(ButtonKeys(buttonName), GetKeyDown);
+        public static float GetAxis(string axisName) => GetAxisRaw(axisName);
+
+        public static float GetAxisRaw(string axisName)
+        {
+            switch (axisName)
+            {
+                case "Horizontal": return Pair(KeyCode.D, KeyCode.RightArrow) - Pair(KeyCode.A, KeyCode.LeftArrow);
+                case "Vertical": return Pair(KeyCode.W, KeyCode.UpArrow) - Pair(KeyCode.S, KeyCode.DownArrow);
+                case "Mouse X": case "Mouse Y": case "Mouse ScrollWheel": return 0f;
+                default: throw new System.ArgumentException("Input Axis " + axisName + " is not setup.");
+            }
+        }
+
+        static float Pair(KeyCode a, KeyCode b) => GetKey(a) || GetKey(b) ? 1f : 0f;
+
+        // The keys of the engine's default input manager buttons.
+        static KeyCode[] ButtonKeys(string name)
+        {
+            switch (name)
+            {
+                case "Jump": return new[] { KeyCode.Space };
+                case "Fire1": return new[] { KeyCode.LeftControl, KeyCode.Mouse0 };
+                case "Fire2": return new[] { KeyCode.LeftAlt, KeyCode.Mouse1 };
+                case "Fire3": return new[] { KeyCode.LeftShift, KeyCode.Mouse2 };
+                case "Submit": return new[] { KeyCode.Return, KeyCode.KeypadEnter };
+                case "Cancel": return new[] { KeyCode.Escape };
+                default: throw new System.ArgumentException("Input Button " + name + " is not setup.");
+            }
+        }
+
+        // The engine's key names: "a", "1", "f1", "space", "left shift", "up", "[1]" (keypad), "mouse 0".
+        static KeyCode KeyNamed(string name)
+        {
+            string n = name.ToLowerInvariant();
+            if (n.Length == 1 && char.IsDigit(n[0])) return KeyCode.Alpha0 + (n[0] - '0');
+            if (n.Length == 3 && n[0] == '[' && char.IsDigit(n[1])) return KeyCode.Keypad0 + (n[1] - '0');
+            if (n == "up" || n == "down" || n == "left" || n == "right") n += "arrow";
+            n = n.Replace("ctrl", "control").Replace(" ", "");
+            if (System.Enum.TryParse(n, true, out KeyCode key)) return key;
+            throw new System.ArgumentException("Input Key named: " + name + " is unknown");
+        }
     }
 
     public enum KeyCode
