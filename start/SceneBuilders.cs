@@ -151,6 +151,8 @@ public static partial class SceneBuilders
             ps.jetpack = k.Add<Jetpack>(root);
             k.Add<PlayerManager>(root).playerScript = ps;
             k.Own(c, "speaker");
+            // The player walks with the keys (user control) or by clicks (the agent), on its own object.
+            k.Own(c, "agent", "thirdPersonUserControl", "thirdPersonCharacter");
             c.playerSkin = k.New<PlayerSkin>("Skin", rig.characterObjs[isMale ? 0 : 1]);
             c.playerSkin.isMale = isMale;
             c.playerSkin.skin = k.New<SkinnedMeshRenderer>("Body", c.playerSkin.gameObject);

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: navigation (see README). Nothing walks: every point is on the mesh, every path is
-// complete and an agent counts as arrived (remainingDistance 0) as soon as it is given a destination.
+// complete and an agent arrives (stands there, remainingDistance 0) as soon as it is given a destination.
 namespace UnityEngine.AI
 {
     public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
@@ -79,6 +79,7 @@ namespace UnityEngine.AI
         {
             CalculatePath(target, currentPath);
             currentDestination = target;
+            if (updatePosition) transform.position = target;
             return true;
         }
 
@@ -93,6 +94,7 @@ namespace UnityEngine.AI
         {
             currentPath = path;
             if (path.corners.Length > 0) currentDestination = path.corners[path.corners.Length - 1];
+            if (updatePosition && path.corners.Length > 0) transform.position = currentDestination;
             return true;
         }
 
