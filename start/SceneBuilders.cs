@@ -556,14 +556,9 @@ public static partial class SceneBuilders
         stats.settlementFoodWaterIndicators = new SettlementFoodWaterIndicator[3];
         for (int i = 0; i < 3; i++) stats.settlementFoodWaterIndicators[i] = k.New<SettlementFoodWaterIndicator>("Indicator (" + i + ")", stats.gameObject);
 
-        BuildingButtons buttons = bm.buildingButtons = k.New<BuildingButtons>("BuildingButtons", canvas);
-        buttons.buildingButtonsGroup = k.Go("BuildingButtonsGroup", buttons.gameObject);
-        buttons.buildingButtons = new BuildingButton[9];
-        for (int i = 0; i < 9; i++)
-        {
-            buttons.buildingButtons[i] = k.Add<BuildingButton>(k.Go("BuildingButton (" + i + ")", buttons.buildingButtonsGroup, active: false));
-            buttons.buildingButtons[i].button = k.Add<Button>(buttons.buildingButtons[i].gameObject);
-        }
+        bm.buildingButtons = BuildBar(k, canvas);
+        k.Slots(tb, "itemDropper");
+        tb.itemDropper.storagePanelPrefab = StoragePanelPrefab();
 
         UnderwaterUI underwaterUI = k.Slots(tb.underwater, "underwaterUI").GetComponent<UnderwaterUI>();
         k.New<TMPro.TextMeshProUGUI>("Text", k.Slots(underwaterUI, "lowPowerWarningSign"));

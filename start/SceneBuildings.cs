@@ -77,13 +77,19 @@ public static partial class SceneBuilders
     /// What every building prefab holds beside its script: the clickable model tagged "Building", the spots
     /// where a settler stands and deposits, the rarity of its outputs, and the component of its own type.
     /// </summary>
+    static GameObject[] upgradeFx;
+
     static void BuildingParts(SceneKit k, BuildingScript bs)
     {
         bs.buildingObj.gameObject.tag = "Building";
         k.New<StandHere>("StandHere (0)", bs.gameObject);
         k.New<DepositHere>("DepositHere (0)", bs.gameObject);
         k.Add<RarityEntity>(bs.gameObject);
-        System.Type own = typeof(Main).Assembly.GetType(bs.data.buildingType.ToString());
+        // The model bounces and the upgrade effects (green, red, path 1, path 2, big) spawn on an upgrade.
+        k.Add<Animator>(bs.buildingObj.gameObject);
+        upgradeFx = upgradeFx ?? System.Array.ConvertAll(new[] { "Green", "Red", "Path1", "Path2", "Big" }, n => GameObject.CreatePrefab("UpgradeFx_" + n));
+        bs.buildingUpgradeVisuals.upgradeFxPrefabs = upgradeFx;
+        System.Type own = bs.data.isDeck ? typeof(Deck) : typeof(Main).Assembly.GetType(bs.data.buildingType.ToString());
         if (own != null && own.IsSubclassOf(typeof(MonoBehaviour))) k.Add(bs.gameObject, own);
     }
 
@@ -138,5 +144,43 @@ public static partial class SceneBuilders
         k.Wake();
         trashPrefabs = trash.ToArray();
         return poolPrefabs = list.ToArray();
+    }
+
+    // The build bar: a tab for each list BuildingButtons.GetButtonOrder holds (0 to MARINE_LIFE_TAB), then Tools.
+    const int BuildingButtonCount = 10, ToolCount = 4;
+
+    /// <summary>The build bar with its tab buttons and its building buttons, each wired to its click.</summary>
+    static BuildingButtons BuildBar(SceneKit k, GameObject canvas)
+    {
+        BuildingButtons bar = k.New<BuildingButtons>("BuildingButtons", canvas);
+        int tabs = BuildingButtons.MARINE_LIFE_TAB + 2;
+        GameObject tabsGroup = k.Go("Tabs", bar.gameObject);
+        bar.sprites = new Sprite[tabs];
+        for (int i = 0; i < tabs; i++)
+        {
+            bar.sprites[i] = (Sprite)SceneKit.NewArt(typeof(Sprite), "Tab" + i);
+            BaseButton tab = k.Add<BaseButton>(k.Go("BaseButton (" + i + ")", tabsGroup));
+            tab.alwaysShown = i == tabs - 1;
+            tab.image = k.Add<Button>(tab.gameObject).image;
+            k.Add<PopupScript>(tab.gameObject);
+            tab.shortcutKeyText = k.New<TMPro.TextMeshProUGUI>("Text", k.Go("Shortcut", tab.gameObject));
+        }
+        bar.tabButtons = bar.GetComponentsInChildren<BaseButton>(true);
+        bar.toolsSprites = new Sprite[ToolCount];
+        for (int i = 0; i < ToolCount; i++) bar.toolsSprites[i] = (Sprite)SceneKit.NewArt(typeof(Sprite), "Tool" + i);
+
+        bar.buildingButtonsGroup = k.Go("BuildingButtonsGroup", bar.gameObject);
+        k.Add<Animator>(bar.buildingButtonsGroup);
+        bar.buildingButtons = new BuildingButton[BuildingButtonCount];
+        for (int i = 0; i < BuildingButtonCount; i++)
+        {
+            BuildingButton b = bar.buildingButtons[i] = k.Add<BuildingButton>(k.Go("BuildingButton (" + i + ")", bar.buildingButtonsGroup, active: false));
+            b.button = k.Add<Button>(b.gameObject);
+            b.image = b.button.image;
+            b.button.onClick.AddListener(b.ClickedButton);
+            b.popupScript = k.Add<PopupScript>(b.gameObject);
+            b.shortcutKeyText = k.New<TMPro.TextMeshProUGUI>("Text", k.Go("Shortcut", b.gameObject));
+        }
+        return bar;
     }
 }

@@ -1,0 +1,79 @@
+// Tests of building through the build bar and the info panel in the start's game scene.
+using System;
+using UnityEngine;
+using Xunit;
+using Loop = UnityEngine.PlayerLoop.PlayerLoop;
+
+public class BuildBarTests
+{
+    static BuildingManager StartGame(int wood)
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Inventory.instance.AddItem(ItemType.Wood, wood, false);
+        return BuildingManager.instance;
+    }
+
+    static int Wood => Inventory.instance.getItemCount(ItemType.Wood);
+
+    /// <summary>What the player does: building mode for the type, then a click on the cell.</summary>
+    static BuildingScript Place(BuildingManager bm, BuildingType type, GridButton cell)
+    {
+        bm.buildingToBuild = bm.GetBuildingData(type);
+        bm.enterBuildingMode();
+        cell.ClickedButton();
+        bm.ExitBuildingMode();
+        return cell.building;
+    }
+
+    [Fact]
+    public void BuildBarButtonAndDeckCellPlaceTheBuilding()
+    {
+        BuildingManager bm = StartGame(10);
+        BuildingButtons bar = bm.buildingButtons;
+        bar.tabButtons[0].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        BuildingButton box = Array.Find(bar.buildingButtons, b => b.gameObject.activeSelf && b.buildingType == BuildingType.Storage_Box);
+        box.button.onClick.Invoke();
+        Assert.True(bm.inBuildingMode);
+
+        bm.gridButtons[1].ClickedButton();
+
+        Assert.Equal(BuildingType.Storage_Box, bm.gridButtons[1].building.buildingType);
+        Assert.Equal(0, Wood);
+    }
+
+    [Fact]
+    public void UpgradeButtonPaysAndRaisesTheLevelOnce()
+    {
+        BuildingManager bm = StartGame(25);
+        BuildingScript mattress = Place(bm, BuildingType.Mattress, bm.gridButtons[1]);
+        bm.SelectBuilding(mattress);
+
+        Toolbox.instance.infoPanel.upgradeButton.onClick.Invoke();
+        Toolbox.instance.infoPanel.upgradeButton.onClick.Invoke();
+        Loop.RunFrames(2);
+
+        Assert.Equal(1, mattress.level);
+        Assert.Equal(5, Wood);
+        Assert.False(Toolbox.instance.infoPanel.upgradeButton.interactable);
+    }
+
+    [Fact]
+    public void MovedBuildingIsSavedAtItsNewCell()
+    {
+        BuildingManager bm = StartGame(10);
+        GridButton from = bm.gridButtons[1], to = bm.gridButtons[2];
+        BuildingScript box = Place(bm, BuildingType.Storage_Box, from);
+
+        bm.SelectBuilding(box);
+        Assert.True(Toolbox.instance.infoPanel.isOpen);
+        Toolbox.instance.infoPanel.ClickedMoveButton();
+        to.ClickedButton();
+        Loop.RunFrames(2);
+
+        Assert.Same(box, to.building);
+        Assert.Null(from.building);
+        Assert.Contains(Game.current.buildingSaveDatas, d => d.buildingType == BuildingType.Storage_Box && d.xPos == Mathf.RoundToInt(to.transform.position.x));
+        Assert.DoesNotContain(Game.current.buildingSaveDatas, d => d.buildingType == BuildingType.Storage_Box && d.xPos == Mathf.RoundToInt(from.transform.position.x));
+        TestScenes.AssertNoException();
+    }
+}
