@@ -37,13 +37,16 @@ public static partial class SceneBuilders
             items = SceneKit.LoadAll<ItemData>("Items");
             buildings = SceneKit.LoadAll<BuildingData>("Buildings");
             research = SceneKit.LoadAll<ResearchData>("Research");
-            SceneKit.LoadAll<RecipeData>("Recipes");
+            SceneKit.LoadAll<RecipeData>("Recipes").ForEach(r => r.recipeData = r);
+            seeds = SceneKit.LoadAll<SeedData>("Seeds");
+            seeds.Sort((a, b) => a.seedType.CompareTo(b.seedType));
             traders = SceneKit.LoadAll<TraderData>("Traders");
             boats = SceneKit.LoadAll<BoatData>("Boats");
             SceneKit.LinkAll();
             // Each building and research asset points at itself (BuildingData.data, ResearchData.researchData).
             buildings.ForEach(b => b.data = b);
             research.ForEach(r => r.researchData = r);
+            seeds.ForEach(Seed);
             items.ForEach(i => SceneKit.Art(i));
             research.ForEach(r => SceneKit.Art(r));
             foreach (BuildingData b in buildings) SceneKit.Art(b).prefab = BuildingPrefab(b);
@@ -430,6 +433,7 @@ public static partial class SceneBuilders
             "placeObjects", "inputFieldManager", "objectivesManager", "seedPanelContainer", "buildPierButton", "vcamsGroup",
             "buildingPriorities", "aiManager", "buildingInteriors");
         tb.objectPool.prefab = PoolPrefabs();
+        tb.seedPanelContainer.seedDatas = seeds.ToArray();
         tb.inventory.isSingleton = true;
         tb.inventory.itemDatas = items.ToArray();
         ItemSlots(k, tb.inventory);

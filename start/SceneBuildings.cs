@@ -1,4 +1,5 @@
 // The start's building parts of the game scene: the info panel a selected building opens (see README).
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -182,5 +183,14 @@ public static partial class SceneBuilders
             b.shortcutKeyText = k.New<TMPro.TextMeshProUGUI>("Text", k.Go("Shortcut", b.gameObject));
         }
         return bar;
+    }
+
+    static List<SeedData> seeds;
+
+    /// <summary>A seed asset points at itself, and has its icon and the crop model a farm grows from it.</summary>
+    static void Seed(SeedData seed)
+    {
+        seed.data = seed;
+        SceneKit.Art(seed).prefab = GameObject.CreatePrefab(seed.name);
     }
 }

@@ -1122,6 +1122,15 @@ public class BuildingManager : MonoBehaviour
         if (Toolbox.instance != null)
         {
             Toolbox.instance.infoPanel.openPanel(bs);
+            // A farm with no seed offers the seeds; a crafting building with no recipe its recipes.
+            if (bs.buildingType == BuildingType.Farm && !bs.hasChosenSeedToGrow)
+            {
+                Toolbox.instance.seedPanelContainer.openPanel(PanelType.SeedPanel);
+            }
+            else
+            {
+                bs.CheckIfCanShowGrillPanel();
+            }
         }
         if (selectionWireframeBox != null)
         {

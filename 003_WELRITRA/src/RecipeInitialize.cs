@@ -1,7 +1,8 @@
 /// <summary>
 /// Fills a recipe from its output item: the ingredients come from the buildings' recipe data that
-/// make that item (one of each), and the recipe yields one of the item. No further recipe table is
-/// held in this version.
+/// make that item (one of each, as the recipe data lists no amounts), and the building that makes it
+/// gives the crafting duration and how many it yields (BuildingData.duration, produceAmt). No further
+/// recipe table is held in this version.
 /// </summary>
 public partial class Recipe
 {
@@ -33,6 +34,8 @@ public partial class Recipe
 						ingredients[i] = data.ingredients[i].itemType;
 						ingredientCounts[i] = 1;
 					}
+					duration = building.duration;
+					outputCounts[0] = building.produceAmt;
 					return;
 				}
 			}

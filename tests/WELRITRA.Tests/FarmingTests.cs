@@ -1,0 +1,52 @@
+// Tests of farming and cooking in the start's game scene: the seed panel, the farm's crop, the cookhouse's recipe.
+using UnityEngine;
+using Xunit;
+using Loop = UnityEngine.PlayerLoop.PlayerLoop;
+
+public class FarmingTests
+{
+    static int Count(ItemType t) => Inventory.instance.getItemCount(t);
+
+    static BuildingScript Place(BuildingManager bm, BuildingType type, GridButton cell)
+    {
+        bm.buildingToBuild = bm.GetBuildingData(type);
+        bm.enterBuildingMode();
+        cell.ClickedButton();
+        bm.ExitBuildingMode();
+        return cell.building;
+    }
+
+    [Fact]
+    public void FarmGrowsThePickedSeedAndTheCookhouseCooksTheCrop()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        BuildingManager bm = BuildingManager.instance;
+        SeedPanelContainer panels = Toolbox.instance.seedPanelContainer;
+        Inventory.instance.AddItem(ItemType.Wood, 25, false);
+        Inventory.instance.AddItem(ItemType.Seeds, 4, false);
+        BuildingScript farm = Place(bm, BuildingType.Farm, bm.gridButtons[1]);
+        BuildingScript cook = Place(bm, BuildingType.Cookhouse, bm.gridButtons[2]);
+
+        // Selecting the farm offers the seeds; the first (lettuce) takes the 4 seeds.
+        bm.SelectBuilding(farm);
+        Assert.True(panels.isOpen);
+        panels.seedPanel.ClickedSeedButton(0);
+        Assert.Equal(0, Count(ItemType.Seeds));
+        Loop.RunFrames(30 * ((int)farm.duration + 2));
+        farm.TryToRemoveOutputResource(0, true);
+        Assert.True(Count(ItemType.Vegetables) > 0);
+
+        // Selecting the cookhouse offers its recipes; the second cooks the vegetables in the building's time.
+        bm.SelectBuilding(cook);
+        Assert.True(panels.isOpen);
+        panels.seedPanel.ClickedSeedButton(1);
+        Assert.Equal(ItemType.CookedVegetables, cook.recipe.outputs[0]);
+        Assert.Equal(cook.data.duration, cook.recipe.duration);
+        Loop.RunFrames(30 * 2);
+        Assert.Equal(0, cook.currResources[0]);
+        Loop.RunFrames(30 * (int)cook.duration);
+        cook.TryToRemoveOutputResource(0, true);
+        Assert.Equal(1, Count(ItemType.CookedVegetables));
+        TestScenes.AssertNoException();
+    }
+}
