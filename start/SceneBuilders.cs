@@ -37,13 +37,16 @@ public static partial class SceneBuilders
             items = SceneKit.LoadAll<ItemData>("Items");
             buildings = SceneKit.LoadAll<BuildingData>("Buildings");
             research = SceneKit.LoadAll<ResearchData>("Research");
-            SceneKit.LoadAll<RecipeData>("Recipes");
+            SceneKit.LoadAll<RecipeData>("Recipes").ForEach(r => r.recipeData = r);
+            seeds = SceneKit.LoadAll<SeedData>("Seeds");
+            seeds.Sort((a, b) => a.seedType.CompareTo(b.seedType));
             traders = SceneKit.LoadAll<TraderData>("Traders");
             boats = SceneKit.LoadAll<BoatData>("Boats");
             SceneKit.LinkAll();
             // Each building and research asset points at itself (BuildingData.data, ResearchData.researchData).
             buildings.ForEach(b => b.data = b);
             research.ForEach(r => r.researchData = r);
+            seeds.ForEach(Seed);
             items.ForEach(i => SceneKit.Art(i));
             research.ForEach(r => SceneKit.Art(r));
             foreach (BuildingData b in buildings) SceneKit.Art(b).prefab = BuildingPrefab(b);
@@ -434,6 +437,7 @@ public static partial class SceneBuilders
             "placeObjects", "inputFieldManager", "objectivesManager", "seedPanelContainer", "buildPierButton", "vcamsGroup",
             "buildingPriorities", "aiManager", "buildingInteriors");
         tb.objectPool.prefab = PoolPrefabs();
+        tb.seedPanelContainer.seedDatas = seeds.ToArray();
         tb.inventory.isSingleton = true;
         tb.inventory.itemDatas = items.ToArray();
         ItemSlots(k, tb.inventory);
@@ -561,14 +565,9 @@ public static partial class SceneBuilders
         stats.settlementFoodWaterIndicators = new SettlementFoodWaterIndicator[3];
         for (int i = 0; i < 3; i++) stats.settlementFoodWaterIndicators[i] = k.New<SettlementFoodWaterIndicator>("Indicator (" + i + ")", stats.gameObject);
 
-        BuildingButtons buttons = bm.buildingButtons = k.New<BuildingButtons>("BuildingButtons", canvas);
-        buttons.buildingButtonsGroup = k.Go("BuildingButtonsGroup", buttons.gameObject);
-        buttons.buildingButtons = new BuildingButton[9];
-        for (int i = 0; i < 9; i++)
-        {
-            buttons.buildingButtons[i] = k.Add<BuildingButton>(k.Go("BuildingButton (" + i + ")", buttons.buildingButtonsGroup, active: false));
-            buttons.buildingButtons[i].button = k.Add<Button>(buttons.buildingButtons[i].gameObject);
-        }
+        bm.buildingButtons = BuildBar(k, canvas);
+        k.Slots(tb, "itemDropper");
+        tb.itemDropper.storagePanelPrefab = StoragePanelPrefab();
 
         UnderwaterUI underwaterUI = k.Slots(tb.underwater, "underwaterUI").GetComponent<UnderwaterUI>();
         k.New<TMPro.TextMeshProUGUI>("Text", k.Slots(underwaterUI, "lowPowerWarningSign"));
