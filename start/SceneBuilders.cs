@@ -76,6 +76,7 @@ public static partial class SceneBuilders
         k.Add<SettingSlider>(settings.uiScaleSlider.gameObject).settingType = SettingType.UiScale;
         SavefileManager files = k.New<SavefileManager>("SavefileManager", root, active: false);
         files.savefileBtnPrefab = SavefileButtonPrefab();
+        SavePanel(k, files);
         k.New<SaveIcon>("SaveIcon", root);
         PopupBox popup = k.New<PopupBox>("PopupBox", root);
         popup.popupGroup = k.Go("Popup", popup.gameObject, active: false);
@@ -88,6 +89,7 @@ public static partial class SceneBuilders
         k.Add<Dialog>(cg.dialog);
         k.New<Letterbox>("Letterbox", root);
         k.Add<MessageScript>(k.New<CanvasGroup>("MessageScript", root).gameObject);
+        OnlineAccount(k, root);
         k.Wake();
         return root;
     }
@@ -320,6 +322,7 @@ public static partial class SceneBuilders
 
         ContinueLatestSaveButton cont = k.New<ContinueLatestSaveButton>("ContinueLatestSaveButton", canvas);
         cont.button = k.Add<Button>(cont.gameObject);
+        MenuAccountButtons(k, canvas);
         k.Wake();
     }
 

@@ -113,12 +113,12 @@ public class GetSetUserData : MonoBehaviour
 		if (lastClickedImportExportButton != null)
 		{
 			Debug.LogError("NOT NULL");
-			lastClickedImportExportButton.TryToImportString(text);
+			lastClickedImportExportButton.TryToImportString(text, isJson: true);
 			lastClickedImportExportButton = null;
 		}
 		else if (addNextDownloadedSaveToLocalSavedGamesList)
 		{
-			CanvasGlobal.instance.savefileManager.downloadButton.TryToImportString(text);
+			CanvasGlobal.instance.savefileManager.downloadButton.TryToImportString(text, isJson: true);
 			addNextDownloadedSaveToLocalSavedGamesList = false;
 		}
 		else

@@ -147,7 +147,7 @@ public class ImportExportSave : MonoBehaviour
         }
         else if (buttonType == ImportOrExportType.Export)
         {
-            Game g = CanvasGlobal.instance.savefileManager.selectedSavefileButton.game;
+            Game g = CanvasGlobal.instance.savefileManager.selectedSavefileButton?.game;
             if (g == null)
             {
                 MessageScript.instance.DisplayMessageWithKey("Select a savefile to export first");
@@ -170,7 +170,7 @@ public class ImportExportSave : MonoBehaviour
         }
         else if (buttonType == ImportOrExportType.Upload)
         {
-            ImportExportButton.UploadGameToCloud(CanvasGlobal.instance.savefileManager.selectedSavefileButton.game);
+            ImportExportButton.UploadGameToCloud(CanvasGlobal.instance.savefileManager.selectedSavefileButton?.game);
         }
         else if (buttonType == ImportOrExportType.Download)
         {
