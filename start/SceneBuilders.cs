@@ -323,6 +323,7 @@ public static partial class SceneBuilders
         ContinueLatestSaveButton cont = k.New<ContinueLatestSaveButton>("ContinueLatestSaveButton", canvas);
         cont.button = k.Add<Button>(cont.gameObject);
         MenuAccountButtons(k, canvas);
+        MultiplayerMenu(k, menu, canvas);
         k.Wake();
     }
 
@@ -494,6 +495,7 @@ public static partial class SceneBuilders
         chat.chatGroup = k.Ui("ChatGroup", chat.gameObject).transform;
         k.Add<VerticalLayoutGroupCustom>(chat.chatGroup.gameObject);
         k.New<TMPro.TextMeshProUGUI>("Text", k.Add<ChatPanel>(k.Ui("ChatPanel", chat.chatGroup.gameObject)).gameObject);
+        ChatRows(k, chat);
         GameObject chatSettings = k.Slots(chat, "chatSettings");
         k.Button("AllOff", chatSettings);
         k.Button("AllOn", chatSettings);

@@ -90,6 +90,16 @@ namespace Steamworks
             return "";
         }
 
+        public static SteamAPICall_t FindLeaderboard(string pchLeaderboardName)
+        {
+            return SteamAPICall_t.Invalid;
+        }
+
+        public static SteamAPICall_t UploadLeaderboardScore(SteamLeaderboard_t hSteamLeaderboard, ELeaderboardUploadScoreMethod eLeaderboardUploadScoreMethod, int nScore, int[] pScoreDetails, int cScoreDetailsCount)
+        {
+            return SteamAPICall_t.Invalid;
+        }
+
         public static SteamAPICall_t DownloadLeaderboardEntries(SteamLeaderboard_t hSteamLeaderboard, ELeaderboardDataRequest eLeaderboardDataRequest, int nRangeStart, int nRangeEnd)
         {
             return SteamAPICall_t.Invalid;

@@ -82,6 +82,19 @@ namespace Steamworks
         public int m_cEntryCount;
     }
 
+    public partial struct LeaderboardFindResult_t
+    {
+        public SteamLeaderboard_t m_hSteamLeaderboard;
+        public byte m_bLeaderboardFound;
+    }
+
+    public enum ELeaderboardUploadScoreMethod
+    {
+        k_ELeaderboardUploadScoreMethodNone = 0,
+        k_ELeaderboardUploadScoreMethodKeepBest = 1,
+        k_ELeaderboardUploadScoreMethodForceUpdate = 2
+    }
+
     public enum ELeaderboardDataRequest
     {
         k_ELeaderboardDataRequestGlobal = 0,
