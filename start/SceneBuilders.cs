@@ -82,6 +82,7 @@ public static partial class SceneBuilders
         k.Add<SettingSlider>(settings.uiScaleSlider.gameObject).settingType = SettingType.UiScale;
         SavefileManager files = k.New<SavefileManager>("SavefileManager", root, active: false);
         files.savefileBtnPrefab = SavefileButtonPrefab();
+        SavePanel(k, files);
         k.New<SaveIcon>("SaveIcon", root);
         PopupBox popup = k.New<PopupBox>("PopupBox", root);
         popup.popupGroup = k.Go("Popup", popup.gameObject, active: false);
@@ -95,6 +96,7 @@ public static partial class SceneBuilders
         k.New<Letterbox>("Letterbox", root);
         k.Add<MessageScript>(k.New<CanvasGroup>("MessageScript", root).gameObject);
         GlobalUi(k, root, cg);
+        OnlineAccount(k, root);
         k.Wake();
         return root;
     }
@@ -352,6 +354,8 @@ public static partial class SceneBuilders
 
         ContinueLatestSaveButton cont = k.New<ContinueLatestSaveButton>("ContinueLatestSaveButton", canvas);
         cont.button = k.Add<Button>(cont.gameObject);
+        MenuAccountButtons(k, canvas);
+        MultiplayerMenu(k, menu, canvas);
         k.Wake();
     }
 
@@ -529,6 +533,7 @@ public static partial class SceneBuilders
         chat.chatGroup = k.Ui("ChatGroup", chat.gameObject).transform;
         k.Add<VerticalLayoutGroupCustom>(chat.chatGroup.gameObject);
         k.New<TMPro.TextMeshProUGUI>("Text", k.Add<ChatPanel>(k.Ui("ChatPanel", chat.chatGroup.gameObject)).gameObject);
+        ChatRows(k, chat);
         GameObject chatSettings = k.Slots(chat, "chatSettings");
         k.Button("AllOff", chatSettings);
         k.Button("AllOn", chatSettings);
