@@ -175,6 +175,8 @@ public static partial class SceneBuilders
         k.Add<BoxCollider>(bs.buildingObj.gameObject);
         k.Add<PopupScript>(root);
         k.New<BuildingStatusIcon>("StatusIcon", root);
+        if (data.buildingType == BuildingType.Homestead) k.Add<Homestead>(root);
+        if (data.buildingType == BuildingType.House) k.Add<House>(root);
         k.Wake();
         return root;
     }
@@ -555,6 +557,7 @@ public static partial class SceneBuilders
 
         UnderwaterUI underwaterUI = k.Slots(tb.underwater, "underwaterUI").GetComponent<UnderwaterUI>();
         k.New<TMPro.TextMeshProUGUI>("Text", k.Slots(underwaterUI, "lowPowerWarningSign"));
+        SettlerParts(k, tb, canvas);
         k.Wake();
     }
 }

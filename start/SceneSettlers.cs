@@ -49,4 +49,12 @@ public static partial class SceneBuilders
             bm.dockPoints[i].transform.position = new Vector3(-10 - 2 * i, 0, 0);
         }
     }
+
+    /// <summary>The settlers' notes on the canvas (a death, a fireworks show), and the fishing village's recruits.</summary>
+    static void SettlerParts(SceneKit k, Toolbox tb, GameObject canvas)
+    {
+        SettlerNotes notes = k.New<SettlerNotes>("SettlerNotes", canvas);
+        notes.noteGroup = k.Go("NoteGroup", notes.gameObject).transform;
+        for (int i = 0; i < 4; i++) k.New<SettlerNote>("SettlerNote (" + i + ")", notes.noteGroup.gameObject);
+    }
 }

@@ -420,8 +420,9 @@ public class BuildingManager : MonoBehaviour
 
     /// <summary>
     /// The nearest building of this type the character can use: at least minimumProducts of
-    /// itemType inside (of its outputs when itemType is None), a free spot if required, and not one
-    /// the character already failed to reach.
+    /// itemType inside (of its outputs when itemType is None; a kind such as Beverage_Lv1 counts
+    /// every item of that kind), a free spot if required, and not one the character already failed
+    /// to reach.
     /// </summary>
     public BuildingScript getNearestSpot(BuildingType buildingType, Character character, int minimumProducts, bool requiresFreeStandHereSpot, ItemType itemType = ItemType.None)
     {
@@ -438,7 +439,7 @@ public class BuildingManager : MonoBehaviour
             {
                 continue;
             }
-            int products = itemType != ItemType.None ? bs.GetItemCount(itemType) : TotalOutputs(bs);
+            int products = itemType != ItemType.None ? CountOfKind(bs, itemType) : TotalOutputs(bs);
             if (products < minimumProducts)
             {
                 continue;
@@ -455,6 +456,27 @@ public class BuildingManager : MonoBehaviour
             }
         }
         return nearest;
+    }
+
+    /// <summary>
+    /// How many of an item a building holds. The kinds the settlers look for by the stat they need
+    /// (Food_Lv1 hunger, Beverage_Lv1 thirst, Coffee_Lv1 rest) count every held item that restores it.
+    /// </summary>
+    private static int CountOfKind(BuildingScript bs, ItemType kind)
+    {
+        System.Func<ItemData, float> stat = kind == ItemType.Food_Lv1 ? d => d.HungerRestored
+            : kind == ItemType.Beverage_Lv1 ? d => d.ThirstRestored
+            : kind == ItemType.Coffee_Lv1 ? d => d.RestRestored : (System.Func<ItemData, float>)null;
+        if (stat == null) return bs.GetItemCount(kind);
+        int count = 0;
+        var held = new HashSet<ItemType>(bs.resourcesConsumed);
+        held.UnionWith(bs.resourcesProduced);
+        foreach (ItemType type in held)
+        {
+            ItemData data = Inventory.instance.getItemData(type);
+            if (data != null && stat(data) > 0) count += bs.GetItemCount(type);
+        }
+        return count;
     }
 
     private static int TotalOutputs(BuildingScript bs)
