@@ -41,6 +41,9 @@ public static partial class SceneBuilders
             traders = SceneKit.LoadAll<TraderData>("Traders");
             boats = SceneKit.LoadAll<BoatData>("Boats");
             SceneKit.LinkAll();
+            // Each building and research asset points at itself (BuildingData.data, ResearchData.researchData).
+            buildings.ForEach(b => b.data = b);
+            research.ForEach(r => r.researchData = r);
             items.ForEach(i => SceneKit.Art(i));
             research.ForEach(r => SceneKit.Art(r));
             foreach (BuildingData b in buildings) SceneKit.Art(b).prefab = BuildingPrefab(b);
@@ -88,6 +91,7 @@ public static partial class SceneBuilders
         k.Add<Dialog>(cg.dialog);
         k.New<Letterbox>("Letterbox", root);
         k.Add<MessageScript>(k.New<CanvasGroup>("MessageScript", root).gameObject);
+        GlobalUi(k, root, cg);
         k.Wake();
         return root;
     }
@@ -146,6 +150,7 @@ public static partial class SceneBuilders
             ps.character = c;
             ps.jetpack = k.Add<Jetpack>(root);
             k.Add<PlayerManager>(root).playerScript = ps;
+            k.Own(c, "speaker");
             c.playerSkin = k.New<PlayerSkin>("Skin", rig.characterObjs[isMale ? 0 : 1]);
             c.playerSkin.isMale = isMale;
             c.playerSkin.skin = k.New<SkinnedMeshRenderer>("Body", c.playerSkin.gameObject);
@@ -156,6 +161,7 @@ public static partial class SceneBuilders
         {
             k.Add<Person>(root);
             k.Add<Wanderer>(root);
+            k.Add<Learner>(root);
             k.Own(c, "agent", "agentAi", "speaker", "doJobs");
             k.Slots(c, "charCanvas");
             k.Add<LoseHungerThirstHappiness>(root).canDie = true;
@@ -175,8 +181,7 @@ public static partial class SceneBuilders
         k.Add<BoxCollider>(bs.buildingObj.gameObject);
         k.Add<PopupScript>(root);
         k.New<BuildingStatusIcon>("StatusIcon", root);
-        if (data.buildingType == BuildingType.Homestead) k.Add<Homestead>(root);
-        if (data.buildingType == BuildingType.House) k.Add<House>(root);
+        BuildingParts(k, bs);
         k.Wake();
         return root;
     }
@@ -272,6 +277,7 @@ public static partial class SceneBuilders
         AudioPlayer player = k.Add<AudioPlayer>(root);
         player.audioClips = new AudioClip[64];
         for (int i = 0; i < player.audioClips.Length; i++) player.audioClips[i] = new AudioClip { name = "Sound" + i };
+        Voices(k, root);
         k.Wake();
         return root;
     }
@@ -399,12 +405,13 @@ public static partial class SceneBuilders
         k.Slots(bm, "buildMode", "gridGroups");
         k.Own(bm, "buildingListCache");
         k.New<GridButton>("Grid (0)", bm.gridGroups).transform.position = Game.positionOfFirstOrePatch;
+        DeckCells(k, bm);
         // A free seabed cell beside it (underwater cells need no deck).
-        GridButton seabed = k.New<GridButton>("Grid (1)", bm.gridGroups);
+        GridButton seabed = k.New<GridButton>("Grid (3)", bm.gridGroups);
         seabed.transform.position = Game.positionOfFirstOrePatch + Vector3.right;
         seabed.requiresDeck = false;
         // And one more beside that (a building that feeds or takes from the first).
-        GridButton seabed2 = k.New<GridButton>("Grid (2)", bm.gridGroups);
+        GridButton seabed2 = k.New<GridButton>("Grid (4)", bm.gridGroups);
         seabed2.transform.position = Game.positionOfFirstOrePatch + 2 * Vector3.right;
         seabed2.requiresDeck = false;
         k.Slots(bm.buildMode, "wireframeBoxRed", "wireframeBoxGreen");
@@ -412,6 +419,7 @@ public static partial class SceneBuilders
         k.Go("Arrow", bm.buildMode.wireframeBoxGreen.gameObject);
 
         Toolbox tb = k.Add<Toolbox>(k.Root("Toolbox"));
+        IslandDecks(k);
         tb.buildingManager = bm;
         tb.camera = mainCamera;
         k.Add<cakeslice.OutlineEffect>(mainCamera.gameObject);
@@ -421,6 +429,7 @@ public static partial class SceneBuilders
             "underwater", "houseManager", "sun", "mouseOrbitImproved", "snowManager", "dayNightManager", "selectObjectScript",
             "placeObjects", "inputFieldManager", "objectivesManager", "seedPanelContainer", "buildPierButton", "vcamsGroup",
             "buildingPriorities", "aiManager", "buildingInteriors");
+        tb.objectPool.prefab = PoolPrefabs();
         tb.inventory.isSingleton = true;
         tb.inventory.itemDatas = items.ToArray();
         ItemSlots(k, tb.inventory);
@@ -500,7 +509,7 @@ public static partial class SceneBuilders
         k.Add<Button>(k.Slots(tb.traderManager, "!traderArrivingButton"));
         tb.tradePanel.tradeRowPrefab = TradeRowPrefab();
         k.Slots(tb.tradePanel, "buyPanelScrollRectContent", "sellPanelScrollRectContent");
-        k.Add<SpriteCache>(k.Root("SpriteCache"));
+        SettlerIcons(k.Add<GetSettlerIcon>(k.Add<SpriteCache>(k.Root("SpriteCache")).gameObject));
         k.Add<GrantOutfits>(k.Root("GrantOutfits"));
 
         // UI: chat and log, info panel, resource bars, objectives, settlement stats, building buttons.
@@ -520,7 +529,8 @@ public static partial class SceneBuilders
         log.messageBgColors = new Color[kinds];
         k.Add<Button>(k.Slots(tb.uiManager, "timeButton"));
 
-        k.Slots(tb.infoPanel, "buildingOptions", "droneKitButton", "addPipeButton", "inputItemSlots");
+        k.Slots(tb.infoPanel, "buildingOptions", "droneKitButton", "addPipeButton");
+        InfoPanelParts(k, tb.infoPanel);
         k.Slots(tb.infoPanel.buildingOptions, "sliderPopupScript");
         k.Add<RestPanel>(k.Button("RestPanel", k.Go("RestPanels", tb.infoPanel.gameObject)).gameObject);
         tb.infoPanel.buildingOptions.defaultBools = new List<bool>();
@@ -557,6 +567,9 @@ public static partial class SceneBuilders
 
         UnderwaterUI underwaterUI = k.Slots(tb.underwater, "underwaterUI").GetComponent<UnderwaterUI>();
         k.New<TMPro.TextMeshProUGUI>("Text", k.Slots(underwaterUI, "lowPowerWarningSign"));
+        GameUi(k, tb, canvas);
+        Achievements(k, tb, canvas);
+        Guidance(k, tb, canvas);
         SettlerParts(k, tb, canvas);
         k.Wake();
     }
