@@ -160,7 +160,7 @@ public static partial class SceneBuilders
         else
         {
             k.Add<Person>(root);
-            k.Add<Wanderer>(root);
+            k.Add<Wanderer>(root).canWander = false; // the settler's AI has it wander when idle
             k.Add<Learner>(root);
             k.Own(c, "agent", "agentAi", "speaker", "doJobs");
             k.Slots(c, "charCanvas");
@@ -183,6 +183,7 @@ public static partial class SceneBuilders
         k.New<BuildingStatusIcon>("StatusIcon", root);
         BuildingParts(k, bs);
         k.Wake();
+        bs.waitingSpot = null; // only a bar has a spot where drinkers wait
         return root;
     }
 

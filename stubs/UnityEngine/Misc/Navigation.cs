@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: navigation (see README). Nothing walks: every point is on the mesh, every path is
-// complete and an agent counts as arrived (remainingDistance 0) as soon as it is given a destination.
+// complete and an agent that moves its transform is put at its destination (remainingDistance 0) as soon as it is given one.
 namespace UnityEngine.AI
 {
     public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
@@ -79,6 +79,7 @@ namespace UnityEngine.AI
         {
             CalculatePath(target, currentPath);
             currentDestination = target;
+            if (updatePosition && enabled) transform.position = target;
             return true;
         }
 
