@@ -169,7 +169,7 @@ public static partial class SceneBuilders
         else
         {
             k.Add<Person>(root);
-            k.Add<Wanderer>(root);
+            k.Add<Wanderer>(root).canWander = false; // the settler's AI has it wander when idle
             k.Add<Learner>(root);
             k.Own(c, "agent", "agentAi", "speaker", "doJobs");
             k.Slots(c, "charCanvas");
@@ -192,6 +192,7 @@ public static partial class SceneBuilders
         k.New<BuildingStatusIcon>("StatusIcon", root);
         BuildingParts(k, bs);
         k.Wake();
+        bs.waitingSpot = null; // only a bar has a spot where drinkers wait
         return root;
     }
 
@@ -579,6 +580,7 @@ public static partial class SceneBuilders
         GameUi(k, tb, canvas);
         Achievements(k, tb, canvas);
         Guidance(k, tb, canvas);
+        SettlerParts(k, tb, canvas);
         k.Wake();
     }
 }
