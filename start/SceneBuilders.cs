@@ -539,6 +539,7 @@ public static partial class SceneBuilders
         k.New<TMPro.TextMeshProUGUI>("Text", k.Slots(underwaterUI, "lowPowerWarningSign"));
         Achievements(k, tb, canvas);
         Guidance(k, tb, canvas);
+        Missions(k, canvas);
         k.Wake();
     }
 }
