@@ -11,7 +11,7 @@ public static partial class SceneBuilders
     {
         k.Slots(tb, "achievementManager");
         tb.achievementManager.achievementUIPrefab = AchievementUIPrefab();
-        // GRANTS: k.Add<GrantAchievements>(k.Root("GrantAchievements"));
+        k.Add<GrantAchievements>(k.Root("GrantAchievements"));
         ToggleAchievementsButton toggle = k.New<ToggleAchievementsButton>("ToggleAchievementsButton", canvas);
         toggle.button = k.Add<Button>(toggle.gameObject);
     }

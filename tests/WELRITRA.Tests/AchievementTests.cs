@@ -1,0 +1,40 @@
+// Tests of achievements in the game scene the start builds: a build recounts the progress and grants what is met, once.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Loop = UnityEngine.PlayerLoop.PlayerLoop;
+
+public class AchievementTests
+{
+    [Fact]
+    public void ABuildGrantsTheMetAchievementsOnceWithTheirBonus()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Game.current.hasBoughtGoldenRetrieverFromFarmer = true;
+        for (int i = 0; i < 6; i++) Game.current.traderFriendships[i] = 100;
+        Inventory.instance.AddItem(ItemType.Wood, 20, false);
+        BuildingManager bm = BuildingManager.instance;
+        bm.buildingToBuild = bm.GetBuildingData(BuildingType.Storage_Box);
+        bm.enterBuildingMode();
+        Assert.True(bm.tryToBuildSelectedBuildingHere(Game.positionOfFirstOrePatch + Vector3.right));
+        Loop.RunFrames(2);
+
+        Assert.Equal(new[] { AchievementType.Trade_Master, AchievementType.Havendog },
+            Enumerable.Range(0, 64).Where(i => Game.current.achievements[i]).Select(i => (AchievementType)i));
+        AchievementUI ui = AchievementUI.instance;
+        Assert.True(ui.achievementPanel.gameObject.activeSelf);
+        Assert.False(ui.isUiPanelOpen);
+        Assert.Equal("2/18", ui.headerText.text);
+        Assert.Equal(1.1f, AchievementUI.expMultiplier, 4);
+
+        // An unreleased type is ignored; the list opens and closes from its button.
+        AchievementManager.instance.GainAchievement(AchievementType.RocketLaunch);
+        Assert.False(Game.current.achievements[(int)AchievementType.RocketLaunch]);
+        ToggleAchievementsButton button = Object.FindObjectOfType<ToggleAchievementsButton>();
+        button.button.onClick.Invoke();
+        Assert.True(ui.isUiPanelOpen);
+        button.button.onClick.Invoke();
+        Assert.False(ui.isUiPanelOpen);
+        TestScenes.AssertNoException();
+    }
+}
