@@ -68,6 +68,7 @@ public static partial class SceneBuilders
         tb.uiManager.journalPanelContainer = k.New<JournalPanelContainer>("JournalPanelContainer", canvas);
         tb.uiManager.journalPanelContainer.prefab = JournalPrefab();
         k.Add<ToggleJournalButton>(k.Button("ToggleJournalButton", canvas).gameObject);
+        JournalTab(tb.menuPanelContainer.uiPrefab);
 
         // The logbook keeps the last messages, one entry each.
         LogEntry log = tb.uiManager.logbook.GetComponentInChildren<LogEntry>(true);
@@ -130,9 +131,24 @@ public static partial class SceneBuilders
         if (journal != null) return journal;
         var k = new SceneKit(isPrefab: true);
         journal = k.Add<JournalPanel>(k.Root("JournalPanel (0)"));
-        k.Add<JournalManager>(journal.gameObject);
-        for (int i = 1; i < 27; i++) k.New<JournalPanel>("JournalPanel (" + i + ")", journal.gameObject);
+        JournalPages(k, journal.gameObject, 1);
         k.Wake();
         return journal;
+    }
+
+    /// <summary>The journal's pages (entries 0 to 26, from the first given) and the manager that counts them.</summary>
+    static void JournalPages(SceneKit k, GameObject parent, int first)
+    {
+        k.Add<JournalManager>(parent);
+        for (int i = first; i < 27; i++) k.New<JournalPanel>("JournalPanel (" + i + ")", parent);
+    }
+
+    /// <summary>The journal tab of the menu panel (the journal key opens tab 1).</summary>
+    static void JournalTab(MenuPanel menu)
+    {
+        if (menu.tabs[1].GetComponent<JournalManager>() != null) return;
+        var k = new SceneKit(isPrefab: true);
+        JournalPages(k, menu.tabs[1], 0);
+        k.Wake();
     }
 }
