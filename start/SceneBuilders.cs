@@ -162,7 +162,7 @@ public static partial class SceneBuilders
             k.Add<Person>(root);
             k.Add<Wanderer>(root);
             k.Add<Learner>(root);
-            k.Own(c, "agent", "agentAi", "speaker", "doJobs");
+            k.Own(c, "agent", "agentAi", "speaker", "doJobs", "equipEffects");
             k.Slots(c, "charCanvas");
             k.Add<LoseHungerThirstHappiness>(root).canDie = true;
         }
@@ -287,7 +287,7 @@ public static partial class SceneBuilders
     {
         var k = new SceneKit(isPrefab: true);
         GameObject root = k.Root("Managers");
-        k.Add<TraitManager>(root);
+        k.Add<TraitManager>(root).statDatas = SceneKit.LoadAll<StatData>("Stats").ToArray();
         foreach (System.Type t in typeof(Main).Assembly.GetTypes())
             if (!t.IsAbstract && t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(LoadLocalizedStrings<>))
                 k.Add(root, t);

@@ -1,0 +1,45 @@
+// Tests of scavenging missions in the game scene the start builds: the tent's raid panel sends settlers out and they bring loot.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Loop = UnityEngine.PlayerLoop.PlayerLoop;
+
+public class MissionTests
+{
+    [Fact]
+    public void SettlersSentOnAMissionPayItsCostAndBringLoot()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        BuildingManager bm = BuildingManager.instance;
+        Inventory.instance.AddItem(ItemType.Wood, 10, false);
+        bm.buildingToBuild = bm.GetBuildingData(BuildingType.Scavenging_Tent);
+        bm.enterBuildingMode();
+        Assert.True(bm.tryToBuildSelectedBuildingHere(Game.positionOfFirstOrePatch + Vector3.right));
+        Loop.RunFrames(2);
+        BuildingScript tent = bm.GetBuildingByType(BuildingType.Scavenging_Tent);
+        bm.SelectBuilding(tent);
+        Loop.RunFrames(2);
+        Assert.True(RaidUIContainer.instance.isPanelOpen);
+
+        Object.FindObjectsOfType<MissionButton>().First(b => b.name == "MissionButton (0)").GetComponent<Button>().onClick.Invoke();
+        RaidUI.instance.startMissionBtn.onClick.Invoke();
+        Assert.Null(tent.mission); // no settler assigned
+
+        CharacterManager.instance.spawnNewCharacter("Bo", true, 0, 1);
+        CharacterManager.instance.spawnNewCharacter("Cy", false, 0, 1);
+        Loop.RunFrames(2);
+        foreach (Character c in CharacterManager.instance.characters) c.assignBuilding(tent);
+        Loop.RunFrames(1);
+        Inventory.instance.AddItem(ItemType.Coconut, 1, false);
+        RaidUI.instance.startMissionBtn.onClick.Invoke();
+        Assert.Null(tent.mission); // two settlers take two coconuts
+
+        Inventory.instance.AddItem(ItemType.Coconut, 2, false);
+        RaidUI.instance.startMissionBtn.onClick.Invoke();
+        Assert.Equal(0, tent.mission.index);
+        Assert.Equal(1, Inventory.instance.getItemCount(ItemType.Coconut));
+        Assert.True(Program.RunUntil(() => tent.currResources.Sum() > 0, 30 * 200));
+        TestScenes.AssertNoException();
+    }
+}
