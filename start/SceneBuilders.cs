@@ -171,7 +171,7 @@ public static partial class SceneBuilders
             k.Add<Person>(root);
             k.Add<Wanderer>(root).canWander = false; // the settler's AI has it wander when idle
             k.Add<Learner>(root);
-            k.Own(c, "agent", "agentAi", "speaker", "doJobs");
+            k.Own(c, "agent", "agentAi", "speaker", "doJobs", "equipEffects");
             k.Slots(c, "charCanvas");
             k.Add<LoseHungerThirstHappiness>(root).canDie = true;
         }
@@ -297,7 +297,7 @@ public static partial class SceneBuilders
     {
         var k = new SceneKit(isPrefab: true);
         GameObject root = k.Root("Managers");
-        k.Add<TraitManager>(root);
+        k.Add<TraitManager>(root).statDatas = SceneKit.LoadAll<StatData>("Stats").ToArray();
         foreach (System.Type t in typeof(Main).Assembly.GetTypes())
             if (!t.IsAbstract && t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(LoadLocalizedStrings<>))
                 k.Add(root, t);
@@ -581,6 +581,7 @@ public static partial class SceneBuilders
         Achievements(k, tb, canvas);
         Guidance(k, tb, canvas);
         SettlerParts(k, tb, canvas);
+        Missions(k, canvas);
         k.Wake();
     }
 }
