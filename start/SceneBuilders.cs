@@ -397,7 +397,7 @@ public static partial class SceneBuilders
         tb.camera = mainCamera;
         k.Add<cakeslice.OutlineEffect>(mainCamera.gameObject);
         k.Slots(tb, "objectPool", "uiManager", "inventory", "islandManager", "buffManager", "notificationManager", "speakManager",
-            "researchManager", "resourceManager", "jobManager", "boatyard", "storyObjects", "photonManager", "!infoPanel", "air",
+            "researchManager", "resourceManager", "jobManager", "!boatyard", "storyObjects", "photonManager", "!infoPanel", "air",
             "landingPadManager", "birdManager", "fairfrozen", "navMeshManager", "navMeshManagerUnderwater", "characterManager",
             "underwater", "houseManager", "sun", "mouseOrbitImproved", "snowManager", "dayNightManager", "selectObjectScript",
             "placeObjects", "inputFieldManager", "objectivesManager", "seedPanelContainer", "buildPierButton", "vcamsGroup",
@@ -453,12 +453,12 @@ public static partial class SceneBuilders
         tb.playerBoat = k.New<PlayerBoat>("PlayerBoat", k.Go("Boats", k.Root("World")));
         k.Own(tb.playerBoat, "aiCharacterControl");
         k.Slots(tb.playerBoat, "rotateScript", "boatMeshGroup");
-        k.New<StandHere>("StandHere", k.Go("Boat (0)", tb.playerBoat.boatMeshGroup.gameObject));
+        tb.playerBoat.defaultStandHere = k.New<StandHere>("StandHere", k.Go("Boat (0)", tb.playerBoat.boatMeshGroup.gameObject));
         k.Add<Animator>(k.Slots(tb.playerBoat.aiCharacterControl, "target"));
         // Islands: what boarding and leaving the player's boat (a rowboat) touches, and the docks of home and the moon island.
         k.Slots(tb, "!endCinematic");
         tb.boatyard.datas = boats.ToArray();
-        k.Slots(k.Add<PropGroupManager>(k.Root("PropGroupManager")), "!mainBasePropGroup");
+        MainBasePropGroup(k, k.Slots(k.Add<PropGroupManager>(k.Root("PropGroupManager")), "!mainBasePropGroup"));
         k.Add<UIController>(k.Root("UIController"));
         k.Slots(tb.uiManager, "condominiumUIContainer");
         k.Add<RabbitManager>(k.Root("RabbitManager"));
@@ -536,6 +536,7 @@ public static partial class SceneBuilders
 
         UnderwaterUI underwaterUI = k.Slots(tb.underwater, "underwaterUI").GetComponent<UnderwaterUI>();
         k.New<TMPro.TextMeshProUGUI>("Text", k.Slots(underwaterUI, "lowPowerWarningSign"));
+        ExploringParts(k, tb, canvas);
         k.Wake();
     }
 }

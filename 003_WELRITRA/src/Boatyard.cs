@@ -48,11 +48,11 @@ public class Boatyard : MonoBehaviour
         unbuyBoatButton.gameObject.SetActive(false);
 
         //Set references
-        costText = buyBoatButton.GetComponentInChildren<TextMeshProUGUI>();
+        costText = buyBoatButton.GetComponentInChildren<TextMeshProUGUI>(true);
         displayCosts = GetComponent<DisplayCosts>();
 
         //Init buttons
-        boatButtons = boatButtonGroup.GetComponentsInChildren<BoatButton>();
+        boatButtons = boatButtonGroup.GetComponentsInChildren<BoatButton>(true);
         foreach (var bb in boatButtons)
         {
             bb.Initialize();

@@ -1,0 +1,87 @@
+// The start's scenes, exploring: what the game scene holds for the lighthouse, the boatyard, the docks, the submarine,
+// the air engine and outer space (see README).
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class SceneBuilders
+{
+    /// <summary>The game scene's lighthouse, boatyard, docks, underwater, air and space parts.</summary>
+    static void ExploringParts(SceneKit k, Toolbox tb, GameObject canvas)
+    {
+        // The lighthouse with its fix button over it (shown while the player stands near).
+        Lighthouse lh = k.Add<Lighthouse>(k.Root("Lighthouse"));
+        lh.fixLightHouseButtonParent = k.Go("FixLighthouseCanvas", lh.gameObject);
+        k.Add<Canvas>(lh.fixLightHouseButtonParent);
+        Button fix = k.Button("FixLighthouseButton", lh.fixLightHouseButtonParent);
+        lh.fixLightHouseButton = k.Add<FixLighthouseButton>(fix.gameObject);
+        lh.fixLightHouseButton.lighthouse = lh;
+        lh.costText = k.New<TMPro.TextMeshProUGUI>("CostText", fix.gameObject);
+
+        // The boatyard panel, closed, with a button per boat; the boatyard building opens it.
+        k.Slots(tb.boatyard, "boatButtonGroup");
+        for (int i = 0; i < tb.boatyard.datas.Length; i++)
+        {
+            BoatButton bb = k.New<BoatButton>("BoatButton (" + i + ")", tb.boatyard.boatButtonGroup.gameObject);
+            k.Slots(bb, "button", "boatNameText", "boatIcon", "!notAvailable", "!tick");
+            bb.rectTransform = k.Add<RectTransform>(bb.gameObject);
+            k.New<TMPro.TextMeshProUGUI>("Text", bb.notAvailable);
+        }
+        k.Add<DisplayCosts>(tb.boatyard.gameObject);
+        for (int i = 0; i < 2; i++) k.New<ItemSlot>("CostSlot (" + i + ")", tb.boatyard.gameObject);
+        tb.boatyard.buyBoatButton = k.Button("BuyBoatButton", tb.boatyard.gameObject);
+        tb.storyObjects.boatyard.data = buildings.Find(b => b.buildingType == BuildingType.Boatyard);
+
+        // The docks are looked up through the dock manager above them.
+        tb.dockManager = k.Add<DockManager>(tb.islandManager.gameObject);
+
+        // The cost popup (rebuilding the air engine, the bird nest, the boathouse, the rocket) and the air engine's UI.
+        k.New<CostPopup>("CostPopup", canvas).prefab = CostPopupPrefab();
+        AirUI airUI = k.New<AirUI>("AirUI", canvas);
+        k.Slots(airUI, "plusBtn", "minusBtn", "weightPopup", "lowPowerWarning", "overweightWarning", "heightText", "weightBar", "speedBreakdownText");
+        k.Add<RectTransform>(tb.infoPanel.gameObject);
+        FlyButton fly = k.New<FlyButton>("FlyButton", airUI.gameObject);
+        k.Add<Button>(fly.gameObject);
+        k.Add<PopupScript>(fly.gameObject);
+        FakeAirEngine fake = k.Add<FakeAirEngine>(k.Root("FakeAirEngine"));
+        k.Slots(fake, "!fire", "audioSource", "!light");
+        tb.air.airEngineBuilding.standHere = new[] { k.New<StandHere>("StandHere", tb.air.airEngineBuilding.gameObject) };
+
+        // Under the sea: the group the first dive makes, and the submarine's panel.
+        tb.underwater.underwaterGroupPrefab = UnderwaterGroupPrefab();
+        k.Slots(k.New<SubmarineColorSelectionPanelContainer>("SubmarineColorSelectionPanelContainer", canvas), "!panelUi", "rideButton");
+
+        // Outer space and the sky (its clouds drawn by the main camera's effect).
+        k.Slots(k.Add<OuterSpace>(k.Root("OuterSpace")), "!spaceObjects");
+        k.Add<Mewlist.MassiveClouds.MassiveCloudsCameraEffect>(mainCamera.gameObject);
+        AtmosController atmos = k.Add<AtmosController>(k.Root("AtmosController"));
+        atmos.atmosPads = new[] { k.New<Mewlist.MassiveClouds.AtmosPad>("AtmosPad", atmos.gameObject) };
+        k.Slots(atmos, "moon");
+    }
+
+    /// <summary>The home island's props: saved in the game's main furniture list, walked on the nav mesh above them.</summary>
+    static void MainBasePropGroup(SceneKit k, GameObject group)
+    {
+        k.Add<Unity.AI.Navigation.NavMeshSurface>(group.transform.parent.gameObject);
+        k.Add<SaveLoadProps>(group).propGroupId = 3;
+    }
+
+    static UnderwaterGroup UnderwaterGroupPrefab()
+    {
+        var k = new SceneKit(isPrefab: true);
+        UnderwaterGroup g = k.Add<UnderwaterGroup>(k.Root("UnderwaterGroup"));
+        k.Slots(g, "causticsProjector", "submarineUnderwater", "!submarineUnderwaterMovable", "rightSideBoxCollider", "mineralPatchLight");
+        k.Wake();
+        return g;
+    }
+
+    /// <summary>The cost popup as CostPopup makes it the first time: the texts, the buttons and one cost panel.</summary>
+    static CostPopupPrefab CostPopupPrefab()
+    {
+        var k = new SceneKit(isPrefab: true);
+        CostPopupPrefab p = k.Add<CostPopupPrefab>(k.Root("CostPopupPrefab"));
+        k.Slots(p, "costPanelsGroup", "buildButton", "closeButton", "titleText", "bodyText", "btnText", "rectTransformWithGridLayoutGroup");
+        k.Slots(k.New<CostPanel>("CostPanel", p.costPanelsGroup.gameObject), "icon", "slider", "text", "popupScript");
+        k.Wake();
+        return p;
+    }
+}
