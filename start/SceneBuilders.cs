@@ -12,7 +12,7 @@ public static partial class SceneBuilders
 {
     public static readonly List<string> BuildSettings = new List<string>
     {
-        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE
+        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE, "CaveScene"
     };
 
     static GameData gameData;
@@ -60,6 +60,7 @@ public static partial class SceneBuilders
             case Scenes.CUTSCENE: CutsceneScene(); break;
             case Scenes.LOADING_SCENE: LoadingScene(); break;
             case Scenes.GAME_SCENE: GameScene(); break;
+            case "CaveScene": CaveScene(); break;
             default: Debug.LogError("The start has no scene named " + name); break;
         }
     }

@@ -5,6 +5,8 @@ using UnityEngine.UI;
 
 public static partial class SceneBuilders
 {
+    static GameObject buffEffect;
+
     /// <summary>The game scene's lighthouse, boatyard, docks, underwater, air and space parts.</summary>
     static void ExploringParts(SceneKit k, Toolbox tb, GameObject canvas)
     {
@@ -33,6 +35,9 @@ public static partial class SceneBuilders
 
         // The docks are looked up through the dock manager above them.
         tb.dockManager = k.Add<DockManager>(tb.islandManager.gameObject);
+        // The effect shown where the player lands at a dock.
+        if (buffEffect == null) buffEffect = GameObject.CreatePrefab("Buff 6");
+        tb.objectPool.prefab = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Append(tb.objectPool.prefab, buffEffect));
 
         // The cost popup (rebuilding the air engine, the bird nest, the boathouse, the rocket) and the air engine's UI.
         k.New<CostPopup>("CostPopup", canvas).prefab = CostPopupPrefab();

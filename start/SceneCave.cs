@@ -1,0 +1,63 @@
+// The start's scenes, the cave: what CaveScene holds (see README). The player fights as a Monster among the cave's
+// monsters, with the cave's own inventory, and leaves through dialog 120.
+using UnityEngine;
+using UnityStandardAssets.Characters.ThirdPerson;
+
+public static partial class SceneBuilders
+{
+    static MonsterData playerMonsterData, slimeData;
+
+    static void CaveScene()
+    {
+        if (slimeData == null)
+        {
+            playerMonsterData = SceneKit.Load<MonsterData>("Monsters/Player");
+            slimeData = SceneKit.Load<MonsterData>("Monsters/Slime");
+            slimeData.prefab = MonsterPrefab(slimeData);
+        }
+        var k = new SceneKit();
+        AddMain(k);
+        PlayerPrefabs();
+        GameObject canvas = k.Root("Canvas");
+        k.Add<Canvas>(canvas);
+
+        Inventory inventory = k.New<Inventory>("Inventory", canvas);
+        inventory.isSingleton = true;
+        inventory.itemDatas = items.ToArray();
+        ItemSlots(k, inventory);
+        k.New<ToggleInventoryInCaveScene>("ToggleInventory", canvas).inventory = inventory;
+        k.Add<DisplayDialog>(k.Button("ExitCaveButton", canvas).gameObject).dialogIndex = 120;
+        k.Add<RespawnPlayerCave>(k.Root("RespawnPoint"));
+
+        // The player as the scene holds it, fighting with the weapon its inventory gives.
+        GameObject player = Object.Instantiate(Game.current.gender == 0 ? playerMale : playerFemale, k.Root("Player").transform);
+        Monster fighter = k.Add<Monster>(player);
+        fighter.monsterData = playerMonsterData;
+        fighter.tps = k.Add<ThirdPersonUserControl>(player);
+        fighter.playerScript = player.GetComponent<PlayerScript>();
+        fighter.animator = player.GetComponent<Animator>();
+        k.Slots(fighter, "hpBar");
+        k.New<Weapons>("Weapons", player);
+
+        // The monsters, each respawned by the spawner above it after it dies.
+        MonsterSpawner spawner = k.Add<MonsterSpawner>(k.Root("MonsterSpawner"));
+        Object.Instantiate(slimeData.prefab, new Vector3(3, 0, 3), Quaternion.identity, spawner.transform);
+        k.Wake();
+    }
+
+    static Monster MonsterPrefab(MonsterData data)
+    {
+        var k = new SceneKit(isPrefab: true);
+        GameObject root = k.Root(data.name);
+        k.Add<UnityEngine.AI.NavMeshAgent>(root);
+        k.Add<Animator>(root);
+        k.Add<Wanderer>(root);
+        Monster m = k.Add<Monster>(root);
+        m.monsterData = data;
+        m.agent = root.GetComponent<UnityEngine.AI.NavMeshAgent>();
+        k.Slots(m, "hpBar");
+        k.Wake();
+        m.tps = null; // a monster is moved by its agent, not by the player's controls
+        return m;
+    }
+}

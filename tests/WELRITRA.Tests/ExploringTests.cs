@@ -1,0 +1,50 @@
+// Tests of exploring: buying a boat at the boatyard, and the trip into the cave and back.
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Loop = UnityEngine.PlayerLoop.PlayerLoop;
+
+public class ExploringTests
+{
+    [Fact]
+    public void TheBoatyardSellsTheRowboatForItsCostAndRefusesItWhenShort()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Boatyard yard = Toolbox.instance.boatyard;
+        Assert.False(yard.isOpen);
+        yard.OpenPanel();
+        yard.boatButtonGroup.GetComponentInChildren<BoatButton>().button.onClick.Invoke();
+
+        Inventory.instance.AddItem(ItemType.Wood, 9, false);
+        yard.buyBoatButton.onClick.Invoke();
+        Assert.False(yard.HasBoat(0));
+        Assert.Equal(9, Inventory.instance.getItemCount(ItemType.Wood));
+
+        Inventory.instance.AddItem(ItemType.Wood, 1, false);
+        yard.buyBoatButton.onClick.Invoke();
+        Assert.True(yard.HasBoat(0));
+        Assert.Equal(0, Inventory.instance.getItemCount(ItemType.Wood));
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void TheCaveIsEnteredThroughDialog119AndLeftThroughDialog120()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Dialog.instance.Display(119);
+        Dialog.instance.btn1.onClick.Invoke();
+        Assert.True(Program.RunUntil(() => Scenes.isCaveScene, 200));
+        Loop.RunFrames(60);
+        // The player fights with the cave's stats: 5 damage and 20 health, times 100.
+        Monster player = PlayerManager.LocalPlayerInstance.GetComponent<Monster>();
+        Assert.Equal(500, player.damage);
+        Assert.Equal(2000, player.maxHP);
+
+        Object.FindObjectOfType<DisplayDialog>().button.onClick.Invoke();
+        Assert.Equal(120, Dialog.instance.index);
+        Dialog.instance.btn1.onClick.Invoke();
+        Assert.True(Program.RunUntil(() => Scenes.IsGameScene && Toolbox.instance != null && Toolbox.instance.hasStarted, 200));
+        Loop.RunFrames(30);
+        TestScenes.AssertNoException();
+    }
+}
