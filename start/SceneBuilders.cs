@@ -572,6 +572,7 @@ public static partial class SceneBuilders
         Achievements(k, tb, canvas);
         Guidance(k, tb, canvas);
         ExploringParts(k, tb, canvas);
+        Battleship(k, tb);
         k.Wake();
     }
 }
