@@ -12,7 +12,7 @@ public static partial class SceneBuilders
 {
     public static readonly List<string> BuildSettings = new List<string>
     {
-        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE
+        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE, "CaveScene"
     };
 
     static GameData gameData;
@@ -63,6 +63,7 @@ public static partial class SceneBuilders
             case Scenes.CUTSCENE: CutsceneScene(); break;
             case Scenes.LOADING_SCENE: LoadingScene(); break;
             case Scenes.GAME_SCENE: GameScene(); break;
+            case "CaveScene": CaveScene(); break;
             default: Debug.LogError("The start has no scene named " + name); break;
         }
     }
@@ -436,7 +437,7 @@ public static partial class SceneBuilders
         tb.camera = mainCamera;
         k.Add<cakeslice.OutlineEffect>(mainCamera.gameObject);
         k.Slots(tb, "objectPool", "uiManager", "inventory", "islandManager", "buffManager", "notificationManager", "speakManager",
-            "researchManager", "resourceManager", "jobManager", "boatyard", "storyObjects", "photonManager", "!infoPanel", "air",
+            "researchManager", "resourceManager", "jobManager", "!boatyard", "storyObjects", "photonManager", "!infoPanel", "air",
             "landingPadManager", "birdManager", "fairfrozen", "navMeshManager", "navMeshManagerUnderwater", "characterManager",
             "underwater", "houseManager", "sun", "mouseOrbitImproved", "snowManager", "dayNightManager", "selectObjectScript",
             "placeObjects", "inputFieldManager", "objectivesManager", "seedPanelContainer", "buildPierButton", "vcamsGroup",
@@ -495,12 +496,12 @@ public static partial class SceneBuilders
         tb.playerBoat = k.New<PlayerBoat>("PlayerBoat", k.Go("Boats", k.Root("World")));
         k.Own(tb.playerBoat, "aiCharacterControl");
         k.Slots(tb.playerBoat, "rotateScript", "boatMeshGroup");
-        k.New<StandHere>("StandHere", k.Go("Boat (0)", tb.playerBoat.boatMeshGroup.gameObject));
+        tb.playerBoat.defaultStandHere = k.New<StandHere>("StandHere", k.Go("Boat (0)", tb.playerBoat.boatMeshGroup.gameObject));
         k.Add<Animator>(k.Slots(tb.playerBoat.aiCharacterControl, "target"));
         // Islands: what boarding and leaving the player's boat (a rowboat) touches, and the docks of home and the moon island.
         k.Slots(tb, "!endCinematic");
         tb.boatyard.datas = boats.ToArray();
-        k.Slots(k.Add<PropGroupManager>(k.Root("PropGroupManager")), "!mainBasePropGroup");
+        MainBasePropGroup(k, k.Slots(k.Add<PropGroupManager>(k.Root("PropGroupManager")), "!mainBasePropGroup"));
         k.Add<UIController>(k.Root("UIController"));
         k.Slots(tb.uiManager, "condominiumUIContainer");
         k.Add<RabbitManager>(k.Root("RabbitManager"));
@@ -582,6 +583,8 @@ public static partial class SceneBuilders
         Guidance(k, tb, canvas);
         SettlerParts(k, tb, canvas);
         Missions(k, canvas);
+        ExploringParts(k, tb, canvas);
+        Battleship(k, tb);
         k.Wake();
     }
 }
