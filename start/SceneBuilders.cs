@@ -12,7 +12,7 @@ public static partial class SceneBuilders
 {
     public static readonly List<string> BuildSettings = new List<string>
     {
-        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE
+        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE, "CaveScene"
     };
 
     static GameData gameData;
@@ -37,13 +37,16 @@ public static partial class SceneBuilders
             items = SceneKit.LoadAll<ItemData>("Items");
             buildings = SceneKit.LoadAll<BuildingData>("Buildings");
             research = SceneKit.LoadAll<ResearchData>("Research");
-            SceneKit.LoadAll<RecipeData>("Recipes");
+            SceneKit.LoadAll<RecipeData>("Recipes").ForEach(r => r.recipeData = r);
+            seeds = SceneKit.LoadAll<SeedData>("Seeds");
+            seeds.Sort((a, b) => a.seedType.CompareTo(b.seedType));
             traders = SceneKit.LoadAll<TraderData>("Traders");
             boats = SceneKit.LoadAll<BoatData>("Boats");
             SceneKit.LinkAll();
             // Each building and research asset points at itself (BuildingData.data, ResearchData.researchData).
             buildings.ForEach(b => b.data = b);
             research.ForEach(r => r.researchData = r);
+            seeds.ForEach(Seed);
             items.ForEach(i => SceneKit.Art(i));
             research.ForEach(r => SceneKit.Art(r));
             foreach (BuildingData b in buildings) SceneKit.Art(b).prefab = BuildingPrefab(b);
@@ -60,6 +63,7 @@ public static partial class SceneBuilders
             case Scenes.CUTSCENE: CutsceneScene(); break;
             case Scenes.LOADING_SCENE: LoadingScene(); break;
             case Scenes.GAME_SCENE: GameScene(); break;
+            case "CaveScene": CaveScene(); break;
             default: Debug.LogError("The start has no scene named " + name); break;
         }
     }
@@ -79,6 +83,7 @@ public static partial class SceneBuilders
         k.Add<SettingSlider>(settings.uiScaleSlider.gameObject).settingType = SettingType.UiScale;
         SavefileManager files = k.New<SavefileManager>("SavefileManager", root, active: false);
         files.savefileBtnPrefab = SavefileButtonPrefab();
+        SavePanel(k, files);
         k.New<SaveIcon>("SaveIcon", root);
         PopupBox popup = k.New<PopupBox>("PopupBox", root);
         popup.popupGroup = k.Go("Popup", popup.gameObject, active: false);
@@ -92,6 +97,7 @@ public static partial class SceneBuilders
         k.New<Letterbox>("Letterbox", root);
         k.Add<MessageScript>(k.New<CanvasGroup>("MessageScript", root).gameObject);
         GlobalUi(k, root, cg);
+        OnlineAccount(k, root);
         k.Wake();
         return root;
     }
@@ -153,6 +159,8 @@ public static partial class SceneBuilders
             ps.jetpack = k.Add<Jetpack>(root);
             k.Add<PlayerManager>(root).playerScript = ps;
             k.Own(c, "speaker");
+            // The player walks with the keys (user control) or by clicks (the agent), on its own object.
+            k.Own(c, "agent", "thirdPersonUserControl", "thirdPersonCharacter");
             c.playerSkin = k.New<PlayerSkin>("Skin", rig.characterObjs[isMale ? 0 : 1]);
             c.playerSkin.isMale = isMale;
             c.playerSkin.skin = k.New<SkinnedMeshRenderer>("Body", c.playerSkin.gameObject);
@@ -162,9 +170,9 @@ public static partial class SceneBuilders
         else
         {
             k.Add<Person>(root);
-            k.Add<Wanderer>(root);
+            k.Add<Wanderer>(root).canWander = false; // the settler's AI has it wander when idle
             k.Add<Learner>(root);
-            k.Own(c, "agent", "agentAi", "speaker", "doJobs");
+            k.Own(c, "agent", "agentAi", "speaker", "doJobs", "equipEffects");
             k.Slots(c, "charCanvas");
             k.Add<LoseHungerThirstHappiness>(root).canDie = true;
         }
@@ -185,6 +193,7 @@ public static partial class SceneBuilders
         k.New<BuildingStatusIcon>("StatusIcon", root);
         BuildingParts(k, bs);
         k.Wake();
+        bs.waitingSpot = null; // only a bar has a spot where drinkers wait
         return root;
     }
 
@@ -289,7 +298,7 @@ public static partial class SceneBuilders
     {
         var k = new SceneKit(isPrefab: true);
         GameObject root = k.Root("Managers");
-        k.Add<TraitManager>(root);
+        k.Add<TraitManager>(root).statDatas = SceneKit.LoadAll<StatData>("Stats").ToArray();
         foreach (System.Type t in typeof(Main).Assembly.GetTypes())
             if (!t.IsAbstract && t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(LoadLocalizedStrings<>))
                 k.Add(root, t);
@@ -347,6 +356,8 @@ public static partial class SceneBuilders
 
         ContinueLatestSaveButton cont = k.New<ContinueLatestSaveButton>("ContinueLatestSaveButton", canvas);
         cont.button = k.Add<Button>(cont.gameObject);
+        MenuAccountButtons(k, canvas);
+        MultiplayerMenu(k, menu, canvas);
         k.Wake();
     }
 
@@ -426,12 +437,13 @@ public static partial class SceneBuilders
         tb.camera = mainCamera;
         k.Add<cakeslice.OutlineEffect>(mainCamera.gameObject);
         k.Slots(tb, "objectPool", "uiManager", "inventory", "islandManager", "buffManager", "notificationManager", "speakManager",
-            "researchManager", "resourceManager", "jobManager", "boatyard", "storyObjects", "photonManager", "!infoPanel", "air",
+            "researchManager", "resourceManager", "jobManager", "!boatyard", "storyObjects", "photonManager", "!infoPanel", "air",
             "landingPadManager", "birdManager", "fairfrozen", "navMeshManager", "navMeshManagerUnderwater", "characterManager",
             "underwater", "houseManager", "sun", "mouseOrbitImproved", "snowManager", "dayNightManager", "selectObjectScript",
             "placeObjects", "inputFieldManager", "objectivesManager", "seedPanelContainer", "buildPierButton", "vcamsGroup",
             "buildingPriorities", "aiManager", "buildingInteriors");
         tb.objectPool.prefab = PoolPrefabs();
+        tb.seedPanelContainer.seedDatas = seeds.ToArray();
         tb.inventory.isSingleton = true;
         tb.inventory.itemDatas = items.ToArray();
         ItemSlots(k, tb.inventory);
@@ -472,7 +484,8 @@ public static partial class SceneBuilders
         // World: sun, cameras, the air engine, the player's boat and the story objects.
         tb.sun.name = "Sun";
         k.Add<Light>(tb.sun.gameObject);
-        k.Add<Animator>(tb.sun.gameObject);
+        // The animator stand-in plays no clip, so no clip event ends the day: with it off the Sun counts the day itself.
+        k.Add<Animator>(tb.sun.gameObject).enabled = false;
         for (int i = 0; i < 14; i++) k.New<Cinemachine.CinemachineVirtualCamera>("Vcam" + i, tb.vcamsGroup.gameObject);
         tb.mouseOrbitImproved.profile = ScriptableObject.CreateInstance<UnityEngine.Rendering.PostProcessing.PostProcessProfile>();
         tb.air.airBuildings = tb.air.airGridGroup = tb.air.transform;
@@ -483,12 +496,12 @@ public static partial class SceneBuilders
         tb.playerBoat = k.New<PlayerBoat>("PlayerBoat", k.Go("Boats", k.Root("World")));
         k.Own(tb.playerBoat, "aiCharacterControl");
         k.Slots(tb.playerBoat, "rotateScript", "boatMeshGroup");
-        k.New<StandHere>("StandHere", k.Go("Boat (0)", tb.playerBoat.boatMeshGroup.gameObject));
+        tb.playerBoat.defaultStandHere = k.New<StandHere>("StandHere", k.Go("Boat (0)", tb.playerBoat.boatMeshGroup.gameObject));
         k.Add<Animator>(k.Slots(tb.playerBoat.aiCharacterControl, "target"));
         // Islands: what boarding and leaving the player's boat (a rowboat) touches, and the docks of home and the moon island.
         k.Slots(tb, "!endCinematic");
         tb.boatyard.datas = boats.ToArray();
-        k.Slots(k.Add<PropGroupManager>(k.Root("PropGroupManager")), "!mainBasePropGroup");
+        MainBasePropGroup(k, k.Slots(k.Add<PropGroupManager>(k.Root("PropGroupManager")), "!mainBasePropGroup"));
         k.Add<UIController>(k.Root("UIController"));
         k.Slots(tb.uiManager, "condominiumUIContainer");
         k.Add<RabbitManager>(k.Root("RabbitManager"));
@@ -522,6 +535,7 @@ public static partial class SceneBuilders
         chat.chatGroup = k.Ui("ChatGroup", chat.gameObject).transform;
         k.Add<VerticalLayoutGroupCustom>(chat.chatGroup.gameObject);
         k.New<TMPro.TextMeshProUGUI>("Text", k.Add<ChatPanel>(k.Ui("ChatPanel", chat.chatGroup.gameObject)).gameObject);
+        ChatRows(k, chat);
         GameObject chatSettings = k.Slots(chat, "chatSettings");
         k.Button("AllOff", chatSettings);
         k.Button("AllOn", chatSettings);
@@ -558,20 +572,19 @@ public static partial class SceneBuilders
         stats.settlementFoodWaterIndicators = new SettlementFoodWaterIndicator[3];
         for (int i = 0; i < 3; i++) stats.settlementFoodWaterIndicators[i] = k.New<SettlementFoodWaterIndicator>("Indicator (" + i + ")", stats.gameObject);
 
-        BuildingButtons buttons = bm.buildingButtons = k.New<BuildingButtons>("BuildingButtons", canvas);
-        buttons.buildingButtonsGroup = k.Go("BuildingButtonsGroup", buttons.gameObject);
-        buttons.buildingButtons = new BuildingButton[9];
-        for (int i = 0; i < 9; i++)
-        {
-            buttons.buildingButtons[i] = k.Add<BuildingButton>(k.Go("BuildingButton (" + i + ")", buttons.buildingButtonsGroup, active: false));
-            buttons.buildingButtons[i].button = k.Add<Button>(buttons.buildingButtons[i].gameObject);
-        }
+        bm.buildingButtons = BuildBar(k, canvas);
+        k.Slots(tb, "itemDropper");
+        tb.itemDropper.storagePanelPrefab = StoragePanelPrefab();
 
         UnderwaterUI underwaterUI = k.Slots(tb.underwater, "underwaterUI").GetComponent<UnderwaterUI>();
         k.New<TMPro.TextMeshProUGUI>("Text", k.Slots(underwaterUI, "lowPowerWarningSign"));
         GameUi(k, tb, canvas);
         Achievements(k, tb, canvas);
         Guidance(k, tb, canvas);
+        SettlerParts(k, tb, canvas);
+        Missions(k, canvas);
+        ExploringParts(k, tb, canvas);
+        Battleship(k, tb);
         k.Wake();
     }
 }
