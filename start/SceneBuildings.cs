@@ -91,7 +91,8 @@ public static partial class SceneBuilders
         upgradeFx = upgradeFx ?? System.Array.ConvertAll(new[] { "Green", "Red", "Path1", "Path2", "Big" }, n => GameObject.CreatePrefab("UpgradeFx_" + n));
         bs.buildingUpgradeVisuals.upgradeFxPrefabs = upgradeFx;
         System.Type own = bs.data.isDeck ? typeof(Deck) : typeof(Main).Assembly.GetType(bs.data.buildingType.ToString());
-        if (own != null && own.IsSubclassOf(typeof(MonoBehaviour))) k.Add(bs.gameObject, own);
+        // (The School that opens a school's panel is one object of the scene, not a part of each school.)
+        if (own != null && own.IsSubclassOf(typeof(MonoBehaviour)) && own != typeof(School)) k.Add(bs.gameObject, own);
     }
 
     static readonly Vector3[] deckCells = { new Vector3(1, 0, 0), new Vector3(-1, 0, 0) };

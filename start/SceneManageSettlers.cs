@@ -38,12 +38,49 @@ public static partial class SceneBuilders
         return p;
     }
 
+    /// <summary>
+    /// The school's panel: a row per settler who can learn (its trait icons and add-trait button), the traits to
+    /// choose from, the learn buttons, the costs and the progress bar.
+    /// </summary>
     static SchoolPanel SchoolPanelPrefab()
     {
         var k = new SceneKit(isPrefab: true);
         SchoolPanel panel = k.Add<SchoolPanel>(k.Root("SchoolPanel"));
+        k.Add<DisplayCosts>(panel.gameObject);
+        k.Slots(panel, "schoolCharacterPanelsScript", "bar", "!traitInfoPanel");
+        panel.displayCosts = panel.GetComponent<DisplayCosts>();
+        panel.schoolCharacterPanelsScript.schoolCharacterPanelsGroup = panel.schoolCharacterPanelsScript.transform;
+        panel.schoolCharacterPanelsScript.schoolCharacterPanelPrefab = SchoolRowPrefab();
+        panel.newTraitsGroup = k.Go("NewTraits", panel.traitInfoPanel).transform;
+        TraitIconOf(k, panel.newTraitsGroup.gameObject, "TraitIcon (0)");
         k.Wake();
         return panel;
+    }
+
+    /// <summary>A settler's row in the school's panel.</summary>
+    static GameObject SchoolRowPrefab()
+    {
+        var k = new SceneKit(isPrefab: true);
+        GameObject root = k.Root("SchoolCharacterPanel (0)");
+        SchoolCharacterPanel row = k.Add<SchoolCharacterPanel>(root);
+        row.button = k.Add<Button>(root);
+        row.tabButton = k.Add<TabButton>(root);
+        row.traitIcons = new TraitIcon[5];
+        for (int i = 0; i < row.traitIcons.Length; i++) row.traitIcons[i] = TraitIconOf(k, root, "TraitIcon (" + i + ")");
+        k.Add<PopupScript>(k.Slots(row, "assignedBuildingIcon"));
+        k.Wake();
+        return root;
+    }
+
+    /// <summary>A trait's icon: a button with its image, tooltip and level text.</summary>
+    static TraitIcon TraitIconOf(SceneKit k, GameObject parent, string name)
+    {
+        TraitIcon icon = k.Add<TraitIcon>(k.Button(name, parent).gameObject);
+        icon.button = icon.GetComponent<Button>();
+        icon.image = icon.GetComponent<Image>();
+        icon.popup = k.Add<PopupScript>(icon.gameObject);
+        k.Slots(icon, "traitLevelText", "!fromEquipmentIndicator");
+        return icon;
     }
 
     /// <summary>

@@ -99,10 +99,8 @@ public static partial class SceneBuilders
     static void CharPanelParts(SceneKit k, CharPanel panel, int bars)
     {
         panel.traitIconsGroup = k.Go("TraitIcons", panel.gameObject).transform;
-        TraitIcon trait = k.New<TraitIcon>("TraitIcon", panel.traitIconsGroup.gameObject);
-        trait.popup = k.Add<PopupScript>(trait.gameObject);
-        k.Add<OpenEquipWindowButton>(trait.gameObject).button = k.Add<Button>(trait.gameObject);
-        k.Slots(trait, "traitLevelText", "!fromEquipmentIndicator");
+        TraitIcon trait = TraitIconOf(k, panel.traitIconsGroup.gameObject, "TraitIcon (0)");
+        k.Add<OpenEquipWindowButton>(trait.gameObject).button = trait.button;
         GameObject statBars = k.Go("StatBars", panel.gameObject);
         for (int i = 0; i < bars; i++) k.Slots(k.Slots(k.New<StatBar>("StatBar (" + i + ")", statBars), "popupScript", "bar").GetComponent<BarScript>(), "flashingImg");
         k.Slots(panel, "movementSpdPopup");

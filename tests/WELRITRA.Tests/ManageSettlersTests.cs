@@ -1,6 +1,7 @@
 // Tests of managing settlers in the game scene: the characters panel from the menu, the settler panel's rename and
 // gift, the work priorities, and what the save keeps of them.
 using System.Linq;
+using UnityEngine;
 using Xunit;
 using Loop = UnityEngine.PlayerLoop.PlayerLoop;
 
@@ -47,6 +48,13 @@ public class ManageSettlersTests
         priorities.btns.Single(b => b.data.buildingType == BuildingType.Cookhouse).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         Assert.Equal(new[] { BuildingType.Cookhouse }, bea.excludedBuildings);
         priorities.Close();
+
+        // Expelling Cal asks first (popup 51); Bea stays.
+        cm.selectCharacter(cm.characters.Single(c => c.charName == "Cal"));
+        cm.charPanel.ClickedDeleteButton();
+        PopupBox.instance.button0.onClick.Invoke();
+        Loop.RunFrames(2);
+        Assert.Same(bea, Assert.Single(cm.characters));
         TestScenes.AssertNoException();
 
         // The game's save-and-change-scene route, back into the game scene.
@@ -54,6 +62,44 @@ public class ManageSettlersTests
         Loop.RunFrames(30);
         Character back = CharacterManager.instance.characters.Single(c => c.charName == "Beatrix");
         Assert.Equal(new[] { BuildingType.Cookhouse }, back.excludedBuildings);
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void ASettlerSentToSchoolLearnsTheTraitAfterItsTime()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        CharacterManager.instance.spawnNewCharacter("Bea", false, 0, 1);
+        Loop.RunFrames(5);
+        Character bea = CharacterManager.instance.characters[0];
+        BuildingManager bm = BuildingManager.instance;
+        Vector3 cell = Game.positionOfFirstOrePatch + Vector3.right;
+        Inventory.instance.AddItem(ItemType.Wood, 20, false);
+        bm.buildingToBuild = bm.GetBuildingData(BuildingType.School);
+        bm.enterBuildingMode();
+        Assert.True(bm.tryToBuildSelectedBuildingHere(cell));
+        bm.ExitBuildingMode();
+
+        // Selecting the school opens its panel; the player picks Bea's new trait and pays 2 sun gems and a plank; it takes a minute.
+        bm.SelectBuilding(bm.GetBuildingAtPositionImproved(cell));
+        Loop.RunFrames(1);
+        SchoolPanel panel = School.instance.schoolPanel;
+        panel.schoolCharacterPanelsScript.schoolCharacterPanels.Single(p => p.character == bea).addTraitButton.onClick.Invoke();
+        TraitIcon energetic = panel.newTraitIcons.Single(i => i.trait.traitType == TraitType.Energetic);
+        energetic.button.onClick.Invoke();
+        // Without the cost it is refused.
+        panel.learnTraitButton.onClick.Invoke();
+        Assert.Null(bea.learner.traitBeingLearnt);
+
+        Inventory.instance.AddItem(ItemType.SunGem, 2, false);
+        Inventory.instance.AddItem(ItemType.Planks, 1, false);
+        panel.learnTraitButton.onClick.Invoke();
+        Assert.Equal(0, Inventory.instance.getItemCount(ItemType.SunGem));
+        Assert.Equal(TraitType.Energetic, bea.learner.traitBeingLearnt.traitType);
+        Loop.RunFrames(30 * 50);
+        Assert.False(bea.HasPermTrait(TraitType.Energetic));
+        Loop.RunFrames(30 * 15);
+        Assert.True(bea.HasPermTrait(TraitType.Energetic));
         TestScenes.AssertNoException();
     }
 }

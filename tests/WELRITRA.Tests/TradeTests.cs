@@ -36,7 +36,7 @@ public class TradeTests
     static void TradeAndConfirm(TradePanel panel)
     {
         panel.ClickedTradeButton();
-        PopupBox.instance.button0.onClick.Invoke();
+        if (PopupBox.instance.popupGroup.activeSelf) PopupBox.instance.button0.onClick.Invoke();
         Loop.RunFrames(1);
     }
 
