@@ -57,9 +57,10 @@ public class ManageSettlersTests
         Assert.Same(bea, Assert.Single(cm.characters));
         TestScenes.AssertNoException();
 
-        // The game's save-and-change-scene route, back into the game scene.
-        Singleton<SaveAndGoToEnding>.instance.SaveGameAndLoadScene(Scenes.GAME_SCENE);
-        Loop.RunFrames(30);
+        // Saved, and the game scene left as the game leaves it (the menu hands the settings panel back).
+        SaveGame.DoSaveOperations();
+        CanvasGlobal.instance.settingsPanel.CleanUpGameSceneObjects();
+        TestScenes.Load(Scenes.GAME_SCENE, Game.current.Clone(), 30);
         Character back = CharacterManager.instance.characters.Single(c => c.charName == "Beatrix");
         Assert.Equal(new[] { BuildingType.Cookhouse }, back.excludedBuildings);
         TestScenes.AssertNoException();

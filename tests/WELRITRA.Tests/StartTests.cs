@@ -24,6 +24,9 @@ public class StartTests
     [Fact]
     public void NewGameFromTheMenuSavesAndContinues()
     {
+        // The game autosaves every minute of play, so an earlier long test may have left an autosave: the menu
+        // offers a new game only when there is no save.
+        SaveLoad.DeleteAutosave();
         TestScenes.Load(Scenes.MAINMENU_SCENE, null, 2);
         Program.NewGame("Tess");
         Assert.True(Program.RunUntil(GameSceneIsUp, 3000));
