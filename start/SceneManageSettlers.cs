@@ -15,6 +15,7 @@ public static partial class SceneBuilders
         for (int i = 0; i < 6; i++) cm.charPanel.talkDialogs[i] = new LocalizedString("Dialog", "talk" + i);
         cm.settlerPrioritiesContainer.settlerPrioritiesPrefab = SettlerPrioritiesPrefab();
         if (tb.seedPanelContainer.prefab == null) tb.seedPanelContainer.prefab = SeedPanelPrefab();
+        tb.uiManager.settlerPrioritiesOverviewPrefab = PrioritiesOverviewPrefab();
 
         // The school panel opens under the canvas named "Canvas~".
         k.Add<Canvas>(k.Root("Canvas~"));
@@ -42,6 +43,27 @@ public static partial class SceneBuilders
     /// The school's panel: a row per settler who can learn (its trait icons and add-trait button), the traits to
     /// choose from, the learn buttons, the costs and the progress bar.
     /// </summary>
+    /// <summary>
+    /// The overview of every settler's priorities: a row per settler (its traits, buttons and a box per building) and
+    /// a column icon per building; both are cloned from their first child.
+    /// </summary>
+    static SettlerPrioritiesOverview PrioritiesOverviewPrefab()
+    {
+        var k = new SceneKit(isPrefab: true);
+        SettlerPrioritiesOverview spo = k.Add<SettlerPrioritiesOverview>(k.Root("SettlerPrioritiesOverview"));
+        spo.panelsGroup = k.Go("Panels", spo.gameObject).transform;
+        SettlerPrioritiesOverviewPanel row = k.New<SettlerPrioritiesOverviewPanel>("SettlerPanel (0)", spo.panelsGroup.gameObject);
+        row.trait0 = TraitIconOf(k, row.gameObject, "Trait0");
+        row.trait1 = TraitIconOf(k, row.gameObject, "Trait1");
+        row.boxGroup = k.Go("Boxes", row.gameObject).transform;
+        foreach (BuildingData b in buildings) k.New<SPOBox>("Box (" + b.name + ")", row.boxGroup.gameObject);
+        spo.buildingIconsGroup = k.Go("BuildingIcons", spo.gameObject).transform;
+        BuildingIcon icon = k.Add<BuildingIcon>(k.Button("BuildingIcon (0)", spo.buildingIconsGroup.gameObject).gameObject);
+        k.Slots(icon, "popupScript");
+        k.Wake();
+        return spo;
+    }
+
     static SchoolPanel SchoolPanelPrefab()
     {
         var k = new SceneKit(isPrefab: true);
