@@ -41,6 +41,9 @@ public static partial class SceneBuilders
             traders = SceneKit.LoadAll<TraderData>("Traders");
             boats = SceneKit.LoadAll<BoatData>("Boats");
             SceneKit.LinkAll();
+            // Each building and research asset points at itself (BuildingData.data, ResearchData.researchData).
+            buildings.ForEach(b => b.data = b);
+            research.ForEach(r => r.researchData = r);
             items.ForEach(i => SceneKit.Art(i));
             research.ForEach(r => SceneKit.Art(r));
             foreach (BuildingData b in buildings) SceneKit.Art(b).prefab = BuildingPrefab(b);
@@ -90,26 +93,21 @@ public static partial class SceneBuilders
         k.New<Letterbox>("Letterbox", root);
         k.Add<MessageScript>(k.New<CanvasGroup>("MessageScript", root).gameObject);
         OnlineAccount(k, root);
+        GlobalUi(k, root, cg);
         k.Wake();
         return root;
     }
 
-    /// <summary>
-    /// A character as the spawners instantiate it: the character with its rig and avatar models, and
-    /// for the player its skin, traits and controls.
-    /// </summary>
-    static GameObject CharacterPrefab(string name, bool isMale, bool isPlayer)
+    /// <summary>A character's model: the character with its rig and avatar models, on the given object.</summary>
+    static Character CharacterModel(SceneKit k, GameObject root, bool isMale, bool isPlayer)
     {
-        var k = new SceneKit(isPrefab: true);
-        GameObject root = k.Root(name);
         k.Add<Animator>(root);
         k.Add<Rigidbody>(root);
         Character c = k.Add<Character>(root);
         c.isMale = isMale;
         c.isPlayer = isPlayer;
         k.Own(c, "accessoryManager", "carryItem", "traitEffects", "aiCharacterControl");
-        k.Slots(c.carryItem, "!itemBox");
-        RigController rig = k.Add<RigController>(root);
+        RigController rig = c.rig = k.Add<RigController>(root);
         int n = System.Enum.GetValues(typeof(AvatarType)).Length - 1;
         rig.avatars = new Avatar[n];
         rig.characterObjs = new GameObject[n];
@@ -120,11 +118,33 @@ public static partial class SceneBuilders
         {
             rig.characterObjs[i] = k.Go(((AvatarType)i).ToString(), root);
             rig.headAccessories[i] = k.Add<HeadAccessories>(rig.characterObjs[i]);
+            rig.itemBoxes[i] = k.New<ItemBox>("ItemBox", rig.characterObjs[i], active: false);
         }
         c.accessoryManager.headAccessories = rig.headAccessories[isMale ? 0 : 1];
         rig.polyperfect = k.Go("Models", rig.characterObjs[(int)AvatarType.PolyperfectAvatar]).transform;
-        k.New<SkinnedMeshRenderer>("Model", rig.polyperfect.gameObject);
-        rig.skinColorMats = rig.skinColorMatsMale = rig.skinColorMatsFemale = new[] { new Material((Shader)null) };
+        // The models a settler's look picks from (7 and 59 are the default man and woman), and a skin for each colour.
+        for (int i = 0; i < 60; i++) k.New<SkinnedMeshRenderer>("Model (" + i + ")", rig.polyperfect.gameObject);
+        rig.skinColorMats = rig.skinColorMatsMale = rig.skinColorMatsFemale = new Material[5];
+        for (int i = 0; i < 5; i++) rig.skinColorMats[i] = new Material((Shader)null);
+        c.chatBubble = k.New<ChatBubble>("ChatBubble", root, active: false);
+        k.Add<Animator>(c.chatBubble.gameObject);
+        c.chatIcon = c.chatBubble.icon = k.New<Image>("ChatIcon", c.chatBubble.gameObject);
+        c.chatBubble.emoticons = new Sprite[26];
+        for (int i = 0; i < 26; i++) c.chatBubble.emoticons[i] = (Sprite)SceneKit.NewArt(typeof(Sprite), "Emoticon" + i);
+        return c;
+    }
+
+    /// <summary>
+    /// A character as the spawners instantiate it: the character with its rig and avatar models, and
+    /// for the player its skin, traits and controls.
+    /// </summary>
+    static GameObject CharacterPrefab(string name, bool isMale, bool isPlayer)
+    {
+        var k = new SceneKit(isPrefab: true);
+        GameObject root = k.Root(name);
+        Character c = CharacterModel(k, root, isMale, isPlayer);
+        RigController rig = c.rig;
+        c.characterType = CharacterType.Human;
         if (isPlayer)
         {
             c.photonView = k.Add<Photon.Pun.PhotonView>(root);
@@ -132,6 +152,7 @@ public static partial class SceneBuilders
             ps.character = c;
             ps.jetpack = k.Add<Jetpack>(root);
             k.Add<PlayerManager>(root).playerScript = ps;
+            k.Own(c, "speaker");
             c.playerSkin = k.New<PlayerSkin>("Skin", rig.characterObjs[isMale ? 0 : 1]);
             c.playerSkin.isMale = isMale;
             c.playerSkin.skin = k.New<SkinnedMeshRenderer>("Body", c.playerSkin.gameObject);
@@ -142,8 +163,10 @@ public static partial class SceneBuilders
         {
             k.Add<Person>(root);
             k.Add<Wanderer>(root);
+            k.Add<Learner>(root);
             k.Own(c, "agent", "agentAi", "speaker", "doJobs");
             k.Slots(c, "charCanvas");
+            k.Add<LoseHungerThirstHappiness>(root).canDie = true;
         }
         k.Wake();
         return root;
@@ -160,6 +183,7 @@ public static partial class SceneBuilders
         k.Add<BoxCollider>(bs.buildingObj.gameObject);
         k.Add<PopupScript>(root);
         k.New<BuildingStatusIcon>("StatusIcon", root);
+        BuildingParts(k, bs);
         k.Wake();
         return root;
     }
@@ -255,6 +279,7 @@ public static partial class SceneBuilders
         AudioPlayer player = k.Add<AudioPlayer>(root);
         player.audioClips = new AudioClip[64];
         for (int i = 0; i < player.audioClips.Length; i++) player.audioClips[i] = new AudioClip { name = "Sound" + i };
+        Voices(k, root);
         k.Wake();
         return root;
     }
@@ -384,12 +409,13 @@ public static partial class SceneBuilders
         k.Slots(bm, "buildMode", "gridGroups");
         k.Own(bm, "buildingListCache");
         k.New<GridButton>("Grid (0)", bm.gridGroups).transform.position = Game.positionOfFirstOrePatch;
+        DeckCells(k, bm);
         // A free seabed cell beside it (underwater cells need no deck).
-        GridButton seabed = k.New<GridButton>("Grid (1)", bm.gridGroups);
+        GridButton seabed = k.New<GridButton>("Grid (3)", bm.gridGroups);
         seabed.transform.position = Game.positionOfFirstOrePatch + Vector3.right;
         seabed.requiresDeck = false;
         // And one more beside that (a building that feeds or takes from the first).
-        GridButton seabed2 = k.New<GridButton>("Grid (2)", bm.gridGroups);
+        GridButton seabed2 = k.New<GridButton>("Grid (4)", bm.gridGroups);
         seabed2.transform.position = Game.positionOfFirstOrePatch + 2 * Vector3.right;
         seabed2.requiresDeck = false;
         k.Slots(bm.buildMode, "wireframeBoxRed", "wireframeBoxGreen");
@@ -397,6 +423,7 @@ public static partial class SceneBuilders
         k.Go("Arrow", bm.buildMode.wireframeBoxGreen.gameObject);
 
         Toolbox tb = k.Add<Toolbox>(k.Root("Toolbox"));
+        IslandDecks(k);
         tb.buildingManager = bm;
         tb.camera = mainCamera;
         k.Add<cakeslice.OutlineEffect>(mainCamera.gameObject);
@@ -406,6 +433,7 @@ public static partial class SceneBuilders
             "underwater", "houseManager", "sun", "mouseOrbitImproved", "snowManager", "dayNightManager", "selectObjectScript",
             "placeObjects", "inputFieldManager", "objectivesManager", "seedPanelContainer", "buildPierButton", "vcamsGroup",
             "buildingPriorities", "aiManager", "buildingInteriors");
+        tb.objectPool.prefab = PoolPrefabs();
         tb.inventory.isSingleton = true;
         tb.inventory.itemDatas = items.ToArray();
         ItemSlots(k, tb.inventory);
@@ -480,11 +508,12 @@ public static partial class SceneBuilders
         k.Slots(tb, "boatManager", "traderManager", "!tradePanel");
         tb.boatManager.boatSpeedMult = 1;
         k.Slots(tb.boatManager, "spawnPointTrader", "dockPointTrader", "destinationPointTrader");
+        SettlerPier(k, tb.boatManager);
         tb.traderManager.traderDatas = traders.ToArray();
         k.Add<Button>(k.Slots(tb.traderManager, "!traderArrivingButton"));
         tb.tradePanel.tradeRowPrefab = TradeRowPrefab();
         k.Slots(tb.tradePanel, "buyPanelScrollRectContent", "sellPanelScrollRectContent");
-        k.Add<SpriteCache>(k.Root("SpriteCache"));
+        SettlerIcons(k.Add<GetSettlerIcon>(k.Add<SpriteCache>(k.Root("SpriteCache")).gameObject));
         k.Add<GrantOutfits>(k.Root("GrantOutfits"));
 
         // UI: chat and log, info panel, resource bars, objectives, settlement stats, building buttons.
@@ -505,7 +534,8 @@ public static partial class SceneBuilders
         log.messageBgColors = new Color[kinds];
         k.Add<Button>(k.Slots(tb.uiManager, "timeButton"));
 
-        k.Slots(tb.infoPanel, "buildingOptions", "droneKitButton", "addPipeButton", "inputItemSlots");
+        k.Slots(tb.infoPanel, "buildingOptions", "droneKitButton", "addPipeButton");
+        InfoPanelParts(k, tb.infoPanel);
         k.Slots(tb.infoPanel.buildingOptions, "sliderPopupScript");
         k.Add<RestPanel>(k.Button("RestPanel", k.Go("RestPanels", tb.infoPanel.gameObject)).gameObject);
         tb.infoPanel.buildingOptions.defaultBools = new List<bool>();
@@ -527,6 +557,7 @@ public static partial class SceneBuilders
         k.Slots(k.New<ObjectivesPanel>("ObjectivesPanel", tb.objectivesManager.objectivesOverviewPanel), "popupScript");
 
         SettlementStats stats = k.New<SettlementStats>("SettlementStats", canvas);
+        k.Slots(stats, "foodGraph", "waterGraph", "boozeGraph");
         stats.settlementFoodWaterIndicators = new SettlementFoodWaterIndicator[3];
         for (int i = 0; i < 3; i++) stats.settlementFoodWaterIndicators[i] = k.New<SettlementFoodWaterIndicator>("Indicator (" + i + ")", stats.gameObject);
 
@@ -541,6 +572,9 @@ public static partial class SceneBuilders
 
         UnderwaterUI underwaterUI = k.Slots(tb.underwater, "underwaterUI").GetComponent<UnderwaterUI>();
         k.New<TMPro.TextMeshProUGUI>("Text", k.Slots(underwaterUI, "lowPowerWarningSign"));
+        GameUi(k, tb, canvas);
+        Achievements(k, tb, canvas);
+        Guidance(k, tb, canvas);
         k.Wake();
     }
 }
