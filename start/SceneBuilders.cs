@@ -12,7 +12,7 @@ public static partial class SceneBuilders
 {
     public static readonly List<string> BuildSettings = new List<string>
     {
-        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE
+        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE, "BuildPlayerBaseScene"
     };
 
     static GameData gameData;
@@ -60,6 +60,7 @@ public static partial class SceneBuilders
             case Scenes.CUTSCENE: CutsceneScene(); break;
             case Scenes.LOADING_SCENE: LoadingScene(); break;
             case Scenes.GAME_SCENE: GameScene(); break;
+            case "BuildPlayerBaseScene": BuildPlayerBaseScene(); break;
             default: Debug.LogError("The start has no scene named " + name); break;
         }
     }
@@ -316,6 +317,20 @@ public static partial class SceneBuilders
 
     static GameObject malePerson, femalePerson;
 
+    /// <summary>A person spawner with the settler prefabs it makes people from.</summary>
+    static PersonSpawner PersonSpawner(SceneKit k, GameObject parent)
+    {
+        PersonSpawner spawner = k.New<PersonSpawner>("PersonSpawner", parent);
+        if (malePerson == null)
+        {
+            malePerson = CharacterPrefab("Male", true, false);
+            femalePerson = CharacterPrefab("Female", false, false);
+        }
+        spawner.malePrefab = malePerson;
+        spawner.femalePrefab = femalePerson;
+        return spawner;
+    }
+
     static void MainMenuScene()
     {
         var k = new SceneKit();
@@ -336,14 +351,7 @@ public static partial class SceneBuilders
         k.Slots(cs.sandboxUI, "tabButtons");
         k.Add<TabButton>(k.Button("Tab0", cs.sandboxUI.tabButtons.gameObject).gameObject);
 
-        PersonSpawner spawner = menu.personSpawner = k.New<PersonSpawner>("PersonSpawner", menu.gameObject);
-        if (malePerson == null)
-        {
-            malePerson = CharacterPrefab("Male", true, false);
-            femalePerson = CharacterPrefab("Female", false, false);
-        }
-        spawner.malePrefab = malePerson;
-        spawner.femalePrefab = femalePerson;
+        menu.personSpawner = PersonSpawner(k, menu.gameObject);
 
         ContinueLatestSaveButton cont = k.New<ContinueLatestSaveButton>("ContinueLatestSaveButton", canvas);
         cont.button = k.Add<Button>(cont.gameObject);
@@ -446,14 +454,7 @@ public static partial class SceneBuilders
         tb.photonManager.playerMalePrefab = playerMale;
         tb.photonManager.playerFemalePrefab = playerFemale;
         // Where new settlers arrive, and the prefabs they are made from.
-        PersonSpawner settlers = tb.characterManager.personSpawner = k.New<PersonSpawner>("PersonSpawner", tb.characterManager.gameObject);
-        if (malePerson == null)
-        {
-            malePerson = CharacterPrefab("Male", true, false);
-            femalePerson = CharacterPrefab("Female", false, false);
-        }
-        settlers.malePrefab = malePerson;
-        settlers.femalePrefab = femalePerson;
+        tb.characterManager.personSpawner = PersonSpawner(k, tb.characterManager.gameObject);
         k.Slots(tb.buffManager, "runeManager", "buffDisplay");
         k.Slots(tb.underwater, "botManager");
         k.Slots(tb.dayNightManager, "rainParticleSystemComponent");

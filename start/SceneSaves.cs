@@ -87,4 +87,33 @@ public static partial class SceneBuilders
         k.Slots(panel, "popupScript", "thumbnailPopupScript");
         return panel;
     }
+
+    /// <summary>
+    /// The time-lapse of a save (SavefileManager's time-lapse button): the replay with its building manager,
+    /// whose data the replay finds by the building type's number, the sun it speeds up, its summary text, and
+    /// the character manager that walks the save's people in.
+    /// </summary>
+    static void BuildPlayerBaseScene()
+    {
+        var k = new SceneKit();
+        AddMain(k);
+        GameObject canvas = k.Root("Canvas");
+        k.Add<Canvas>(canvas);
+        BuildingManager bm = k.Add<BuildingManager>(k.Root("BuildingManager"));
+        bm.buildingDatas = new BuildingData[System.Enum.GetValues(typeof(BuildingType)).Length];
+        foreach (BuildingData data in buildings) bm.buildingDatas[(int)data.buildingType] = data;
+        k.Own(bm, "buildingListCache");
+        BuildPlayerBase replay = k.Add<BuildPlayerBase>(k.Root("BuildPlayerBase"));
+        replay.bm = bm;
+        replay.sun = k.Add<Animator>(k.Root("Sun"));
+        replay.text = k.New<TMPro.TextMeshProUGUI>("Text", canvas);
+        k.Add<AnimatedTextTMP>(replay.text.gameObject);
+        replay.seedPanelContainer = k.New<SeedPanelContainer>("SeedPanelContainer", canvas);
+        replay.underwaterGroup = k.Go("UnderwaterGroup", replay.gameObject, active: false);
+        CharacterManager characters = k.Add<CharacterManager>(k.Root("CharacterManager"));
+        // Only its spawning is used: its Start counts the game's beds and pets, which the replay has not.
+        characters.enabled = false;
+        characters.personSpawner = PersonSpawner(k, characters.gameObject);
+        k.Wake();
+    }
 }
