@@ -24,6 +24,8 @@ public class StartTests
     [Fact]
     public void NewGameFromTheMenuSavesAndContinues()
     {
+        // A first launch: no save yet, so Play leads to the character selection (with saves it opens the load panel).
+        SaveLoad.savedGames.Clear();
         TestScenes.Load(Scenes.MAINMENU_SCENE, null, 2);
         Program.NewGame("Tess");
         Assert.True(Program.RunUntil(GameSceneIsUp, 3000));
