@@ -11,6 +11,7 @@ public static partial class SceneBuilders
         files.saveButton = k.Button("SaveButton", files.gameObject);
         files.playButton = k.Add<PlayButton>(k.Button("PlayButton", files.gameObject).gameObject);
         files.playButton.isCreateNewGameButton = true;
+        files.playButton.text = files.playButton.GetComponentInChildren<TMPro.TextMeshProUGUI>();
         files.importButton = MoveSaveButton(k, files, ImportExportSave.ImportOrExportType.Import);
         files.exportButton = MoveSaveButton(k, files, ImportExportSave.ImportOrExportType.Export);
         files.uploadButton = MoveSaveButton(k, files, ImportExportSave.ImportOrExportType.Upload);
