@@ -515,6 +515,7 @@ public static partial class SceneBuilders
         k.Slots(tb.tradePanel, "buyPanelScrollRectContent", "sellPanelScrollRectContent");
         SettlerIcons(k.Add<GetSettlerIcon>(k.Add<SpriteCache>(k.Root("SpriteCache")).gameObject));
         k.Add<GrantOutfits>(k.Root("GrantOutfits"));
+        k.Add<FarmSprinklerManager>(k.Root("FarmSprinklerManager"));
 
         // UI: chat and log, info panel, resource bars, objectives, settlement stats, building buttons.
         tb.inputFieldManager.canvases = new[] { canvas.GetComponent<Canvas>(), null };

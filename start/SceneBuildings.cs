@@ -91,7 +91,11 @@ public static partial class SceneBuilders
         upgradeFx = upgradeFx ?? System.Array.ConvertAll(new[] { "Green", "Red", "Path1", "Path2", "Big" }, n => GameObject.CreatePrefab("UpgradeFx_" + n));
         bs.buildingUpgradeVisuals.upgradeFxPrefabs = upgradeFx;
         System.Type own = bs.data.isDeck ? typeof(Deck) : typeof(Main).Assembly.GetType(bs.data.buildingType.ToString());
-        if (own != null && own.IsSubclassOf(typeof(MonoBehaviour))) k.Add(bs.gameObject, own);
+        Component c = own != null && own.IsSubclassOf(typeof(MonoBehaviour)) ? k.Add(bs.gameObject, own) : null;
+        if (c is Sprinkler sprinkler) sprinkler.rotateScript = k.New<RotateScript>("Sprinkler", bs.buildingObj.gameObject);
+        if (c is Distiller distiller) distiller.activatableObj = new[] { k.Go("Water", bs.buildingObj.gameObject) };
+        // A building that can have a pipe holds it, inactive until the pipe is added.
+        if (bs.data.canAddPipe) bs.pipe = k.New<Pipe>("Pipe", bs.gameObject, active: false);
     }
 
     static readonly Vector3[] deckCells = { new Vector3(1, 0, 0), new Vector3(-1, 0, 0) };
