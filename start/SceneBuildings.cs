@@ -45,6 +45,14 @@ public static partial class SceneBuilders
             if (b is Button) k.Add<PopupScript>(b.gameObject);
         }
         k.Add<PopupScript>(panel.assignButton.gameObject);
+        // The buttons the panel's own code does not wire: the scene wires them to the panel's clicks.
+        k.Slots(panel, "interactButton", "resetRecipeButton", "priorityButton", "moveButton", "deleteButton");
+        panel.interactButton.onClick.AddListener(panel.Interact);
+        panel.assignButton.onClick.AddListener(panel.ClickedAssignCharacterButton);
+        panel.resetRecipeButton.onClick.AddListener(panel.ClickedResetRecipeButton);
+        panel.priorityButton.onClick.AddListener(panel.ClickedPriorityButton);
+        k.Add<Button>(panel.moveButton).onClick.AddListener(panel.ClickedMoveButton);
+        k.Add<Button>(panel.deleteButton).onClick.AddListener(panel.ClickedDeleteButton);
         k.Slots(panel.droneKitButton, "button", "popupScript");
         k.Slots(panel.addPipeButton, "button", "popupScript");
     }

@@ -66,7 +66,7 @@ public class BuildBarTests
 
         bm.SelectBuilding(box);
         Assert.True(Toolbox.instance.infoPanel.isOpen);
-        Toolbox.instance.infoPanel.ClickedMoveButton();
+        Toolbox.instance.infoPanel.moveButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         to.ClickedButton();
         Loop.RunFrames(2);
 
