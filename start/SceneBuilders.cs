@@ -12,7 +12,7 @@ public static partial class SceneBuilders
 {
     public static readonly List<string> BuildSettings = new List<string>
     {
-        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE
+        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE, "CaveScene"
     };
 
     static GameData gameData;
@@ -63,6 +63,7 @@ public static partial class SceneBuilders
             case Scenes.CUTSCENE: CutsceneScene(); break;
             case Scenes.LOADING_SCENE: LoadingScene(); break;
             case Scenes.GAME_SCENE: GameScene(); break;
+            case "CaveScene": CaveScene(); break;
             default: Debug.LogError("The start has no scene named " + name); break;
         }
     }
@@ -82,6 +83,7 @@ public static partial class SceneBuilders
         k.Add<SettingSlider>(settings.uiScaleSlider.gameObject).settingType = SettingType.UiScale;
         SavefileManager files = k.New<SavefileManager>("SavefileManager", root, active: false);
         files.savefileBtnPrefab = SavefileButtonPrefab();
+        SavePanel(k, files);
         k.New<SaveIcon>("SaveIcon", root);
         PopupBox popup = k.New<PopupBox>("PopupBox", root);
         popup.popupGroup = k.Go("Popup", popup.gameObject, active: false);
@@ -95,6 +97,7 @@ public static partial class SceneBuilders
         k.New<Letterbox>("Letterbox", root);
         k.Add<MessageScript>(k.New<CanvasGroup>("MessageScript", root).gameObject);
         GlobalUi(k, root, cg);
+        OnlineAccount(k, root);
         k.Wake();
         return root;
     }
@@ -146,6 +149,8 @@ public static partial class SceneBuilders
         Character c = CharacterModel(k, root, isMale, isPlayer);
         RigController rig = c.rig;
         c.characterType = CharacterType.Human;
+        k.Add<Human>(root);
+        k.Own(c, "equipEffects");
         if (isPlayer)
         {
             c.photonView = k.Add<Photon.Pun.PhotonView>(root);
@@ -154,6 +159,8 @@ public static partial class SceneBuilders
             ps.jetpack = k.Add<Jetpack>(root);
             k.Add<PlayerManager>(root).playerScript = ps;
             k.Own(c, "speaker");
+            // The player walks with the keys (user control) or by clicks (the agent), on its own object.
+            k.Own(c, "agent", "thirdPersonUserControl", "thirdPersonCharacter");
             c.playerSkin = k.New<PlayerSkin>("Skin", rig.characterObjs[isMale ? 0 : 1]);
             c.playerSkin.isMale = isMale;
             c.playerSkin.skin = k.New<SkinnedMeshRenderer>("Body", c.playerSkin.gameObject);
@@ -163,9 +170,9 @@ public static partial class SceneBuilders
         else
         {
             k.Add<Person>(root);
-            k.Add<Wanderer>(root);
+            k.Add<Wanderer>(root).canWander = false; // the settler's AI has it wander when idle
             k.Add<Learner>(root);
-            k.Own(c, "agent", "agentAi", "speaker", "doJobs");
+            k.Own(c, "agent", "agentAi", "speaker", "doJobs", "equipEffects");
             k.Slots(c, "charCanvas");
             k.Add<LoseHungerThirstHappiness>(root).canDie = true;
         }
@@ -186,6 +193,7 @@ public static partial class SceneBuilders
         k.New<BuildingStatusIcon>("StatusIcon", root);
         BuildingParts(k, bs);
         k.Wake();
+        bs.waitingSpot = null; // only a bar has a spot where drinkers wait
         return root;
     }
 
@@ -290,7 +298,7 @@ public static partial class SceneBuilders
     {
         var k = new SceneKit(isPrefab: true);
         GameObject root = k.Root("Managers");
-        k.Add<TraitManager>(root);
+        k.Add<TraitManager>(root).statDatas = SceneKit.LoadAll<StatData>("Stats").ToArray();
         foreach (System.Type t in typeof(Main).Assembly.GetTypes())
             if (!t.IsAbstract && t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(LoadLocalizedStrings<>))
                 k.Add(root, t);
@@ -348,6 +356,8 @@ public static partial class SceneBuilders
 
         ContinueLatestSaveButton cont = k.New<ContinueLatestSaveButton>("ContinueLatestSaveButton", canvas);
         cont.button = k.Add<Button>(cont.gameObject);
+        MenuAccountButtons(k, canvas);
+        MultiplayerMenu(k, menu, canvas);
         k.Wake();
     }
 
@@ -427,7 +437,7 @@ public static partial class SceneBuilders
         tb.camera = mainCamera;
         k.Add<cakeslice.OutlineEffect>(mainCamera.gameObject);
         k.Slots(tb, "objectPool", "uiManager", "inventory", "islandManager", "buffManager", "notificationManager", "speakManager",
-            "researchManager", "resourceManager", "jobManager", "boatyard", "storyObjects", "photonManager", "!infoPanel", "air",
+            "researchManager", "resourceManager", "jobManager", "!boatyard", "storyObjects", "photonManager", "!infoPanel", "air",
             "landingPadManager", "birdManager", "fairfrozen", "navMeshManager", "navMeshManagerUnderwater", "characterManager",
             "underwater", "houseManager", "sun", "mouseOrbitImproved", "snowManager", "dayNightManager", "selectObjectScript",
             "placeObjects", "inputFieldManager", "objectivesManager", "seedPanelContainer", "buildPierButton", "vcamsGroup",
@@ -474,7 +484,8 @@ public static partial class SceneBuilders
         // World: sun, cameras, the air engine, the player's boat and the story objects.
         tb.sun.name = "Sun";
         k.Add<Light>(tb.sun.gameObject);
-        k.Add<Animator>(tb.sun.gameObject);
+        // The animator stand-in plays no clip, so no clip event ends the day: with it off the Sun counts the day itself.
+        k.Add<Animator>(tb.sun.gameObject).enabled = false;
         for (int i = 0; i < 14; i++) k.New<Cinemachine.CinemachineVirtualCamera>("Vcam" + i, tb.vcamsGroup.gameObject);
         tb.mouseOrbitImproved.profile = ScriptableObject.CreateInstance<UnityEngine.Rendering.PostProcessing.PostProcessProfile>();
         tb.air.airBuildings = tb.air.airGridGroup = tb.air.transform;
@@ -485,12 +496,12 @@ public static partial class SceneBuilders
         tb.playerBoat = k.New<PlayerBoat>("PlayerBoat", k.Go("Boats", k.Root("World")));
         k.Own(tb.playerBoat, "aiCharacterControl");
         k.Slots(tb.playerBoat, "rotateScript", "boatMeshGroup");
-        k.New<StandHere>("StandHere", k.Go("Boat (0)", tb.playerBoat.boatMeshGroup.gameObject));
+        tb.playerBoat.defaultStandHere = k.New<StandHere>("StandHere", k.Go("Boat (0)", tb.playerBoat.boatMeshGroup.gameObject));
         k.Add<Animator>(k.Slots(tb.playerBoat.aiCharacterControl, "target"));
         // Islands: what boarding and leaving the player's boat (a rowboat) touches, and the docks of home and the moon island.
         k.Slots(tb, "!endCinematic");
         tb.boatyard.datas = boats.ToArray();
-        k.Slots(k.Add<PropGroupManager>(k.Root("PropGroupManager")), "!mainBasePropGroup");
+        MainBasePropGroup(k, k.Slots(k.Add<PropGroupManager>(k.Root("PropGroupManager")), "!mainBasePropGroup"));
         k.Add<UIController>(k.Root("UIController"));
         k.Slots(tb.uiManager, "condominiumUIContainer");
         k.Add<RabbitManager>(k.Root("RabbitManager"));
@@ -525,6 +536,7 @@ public static partial class SceneBuilders
         chat.chatGroup = k.Ui("ChatGroup", chat.gameObject).transform;
         k.Add<VerticalLayoutGroupCustom>(chat.chatGroup.gameObject);
         k.New<TMPro.TextMeshProUGUI>("Text", k.Add<ChatPanel>(k.Ui("ChatPanel", chat.chatGroup.gameObject)).gameObject);
+        ChatRows(k, chat);
         GameObject chatSettings = k.Slots(chat, "chatSettings");
         k.Button("AllOff", chatSettings);
         k.Button("AllOn", chatSettings);
@@ -570,6 +582,10 @@ public static partial class SceneBuilders
         GameUi(k, tb, canvas);
         Achievements(k, tb, canvas);
         Guidance(k, tb, canvas);
+        SettlerParts(k, tb, canvas);
+        Missions(k, canvas);
+        ExploringParts(k, tb, canvas);
+        Battleship(k, tb);
         k.Wake();
     }
 }
