@@ -12,7 +12,8 @@ public static partial class SceneBuilders
 {
     public static readonly List<string> BuildSettings = new List<string>
     {
-        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE
+        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE,
+        "BeyondTheSeaScene", "RocketCinematic", "ToBeContinuedScene", "CharSelectScene"
     };
 
     static GameData gameData;
@@ -60,6 +61,10 @@ public static partial class SceneBuilders
             case Scenes.CUTSCENE: CutsceneScene(); break;
             case Scenes.LOADING_SCENE: LoadingScene(); break;
             case Scenes.GAME_SCENE: GameScene(); break;
+            case "BeyondTheSeaScene": BeyondTheSeaScene(); break;
+            case "RocketCinematic": RocketCinematicScene(); break;
+            case "ToBeContinuedScene": ToBeContinuedScene(); break;
+            case "CharSelectScene": CharSelectScene(); break;
             default: Debug.LogError("The start has no scene named " + name); break;
         }
     }
@@ -162,6 +167,7 @@ public static partial class SceneBuilders
             k.Add<Person>(root);
             k.Add<Wanderer>(root);
             k.Add<Learner>(root);
+            k.Add<Human>(root);
             k.Own(c, "agent", "agentAi", "speaker", "doJobs", "equipEffects");
             k.Slots(c, "charCanvas");
             k.Add<LoseHungerThirstHappiness>(root).canDie = true;
@@ -325,14 +331,9 @@ public static partial class SceneBuilders
         menu.playButton.button = k.Add<Button>(menu.playButton.gameObject);
         menu.canvasCredits = k.Go("CanvasCredits", canvas, active: false);
 
-        CharacterSelection cs = k.New<CharacterSelection>("CharacterSelection", canvas, active: false);
-        k.Slots(cs, "playerInputField", "sandboxUI", "outfitSelection", "colorButtonsSkin", "colorButtonsCloth", "colorButtonsEye",
-            "colorButtonsMouth", "colorButtonsHairColor", "colorButtonsHairType");
-        menu.characterSelection = cs;
+        CharacterSelection cs = menu.characterSelection = CharacterSelectionUi(k, canvas, false);
         // The name field keeps the typed name in PlayerPrefs, where the confirm step reads it.
         k.Add<Com.LormeNex.MyGame.PlayerNameInputField>(cs.playerInputField.gameObject);
-        k.Slots(cs.sandboxUI, "tabButtons");
-        k.Add<TabButton>(k.Button("Tab0", cs.sandboxUI.tabButtons.gameObject).gameObject);
 
         PersonSpawner spawner = menu.personSpawner = k.New<PersonSpawner>("PersonSpawner", menu.gameObject);
         if (malePerson == null)
@@ -346,6 +347,17 @@ public static partial class SceneBuilders
         ContinueLatestSaveButton cont = k.New<ContinueLatestSaveButton>("ContinueLatestSaveButton", canvas);
         cont.button = k.Add<Button>(cont.gameObject);
         k.Wake();
+    }
+
+    /// <summary>The character selection panel: name, outfit, colours, and the sandbox settings.</summary>
+    static CharacterSelection CharacterSelectionUi(SceneKit k, GameObject canvas, bool active)
+    {
+        CharacterSelection cs = k.New<CharacterSelection>("CharacterSelection", canvas, active);
+        k.Slots(cs, "playerInputField", "sandboxUI", "outfitSelection", "colorButtonsSkin", "colorButtonsCloth", "colorButtonsEye",
+            "colorButtonsMouth", "colorButtonsHairColor", "colorButtonsHairType");
+        k.Slots(cs.sandboxUI, "tabButtons");
+        k.Add<TabButton>(k.Button("Tab0", cs.sandboxUI.tabButtons.gameObject).gameObject);
+        return cs;
     }
 
     static GameObject playerMale, playerFemale;
@@ -571,6 +583,7 @@ public static partial class SceneBuilders
         Achievements(k, tb, canvas);
         Guidance(k, tb, canvas);
         Missions(k, canvas);
+        Rocket(k, tb, canvas);
         k.Wake();
     }
 }

@@ -35,4 +35,111 @@ public static partial class SceneBuilders
         for (int i = 0; i < count; i++)
             k.Slots(k.New<ItemSlot>("ItemSlot (" + i + ")", display.gameObject), "button", "icon", "countText", "popupScript");
     }
+
+    static RocketPanel rocketPanel;
+
+    /// <summary>The rocket: the island it stands on, and the panel that takes its part and launches it.</summary>
+    static void Rocket(SceneKit k, Toolbox tb, GameObject canvas)
+    {
+        AstroIsland astro = k.Add<AstroIsland>(k.Root("AstroIsland"));
+        k.Slots(astro, "onTriggerEnterSetIsland3", "rocketGrid", "aquaman");
+        astro.onTriggerEnterSetIsland3.island = IslandType.Astro_Island;
+        astro.rocketGrid.position = new Vector3(-20, 2, 70);
+        // The island's cells: where the destroyed antenna stands (AstroIsland.Start builds it) and where the rocket is built.
+        foreach (Vector3 cell in new[] { new Vector3(-17, 2, 68), astro.rocketGrid.position })
+        {
+            GridButton grid = k.New<GridButton>("Grid (" + (200 + (int)cell.x) + ")", tb.buildingManager.gridGroups);
+            grid.transform.position = cell;
+            grid.island = (int)IslandType.Astro_Island;
+            grid.requiresDeck = false;
+        }
+        k.Add<MeshRenderer>(astro.onTriggerEnterSetIsland3.gameObject);
+        tb.uiManager.rocketPanelContainer = k.New<RocketPanelContainer>("RocketPanelContainer", canvas);
+        tb.uiManager.rocketPanelContainer.prefab = RocketPanelPrefab();
+    }
+
+    /// <summary>The rocket panel: the part's slot, the launch button, and the launch choices.</summary>
+    static RocketPanel RocketPanelPrefab()
+    {
+        if (rocketPanel != null) return rocketPanel;
+        var k = new SceneKit(isPrefab: true);
+        RocketPanel panel = rocketPanel = k.Add<RocketPanel>(k.Root("RocketPanel"));
+        k.Slots(panel, "launchPanel", "launchBtn", "launchBtn1", "launchBtn2", "assignSettlersBtn", "cheatAddRocketPartBtn", "lockedAnimator");
+        RocketPartButton part = k.New<RocketPartButton>("RocketPartButton (0)", panel.gameObject);
+        part.rocketPanel = panel;
+        part.itemData = items.Find(i => i.itemType == ItemType.RocketPart);
+        k.Slots(part, "button", "popupScript");
+        k.Wake();
+        return panel;
+    }
+
+    // ---- the ending scenes ----
+
+    /// <summary>The first ending: the cutscene beyond the sea, with its lights, music and photo mode.</summary>
+    static void BeyondTheSeaScene()
+    {
+        var k = new SceneKit();
+        AddMain(k);
+        GameObject canvas = k.Root("Canvas");
+        BeyondTheSea scene = k.Add<BeyondTheSea>(k.Root("BeyondTheSea"));
+        scene.canvas = k.Add<Canvas>(canvas);
+        k.Own(scene, "timeline", "bgm");
+        k.Wake();
+    }
+
+    /// <summary>The rocket's launch, after which New Game+ (or the to-be-continued scene) follows.</summary>
+    static void RocketCinematicScene()
+    {
+        var k = new SceneKit();
+        AddMain(k);
+        k.Add<RocketCinematic>(k.Root("RocketCinematic"));
+        k.Wake();
+    }
+
+    /// <summary>The to-be-continued card and its button back to the game.</summary>
+    static void ToBeContinuedScene()
+    {
+        var k = new SceneKit();
+        AddMain(k);
+        GameObject canvas = k.Root("Canvas");
+        k.Add<Canvas>(canvas);
+        ToBeContinuedScene scene = k.Add<ToBeContinuedScene>(k.Root("ToBeContinuedScene"));
+        scene.loadGameSceneBtn = k.Button("LoadGameSceneButton", canvas);
+        scene.toBeContinuedText = k.Add<AnimatedTextTMP>(k.New<TMPro.TextMeshProUGUI>("ToBeContinuedText", canvas).gameObject);
+        scene.newGamePlusUpdateText = k.Add<AnimatedTextTMP>(k.New<TMPro.TextMeshProUGUI>("NewGamePlusUpdateText", canvas).gameObject);
+        k.Wake();
+    }
+
+    /// <summary>New Game+: the character selection, the traits carried over, and the settlers who came on the rocket.</summary>
+    static void CharSelectScene()
+    {
+        var k = new SceneKit();
+        AddMain(k);
+        PlayerPrefabs();
+        GameObject canvas = k.Root("Canvas");
+        k.Add<Canvas>(canvas);
+        // The characters' manager only spawns the rocket's settlers here: it sleeps (no Start, no Update).
+        CharacterManager cm = k.Add<CharacterManager>(k.Root("CharacterManager"));
+        cm.enabled = false;
+        cm.personSpawner = k.New<PersonSpawner>("PersonSpawner", cm.gameObject);
+        cm.personSpawner.malePrefab = malePerson;
+        cm.personSpawner.femalePrefab = femalePerson;
+        CharSelectScene scene = k.Add<CharSelectScene>(k.Root("CharSelectScene"));
+        scene.characterSelection = CharacterSelectionUi(k, canvas, true);
+        scene.traitGroup = k.Go("Traits", canvas).transform;
+        scene.traitIconPrefab = TraitIconPrefab();
+        k.Wake();
+    }
+
+    static GameObject traitIcon;
+
+    static GameObject TraitIconPrefab()
+    {
+        if (traitIcon != null) return traitIcon;
+        var k = new SceneKit(isPrefab: true);
+        traitIcon = k.Root("TraitIcon");
+        k.Slots(k.Add<TraitIcon>(traitIcon), "popup");
+        k.Wake();
+        return traitIcon;
+    }
 }
