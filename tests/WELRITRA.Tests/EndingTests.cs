@@ -37,8 +37,8 @@ public class EndingTests
         Loop.RunFrames(3);
         Assert.Equal("CharSelectScene", SceneManager.GetActiveScene().name);
         Assert.Equal("Bo", Assert.Single(CharacterManager.instance.characters).charName);
+        CharacterSelection.instance.prevTrait(); // a trait the game does not hold yet
         CharacterSelection.instance.confirmButton.onClick.Invoke();
-        PopupBox.instance.button0.onClick.Invoke(); // yes, start with the trait the game already has
         Loop.RunFrames(3);
         Assert.Equal(1, Game.current.newGamePlus);
         Assert.Contains(1042, Game.current.traits);
@@ -46,5 +46,7 @@ public class EndingTests
         Assert.True(Program.RunUntil(() => Scenes.IsGameScene && Toolbox.instance != null && Toolbox.instance.hasStarted, 3000));
         Assert.Equal(1, Game.current.newGamePlus);
         TestScenes.AssertNoException();
+
+        TestScenes.ForgetSaves();
     }
 }

@@ -41,5 +41,6 @@ public class MissionTests
         Assert.Equal(1, Inventory.instance.getItemCount(ItemType.Coconut));
         Assert.True(Program.RunUntil(() => tent.currResources.Sum() > 0, 30 * 200));
         TestScenes.AssertNoException();
+        TestScenes.ForgetSaves();
     }
 }

@@ -35,4 +35,12 @@ public static class TestScenes
     {
         Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
     }
+
+    /// <summary>Forgets the saves a test's game made (a launch, or the autosave of a long run): other tests start with none.</summary>
+    public static void ForgetSaves()
+    {
+        SaveLoad.savedGames.Clear();
+        SaveLoad.autosave = null;
+        foreach (string file in Directory.GetFiles(ReadWriteTextFile.saveFilePath)) File.Delete(file);
+    }
 }
