@@ -135,6 +135,7 @@ public static partial class SceneBuilders
             c.playerSkin.skin = k.New<SkinnedMeshRenderer>("Body", c.playerSkin.gameObject);
             c.playerSkin.skin.sharedMaterials = new[] { new Material((Shader)null), new Material((Shader)null) };
             k.New<Light>("Light", root);
+            PlayerAnimals(k, c, ps);
         }
         else
         {
@@ -158,6 +159,7 @@ public static partial class SceneBuilders
         k.Add<BoxCollider>(bs.buildingObj.gameObject);
         k.Add<PopupScript>(root);
         k.New<BuildingStatusIcon>("StatusIcon", root);
+        AnimalHome(k, bs);
         k.Wake();
         return root;
     }
@@ -205,7 +207,7 @@ public static partial class SceneBuilders
         var k = new SceneKit(isPrefab: true);
         p = k.Add<Parrot>(k.Root(kind.ToString()));
         p.characterType = kind;
-        k.Wake();
+        BirdParts(k, p);
         return parrots[kind] = p;
     }
 
@@ -430,7 +432,7 @@ public static partial class SceneBuilders
         k.Add<DoveManager>(k.Root("DoveManager"));
         k.Add<MultiplayerEvents>(k.Root("MultiplayerEvents"));
         var birdManagers = new List<ParrotManager>();
-        foreach (var (type, kind) in new[] { (typeof(DroneManager), CharacterType.Drone), (typeof(SeagullManager), CharacterType.Seagull),
+        foreach (var (type, kind) in new[] { (typeof(ParrotManager), CharacterType.Parrot), (typeof(DroneManager), CharacterType.Drone), (typeof(SeagullManager), CharacterType.Seagull),
             (typeof(ClownfishManager), CharacterType.Clownfish), (typeof(KewiManager), CharacterType.Kewi), (typeof(WispManager), CharacterType.Wisp) })
         {
             var pm = (ParrotManager)k.Add(k.Go(type.Name, tb.birdManager.gameObject), type);
@@ -461,7 +463,7 @@ public static partial class SceneBuilders
         k.Slots(k.Add<PropGroupManager>(k.Root("PropGroupManager")), "!mainBasePropGroup");
         k.Add<UIController>(k.Root("UIController"));
         k.Slots(tb.uiManager, "condominiumUIContainer");
-        k.Add<RabbitManager>(k.Root("RabbitManager"));
+        AnimalsScene(k, tb, canvas, k.Add<RabbitManager>(k.Root("RabbitManager")));
         k.Add<OffMeshLinkManager>(k.Root("OffMeshLinkManager"));
         k.Slots(tb, "houseCanvas");
         foreach (IslandType island in new[] { IslandType.DefaultBase, IslandType.Moon_Bunny_Island })

@@ -43,7 +43,7 @@ public class Coop : MonoBehaviour {
                 eggs[i].gameObject.SetActive(false);
             }
         }
-        else if (bs.coopAnimal == ItemType.Dog && bs.currResources.Length > 0) {
+        else if (bs.coopAnimal == ItemType.Golden_Retriever_Dog && bs.currResources.Length > 0) {
             // Egg mesh i shows while i is below the first resource count, so 2 resources show eggs
             // 0 and 1.
             for (int i = 0; i < eggs.Length; i++) {

@@ -126,13 +126,13 @@ public class DogPanel : EntityPanel
 				// save.
 				if (Game.current.catName == null || Game.current.catName == "") Game.current.catName = "Havencat";
 				nameText.text = Game.current.catName;
-				icon.sprite = Inventory.instance.getItemData(ItemType.HavenCat).icon;
+				icon.sprite = Inventory.instance.getItemData(ItemType.Unique_Havencat).icon;
 			} else
             {
 				
 				if (Game.current.dogName == null || Game.current.dogName == "") Game.current.dogName = "Havendog";
 				nameText.text = Game.current.dogName;
-				icon.sprite = Inventory.instance.getItemData(ItemType.GoldenRetriever).icon;
+				icon.sprite = Inventory.instance.getItemData(ItemType.Golden_Retriever_Dog).icon;
 			}
 			bodyText.text = string.Format(LoadMessageStrings.GetKey("DogDescription"), 5, SaveLoad.shortcutKeys.whistle);
         } else if (animal is Chicken)

@@ -15,14 +15,23 @@ public partial class ItemSlot : IPointerClickHandler
     public PopupScript personPopupScript;
 
     public delegate void ClickedSlot(ItemData itemData);
-    public ClickedSlot clickedSlotDelgate;
     public ClickedSlot rightClickedSlotDelgate;
+    ClickedSlot clickedSlot;
 
-    void Start()
+    /// <summary>
+    /// The owner's left-click callback. The button calls it from the moment it is handed over, as the
+    /// slot prefab's click event does, also while the slot has not yet been shown (a closed inventory).
+    /// </summary>
+    public ClickedSlot clickedSlotDelgate
     {
-        if (button != null)
+        get { return clickedSlot; }
+        set
         {
-            button.onClick.AddListener(() => clickedSlotDelgate?.Invoke(itemData));
+            if (clickedSlot == null && button != null)
+            {
+                button.onClick.AddListener(() => clickedSlot?.Invoke(itemData));
+            }
+            clickedSlot = value;
         }
     }
 

@@ -410,7 +410,7 @@ public class TradePanel : MonoBehaviour
                         Game.current.hasBoughtGoldenRetrieverFromFarmer = true;
                         Toolbox.instance.characterManager.SpawnDog(false);
                     }
-                    else if (tradeRow.itemData.itemType == ItemType.Havencat)
+                    else if (tradeRow.itemData.itemType == ItemType.Unique_Havencat)
                     {
                         Game.current.hasBoughtHavencatFromFarmer = true;
                         Toolbox.instance.characterManager.SpawnDog(true);

@@ -90,7 +90,7 @@ public class Trader : MonoBehaviour {
 			}
 			// Golden retriever is sold by the farmer. Only allows 1 at a time.
 			if(!Game.current.hasBoughtGoldenRetrieverFromFarmer) {
-				inventory.AddItem(ItemType.Dog, 1);
+				inventory.AddItem(ItemType.Golden_Retriever_Dog, 1);
 			}
 			// Havencat only allows 1 at a time, and player must first have bought the Golden retriever from the farmer
 			if(!Game.current.hasBoughtHavencatFromFarmer && Game.current.hasBoughtGoldenRetrieverFromFarmer) {
