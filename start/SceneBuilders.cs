@@ -464,6 +464,7 @@ public static partial class SceneBuilders
         k.Add<UIController>(k.Root("UIController"));
         k.Slots(tb.uiManager, "condominiumUIContainer");
         AnimalsScene(k, tb, canvas, k.Add<RabbitManager>(k.Root("RabbitManager")));
+        FestivalsScene(k, tb, canvas);
         k.Add<OffMeshLinkManager>(k.Root("OffMeshLinkManager"));
         k.Slots(tb, "houseCanvas");
         foreach (IslandType island in new[] { IslandType.DefaultBase, IslandType.Moon_Bunny_Island })

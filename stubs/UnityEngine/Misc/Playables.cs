@@ -28,3 +28,11 @@ namespace UnityEngine.Playables
         }
     }
 }
+
+namespace UnityEngine.Timeline
+{
+    /// <summary>A timeline asset: a playable asset with no tracks.</summary>
+    public partial class TimelineAsset : UnityEngine.Playables.PlayableAsset
+    {
+    }
+}
