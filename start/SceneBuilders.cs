@@ -12,7 +12,7 @@ public static partial class SceneBuilders
 {
     public static readonly List<string> BuildSettings = new List<string>
     {
-        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE
+        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE, "CaveScene"
     };
 
     static GameData gameData;
@@ -37,10 +37,16 @@ public static partial class SceneBuilders
             items = SceneKit.LoadAll<ItemData>("Items");
             buildings = SceneKit.LoadAll<BuildingData>("Buildings");
             research = SceneKit.LoadAll<ResearchData>("Research");
-            SceneKit.LoadAll<RecipeData>("Recipes");
+            SceneKit.LoadAll<RecipeData>("Recipes").ForEach(r => r.recipeData = r);
+            seeds = SceneKit.LoadAll<SeedData>("Seeds");
+            seeds.Sort((a, b) => a.seedType.CompareTo(b.seedType));
             traders = SceneKit.LoadAll<TraderData>("Traders");
             boats = SceneKit.LoadAll<BoatData>("Boats");
             SceneKit.LinkAll();
+            // Each building and research asset points at itself (BuildingData.data, ResearchData.researchData).
+            buildings.ForEach(b => b.data = b);
+            research.ForEach(r => r.researchData = r);
+            seeds.ForEach(Seed);
             items.ForEach(i => SceneKit.Art(i));
             research.ForEach(r => SceneKit.Art(r));
             foreach (BuildingData b in buildings) SceneKit.Art(b).prefab = BuildingPrefab(b);
@@ -57,6 +63,7 @@ public static partial class SceneBuilders
             case Scenes.CUTSCENE: CutsceneScene(); break;
             case Scenes.LOADING_SCENE: LoadingScene(); break;
             case Scenes.GAME_SCENE: GameScene(); break;
+            case "CaveScene": CaveScene(); break;
             default: Debug.LogError("The start has no scene named " + name); break;
         }
     }
@@ -76,6 +83,7 @@ public static partial class SceneBuilders
         k.Add<SettingSlider>(settings.uiScaleSlider.gameObject).settingType = SettingType.UiScale;
         SavefileManager files = k.New<SavefileManager>("SavefileManager", root, active: false);
         files.savefileBtnPrefab = SavefileButtonPrefab();
+        SavePanel(k, files);
         k.New<SaveIcon>("SaveIcon", root);
         PopupBox popup = k.New<PopupBox>("PopupBox", root);
         popup.popupGroup = k.Go("Popup", popup.gameObject, active: false);
@@ -88,26 +96,22 @@ public static partial class SceneBuilders
         k.Add<Dialog>(cg.dialog);
         k.New<Letterbox>("Letterbox", root);
         k.Add<MessageScript>(k.New<CanvasGroup>("MessageScript", root).gameObject);
+        GlobalUi(k, root, cg);
+        OnlineAccount(k, root);
         k.Wake();
         return root;
     }
 
-    /// <summary>
-    /// A character as the spawners instantiate it: the character with its rig and avatar models, and
-    /// for the player its skin, traits and controls.
-    /// </summary>
-    static GameObject CharacterPrefab(string name, bool isMale, bool isPlayer)
+    /// <summary>A character's model: the character with its rig and avatar models, on the given object.</summary>
+    static Character CharacterModel(SceneKit k, GameObject root, bool isMale, bool isPlayer)
     {
-        var k = new SceneKit(isPrefab: true);
-        GameObject root = k.Root(name);
         k.Add<Animator>(root);
         k.Add<Rigidbody>(root);
         Character c = k.Add<Character>(root);
         c.isMale = isMale;
         c.isPlayer = isPlayer;
         k.Own(c, "accessoryManager", "carryItem", "traitEffects", "aiCharacterControl");
-        k.Slots(c.carryItem, "!itemBox");
-        RigController rig = k.Add<RigController>(root);
+        RigController rig = c.rig = k.Add<RigController>(root);
         int n = System.Enum.GetValues(typeof(AvatarType)).Length - 1;
         rig.avatars = new Avatar[n];
         rig.characterObjs = new GameObject[n];
@@ -118,11 +122,35 @@ public static partial class SceneBuilders
         {
             rig.characterObjs[i] = k.Go(((AvatarType)i).ToString(), root);
             rig.headAccessories[i] = k.Add<HeadAccessories>(rig.characterObjs[i]);
+            rig.itemBoxes[i] = k.New<ItemBox>("ItemBox", rig.characterObjs[i], active: false);
         }
         c.accessoryManager.headAccessories = rig.headAccessories[isMale ? 0 : 1];
         rig.polyperfect = k.Go("Models", rig.characterObjs[(int)AvatarType.PolyperfectAvatar]).transform;
-        k.New<SkinnedMeshRenderer>("Model", rig.polyperfect.gameObject);
-        rig.skinColorMats = rig.skinColorMatsMale = rig.skinColorMatsFemale = new[] { new Material((Shader)null) };
+        // The models a settler's look picks from (7 and 59 are the default man and woman), and a skin for each colour.
+        for (int i = 0; i < 60; i++) k.New<SkinnedMeshRenderer>("Model (" + i + ")", rig.polyperfect.gameObject);
+        rig.skinColorMats = rig.skinColorMatsMale = rig.skinColorMatsFemale = new Material[5];
+        for (int i = 0; i < 5; i++) rig.skinColorMats[i] = new Material((Shader)null);
+        c.chatBubble = k.New<ChatBubble>("ChatBubble", root, active: false);
+        k.Add<Animator>(c.chatBubble.gameObject);
+        c.chatIcon = c.chatBubble.icon = k.New<Image>("ChatIcon", c.chatBubble.gameObject);
+        c.chatBubble.emoticons = new Sprite[26];
+        for (int i = 0; i < 26; i++) c.chatBubble.emoticons[i] = (Sprite)SceneKit.NewArt(typeof(Sprite), "Emoticon" + i);
+        return c;
+    }
+
+    /// <summary>
+    /// A character as the spawners instantiate it: the character with its rig and avatar models, and
+    /// for the player its skin, traits and controls.
+    /// </summary>
+    static GameObject CharacterPrefab(string name, bool isMale, bool isPlayer)
+    {
+        var k = new SceneKit(isPrefab: true);
+        GameObject root = k.Root(name);
+        Character c = CharacterModel(k, root, isMale, isPlayer);
+        RigController rig = c.rig;
+        c.characterType = CharacterType.Human;
+        k.Add<Human>(root);
+        k.Own(c, "equipEffects");
         if (isPlayer)
         {
             c.photonView = k.Add<Photon.Pun.PhotonView>(root);
@@ -130,6 +158,9 @@ public static partial class SceneBuilders
             ps.character = c;
             ps.jetpack = k.Add<Jetpack>(root);
             k.Add<PlayerManager>(root).playerScript = ps;
+            k.Own(c, "speaker");
+            // The player walks with the keys (user control) or by clicks (the agent), on its own object.
+            k.Own(c, "agent", "thirdPersonUserControl", "thirdPersonCharacter");
             c.playerSkin = k.New<PlayerSkin>("Skin", rig.characterObjs[isMale ? 0 : 1]);
             c.playerSkin.isMale = isMale;
             c.playerSkin.skin = k.New<SkinnedMeshRenderer>("Body", c.playerSkin.gameObject);
@@ -140,9 +171,11 @@ public static partial class SceneBuilders
         else
         {
             k.Add<Person>(root);
-            k.Add<Wanderer>(root);
-            k.Own(c, "agent", "agentAi", "speaker", "doJobs");
+            k.Add<Wanderer>(root).canWander = false; // the settler's AI has it wander when idle
+            k.Add<Learner>(root);
+            k.Own(c, "agent", "agentAi", "speaker", "doJobs", "equipEffects");
             k.Slots(c, "charCanvas");
+            k.Add<LoseHungerThirstHappiness>(root).canDie = true;
         }
         k.Wake();
         return root;
@@ -159,8 +192,10 @@ public static partial class SceneBuilders
         k.Add<BoxCollider>(bs.buildingObj.gameObject);
         k.Add<PopupScript>(root);
         k.New<BuildingStatusIcon>("StatusIcon", root);
+        BuildingParts(k, bs);
         AnimalHome(k, bs);
         k.Wake();
+        bs.waitingSpot = null; // only a bar has a spot where drinkers wait
         return root;
     }
 
@@ -255,6 +290,7 @@ public static partial class SceneBuilders
         AudioPlayer player = k.Add<AudioPlayer>(root);
         player.audioClips = new AudioClip[64];
         for (int i = 0; i < player.audioClips.Length; i++) player.audioClips[i] = new AudioClip { name = "Sound" + i };
+        Voices(k, root);
         k.Wake();
         return root;
     }
@@ -264,7 +300,7 @@ public static partial class SceneBuilders
     {
         var k = new SceneKit(isPrefab: true);
         GameObject root = k.Root("Managers");
-        k.Add<TraitManager>(root);
+        k.Add<TraitManager>(root).statDatas = SceneKit.LoadAll<StatData>("Stats").ToArray();
         foreach (System.Type t in typeof(Main).Assembly.GetTypes())
             if (!t.IsAbstract && t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(LoadLocalizedStrings<>))
                 k.Add(root, t);
@@ -322,6 +358,8 @@ public static partial class SceneBuilders
 
         ContinueLatestSaveButton cont = k.New<ContinueLatestSaveButton>("ContinueLatestSaveButton", canvas);
         cont.button = k.Add<Button>(cont.gameObject);
+        MenuAccountButtons(k, canvas);
+        MultiplayerMenu(k, menu, canvas);
         k.Wake();
     }
 
@@ -382,12 +420,13 @@ public static partial class SceneBuilders
         k.Slots(bm, "buildMode", "gridGroups");
         k.Own(bm, "buildingListCache");
         k.New<GridButton>("Grid (0)", bm.gridGroups).transform.position = Game.positionOfFirstOrePatch;
+        DeckCells(k, bm);
         // A free seabed cell beside it (underwater cells need no deck).
-        GridButton seabed = k.New<GridButton>("Grid (1)", bm.gridGroups);
+        GridButton seabed = k.New<GridButton>("Grid (3)", bm.gridGroups);
         seabed.transform.position = Game.positionOfFirstOrePatch + Vector3.right;
         seabed.requiresDeck = false;
         // And one more beside that (a building that feeds or takes from the first).
-        GridButton seabed2 = k.New<GridButton>("Grid (2)", bm.gridGroups);
+        GridButton seabed2 = k.New<GridButton>("Grid (4)", bm.gridGroups);
         seabed2.transform.position = Game.positionOfFirstOrePatch + 2 * Vector3.right;
         seabed2.requiresDeck = false;
         k.Slots(bm.buildMode, "wireframeBoxRed", "wireframeBoxGreen");
@@ -395,15 +434,18 @@ public static partial class SceneBuilders
         k.Go("Arrow", bm.buildMode.wireframeBoxGreen.gameObject);
 
         Toolbox tb = k.Add<Toolbox>(k.Root("Toolbox"));
+        IslandDecks(k);
         tb.buildingManager = bm;
         tb.camera = mainCamera;
         k.Add<cakeslice.OutlineEffect>(mainCamera.gameObject);
         k.Slots(tb, "objectPool", "uiManager", "inventory", "islandManager", "buffManager", "notificationManager", "speakManager",
-            "researchManager", "resourceManager", "jobManager", "boatyard", "storyObjects", "photonManager", "!infoPanel", "air",
+            "researchManager", "resourceManager", "jobManager", "!boatyard", "storyObjects", "photonManager", "!infoPanel", "air",
             "landingPadManager", "birdManager", "fairfrozen", "navMeshManager", "navMeshManagerUnderwater", "characterManager",
             "underwater", "houseManager", "sun", "mouseOrbitImproved", "snowManager", "dayNightManager", "selectObjectScript",
             "placeObjects", "inputFieldManager", "objectivesManager", "seedPanelContainer", "buildPierButton", "vcamsGroup",
             "buildingPriorities", "aiManager", "buildingInteriors");
+        tb.objectPool.prefab = PoolPrefabs();
+        tb.seedPanelContainer.seedDatas = seeds.ToArray();
         tb.inventory.isSingleton = true;
         tb.inventory.itemDatas = items.ToArray();
         ItemSlots(k, tb.inventory);
@@ -444,7 +486,8 @@ public static partial class SceneBuilders
         // World: sun, cameras, the air engine, the player's boat and the story objects.
         tb.sun.name = "Sun";
         k.Add<Light>(tb.sun.gameObject);
-        k.Add<Animator>(tb.sun.gameObject);
+        // The animator stand-in plays no clip, so no clip event ends the day: with it off the Sun counts the day itself.
+        k.Add<Animator>(tb.sun.gameObject).enabled = false;
         for (int i = 0; i < 14; i++) k.New<Cinemachine.CinemachineVirtualCamera>("Vcam" + i, tb.vcamsGroup.gameObject);
         tb.mouseOrbitImproved.profile = ScriptableObject.CreateInstance<UnityEngine.Rendering.PostProcessing.PostProcessProfile>();
         tb.air.airBuildings = tb.air.airGridGroup = tb.air.transform;
@@ -455,12 +498,12 @@ public static partial class SceneBuilders
         tb.playerBoat = k.New<PlayerBoat>("PlayerBoat", k.Go("Boats", k.Root("World")));
         k.Own(tb.playerBoat, "aiCharacterControl");
         k.Slots(tb.playerBoat, "rotateScript", "boatMeshGroup");
-        k.New<StandHere>("StandHere", k.Go("Boat (0)", tb.playerBoat.boatMeshGroup.gameObject));
+        tb.playerBoat.defaultStandHere = k.New<StandHere>("StandHere", k.Go("Boat (0)", tb.playerBoat.boatMeshGroup.gameObject));
         k.Add<Animator>(k.Slots(tb.playerBoat.aiCharacterControl, "target"));
         // Islands: what boarding and leaving the player's boat (a rowboat) touches, and the docks of home and the moon island.
         k.Slots(tb, "!endCinematic");
         tb.boatyard.datas = boats.ToArray();
-        k.Slots(k.Add<PropGroupManager>(k.Root("PropGroupManager")), "!mainBasePropGroup");
+        MainBasePropGroup(k, k.Slots(k.Add<PropGroupManager>(k.Root("PropGroupManager")), "!mainBasePropGroup"));
         k.Add<UIController>(k.Root("UIController"));
         k.Slots(tb.uiManager, "condominiumUIContainer");
         AnimalsScene(k, tb, canvas, k.Add<RabbitManager>(k.Root("RabbitManager")));
@@ -479,11 +522,12 @@ public static partial class SceneBuilders
         k.Slots(tb, "boatManager", "traderManager", "!tradePanel");
         tb.boatManager.boatSpeedMult = 1;
         k.Slots(tb.boatManager, "spawnPointTrader", "dockPointTrader", "destinationPointTrader");
+        SettlerPier(k, tb.boatManager);
         tb.traderManager.traderDatas = traders.ToArray();
         k.Add<Button>(k.Slots(tb.traderManager, "!traderArrivingButton"));
         tb.tradePanel.tradeRowPrefab = TradeRowPrefab();
         k.Slots(tb.tradePanel, "buyPanelScrollRectContent", "sellPanelScrollRectContent");
-        k.Add<SpriteCache>(k.Root("SpriteCache"));
+        SettlerIcons(k.Add<GetSettlerIcon>(k.Add<SpriteCache>(k.Root("SpriteCache")).gameObject));
         k.Add<GrantOutfits>(k.Root("GrantOutfits"));
 
         // UI: chat and log, info panel, resource bars, objectives, settlement stats, building buttons.
@@ -494,6 +538,7 @@ public static partial class SceneBuilders
         chat.chatGroup = k.Ui("ChatGroup", chat.gameObject).transform;
         k.Add<VerticalLayoutGroupCustom>(chat.chatGroup.gameObject);
         k.New<TMPro.TextMeshProUGUI>("Text", k.Add<ChatPanel>(k.Ui("ChatPanel", chat.chatGroup.gameObject)).gameObject);
+        ChatRows(k, chat);
         GameObject chatSettings = k.Slots(chat, "chatSettings");
         k.Button("AllOff", chatSettings);
         k.Button("AllOn", chatSettings);
@@ -503,7 +548,8 @@ public static partial class SceneBuilders
         log.messageBgColors = new Color[kinds];
         k.Add<Button>(k.Slots(tb.uiManager, "timeButton"));
 
-        k.Slots(tb.infoPanel, "buildingOptions", "droneKitButton", "addPipeButton", "inputItemSlots");
+        k.Slots(tb.infoPanel, "buildingOptions", "droneKitButton", "addPipeButton");
+        InfoPanelParts(k, tb.infoPanel);
         k.Slots(tb.infoPanel.buildingOptions, "sliderPopupScript");
         k.Add<RestPanel>(k.Button("RestPanel", k.Go("RestPanels", tb.infoPanel.gameObject)).gameObject);
         tb.infoPanel.buildingOptions.defaultBools = new List<bool>();
@@ -525,20 +571,23 @@ public static partial class SceneBuilders
         k.Slots(k.New<ObjectivesPanel>("ObjectivesPanel", tb.objectivesManager.objectivesOverviewPanel), "popupScript");
 
         SettlementStats stats = k.New<SettlementStats>("SettlementStats", canvas);
+        k.Slots(stats, "foodGraph", "waterGraph", "boozeGraph");
         stats.settlementFoodWaterIndicators = new SettlementFoodWaterIndicator[3];
         for (int i = 0; i < 3; i++) stats.settlementFoodWaterIndicators[i] = k.New<SettlementFoodWaterIndicator>("Indicator (" + i + ")", stats.gameObject);
 
-        BuildingButtons buttons = bm.buildingButtons = k.New<BuildingButtons>("BuildingButtons", canvas);
-        buttons.buildingButtonsGroup = k.Go("BuildingButtonsGroup", buttons.gameObject);
-        buttons.buildingButtons = new BuildingButton[9];
-        for (int i = 0; i < 9; i++)
-        {
-            buttons.buildingButtons[i] = k.Add<BuildingButton>(k.Go("BuildingButton (" + i + ")", buttons.buildingButtonsGroup, active: false));
-            buttons.buildingButtons[i].button = k.Add<Button>(buttons.buildingButtons[i].gameObject);
-        }
+        bm.buildingButtons = BuildBar(k, canvas);
+        k.Slots(tb, "itemDropper");
+        tb.itemDropper.storagePanelPrefab = StoragePanelPrefab();
 
         UnderwaterUI underwaterUI = k.Slots(tb.underwater, "underwaterUI").GetComponent<UnderwaterUI>();
         k.New<TMPro.TextMeshProUGUI>("Text", k.Slots(underwaterUI, "lowPowerWarningSign"));
+        GameUi(k, tb, canvas);
+        Achievements(k, tb, canvas);
+        Guidance(k, tb, canvas);
+        SettlerParts(k, tb, canvas);
+        Missions(k, canvas);
+        ExploringParts(k, tb, canvas);
+        Battleship(k, tb);
         k.Wake();
     }
 }
