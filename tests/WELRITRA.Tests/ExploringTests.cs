@@ -34,7 +34,8 @@ public class ExploringTests
         Dialog.instance.Display(119);
         Dialog.instance.btn1.onClick.Invoke();
         Assert.True(Program.RunUntil(() => Scenes.isCaveScene, 200));
-        Loop.RunFrames(60);
+        Assert.True(Program.RunUntil(() => !FadeBlackscreen.instance.enabled, 200));
+        Loop.RunFrames(30);
         // The player fights with the cave's stats: 5 damage and 20 health, times 100.
         Monster player = PlayerManager.LocalPlayerInstance.GetComponent<Monster>();
         Assert.Equal(500, player.damage);
@@ -44,7 +45,11 @@ public class ExploringTests
         Assert.Equal(120, Dialog.instance.index);
         Dialog.instance.btn1.onClick.Invoke();
         Assert.True(Program.RunUntil(() => Scenes.IsGameScene && Toolbox.instance != null && Toolbox.instance.hasStarted, 200));
+        Assert.True(Program.RunUntil(() => !FadeBlackscreen.instance.enabled, 200));
         Loop.RunFrames(30);
+        // Both trips saved the game on the way.
+        Assert.Contains(SaveLoad.savedGames, g => g.fileName.StartsWith("Autosave_"));
         TestScenes.AssertNoException();
+        SaveLoad.savedGames.RemoveAll(g => g.fileName.StartsWith("Autosave_"));
     }
 }
