@@ -472,7 +472,7 @@ public static partial class SceneBuilders
         tb.sun.name = "Sun";
         k.Add<Light>(tb.sun.gameObject);
         k.Add<Animator>(tb.sun.gameObject);
-        for (int i = 0; i < 14; i++) k.New<Cinemachine.CinemachineVirtualCamera>("Vcam" + i, tb.vcamsGroup.gameObject);
+        for (int i = 0; i < 15; i++) k.New<Cinemachine.CinemachineVirtualCamera>("Vcam" + i, tb.vcamsGroup.gameObject);
         tb.mouseOrbitImproved.profile = ScriptableObject.CreateInstance<UnityEngine.Rendering.PostProcessing.PostProcessProfile>();
         tb.air.airBuildings = tb.air.airGridGroup = tb.air.transform;
         // The air base sits under the object whose animator plays its sink animation.

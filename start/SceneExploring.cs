@@ -50,6 +50,10 @@ public static partial class SceneBuilders
         FakeAirEngine fake = k.Add<FakeAirEngine>(k.Root("FakeAirEngine"));
         k.Slots(fake, "!fire", "audioSource", "!light");
         tb.air.airEngineBuilding.standHere = new[] { k.New<StandHere>("StandHere", tb.air.airEngineBuilding.gameObject) };
+        // The flying base is moved as a character is: its controls, its mover and its body.
+        k.Add<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonUserControl>(tb.air.gameObject);
+        k.Add<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonCharacter>(tb.air.gameObject);
+        k.Add<Rigidbody>(tb.air.gameObject);
 
         // Under the sea: the group the first dive makes, and the submarine's panel.
         tb.underwater.underwaterGroupPrefab = UnderwaterGroupPrefab();

@@ -4817,7 +4817,7 @@ public class Dialog : MonoBehaviour
     /// <summary>
     /// Dialogs named by number (the index passed to Display).
     /// </summary>
-    public enum DialogType { Kewi_StitchNest = 300 }
+    public enum DialogType { Kewi_StitchNest = 301 }
 
     public enum TextType
     {

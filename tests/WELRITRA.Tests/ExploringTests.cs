@@ -28,6 +28,22 @@ public class ExploringTests
     }
 
     [Fact]
+    public void TheAirEngineIsRebuiltThroughItsCostPopupAndTakesThePlayerUp()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Game.current.researchLevels[(int)ResearchType.Flight] = 1;
+        Dialog.instance.Display(14);
+        Dialog.instance.btn1.onClick.Invoke();
+        foreach (CostData c in CostPopup.instance.costs) Inventory.instance.AddItem(c.itemType, c.amount, false);
+        CostPopup.instance.buildButton.onClick.Invoke();
+        Assert.True(Program.RunUntil(() => Game.current.hasBuiltAirengine, 30 * 20));
+        Assert.True(Toolbox.instance.player.character.isInAir);
+        Assert.Equal(0, Inventory.instance.getItemCount(ItemType.Diamond));
+        Loop.RunFrames(10);
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
     public void TheCaveIsEnteredThroughDialog119AndLeftThroughDialog120()
     {
         TestScenes.Load(Scenes.GAME_SCENE, null, 30);
