@@ -99,7 +99,8 @@ public static partial class SceneBuilders
         upgradeFx = upgradeFx ?? System.Array.ConvertAll(new[] { "Green", "Red", "Path1", "Path2", "Big" }, n => GameObject.CreatePrefab("UpgradeFx_" + n));
         bs.buildingUpgradeVisuals.upgradeFxPrefabs = upgradeFx;
         System.Type own = bs.data.isDeck ? typeof(Deck) : typeof(Main).Assembly.GetType(bs.data.buildingType.ToString());
-        Component c = own != null && own.IsSubclassOf(typeof(MonoBehaviour)) ? k.Add(bs.gameObject, own) : null;
+        // (The School that opens a school's panel is one object of the scene, not a part of each school.)
+        Component c = own != null && own.IsSubclassOf(typeof(MonoBehaviour)) && own != typeof(School) ? k.Add(bs.gameObject, own) : null;
         if (c is Sprinkler sprinkler) sprinkler.rotateScript = k.New<RotateScript>("Sprinkler", bs.buildingObj.gameObject);
         if (c is Distiller distiller) distiller.activatableObj = new[] { k.Go("Water", bs.buildingObj.gameObject) };
         // A building that can have a pipe holds it, inactive until the pipe is added.
