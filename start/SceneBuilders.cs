@@ -184,6 +184,8 @@ public static partial class SceneBuilders
         k.Add<PopupScript>(root);
         k.New<BuildingStatusIcon>("StatusIcon", root);
         BuildingParts(k, bs);
+        // A net catches the debris that floats into its trigger.
+        if (data.buildingType == BuildingType.Basic_Net) k.Add<BoxCollider>(k.New<Net>("Net", root).gameObject).isTrigger = true;
         k.Wake();
         return root;
     }
@@ -573,6 +575,7 @@ public static partial class SceneBuilders
         GameUi(k, tb, canvas);
         Achievements(k, tb, canvas);
         Guidance(k, tb, canvas);
+        PlayerWorld(k, tb);
         k.Wake();
     }
 }

@@ -129,6 +129,7 @@ public static partial class SceneBuilders
             GameObject go = k.Root(name);
             go.layer = LayerMask.NameToLayer("ClickableDebris");
             k.Add<Rigidbody>(go);
+            k.Add<cakeslice.Outline>(go);
             Trash t = k.Add<Trash>(go);
             t.trashType = type;
             t.meshCollider = k.Add<BoxCollider>(go);

@@ -394,7 +394,7 @@ public class SelectObjectScript : Singleton<SelectObjectScript>
 
 					UIManager.instance.CreateFlyToInventoryObject (ItemType.PalmLeaf);
 				}
-				else if (trashScript.trashType == TrashType.Wood) 
+				else if (trashScript.trashType == TrashType.Planks) 
 				{
 					bool isPlankWorldObj = trashScript.isWorldObj;
 					int doubleLogDropRatePercentage = 5;

@@ -154,7 +154,7 @@ public class Trash : ClickableDebris
 
         if (trashType == TrashType.Fish || trashType == TrashType.GoldenFish) {
             Game.current.fishesCollected++;
-        } else if (trashType == TrashType.Plank) {
+        } else if (trashType == TrashType.Planks) {
             Game.current.plankObjectsClicked++;
         }
 
@@ -184,7 +184,7 @@ public class Trash : ClickableDebris
     /// 10 with neither upgrade.
     /// </summary>
     public CostData GetReward() {
-        if (trashType == TrashType.Plank) {
+        if (trashType == TrashType.Planks) {
             int woodAmount = Random.Range(4, 7);
             if (!Toolbox.instance.researchManager.CheckIfHasResearched(ResearchType.Upgrade_Lightweight_Nets)) {
                 woodAmount += 2;

@@ -15,7 +15,5 @@ public enum TrashType {
 	Oyster,
 	Starfish,
 	ClownfishEgg2,
-	Plank,
-	Wood,
 	Unused
 }
