@@ -12,7 +12,8 @@ public static partial class SceneBuilders
 {
     public static readonly List<string> BuildSettings = new List<string>
     {
-        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE
+        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE, "CaveScene", "BuildPlayerBaseScene",
+        "BeyondTheSeaScene", "RocketCinematic", "ToBeContinuedScene", "CharSelectScene"
     };
 
     static GameData gameData;
@@ -37,13 +38,16 @@ public static partial class SceneBuilders
             items = SceneKit.LoadAll<ItemData>("Items");
             buildings = SceneKit.LoadAll<BuildingData>("Buildings");
             research = SceneKit.LoadAll<ResearchData>("Research");
-            SceneKit.LoadAll<RecipeData>("Recipes");
+            SceneKit.LoadAll<RecipeData>("Recipes").ForEach(r => r.recipeData = r);
+            seeds = SceneKit.LoadAll<SeedData>("Seeds");
+            seeds.Sort((a, b) => a.seedType.CompareTo(b.seedType));
             traders = SceneKit.LoadAll<TraderData>("Traders");
             boats = SceneKit.LoadAll<BoatData>("Boats");
             SceneKit.LinkAll();
             // Each building and research asset points at itself (BuildingData.data, ResearchData.researchData).
             buildings.ForEach(b => b.data = b);
             research.ForEach(r => r.researchData = r);
+            seeds.ForEach(Seed);
             items.ForEach(i => SceneKit.Art(i));
             research.ForEach(r => SceneKit.Art(r));
             foreach (BuildingData b in buildings) SceneKit.Art(b).prefab = BuildingPrefab(b);
@@ -60,6 +64,12 @@ public static partial class SceneBuilders
             case Scenes.CUTSCENE: CutsceneScene(); break;
             case Scenes.LOADING_SCENE: LoadingScene(); break;
             case Scenes.GAME_SCENE: GameScene(); break;
+            case "CaveScene": CaveScene(); break;
+            case "BuildPlayerBaseScene": BuildPlayerBaseScene(); break;
+            case "BeyondTheSeaScene": BeyondTheSeaScene(); break;
+            case "RocketCinematic": RocketCinematicScene(); break;
+            case "ToBeContinuedScene": ToBeContinuedScene(); break;
+            case "CharSelectScene": CharSelectScene(); break;
             default: Debug.LogError("The start has no scene named " + name); break;
         }
     }
@@ -79,6 +89,7 @@ public static partial class SceneBuilders
         k.Add<SettingSlider>(settings.uiScaleSlider.gameObject).settingType = SettingType.UiScale;
         SavefileManager files = k.New<SavefileManager>("SavefileManager", root, active: false);
         files.savefileBtnPrefab = SavefileButtonPrefab();
+        SavePanel(k, files);
         k.New<SaveIcon>("SaveIcon", root);
         PopupBox popup = k.New<PopupBox>("PopupBox", root);
         popup.popupGroup = k.Go("Popup", popup.gameObject, active: false);
@@ -92,6 +103,7 @@ public static partial class SceneBuilders
         k.New<Letterbox>("Letterbox", root);
         k.Add<MessageScript>(k.New<CanvasGroup>("MessageScript", root).gameObject);
         GlobalUi(k, root, cg);
+        OnlineAccount(k, root);
         k.Wake();
         return root;
     }
@@ -143,6 +155,8 @@ public static partial class SceneBuilders
         Character c = CharacterModel(k, root, isMale, isPlayer);
         RigController rig = c.rig;
         c.characterType = CharacterType.Human;
+        k.Add<Human>(root);
+        k.Own(c, "equipEffects");
         if (isPlayer)
         {
             c.photonView = k.Add<Photon.Pun.PhotonView>(root);
@@ -158,13 +172,15 @@ public static partial class SceneBuilders
             c.playerSkin.skin = k.New<SkinnedMeshRenderer>("Body", c.playerSkin.gameObject);
             c.playerSkin.skin.sharedMaterials = new[] { new Material((Shader)null), new Material((Shader)null) };
             k.New<Light>("Light", root);
+            PlayerAnimals(k, c, ps);
         }
         else
         {
             k.Add<Person>(root);
-            k.Add<Wanderer>(root);
+            k.Add<Wanderer>(root).canWander = false; // the settler's AI has it wander when idle
             k.Add<Learner>(root);
-            k.Own(c, "agent", "agentAi", "speaker", "doJobs");
+            k.Add<Human>(root);
+            k.Own(c, "agent", "agentAi", "speaker", "doJobs", "equipEffects");
             k.Slots(c, "charCanvas");
             k.Add<LoseHungerThirstHappiness>(root).canDie = true;
         }
@@ -186,7 +202,9 @@ public static partial class SceneBuilders
         BuildingParts(k, bs);
         // A net catches the debris that floats into its trigger.
         if (data.buildingType == BuildingType.Basic_Net) k.Add<BoxCollider>(k.New<Net>("Net", root).gameObject).isTrigger = true;
+        AnimalHome(k, bs);
         k.Wake();
+        bs.waitingSpot = null; // only a bar has a spot where drinkers wait
         return root;
     }
 
@@ -233,7 +251,7 @@ public static partial class SceneBuilders
         var k = new SceneKit(isPrefab: true);
         p = k.Add<Parrot>(k.Root(kind.ToString()));
         p.characterType = kind;
-        k.Wake();
+        BirdParts(k, p);
         return parrots[kind] = p;
     }
 
@@ -291,7 +309,7 @@ public static partial class SceneBuilders
     {
         var k = new SceneKit(isPrefab: true);
         GameObject root = k.Root("Managers");
-        k.Add<TraitManager>(root);
+        k.Add<TraitManager>(root).statDatas = SceneKit.LoadAll<StatData>("Stats").ToArray();
         foreach (System.Type t in typeof(Main).Assembly.GetTypes())
             if (!t.IsAbstract && t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(LoadLocalizedStrings<>))
                 k.Add(root, t);
@@ -318,6 +336,20 @@ public static partial class SceneBuilders
 
     static GameObject malePerson, femalePerson;
 
+    /// <summary>A person spawner with the settler prefabs it makes people from.</summary>
+    static PersonSpawner PersonSpawner(SceneKit k, GameObject parent)
+    {
+        PersonSpawner spawner = k.New<PersonSpawner>("PersonSpawner", parent);
+        if (malePerson == null)
+        {
+            malePerson = CharacterPrefab("Male", true, false);
+            femalePerson = CharacterPrefab("Female", false, false);
+        }
+        spawner.malePrefab = malePerson;
+        spawner.femalePrefab = femalePerson;
+        return spawner;
+    }
+
     static void MainMenuScene()
     {
         var k = new SceneKit();
@@ -329,27 +361,28 @@ public static partial class SceneBuilders
         menu.playButton.button = k.Add<Button>(menu.playButton.gameObject);
         menu.canvasCredits = k.Go("CanvasCredits", canvas, active: false);
 
-        CharacterSelection cs = k.New<CharacterSelection>("CharacterSelection", canvas, active: false);
-        k.Slots(cs, "playerInputField", "sandboxUI", "outfitSelection", "colorButtonsSkin", "colorButtonsCloth", "colorButtonsEye",
-            "colorButtonsMouth", "colorButtonsHairColor", "colorButtonsHairType");
-        menu.characterSelection = cs;
+        CharacterSelection cs = menu.characterSelection = CharacterSelectionUi(k, canvas, false);
         // The name field keeps the typed name in PlayerPrefs, where the confirm step reads it.
         k.Add<Com.LormeNex.MyGame.PlayerNameInputField>(cs.playerInputField.gameObject);
-        k.Slots(cs.sandboxUI, "tabButtons");
-        k.Add<TabButton>(k.Button("Tab0", cs.sandboxUI.tabButtons.gameObject).gameObject);
 
-        PersonSpawner spawner = menu.personSpawner = k.New<PersonSpawner>("PersonSpawner", menu.gameObject);
-        if (malePerson == null)
-        {
-            malePerson = CharacterPrefab("Male", true, false);
-            femalePerson = CharacterPrefab("Female", false, false);
-        }
-        spawner.malePrefab = malePerson;
-        spawner.femalePrefab = femalePerson;
+        menu.personSpawner = PersonSpawner(k, menu.gameObject);
 
         ContinueLatestSaveButton cont = k.New<ContinueLatestSaveButton>("ContinueLatestSaveButton", canvas);
         cont.button = k.Add<Button>(cont.gameObject);
+        MenuAccountButtons(k, canvas);
+        MultiplayerMenu(k, menu, canvas);
         k.Wake();
+    }
+
+    /// <summary>The character selection panel: name, outfit, colours, and the sandbox settings.</summary>
+    static CharacterSelection CharacterSelectionUi(SceneKit k, GameObject canvas, bool active)
+    {
+        CharacterSelection cs = k.New<CharacterSelection>("CharacterSelection", canvas, active);
+        k.Slots(cs, "playerInputField", "sandboxUI", "outfitSelection", "colorButtonsSkin", "colorButtonsCloth", "colorButtonsEye",
+            "colorButtonsMouth", "colorButtonsHairColor", "colorButtonsHairType");
+        k.Slots(cs.sandboxUI, "tabButtons");
+        k.Add<TabButton>(k.Button("Tab0", cs.sandboxUI.tabButtons.gameObject).gameObject);
+        return cs;
     }
 
     static GameObject playerMale, playerFemale;
@@ -428,12 +461,13 @@ public static partial class SceneBuilders
         tb.camera = mainCamera;
         k.Add<cakeslice.OutlineEffect>(mainCamera.gameObject);
         k.Slots(tb, "objectPool", "uiManager", "inventory", "islandManager", "buffManager", "notificationManager", "speakManager",
-            "researchManager", "resourceManager", "jobManager", "boatyard", "storyObjects", "photonManager", "!infoPanel", "air",
+            "researchManager", "resourceManager", "jobManager", "!boatyard", "storyObjects", "photonManager", "!infoPanel", "air",
             "landingPadManager", "birdManager", "fairfrozen", "navMeshManager", "navMeshManagerUnderwater", "characterManager",
             "underwater", "houseManager", "sun", "mouseOrbitImproved", "snowManager", "dayNightManager", "selectObjectScript",
             "placeObjects", "inputFieldManager", "objectivesManager", "seedPanelContainer", "buildPierButton", "vcamsGroup",
             "buildingPriorities", "aiManager", "buildingInteriors");
         tb.objectPool.prefab = PoolPrefabs();
+        tb.seedPanelContainer.seedDatas = seeds.ToArray();
         tb.inventory.isSingleton = true;
         tb.inventory.itemDatas = items.ToArray();
         ItemSlots(k, tb.inventory);
@@ -446,14 +480,7 @@ public static partial class SceneBuilders
         tb.photonManager.playerMalePrefab = playerMale;
         tb.photonManager.playerFemalePrefab = playerFemale;
         // Where new settlers arrive, and the prefabs they are made from.
-        PersonSpawner settlers = tb.characterManager.personSpawner = k.New<PersonSpawner>("PersonSpawner", tb.characterManager.gameObject);
-        if (malePerson == null)
-        {
-            malePerson = CharacterPrefab("Male", true, false);
-            femalePerson = CharacterPrefab("Female", false, false);
-        }
-        settlers.malePrefab = malePerson;
-        settlers.femalePrefab = femalePerson;
+        tb.characterManager.personSpawner = PersonSpawner(k, tb.characterManager.gameObject);
         k.Slots(tb.buffManager, "runeManager", "buffDisplay");
         k.Slots(tb.underwater, "botManager");
         k.Slots(tb.dayNightManager, "rainParticleSystemComponent");
@@ -462,7 +489,7 @@ public static partial class SceneBuilders
         k.Add<DoveManager>(k.Root("DoveManager"));
         k.Add<MultiplayerEvents>(k.Root("MultiplayerEvents"));
         var birdManagers = new List<ParrotManager>();
-        foreach (var (type, kind) in new[] { (typeof(DroneManager), CharacterType.Drone), (typeof(SeagullManager), CharacterType.Seagull),
+        foreach (var (type, kind) in new[] { (typeof(ParrotManager), CharacterType.Parrot), (typeof(DroneManager), CharacterType.Drone), (typeof(SeagullManager), CharacterType.Seagull),
             (typeof(ClownfishManager), CharacterType.Clownfish), (typeof(KewiManager), CharacterType.Kewi), (typeof(WispManager), CharacterType.Wisp) })
         {
             var pm = (ParrotManager)k.Add(k.Go(type.Name, tb.birdManager.gameObject), type);
@@ -476,7 +503,7 @@ public static partial class SceneBuilders
         k.Add<Light>(tb.sun.gameObject);
         // The animator stand-in plays no clip, so no clip event ends the day: with it off the Sun counts the day itself.
         k.Add<Animator>(tb.sun.gameObject).enabled = false;
-        for (int i = 0; i < 14; i++) k.New<Cinemachine.CinemachineVirtualCamera>("Vcam" + i, tb.vcamsGroup.gameObject);
+        for (int i = 0; i < 15; i++) k.New<Cinemachine.CinemachineVirtualCamera>("Vcam" + i, tb.vcamsGroup.gameObject);
         tb.mouseOrbitImproved.profile = ScriptableObject.CreateInstance<UnityEngine.Rendering.PostProcessing.PostProcessProfile>();
         tb.air.airBuildings = tb.air.airGridGroup = tb.air.transform;
         // The air base sits under the object whose animator plays its sink animation.
@@ -486,15 +513,16 @@ public static partial class SceneBuilders
         tb.playerBoat = k.New<PlayerBoat>("PlayerBoat", k.Go("Boats", k.Root("World")));
         k.Own(tb.playerBoat, "aiCharacterControl");
         k.Slots(tb.playerBoat, "rotateScript", "boatMeshGroup");
-        k.New<StandHere>("StandHere", k.Go("Boat (0)", tb.playerBoat.boatMeshGroup.gameObject));
+        tb.playerBoat.defaultStandHere = k.New<StandHere>("StandHere", k.Go("Boat (0)", tb.playerBoat.boatMeshGroup.gameObject));
         k.Add<Animator>(k.Slots(tb.playerBoat.aiCharacterControl, "target"));
         // Islands: what boarding and leaving the player's boat (a rowboat) touches, and the docks of home and the moon island.
         k.Slots(tb, "!endCinematic");
         tb.boatyard.datas = boats.ToArray();
-        k.Slots(k.Add<PropGroupManager>(k.Root("PropGroupManager")), "!mainBasePropGroup");
+        MainBasePropGroup(k, k.Slots(k.Add<PropGroupManager>(k.Root("PropGroupManager")), "!mainBasePropGroup"));
         k.Add<UIController>(k.Root("UIController"));
         k.Slots(tb.uiManager, "condominiumUIContainer");
-        k.Add<RabbitManager>(k.Root("RabbitManager"));
+        AnimalsScene(k, tb, canvas, k.Add<RabbitManager>(k.Root("RabbitManager")));
+        FestivalsScene(k, tb, canvas);
         k.Add<OffMeshLinkManager>(k.Root("OffMeshLinkManager"));
         k.Slots(tb, "houseCanvas");
         foreach (IslandType island in new[] { IslandType.DefaultBase, IslandType.Moon_Bunny_Island })
@@ -516,6 +544,7 @@ public static partial class SceneBuilders
         k.Slots(tb.tradePanel, "buyPanelScrollRectContent", "sellPanelScrollRectContent");
         SettlerIcons(k.Add<GetSettlerIcon>(k.Add<SpriteCache>(k.Root("SpriteCache")).gameObject));
         k.Add<GrantOutfits>(k.Root("GrantOutfits"));
+        k.Add<FarmSprinklerManager>(k.Root("FarmSprinklerManager"));
 
         // UI: chat and log, info panel, resource bars, objectives, settlement stats, building buttons.
         tb.inputFieldManager.canvases = new[] { canvas.GetComponent<Canvas>(), null };
@@ -525,6 +554,7 @@ public static partial class SceneBuilders
         chat.chatGroup = k.Ui("ChatGroup", chat.gameObject).transform;
         k.Add<VerticalLayoutGroupCustom>(chat.chatGroup.gameObject);
         k.New<TMPro.TextMeshProUGUI>("Text", k.Add<ChatPanel>(k.Ui("ChatPanel", chat.chatGroup.gameObject)).gameObject);
+        ChatRows(k, chat);
         GameObject chatSettings = k.Slots(chat, "chatSettings");
         k.Button("AllOff", chatSettings);
         k.Button("AllOn", chatSettings);
@@ -561,20 +591,20 @@ public static partial class SceneBuilders
         stats.settlementFoodWaterIndicators = new SettlementFoodWaterIndicator[3];
         for (int i = 0; i < 3; i++) stats.settlementFoodWaterIndicators[i] = k.New<SettlementFoodWaterIndicator>("Indicator (" + i + ")", stats.gameObject);
 
-        BuildingButtons buttons = bm.buildingButtons = k.New<BuildingButtons>("BuildingButtons", canvas);
-        buttons.buildingButtonsGroup = k.Go("BuildingButtonsGroup", buttons.gameObject);
-        buttons.buildingButtons = new BuildingButton[9];
-        for (int i = 0; i < 9; i++)
-        {
-            buttons.buildingButtons[i] = k.Add<BuildingButton>(k.Go("BuildingButton (" + i + ")", buttons.buildingButtonsGroup, active: false));
-            buttons.buildingButtons[i].button = k.Add<Button>(buttons.buildingButtons[i].gameObject);
-        }
+        bm.buildingButtons = BuildBar(k, canvas);
+        k.Slots(tb, "itemDropper");
+        tb.itemDropper.storagePanelPrefab = StoragePanelPrefab();
 
         UnderwaterUI underwaterUI = k.Slots(tb.underwater, "underwaterUI").GetComponent<UnderwaterUI>();
         k.New<TMPro.TextMeshProUGUI>("Text", k.Slots(underwaterUI, "lowPowerWarningSign"));
         GameUi(k, tb, canvas);
         Achievements(k, tb, canvas);
         Guidance(k, tb, canvas);
+        SettlerParts(k, tb, canvas);
+        Missions(k, canvas);
+        ExploringParts(k, tb, canvas);
+        Battleship(k, tb);
+        Rocket(k, tb, canvas);
         PlayerWorld(k, tb);
         k.Wake();
     }
