@@ -200,6 +200,8 @@ public static partial class SceneBuilders
         k.Add<PopupScript>(root);
         k.New<BuildingStatusIcon>("StatusIcon", root);
         BuildingParts(k, bs);
+        // A net catches the debris that floats into its trigger.
+        if (data.buildingType == BuildingType.Basic_Net) k.Add<BoxCollider>(k.New<Net>("Net", root).gameObject).isTrigger = true;
         AnimalHome(k, bs);
         k.Wake();
         bs.waitingSpot = null; // only a bar has a spot where drinkers wait
@@ -603,6 +605,7 @@ public static partial class SceneBuilders
         ExploringParts(k, tb, canvas);
         Battleship(k, tb);
         Rocket(k, tb, canvas);
+        PlayerWorld(k, tb);
         k.Wake();
     }
 }
