@@ -46,7 +46,5 @@ public class EndingTests
         Assert.True(Program.RunUntil(() => Scenes.IsGameScene && Toolbox.instance != null && Toolbox.instance.hasStarted, 3000));
         Assert.Equal(1, Game.current.newGamePlus);
         TestScenes.AssertNoException();
-
-        TestScenes.ForgetSaves();
     }
 }
