@@ -25,9 +25,15 @@ public class EndingTests
         Assert.True(Game.current.hasBuiltRocket && rocket != null);
         CharacterManager.instance.characters[0].assignBuilding(rocket);
 
-        Game.current.hasInsertedRocketFuel = true;
+        // The launch asks for the rocket's costs, and refuses them while short.
         panel.Launch();
+        CostPopup.instance.buildButton.onClick.Invoke();
+        Assert.False(panel.launchPanel.activeSelf);
+        foreach (CostData cost in CostPopup.instance.costs) Inventory.instance.AddItem(cost.itemData.itemType, (int)cost.cost, false);
+        panel.Launch();
+        CostPopup.instance.buildButton.onClick.Invoke();
         Assert.True(panel.launchPanel.activeSelf);
+        Assert.Equal(0, Inventory.instance.getItemCount(ItemType.Coffee));
         panel.launchBtn2.onClick.Invoke();
         Loop.RunFrames(3);
         Assert.Equal("RocketCinematic", SceneManager.GetActiveScene().name);
