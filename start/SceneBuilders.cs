@@ -451,7 +451,7 @@ public static partial class SceneBuilders
         k.Slots(tb, "objectPool", "uiManager", "inventory", "islandManager", "buffManager", "notificationManager", "speakManager",
             "researchManager", "resourceManager", "jobManager", "!boatyard", "storyObjects", "photonManager", "!infoPanel", "air",
             "landingPadManager", "birdManager", "fairfrozen", "navMeshManager", "navMeshManagerUnderwater", "characterManager",
-            "underwater", "houseManager", "sun", "mouseOrbitImproved", "snowManager", "dayNightManager", "selectObjectScript",
+            "underwater", "houseManager", "sun", "snowManager", "dayNightManager", "selectObjectScript",
             "placeObjects", "inputFieldManager", "objectivesManager", "seedPanelContainer", "buildPierButton", "vcamsGroup",
             "buildingPriorities", "aiManager", "buildingInteriors");
         tb.objectPool.prefab = PoolPrefabs();
@@ -499,6 +499,8 @@ public static partial class SceneBuilders
         // The animator stand-in plays no clip, so no clip event ends the day: with it off the Sun counts the day itself.
         k.Add<Animator>(tb.sun.gameObject).enabled = false;
         for (int i = 0; i < 14; i++) k.New<Cinemachine.CinemachineVirtualCamera>("Vcam" + i, tb.vcamsGroup.gameObject);
+        // The camera orbits the player (the objectives measure its yaw).
+        tb.mouseOrbitImproved = k.Add<MouseOrbitImproved>(mainCamera.gameObject);
         tb.mouseOrbitImproved.profile = ScriptableObject.CreateInstance<UnityEngine.Rendering.PostProcessing.PostProcessProfile>();
         tb.air.airBuildings = tb.air.airGridGroup = tb.air.transform;
         // The air base sits under the object whose animator plays its sink animation.

@@ -2,6 +2,8 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Input = UnityEngine.Input;
+using Loop = UnityEngine.PlayerLoop.PlayerLoop;
 
 public class GuidanceTests
 {
@@ -25,6 +27,32 @@ public class GuidanceTests
         // The objective's own button opens its guidebook page.
         om.objectivesPanels[0].objectiveButton.onClick.Invoke();
         Assert.True(Toolbox.instance.guidebook.isOpen);
+        TestScenes.AssertNoException();
+    }
+
+    static void Press(KeyCode key, int frames)
+    {
+        Input.PressKey(key);
+        Loop.RunFrames(frames);
+        Input.ReleaseKey(key);
+        Loop.RunFrames(1);
+    }
+
+    [Fact]
+    public void WalkingThenOrbitingTheCameraCompleteTheFirstTwoSteps()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        ObjectivesPanel main = Toolbox.instance.objectivesManager.objectivesPanels[0];
+        foreach (KeyCode key in new[] { KeyCode.W, KeyCode.A, KeyCode.S })
+            Press(key, 1);
+        Assert.Equal("3/4", main.progressText.text);
+        Press(KeyCode.D, 1);
+        Assert.Equal(5, main.currentObjective.uniqueId);
+        Loop.RunFrames(30);
+        Assert.Equal(1, Game.current.objectivesCompletedArray[0]); // the camera has not moved
+        Press(KeyCode.LeftBracket, 30);
+        Assert.Equal(2, Game.current.objectivesCompletedArray[0]);
+        Assert.Equal(4, main.currentObjective.uniqueId);
         TestScenes.AssertNoException();
     }
 
