@@ -14,6 +14,7 @@ public static partial class SceneBuilders
         // Birds fly: their agent stays off, so they take no settler's job.
         c.agent = k.Add<UnityEngine.AI.NavMeshAgent>(go);
         c.agent.enabled = false;
+        k.Slots(c, "charCanvas");
         ParrotAI ai = k.Add<ParrotAI>(go);
         k.Add<DoJobs>(go);
         k.Add<CarryItem>(go);
