@@ -16,6 +16,7 @@ public static partial class SceneBuilders
         c.agent.enabled = false;
         k.Slots(c, "charCanvas");
         ParrotAI ai = k.Add<ParrotAI>(go);
+        ai.state = ParrotState.InitialSpawn;    // a new bird looks for a free home first
         k.Add<DoJobs>(go);
         k.Add<CarryItem>(go);
         if (p.isSeagullOrClownfish) k.Add<SeagullSkin>(go).skinMaterials = Materials(4);
