@@ -585,6 +585,7 @@ public static partial class SceneBuilders
         Missions(k, canvas);
         ExploringParts(k, tb, canvas);
         Battleship(k, tb);
+        BoathouseParts(k, tb, canvas);
         k.Wake();
     }
 }
