@@ -608,6 +608,7 @@ public static partial class SceneBuilders
         Battleship(k, tb);
         Rocket(k, tb, canvas);
         PlayerWorld(k, tb);
+        BoathouseParts(k, tb, canvas);
         k.Wake();
     }
 }
