@@ -24,8 +24,9 @@ public class StartTests
     [Fact]
     public void NewGameFromTheMenuSavesAndContinues()
     {
-        // The game autosaves every minute of play, so an earlier long test may have left an autosave: the menu
-        // offers a new game only when there is no save.
+        // A first launch: no save yet, so Play leads to the character selection (with saves it opens the load panel).
+        SaveLoad.savedGames.Clear();
+        // (and the game autosaves every minute of play, so an earlier long test may have left an autosave).
         SaveLoad.DeleteAutosave();
         TestScenes.Load(Scenes.MAINMENU_SCENE, null, 2);
         Program.NewGame("Tess");
