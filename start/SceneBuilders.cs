@@ -103,6 +103,7 @@ public static partial class SceneBuilders
         k.New<Letterbox>("Letterbox", root);
         k.Add<MessageScript>(k.New<CanvasGroup>("MessageScript", root).gameObject);
         GlobalUi(k, root, cg);
+        SettingsControls(k, settings, cg.shortcutKeysManager);
         OnlineAccount(k, root);
         k.Wake();
         return root;

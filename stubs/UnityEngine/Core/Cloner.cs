@@ -237,9 +237,12 @@ namespace UnityEngine
                 copy = value;
                 return true;
             }
-            if (value is UnityEventBase)
+            if (value is UnityEventBase ev)
             {
-                copy = Construct(t);
+                var evCopy = (UnityEventBase)Construct(t);
+                foreach (var call in ev.m_Persistent)
+                    evCopy.m_Persistent.Add(new KeyValuePair<Object, MethodInfo>(map.TryGetValue(call.Key, out object to) ? (Object)to : call.Key, call.Value));
+                copy = evCopy;
                 return true;
             }
             if (value is Delegate) return false;

@@ -8,11 +8,18 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    // Only listeners added at run time: an Instantiate copy starts with none (as the engine's copy has no run-time listeners).
+    // Listeners added at run time, which an Instantiate copy does not keep (as in the engine), and the persistent
+    // calls a scene or prefab file holds (object and method), which a copy keeps, pointed at the copied object.
     [Serializable]
     public abstract partial class UnityEventBase
     {
         readonly List<Delegate> m_Listeners = new List<Delegate>();
+        internal readonly List<KeyValuePair<Object, System.Reflection.MethodInfo>> m_Persistent = new List<KeyValuePair<Object, System.Reflection.MethodInfo>>();
+
+        internal void InvokePersistent()
+        {
+            foreach (var call in m_Persistent.ToArray()) call.Value.Invoke(call.Key, null);
+        }
 
         internal void Add(Delegate d)
         {
@@ -38,6 +45,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistent();
             foreach (Delegate d in Listeners) ((UnityAction)d)();
         }
     }
@@ -50,7 +58,18 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistent();
             foreach (Delegate d in Listeners) ((UnityAction<T0>)d)(arg0);
         }
+    }
+}
+
+namespace UnityEditor.Events
+{
+    public static partial class UnityEventTools
+    {
+        /// <summary>A persistent call without arguments to a method of an object, as the editor writes it into a scene.</summary>
+        public static void AddVoidPersistentListener(UnityEngine.Events.UnityEventBase unityEvent, UnityEngine.Events.UnityAction call) =>
+            unityEvent.m_Persistent.Add(new System.Collections.Generic.KeyValuePair<UnityEngine.Object, System.Reflection.MethodInfo>((UnityEngine.Object)call.Target, call.Method));
     }
 }

@@ -1,0 +1,50 @@
+// Tests of the settings panel of the start's global canvas: settings applied, saved, read back and reset; a key rebound.
+using UnityEngine;
+using Xunit;
+using Loop = UnityEngine.PlayerLoop.PlayerLoop;
+
+public class SettingsTests
+{
+    [Fact]
+    public void SettingsAreSavedReadBackAndResetAndAReboundKeyWorks()
+    {
+        TestScenes.Load(Scenes.MAINMENU_SCENE, null, 2);
+        SettingsPanel sp = CanvasGlobal.instance.settingsPanel;
+        sp.Toggle();
+        bool shadows = SaveLoad.settings.Shadows;
+        sp.toggleShadows.isOn = !shadows;
+        ((SettingSlider)sp.initializeSettings.GetSetting(SettingType.AutosaveInterval)).slider.value = 5;
+        Assert.Equal(shadows ? ShadowQuality.Disable : ShadowQuality.All, QualitySettings.shadows);
+
+        // The next launch reads them back; the reset puts the defaults back and saves them.
+        SaveLoad.Load();
+        Assert.True(SaveLoad.settings.Shadows != shadows && SaveLoad.settings.AutosaveInterval == 300);
+        sp.transform.Find("ResetAllButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        SaveLoad.Load();
+        Assert.True(SaveLoad.settings.Shadows == new Settings().Shadows && SaveLoad.settings.AutosaveInterval == new Settings().AutosaveInterval);
+        sp.closeButton.onClick.Invoke();
+        Assert.False(sp.gameObject.activeSelf);
+
+        // Photo mode rebound to F9: the field takes the next key pressed.
+        ShortcutKeysManager keys = CanvasGlobal.instance.shortcutKeysManager;
+        keys.Open();
+        int index = System.Array.FindIndex(typeof(ShortcutKeys).GetFields(), f => f.Name == "photoMode");
+        ShortcutKeyInputField field = System.Array.Find(keys.inputFields, f => f.index == index);
+        field.inputField.onSelect.Invoke(field.inputField.text);
+        Input.PressKey(KeyCode.F9);
+        Loop.RunFrames(1);
+        Input.ReleaseKey(KeyCode.F9);
+        field.inputField.onDeselect.Invoke("");
+        keys.Close();
+        Assert.Equal("F9", field.inputField.text);
+
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Input.PressKey(KeyCode.F9);
+        Loop.RunFrames(1);
+        Input.ReleaseKey(KeyCode.F9);
+        Assert.True(Toolbox.instance.isPhotoMode);
+        Toolbox.instance.TogglePhotoMode();
+        SaveLoad.shortcutKeys.photoMode = KeyCode.F11;
+        TestScenes.AssertNoException();
+    }
+}
