@@ -158,6 +158,7 @@ public static partial class SceneBuilders
             ps.character = c;
             ps.jetpack = k.Add<Jetpack>(root);
             k.Add<PlayerManager>(root).playerScript = ps;
+            k.Add<LocalPlayer>(root).ps = ps;
             k.Own(c, "speaker");
             // The player walks with the keys (user control) or by clicks (the agent), on its own object.
             k.Own(c, "agent", "thirdPersonUserControl", "thirdPersonCharacter");
