@@ -65,6 +65,19 @@ public class GuidanceTests
         string[] shown = UIManager.instance.logbook.logEntries.Where(e => e.gameObject.activeSelf).Select(e => e.text.text).ToArray();
         Assert.Equal(2, shown.Length);
         Assert.EndsWith("A trader arrived", shown[0]);
+
+        // The keys of the logbook, the guidebook and the journal open and close them.
+        Press(SaveLoad.shortcutKeys.logbookKey, 1);
+        Assert.False(UIManager.instance.logbook.isOpen);
+        Press(SaveLoad.shortcutKeys.guidebook, 1);
+        Assert.True(Toolbox.instance.guidebook.isOpen);
+        Press(SaveLoad.shortcutKeys.guidebook, 1);
+        Assert.False(Toolbox.instance.guidebook.isOpen);
+        Press(SaveLoad.shortcutKeys.journalKey, 1);
+        Assert.True(Toolbox.instance.menuPanelContainer.menuPanel.IsTabOpen(1) && Toolbox.instance.menuPanelContainer.isOpen);
+        Assert.NotEmpty(Object.FindObjectsOfType<JournalPanel>());
         TestScenes.AssertNoException();
+        // What leaving the game scene does: the menu panel gives the global settings panel back.
+        CanvasGlobal.instance.settingsPanel.CleanUpGameSceneObjects();
     }
 }
