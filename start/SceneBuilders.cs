@@ -12,7 +12,7 @@ public static partial class SceneBuilders
 {
     public static readonly List<string> BuildSettings = new List<string>
     {
-        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE, "CaveScene",
+        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE, "CaveScene", "BuildPlayerBaseScene",
         "BeyondTheSeaScene", "RocketCinematic", "ToBeContinuedScene", "CharSelectScene"
     };
 
@@ -65,6 +65,7 @@ public static partial class SceneBuilders
             case Scenes.LOADING_SCENE: LoadingScene(); break;
             case Scenes.GAME_SCENE: GameScene(); break;
             case "CaveScene": CaveScene(); break;
+            case "BuildPlayerBaseScene": BuildPlayerBaseScene(); break;
             case "BeyondTheSeaScene": BeyondTheSeaScene(); break;
             case "RocketCinematic": RocketCinematicScene(); break;
             case "ToBeContinuedScene": ToBeContinuedScene(); break;
@@ -171,6 +172,7 @@ public static partial class SceneBuilders
             c.playerSkin.skin = k.New<SkinnedMeshRenderer>("Body", c.playerSkin.gameObject);
             c.playerSkin.skin.sharedMaterials = new[] { new Material((Shader)null), new Material((Shader)null) };
             k.New<Light>("Light", root);
+            PlayerAnimals(k, c, ps);
         }
         else
         {
@@ -198,6 +200,9 @@ public static partial class SceneBuilders
         k.Add<PopupScript>(root);
         k.New<BuildingStatusIcon>("StatusIcon", root);
         BuildingParts(k, bs);
+        // A net catches the debris that floats into its trigger.
+        if (data.buildingType == BuildingType.Basic_Net) k.Add<BoxCollider>(k.New<Net>("Net", root).gameObject).isTrigger = true;
+        AnimalHome(k, bs);
         k.Wake();
         bs.waitingSpot = null; // only a bar has a spot where drinkers wait
         return root;
@@ -246,7 +251,7 @@ public static partial class SceneBuilders
         var k = new SceneKit(isPrefab: true);
         p = k.Add<Parrot>(k.Root(kind.ToString()));
         p.characterType = kind;
-        k.Wake();
+        BirdParts(k, p);
         return parrots[kind] = p;
     }
 
@@ -331,6 +336,20 @@ public static partial class SceneBuilders
 
     static GameObject malePerson, femalePerson;
 
+    /// <summary>A person spawner with the settler prefabs it makes people from.</summary>
+    static PersonSpawner PersonSpawner(SceneKit k, GameObject parent)
+    {
+        PersonSpawner spawner = k.New<PersonSpawner>("PersonSpawner", parent);
+        if (malePerson == null)
+        {
+            malePerson = CharacterPrefab("Male", true, false);
+            femalePerson = CharacterPrefab("Female", false, false);
+        }
+        spawner.malePrefab = malePerson;
+        spawner.femalePrefab = femalePerson;
+        return spawner;
+    }
+
     static void MainMenuScene()
     {
         var k = new SceneKit();
@@ -346,14 +365,7 @@ public static partial class SceneBuilders
         // The name field keeps the typed name in PlayerPrefs, where the confirm step reads it.
         k.Add<Com.LormeNex.MyGame.PlayerNameInputField>(cs.playerInputField.gameObject);
 
-        PersonSpawner spawner = menu.personSpawner = k.New<PersonSpawner>("PersonSpawner", menu.gameObject);
-        if (malePerson == null)
-        {
-            malePerson = CharacterPrefab("Male", true, false);
-            femalePerson = CharacterPrefab("Female", false, false);
-        }
-        spawner.malePrefab = malePerson;
-        spawner.femalePrefab = femalePerson;
+        menu.personSpawner = PersonSpawner(k, menu.gameObject);
 
         ContinueLatestSaveButton cont = k.New<ContinueLatestSaveButton>("ContinueLatestSaveButton", canvas);
         cont.button = k.Add<Button>(cont.gameObject);
@@ -468,14 +480,7 @@ public static partial class SceneBuilders
         tb.photonManager.playerMalePrefab = playerMale;
         tb.photonManager.playerFemalePrefab = playerFemale;
         // Where new settlers arrive, and the prefabs they are made from.
-        PersonSpawner settlers = tb.characterManager.personSpawner = k.New<PersonSpawner>("PersonSpawner", tb.characterManager.gameObject);
-        if (malePerson == null)
-        {
-            malePerson = CharacterPrefab("Male", true, false);
-            femalePerson = CharacterPrefab("Female", false, false);
-        }
-        settlers.malePrefab = malePerson;
-        settlers.femalePrefab = femalePerson;
+        tb.characterManager.personSpawner = PersonSpawner(k, tb.characterManager.gameObject);
         k.Slots(tb.buffManager, "runeManager", "buffDisplay");
         k.Slots(tb.underwater, "botManager");
         k.Slots(tb.dayNightManager, "rainParticleSystemComponent");
@@ -484,7 +489,7 @@ public static partial class SceneBuilders
         k.Add<DoveManager>(k.Root("DoveManager"));
         k.Add<MultiplayerEvents>(k.Root("MultiplayerEvents"));
         var birdManagers = new List<ParrotManager>();
-        foreach (var (type, kind) in new[] { (typeof(DroneManager), CharacterType.Drone), (typeof(SeagullManager), CharacterType.Seagull),
+        foreach (var (type, kind) in new[] { (typeof(ParrotManager), CharacterType.Parrot), (typeof(DroneManager), CharacterType.Drone), (typeof(SeagullManager), CharacterType.Seagull),
             (typeof(ClownfishManager), CharacterType.Clownfish), (typeof(KewiManager), CharacterType.Kewi), (typeof(WispManager), CharacterType.Wisp) })
         {
             var pm = (ParrotManager)k.Add(k.Go(type.Name, tb.birdManager.gameObject), type);
@@ -498,7 +503,7 @@ public static partial class SceneBuilders
         k.Add<Light>(tb.sun.gameObject);
         // The animator stand-in plays no clip, so no clip event ends the day: with it off the Sun counts the day itself.
         k.Add<Animator>(tb.sun.gameObject).enabled = false;
-        for (int i = 0; i < 14; i++) k.New<Cinemachine.CinemachineVirtualCamera>("Vcam" + i, tb.vcamsGroup.gameObject);
+        for (int i = 0; i < 15; i++) k.New<Cinemachine.CinemachineVirtualCamera>("Vcam" + i, tb.vcamsGroup.gameObject);
         // The camera orbits the player (the objectives measure its yaw).
         tb.mouseOrbitImproved = k.Add<MouseOrbitImproved>(mainCamera.gameObject);
         tb.mouseOrbitImproved.profile = ScriptableObject.CreateInstance<UnityEngine.Rendering.PostProcessing.PostProcessProfile>();
@@ -518,7 +523,8 @@ public static partial class SceneBuilders
         MainBasePropGroup(k, k.Slots(k.Add<PropGroupManager>(k.Root("PropGroupManager")), "!mainBasePropGroup"));
         k.Add<UIController>(k.Root("UIController"));
         k.Slots(tb.uiManager, "condominiumUIContainer");
-        k.Add<RabbitManager>(k.Root("RabbitManager"));
+        AnimalsScene(k, tb, canvas, k.Add<RabbitManager>(k.Root("RabbitManager")));
+        FestivalsScene(k, tb, canvas);
         k.Add<OffMeshLinkManager>(k.Root("OffMeshLinkManager"));
         k.Slots(tb, "houseCanvas");
         foreach (IslandType island in new[] { IslandType.DefaultBase, IslandType.Moon_Bunny_Island })
@@ -540,6 +546,7 @@ public static partial class SceneBuilders
         k.Slots(tb.tradePanel, "buyPanelScrollRectContent", "sellPanelScrollRectContent");
         SettlerIcons(k.Add<GetSettlerIcon>(k.Add<SpriteCache>(k.Root("SpriteCache")).gameObject));
         k.Add<GrantOutfits>(k.Root("GrantOutfits"));
+        k.Add<FarmSprinklerManager>(k.Root("FarmSprinklerManager"));
 
         // UI: chat and log, info panel, resource bars, objectives, settlement stats, building buttons.
         tb.inputFieldManager.canvases = new[] { canvas.GetComponent<Canvas>(), null };
@@ -600,6 +607,8 @@ public static partial class SceneBuilders
         ExploringParts(k, tb, canvas);
         Battleship(k, tb);
         Rocket(k, tb, canvas);
+        PlayerWorld(k, tb);
+        BoathouseParts(k, tb, canvas);
         k.Wake();
     }
 }
