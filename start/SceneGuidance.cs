@@ -41,7 +41,7 @@ public static partial class SceneBuilders
     static JournalPanel journal;
 
     /// <summary>
-    /// The objectives' pinned slots and the panels of chains 1 to 9, the guidebook, the tip notifications,
+    /// The objectives' pinned slots and the panels of the other chains, the guidebook, the tip notifications,
     /// the journal, the logbook's entries and the tutorial hints.
     /// </summary>
     static void Guidance(SceneKit k, Toolbox tb, GameObject canvas)
@@ -49,6 +49,7 @@ public static partial class SceneBuilders
         ObjectivesManager om = tb.objectivesManager;
         GameObject overview = om.objectivesOverviewPanel;
         ObjectivePinButton(k, overview.GetComponentInChildren<ObjectivesPanel>(true));
+        // Chains 6, 7 and 9 name the rogue boat's props, the traders by type and the wizards, which this scene does not hold yet.
         foreach (int i in new[] { 1, 2, 3, 4, 5, 8 }) ObjectivePanel(k, overview, "ObjectivesPanel (" + i + ")", false);
         om.pinnedObjectivesPanels = new ObjectivesPanel[3];
         GameObject pinned = k.Go("PinnedObjectives", om.gameObject);
