@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public static partial class SceneBuilders
 {
-    static GameObject partySettlerPrefab;
+    static GameObject partySettlerPrefab, skyLanternPrefab;
 
     /// <summary>A dancer of the moon party: a settler's plain rig, one of whose models shows.</summary>
     static GameObject PartySettlerPrefab()
@@ -32,10 +32,16 @@ public static partial class SceneBuilders
         panel.launchAgainBtn = k.Button("LaunchAgainBtn", panel.popup);
         panel.closeBtn = k.Button("CloseBtn", panel.popup);
 
-        // The sky lantern rewards: a panel of ten reward buttons, one for each five lanterns released.
+        // A released sky lantern (from the object pool), and the sky lantern rewards: a panel of ten reward buttons, one for each five lanterns released.
+        skyLanternPrefab = skyLanternPrefab ?? GameObject.CreatePrefab("SkyLantern_Spawnable");
+        tb.objectPool.prefab = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Append(tb.objectPool.prefab, skyLanternPrefab));
         SkyLanternUIContainer lanterns = tb.uiManager.skyLanternUIContainer = k.New<SkyLanternUIContainer>("SkyLanternUIContainer", tb.uiManager.gameObject);
         SkyLanternUI ui = lanterns.popup = k.New<SkyLanternUI>("SkyLanternUI", lanterns.gameObject, active: false);
-        k.Slots(ui, "rewardBtnGroup", "selectionGlow", "!newRecipeUnlockedPopup", "recipeTooltip");
+        k.Slots(ui, "rewardBtnGroup", "selectionGlow", "!newRecipeUnlockedPopup");
+        // The recipe the first rewards unlock shows in the popup's own tooltip, which stays in place.
+        ui.recipeTooltip = k.New<RecipeTooltip>("RecipeTooltip", ui.newRecipeUnlockedPopup);
+        ui.recipeTooltip.isInstance = ui.recipeTooltip.followMouse = false;
+        ui.recipeTooltip.popup = k.Ui("RPopup", ui.recipeTooltip.gameObject);
         ui.claimRewardBtn = k.Button("ClaimRewardBtn", ui.gameObject);
         ui.closeBtn = k.Button("CloseBtn", ui.gameObject);
         for (int i = 0; i < 10; i++)

@@ -67,7 +67,7 @@ public class LanternRewardButton : MonoBehaviour
                 break;
         }
 
-        var gotStr = new { quantity = lanternsRequired, itemNameAndIcon = Item.GetNameAndSprite(ItemType.SkyLantern_Blue) };
+        var gotStr = new { quantity = lanternsRequired, itemNameAndIcon = Item.GetNameAndSprite(ItemType.Sky_Lantern) };
         popupScript.title = Smart.Format(LoadMessageStrings.GetKey("Release {quantity} {itemNameAndIcon}"), gotStr);
 
         // Item rewards take priority. The recipe and index-specific texts apply only when no item
@@ -79,7 +79,7 @@ public class LanternRewardButton : MonoBehaviour
         }
         else if (unlocksSkyLanternRecipe)
         {
-            var itemRewardStrAndBuidingReward = new { itemNameAndIcon = Item.GetNameAndSprite(ItemType.SkyLantern_Blue), buildingName = LoadBuildingStrings.GetBuildingName(34) };
+            var itemRewardStrAndBuidingReward = new { itemNameAndIcon = Item.GetNameAndSprite(ItemType.Sky_Lantern), buildingName = LoadBuildingStrings.GetBuildingName(34) };
             popupScript.body = Smart.Format(LoadMessageStrings.GetKey("MooncakeReward_Recipe"), itemRewardStrAndBuidingReward);
         }
 

@@ -411,7 +411,7 @@ public class ObjectivesPanel : MonoBehaviour
             objectives.Add(new Objective() { uniqueId = 21, goal = 1 }); // redeem firefly friend
             objectives.Add(new Objective() { uniqueId = 22, goal = 5 }); // use 5 lanterns
             objectives.Add(new Objective() { uniqueId = 23, goal = 1 }); // claim reward
-            objectives.Add(new Objective() { itemRequired = ItemType.SkyLantern, goal = 5 });
+            objectives.Add(new Objective() { itemRequired = ItemType.Sky_Lantern, goal = 5 });
             objectives.Add(new Objective() { uniqueId = 22, goal = 10 }); // release 10 lanterns
             objectives.Add(new Objective() { uniqueId = 23, goal = 2 }); // claim reward
             objectives.Add(new Objective() { itemRequired = ItemType.SkyLanternBoat, goal = 10 });
@@ -522,7 +522,7 @@ public class ObjectivesPanel : MonoBehaviour
                 var smartData = new SmartData
                 {
                     quantity = objective.goal,
-                    itemType = ItemType.SkyLantern
+                    itemType = ItemType.Sky_Lantern
                 };
                 output = Smart.Format(output, smartData);
             }
@@ -531,7 +531,7 @@ public class ObjectivesPanel : MonoBehaviour
                 var smartData = new SmartData
                 {
                     quantity = objective.goal,
-                    itemType = ItemType.SkyLantern,
+                    itemType = ItemType.Sky_Lantern,
                     buildingName = LoadBuildingStrings.GetBuildingName(34)
                 };
                 output = Smart.Format(output, smartData);

@@ -267,7 +267,7 @@ public class SeedPanel : MonoBehaviour {
             if (!Game.current.hasUnlockedSkyLanternRecipe) {
                 var list = new System.Collections.Generic.List<ItemData>(productDatas);
                 // List.Remove drops only the first match and does nothing if the item is absent.
-                list.Remove(Inventory.instance.getItemData(ItemType.SkyLantern));
+                list.Remove(Inventory.instance.getItemData(ItemType.Sky_Lantern));
                 productDatas = list.ToArray();
             }
             // Remove mooncake from Oven recipes, unless unlocked

@@ -200,7 +200,7 @@ public class SkyLanternUI : UIPanel
 
         if (selectedLanternRewardBtn.unlocksSkyLanternRecipe)
         {
-            OpenNewRecipeUnlockedPopup(ItemType.SkyLantern);
+            OpenNewRecipeUnlockedPopup(ItemType.Sky_Lantern);
         }
         else if (selectedLanternRewardBtn.unlocksMooncakeRecipe)
         {
@@ -238,7 +238,7 @@ public class SkyLanternUI : UIPanel
         {
             newRecipeBodyText.text = mooncakeRecipeUnlockedMsg.GetLocalizedString();
         }
-        else if (itemUnlocked == ItemType.SkyLantern)
+        else if (itemUnlocked == ItemType.Sky_Lantern)
         {
             newRecipeBodyText.text = skylanternRecipeUnlockedMsg.GetLocalizedString();
         }

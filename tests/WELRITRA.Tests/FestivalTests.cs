@@ -1,0 +1,67 @@
+// Tests of festivals in the game scene: sky lanterns and their rewards, the moon party.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Loop = UnityEngine.PlayerLoop.PlayerLoop;
+
+public class FestivalTests
+{
+    /// <summary>The player clicks the sky lantern in the inventory once per lantern; with none left its slot is gone.</summary>
+    static void ReleaseLanterns(int count)
+    {
+        Inventory.instance.AddItem(ItemType.Sky_Lantern, count, false);
+        Loop.RunFrames(1);
+        ItemSlot slot = Inventory.instance.itemSlots.First(s => s.itemData != null && s.itemData.itemType == ItemType.Sky_Lantern);
+        for (int i = 0; i < count; i++) slot.button.onClick.Invoke();
+        Loop.RunFrames(1);
+        Assert.False(slot.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ReleasedLanternsEarnTheFirstRewardOnlyAtFive()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        ReleaseLanterns(2);
+        Assert.Equal(2, Game.current.lanternsReleased);
+        Assert.Equal(0, Inventory.instance.getItemCount(ItemType.Sky_Lantern));
+
+        // What the lantern lover bunny opens.
+        UIManager.instance.skyLanternUIContainer.Open();
+        Loop.RunFrames(1);
+        SkyLanternUI ui = UIManager.instance.skyLanternUIContainer.popup;
+        TestScenes.AssertNoException();
+        Assert.False(ui.claimRewardBtn.interactable);
+
+        ReleaseLanterns(3);
+        Assert.True(ui.claimRewardBtn.interactable);
+        ui.claimRewardBtn.onClick.Invoke();
+        Assert.True(Game.current.skylanternRewardsClaimed[0]);
+        Assert.Equal(1, Game.current.totalLanternRewardsClaimed);
+        Assert.False(ui.claimRewardBtn.interactable);
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void TheMoonPartyCheersTheSettlersAndEndsBackHome()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        CharacterManager.instance.spawnNewCharacter("Ada", false, 0, 1);
+        Loop.RunFrames(2);
+        Character ada = CharacterManager.instance.characters.Single();
+        float happiness = ada.happiness;
+
+        // What clicking the party bunny opens for the first party, and its Yes button.
+        Dialog.instance.Display(173);
+        Dialog.instance.btn1.onClick.Invoke();
+        Loop.RunFrames(1);
+        MoonParty party = MoonBunnyIsland.instance.moonParty;
+        Assert.True(party.isPartying);
+        Assert.Equal(1, Game.current.moonPartiesThrown);
+        Assert.True(ada.happiness > happiness);
+
+        Loop.RunFrames(30 * 11);
+        Assert.False(party.isPartying);
+        Assert.Equal(0, Toolbox.instance.currentCam);
+        TestScenes.AssertNoException();
+    }
+}
