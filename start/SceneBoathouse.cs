@@ -21,6 +21,7 @@ public static partial class SceneBuilders
             p.type = list.Count;
             k.Slots(p, "meshGroup", "!additionalHelpToPlaceFloorsBesideWallsEasily", "!bubble", "bubbleIcon");
             k.Add<BoxCollider>(p.meshGroup.gameObject);
+            p.foodMaker = k.Add<FoodMaker>(p.gameObject);
             // The cost as the prefab's inspector holds it (the asset's item, not looked up in an inventory).
             var cost = (CostData)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(CostData));
             cost.itemData = items.Find(i => i.itemType == ItemType.Wood);
@@ -55,5 +56,169 @@ public static partial class SceneBuilders
         WheelEndTurnButton wheel = k.Add<WheelEndTurnButton>(k.Button("WheelButton", canvas).gameObject);
         wheel.button = wheel.GetComponent<Button>();
         CafeCanvasParts(k, tb.placeObjects);
+    }
+}
+
+public static partial class SceneBuilders
+{
+    /// <summary>
+    /// BoathouseScene: the boat base with its managers, the player spawned on the boat, the prop placer and its props
+    /// group, and the expedition's boat, map and fishing minigame.
+    /// </summary>
+    static void BoathouseScene()
+    {
+        var k = new SceneKit();
+        AddMain(k);
+        PlayerPrefabs();
+        GameObject canvas = k.Root("Canvas");
+        k.Add<Canvas>(canvas);
+        RotateScript dock = k.Add<RotateScript>(k.Root("DockPivot*"));
+        dock.enabled = false;
+        k.Add<ObjectPool>(k.Root("ObjectPool")).prefab = PoolPrefabs();
+        // The tower-defence side the boat's hull joins as a target.
+        k.Slots(k.Add<TD>(k.Root("TD")), "airEntityManager", "hpBarManager");
+
+        Boathouse bh = k.Add<Boathouse>(k.Root("Boathouse"));
+        bh.dockPivot = dock.gameObject;
+        k.Slots(bh, "uiManager", "photonManager", "lootManager", "rogueBoat", "rogueMap", "rogueUpgrades", "mainInventory",
+            "cafeManager", "placeObjects", "cafeCanvas", "objectivesManager", "characterManager", "houseManager", "saveLoadExpedition",
+            "visualBoatEntity", "fountain", "invisibleWallGroup");
+        bh.photonView = k.Add<Photon.Pun.PhotonView>(bh.gameObject);
+        bh.mouseOrbitImproved = k.Add<MouseOrbitImproved>(mainCamera.gameObject);
+        bh.mouseOrbitImproved.profile = ScriptableObject.CreateInstance<UnityEngine.Rendering.PostProcessing.PostProcessProfile>();
+        IdleRotateAnimationScript idle = k.Add<IdleRotateAnimationScript>(bh.visualBoatEntity.gameObject);
+        idle.rotateY = new AnimationCurve();
+        idle.rotateZ = new AnimationCurve();
+        bh.rogueBoat.currentEncounter = new Encounter(EncounterType.None);
+        bh.cafeManager.cafeNpcPrefab = CafeNpcPrefab();
+        bh.rogueBoat.inventory = k.New<Inventory>("BoatInventory", bh.rogueBoat.gameObject);
+        foreach (Inventory inv in new[] { bh.mainInventory, bh.rogueBoat.inventory })
+        {
+            inv.itemDatas = items.ToArray();
+            ItemSlots(k, inv);
+        }
+        k.Slots(bh.rogueBoat, "fishingMinigame");
+        // The boat's hull: the entity the pirates shoot at, refilled on each expedition.
+        k.Add<BuildingEntity>(bh.rogueBoat.gameObject);
+        bh.rogueBoat.blockEntity = k.Add<BlockEntity>(bh.rogueBoat.gameObject);
+        if (boathouseBlock == null) boathouseBlock = SceneKit.Load<WELRITRA.AirEntityData>("AirEntities/BoathouseBlock");
+        bh.rogueBoat.blockEntity.data = boathouseBlock;
+        k.Slots(k.Slots(bh.uiManager, "selectDestinationPanel").GetComponent<SelectDestinationPanel>(), "setWorldToScreenPosition");
+        FishingMinigame fishing = bh.rogueBoat.fishingMinigame;
+        k.Slots(fishing, "fishGroup");
+        for (int i = 0; i < 2; i++) k.Go("FishSpawn (" + i + ")", fishing.fishGroup.gameObject).transform.localPosition = new Vector3(2 * i - 1, 0, 3);
+        fishing.fishPrefabs = new[] { FishPrefab() };
+        k.Slots(bh.objectivesManager, "objectivesOverviewPanel");
+        k.Slots(k.New<ObjectivesPanel>("ObjectivesPanel", bh.objectivesManager.objectivesOverviewPanel), "popupScript");
+
+        // The props group the placer builds into, saved with the boathouse's furniture.
+        PlaceObjects placer = bh.placeObjects;
+        placer.cafeCanvas = bh.cafeCanvas;
+        CafeCanvasParts(k, placer);
+        PropGroup group = k.New<PropGroup>("PropGroup", bh.gameObject);
+        k.Add<Unity.AI.Navigation.NavMeshSurface>(group.gameObject);
+        group.saveLoadProps = k.Add<SaveLoadProps>(group.gameObject);
+        placer.propGroup = group;
+
+        // The player, spawned on the boat.
+        SpawnPlayer spawn = k.Add<SpawnPlayer>(k.Root("SpawnPlayer"));
+        spawn.playerMalePrefab = playerMale;
+        spawn.playerFemalePrefab = playerFemale;
+
+        // The chat, where the boat's news is shown.
+        Chat chat = k.New<Chat>("Chat", canvas);
+        chat.enableInSinglePlayer = true;
+        chat.chatGroup = k.Ui("ChatGroup", chat.gameObject).transform;
+        k.Add<VerticalLayoutGroupCustom>(chat.chatGroup.gameObject);
+        k.New<TMPro.TextMeshProUGUI>("Text", k.Add<ChatPanel>(k.Ui("ChatPanel", chat.chatGroup.gameObject)).gameObject);
+        ChatRows(k, chat);
+        GameObject chatSettings = k.Slots(chat, "chatSettings");
+        k.Button("AllOff", chatSettings);
+        k.Button("AllOn", chatSettings);
+
+        // The expedition's map: a button for each of the map's encounters.
+        RogueMapUIContainer map = k.New<RogueMapUIContainer>("RogueMapUIContainer", canvas);
+        bh.uiManager.rogueMapUiContainer = map;
+        map.prefab = RogueMapPrefab();
+        FishingMinigameUIContainer minigame = k.New<FishingMinigameUIContainer>("FishingMinigameUIContainer", canvas);
+        bh.uiManager.fishingMinigameUiContainer = minigame;
+        minigame.prefab = FishingMinigamePrefab();
+        k.Add<WheelEndTurnButton>(k.Button("WheelButton", canvas).gameObject).button = canvas.transform.Find("WheelButton").GetComponent<Button>();
+        k.Wake();
+    }
+
+    static WELRITRA.AirEntityData boathouseBlock;
+    static CafeNPC cafeNpc;
+
+    /// <summary>A visitor of the boathouse's cafe, as the cafe manager spawns them.</summary>
+    static CafeNPC CafeNpcPrefab()
+    {
+        if (cafeNpc != null) return cafeNpc;
+        var k = new SceneKit(isPrefab: true);
+        GameObject root = k.Root("CafeNPC");
+        k.Add<UnityEngine.AI.NavMeshAgent>(root);
+        k.Add<Animator>(root);
+        cafeNpc = k.Add<CafeNPC>(root);
+        k.Own(cafeNpc, "wanderer");
+        k.Wake();
+        return cafeNpc;
+    }
+
+    static GameObject fishPrefab;
+
+    /// <summary>A fish of the fishing minigame: debris the player clicks to fish it.</summary>
+    static GameObject FishPrefab()
+    {
+        if (fishPrefab != null) return fishPrefab;
+        var k = new SceneKit(isPrefab: true);
+        fishPrefab = k.Root("FishBH");
+        k.Add<Photon.Pun.PhotonView>(fishPrefab);
+        k.Add<cakeslice.Outline>(fishPrefab);
+        k.Add<ClickableDebris>(fishPrefab).trashType = TrashType.Fish;
+        k.Wake();
+        return fishPrefab;
+    }
+
+    static FishingMinigameUI fishingMinigamePrefab;
+
+    /// <summary>The fishing minigame: a line sweeps the bar, a click inside the safe zone counts (a circle each).</summary>
+    static FishingMinigameUI FishingMinigamePrefab()
+    {
+        if (fishingMinigamePrefab != null) return fishingMinigamePrefab;
+        var k = new SceneKit(isPrefab: true);
+        FishingMinigameUI ui = k.Add<FishingMinigameUI>(k.Root("FishingMinigameUI"));
+        k.Slots(ui, "bgRect", "safeRect", "line", "rewardIcon", "circleGroup");
+        k.Add<Image>(ui.bgRect.gameObject);
+        ui.bgRect.sizeDelta = new Vector2(600, 40);
+        ui.safeRect.sizeDelta = new Vector2(120, 40);
+        ui.line.sizeDelta = new Vector2(8, 40);
+        for (int i = 0; i < 5; i++) k.Go("Circle (" + i + ")", ui.circleGroup.gameObject);
+        k.Wake();
+        return fishingMinigamePrefab = ui;
+    }
+
+    static RogueMapUI rogueMapPrefab;
+
+    static RogueMapUI RogueMapPrefab()
+    {
+        if (rogueMapPrefab != null) return rogueMapPrefab;
+        var k = new SceneKit(isPrefab: true);
+        RogueMapUI ui = k.Add<RogueMapUI>(k.Root("RogueMapUI"));
+        k.Slots(ui, "mapButtonGroup", "fuelPanel", "foodPanel");
+        k.Add<PopupScript>(ui.fuelPanel.gameObject);
+        k.Add<PopupScript>(ui.foodPanel.gameObject);
+        // The map's seven places (as RogueMap lays out its encounters), each leading on to the next ones.
+        var buttons = new RogueMapButton[7];
+        for (int i = 0; i < 7; i++)
+        {
+            buttons[i] = k.New<RogueMapButton>("RogueMapButton (" + i + ")", ui.mapButtonGroup.gameObject);
+            k.Slots(buttons[i], "button", "icon");
+            buttons[i].sprites = new Sprite[System.Enum.GetValues(typeof(EncounterType)).Length];
+            for (int j = 0; j < buttons[i].sprites.Length; j++) buttons[i].sprites[j] = (Sprite)SceneKit.NewArt(typeof(Sprite), "Encounter" + j);
+        }
+        int[][] next = { new[] { 1, 2 }, new[] { 3 }, new[] { 3, 4 }, new[] { 5 }, new[] { 5 }, new[] { 6 }, new[] { 0 } };
+        for (int i = 0; i < 7; i++) buttons[i].connectedBtns = System.Array.ConvertAll(next[i], j => buttons[j]);
+        k.Wake();
+        return rogueMapPrefab = ui;
     }
 }

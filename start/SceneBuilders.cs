@@ -12,7 +12,7 @@ public static partial class SceneBuilders
 {
     public static readonly List<string> BuildSettings = new List<string>
     {
-        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE, "CaveScene"
+        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE, "CaveScene", "BoathouseScene"
     };
 
     static GameData gameData;
@@ -64,6 +64,7 @@ public static partial class SceneBuilders
             case Scenes.LOADING_SCENE: LoadingScene(); break;
             case Scenes.GAME_SCENE: GameScene(); break;
             case "CaveScene": CaveScene(); break;
+            case "BoathouseScene": BoathouseScene(); break;
             default: Debug.LogError("The start has no scene named " + name); break;
         }
     }
@@ -122,9 +123,11 @@ public static partial class SceneBuilders
         {
             rig.characterObjs[i] = k.Go(((AvatarType)i).ToString(), root);
             rig.headAccessories[i] = k.Add<HeadAccessories>(rig.characterObjs[i]);
+            rig.weapons[i] = k.Add<Weapons>(rig.characterObjs[i]);
             rig.itemBoxes[i] = k.New<ItemBox>("ItemBox", rig.characterObjs[i], active: false);
         }
         c.accessoryManager.headAccessories = rig.headAccessories[isMale ? 0 : 1];
+        c.weapons = rig.weapons[isMale ? 0 : 1];
         rig.polyperfect = k.Go("Models", rig.characterObjs[(int)AvatarType.PolyperfectAvatar]).transform;
         // The models a settler's look picks from (7 and 59 are the default man and woman), and a skin for each colour.
         for (int i = 0; i < 60; i++) k.New<SkinnedMeshRenderer>("Model (" + i + ")", rig.polyperfect.gameObject);
@@ -158,6 +161,7 @@ public static partial class SceneBuilders
             ps.character = c;
             ps.jetpack = k.Add<Jetpack>(root);
             k.Add<PlayerManager>(root).playerScript = ps;
+            k.Add<LocalPlayer>(root).ps = ps;
             k.Own(c, "speaker");
             // The player walks with the keys (user control) or by clicks (the agent), on its own object.
             k.Own(c, "agent", "thirdPersonUserControl", "thirdPersonCharacter");
@@ -166,6 +170,7 @@ public static partial class SceneBuilders
             c.playerSkin.skin = k.New<SkinnedMeshRenderer>("Body", c.playerSkin.gameObject);
             c.playerSkin.skin.sharedMaterials = new[] { new Material((Shader)null), new Material((Shader)null) };
             k.New<Light>("Light", root);
+            c.monster = PlayerFighter(k, ps);
         }
         else
         {

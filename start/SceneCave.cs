@@ -1,7 +1,6 @@
 // The start's scenes, the cave: what CaveScene holds (see README). The player fights as a Monster among the cave's
 // monsters, with the cave's own inventory, and leaves through dialog 120.
 using UnityEngine;
-using UnityStandardAssets.Characters.ThirdPerson;
 
 public static partial class SceneBuilders
 {
@@ -11,7 +10,6 @@ public static partial class SceneBuilders
     {
         if (slimeData == null)
         {
-            playerMonsterData = SceneKit.Load<MonsterData>("Monsters/Player");
             slimeData = SceneKit.Load<MonsterData>("Monsters/Slime");
             slimeData.prefab = MonsterPrefab(slimeData);
         }
@@ -29,20 +27,26 @@ public static partial class SceneBuilders
         k.Add<DisplayDialog>(k.Button("ExitCaveButton", canvas).gameObject).dialogIndex = 120;
         k.Add<RespawnPlayerCave>(k.Root("RespawnPoint"));
 
-        // The player as the scene holds it, fighting with the weapon its inventory gives.
-        GameObject player = Object.Instantiate(Game.current.gender == 0 ? playerMale : playerFemale, k.Root("Player").transform);
-        Monster fighter = k.Add<Monster>(player);
-        fighter.monsterData = playerMonsterData;
-        fighter.tps = k.Add<ThirdPersonUserControl>(player);
-        fighter.playerScript = player.GetComponent<PlayerScript>();
-        fighter.animator = player.GetComponent<Animator>();
-        k.Slots(fighter, "hpBar");
-        k.New<Weapons>("Weapons", player);
+        // The player as the scene holds it.
+        Object.Instantiate(Game.current.gender == 0 ? playerMale : playerFemale, k.Root("Player").transform);
 
         // The monsters, each respawned by the spawner above it after it dies.
         MonsterSpawner spawner = k.Add<MonsterSpawner>(k.Root("MonsterSpawner"));
         Object.Instantiate(slimeData.prefab, new Vector3(3, 0, 3), Quaternion.identity, spawner.transform);
         k.Wake();
+    }
+
+    /// <summary>The player's fighter, which fights only in the cave (elsewhere it turns itself off).</summary>
+    static Monster PlayerFighter(SceneKit k, PlayerScript ps)
+    {
+        if (playerMonsterData == null) playerMonsterData = SceneKit.Load<MonsterData>("Monsters/Player");
+        Monster fighter = k.Add<Monster>(ps.gameObject);
+        fighter.monsterData = playerMonsterData;
+        fighter.tps = ps.character.thirdPersonUserControl;
+        fighter.playerScript = ps;
+        fighter.animator = ps.GetComponent<Animator>();
+        k.Slots(fighter, "hpBar");
+        return fighter;
     }
 
     static Monster MonsterPrefab(MonsterData data)

@@ -394,7 +394,7 @@ public partial class Game
     public int shackLevel;
     public int boathouseCharacterCount;
     public bool boathouseCutscenePlayed;
-    public int[] boathouseUpgrades = new int[64];
+    public int[] boathouseUpgrades = new int[100];
     public bool isRunningRoguelikeExpedition;
     public bool isOnFishingExpedition;
     public bool isTravellingToDestination;

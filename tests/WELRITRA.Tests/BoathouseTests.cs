@@ -1,0 +1,61 @@
+// Tests of the boathouse: the ride from the game scene, the props rebuilt from the save, picking props, and an
+// expedition to a fishing spot of the rogue map where a fish is caught.
+using UnityEngine;
+using Xunit;
+using Loop = UnityEngine.PlayerLoop.PlayerLoop;
+
+public class BoathouseTests
+{
+    [Fact]
+    public void TheRideLeadsToTheBoathouseWhereAnExpeditionFishes()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        // A chair the boathouse held when it was last saved.
+        Game.current.furnitureListBase.Add(new FurnitureObject(0, 1f, 0f, 1f, 90));
+        Object.FindObjectOfType<WheelEndTurnButton>().button.onClick.Invoke();
+        Assert.Equal(300, Dialog.instance.index);
+        Dialog.instance.btn1.onClick.Invoke();
+        Loop.RunFrames(5);
+        Assert.True(Scenes.isBoathouseScene);
+        PlaceObjects placer = PlaceObjects.instance;
+        Assert.Single(placer.placeableObjects);
+        Assert.Equal(new Vector3(1, 0, 1), placer.placeableObjects[0].transform.localPosition);
+
+        // Picking a prop enters build mode for it; picking it again leaves it.
+        PropButton[] props = Object.FindObjectsOfType<PropButton>();
+        Assert.Equal(2, props.Length);
+        props[1].ClickedPropButton();
+        Assert.Equal(props[1].prefab.type, placer.objectTypeToBuild);
+        props[1].ClickedPropButton();
+        Assert.False(placer.inBuildMode);
+
+        // At the wheel: sail out, then travel to the map's fishing spot.
+        Object.FindObjectOfType<WheelEndTurnButton>().button.onClick.Invoke();
+        Assert.Equal(182, Dialog.instance.index);
+        Dialog.instance.btn1.onClick.Invoke();
+        Assert.True(Boathouse.instance.isRoguelike);
+        RogueMapUI map = Boathouse.instance.rogueMapUI;
+        map.mapButtonGroup.GetChild(1).GetComponent<RogueMapButton>().button.onClick.Invoke();
+        RogueBoat boat = Boathouse.instance.rogueBoat;
+        Assert.True(Program.RunUntil(() => boat.isEncounterOngoing, 3000));
+        Assert.Equal(EncounterType.Fishing, boat.currentEncounterType);
+        // Fuel paid for the trip: 100 aboard, 5 a trip.
+        Assert.Equal(95, boat.inventory.getItemCount(ItemType.Fuel));
+
+        // A fish comes; the player fishes it, clicking whenever the sweeping line is in the safe zone.
+        Assert.True(Program.RunUntil(() => boat.fishingMinigame.fishObjects.Count > 0, 300));
+        var minigame = Boathouse.instance.uiManager.fishingMinigameUiContainer;
+        minigame.Open();
+        minigame.popup.Open(boat.fishingMinigame.fishObjects[0].GetComponent<ClickableDebris>());
+        FishingMinigameUI ui = minigame.popup;
+        Assert.True(Program.RunUntil(() =>
+        {
+            bool inZone = Mathf.Abs(ui.line.localPosition.x - ui.safeRect.localPosition.x) < ui.safeRect.sizeDelta.x / 2f;
+            if (inZone) Input.PressKey(KeyCode.Mouse0);
+            Loop.RunFrames(1);
+            if (inZone) Input.ReleaseKey(KeyCode.Mouse0);
+            return boat.inventory.getItemCount(ItemType.FartFish) > 0;
+        }, 900));
+        TestScenes.AssertNoException();
+    }
+}
