@@ -36,5 +36,13 @@ public class AchievementTests
         button.button.onClick.Invoke();
         Assert.False(ui.isUiPanelOpen);
         TestScenes.AssertNoException();
+
+        // A continued save keeps the grants: the list counts them again, and nothing is granted twice.
+        SaveGame.DoSaveOperations();
+        TestScenes.Load(Scenes.GAME_SCENE, Game.current.Clone(), 30);
+        AchievementManager.instance.OpenPanel();
+        Assert.Equal("2/18", AchievementUI.instance.headerText.text);
+        Assert.False(AchievementUI.instance.achievementPanel.gameObject.activeSelf);
+        TestScenes.AssertNoException();
     }
 }
