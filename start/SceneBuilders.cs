@@ -12,7 +12,8 @@ public static partial class SceneBuilders
 {
     public static readonly List<string> BuildSettings = new List<string>
     {
-        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE, "CaveScene", "BoathouseScene"
+        Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE, "CaveScene", "BuildPlayerBaseScene",
+        "BeyondTheSeaScene", "RocketCinematic", "ToBeContinuedScene", "CharSelectScene", "BoathouseScene"
     };
 
     static GameData gameData;
@@ -65,6 +66,11 @@ public static partial class SceneBuilders
             case Scenes.GAME_SCENE: GameScene(); break;
             case "CaveScene": CaveScene(); break;
             case "BoathouseScene": BoathouseScene(); break;
+            case "BuildPlayerBaseScene": BuildPlayerBaseScene(); break;
+            case "BeyondTheSeaScene": BeyondTheSeaScene(); break;
+            case "RocketCinematic": RocketCinematicScene(); break;
+            case "ToBeContinuedScene": ToBeContinuedScene(); break;
+            case "CharSelectScene": CharSelectScene(); break;
             default: Debug.LogError("The start has no scene named " + name); break;
         }
     }
@@ -171,12 +177,14 @@ public static partial class SceneBuilders
             c.playerSkin.skin.sharedMaterials = new[] { new Material((Shader)null), new Material((Shader)null) };
             k.New<Light>("Light", root);
             c.monster = PlayerFighter(k, ps);
+            PlayerAnimals(k, c, ps);
         }
         else
         {
             k.Add<Person>(root);
             k.Add<Wanderer>(root).canWander = false; // the settler's AI has it wander when idle
             k.Add<Learner>(root);
+            k.Add<Human>(root);
             k.Own(c, "agent", "agentAi", "speaker", "doJobs", "equipEffects");
             k.Slots(c, "charCanvas");
             k.Add<LoseHungerThirstHappiness>(root).canDie = true;
@@ -197,6 +205,9 @@ public static partial class SceneBuilders
         k.Add<PopupScript>(root);
         k.New<BuildingStatusIcon>("StatusIcon", root);
         BuildingParts(k, bs);
+        // A net catches the debris that floats into its trigger.
+        if (data.buildingType == BuildingType.Basic_Net) k.Add<BoxCollider>(k.New<Net>("Net", root).gameObject).isTrigger = true;
+        AnimalHome(k, bs);
         k.Wake();
         bs.waitingSpot = null; // only a bar has a spot where drinkers wait
         return root;
@@ -245,7 +256,7 @@ public static partial class SceneBuilders
         var k = new SceneKit(isPrefab: true);
         p = k.Add<Parrot>(k.Root(kind.ToString()));
         p.characterType = kind;
-        k.Wake();
+        BirdParts(k, p);
         return parrots[kind] = p;
     }
 
@@ -330,6 +341,20 @@ public static partial class SceneBuilders
 
     static GameObject malePerson, femalePerson;
 
+    /// <summary>A person spawner with the settler prefabs it makes people from.</summary>
+    static PersonSpawner PersonSpawner(SceneKit k, GameObject parent)
+    {
+        PersonSpawner spawner = k.New<PersonSpawner>("PersonSpawner", parent);
+        if (malePerson == null)
+        {
+            malePerson = CharacterPrefab("Male", true, false);
+            femalePerson = CharacterPrefab("Female", false, false);
+        }
+        spawner.malePrefab = malePerson;
+        spawner.femalePrefab = femalePerson;
+        return spawner;
+    }
+
     static void MainMenuScene()
     {
         var k = new SceneKit();
@@ -341,29 +366,28 @@ public static partial class SceneBuilders
         menu.playButton.button = k.Add<Button>(menu.playButton.gameObject);
         menu.canvasCredits = k.Go("CanvasCredits", canvas, active: false);
 
-        CharacterSelection cs = k.New<CharacterSelection>("CharacterSelection", canvas, active: false);
-        k.Slots(cs, "playerInputField", "sandboxUI", "outfitSelection", "colorButtonsSkin", "colorButtonsCloth", "colorButtonsEye",
-            "colorButtonsMouth", "colorButtonsHairColor", "colorButtonsHairType");
-        menu.characterSelection = cs;
+        CharacterSelection cs = menu.characterSelection = CharacterSelectionUi(k, canvas, false);
         // The name field keeps the typed name in PlayerPrefs, where the confirm step reads it.
         k.Add<Com.LormeNex.MyGame.PlayerNameInputField>(cs.playerInputField.gameObject);
-        k.Slots(cs.sandboxUI, "tabButtons");
-        k.Add<TabButton>(k.Button("Tab0", cs.sandboxUI.tabButtons.gameObject).gameObject);
 
-        PersonSpawner spawner = menu.personSpawner = k.New<PersonSpawner>("PersonSpawner", menu.gameObject);
-        if (malePerson == null)
-        {
-            malePerson = CharacterPrefab("Male", true, false);
-            femalePerson = CharacterPrefab("Female", false, false);
-        }
-        spawner.malePrefab = malePerson;
-        spawner.femalePrefab = femalePerson;
+        menu.personSpawner = PersonSpawner(k, menu.gameObject);
 
         ContinueLatestSaveButton cont = k.New<ContinueLatestSaveButton>("ContinueLatestSaveButton", canvas);
         cont.button = k.Add<Button>(cont.gameObject);
         MenuAccountButtons(k, canvas);
         MultiplayerMenu(k, menu, canvas);
         k.Wake();
+    }
+
+    /// <summary>The character selection panel: name, outfit, colours, and the sandbox settings.</summary>
+    static CharacterSelection CharacterSelectionUi(SceneKit k, GameObject canvas, bool active)
+    {
+        CharacterSelection cs = k.New<CharacterSelection>("CharacterSelection", canvas, active);
+        k.Slots(cs, "playerInputField", "sandboxUI", "outfitSelection", "colorButtonsSkin", "colorButtonsCloth", "colorButtonsEye",
+            "colorButtonsMouth", "colorButtonsHairColor", "colorButtonsHairType");
+        k.Slots(cs.sandboxUI, "tabButtons");
+        k.Add<TabButton>(k.Button("Tab0", cs.sandboxUI.tabButtons.gameObject).gameObject);
+        return cs;
     }
 
     static GameObject playerMale, playerFemale;
@@ -444,7 +468,7 @@ public static partial class SceneBuilders
         k.Slots(tb, "objectPool", "uiManager", "inventory", "islandManager", "buffManager", "notificationManager", "speakManager",
             "researchManager", "resourceManager", "jobManager", "!boatyard", "storyObjects", "photonManager", "!infoPanel", "air",
             "landingPadManager", "birdManager", "fairfrozen", "navMeshManager", "navMeshManagerUnderwater", "characterManager",
-            "underwater", "houseManager", "sun", "mouseOrbitImproved", "snowManager", "dayNightManager", "selectObjectScript",
+            "underwater", "houseManager", "sun", "snowManager", "dayNightManager", "selectObjectScript",
             "placeObjects", "inputFieldManager", "objectivesManager", "seedPanelContainer", "buildPierButton", "vcamsGroup",
             "buildingPriorities", "aiManager", "buildingInteriors");
         tb.objectPool.prefab = PoolPrefabs();
@@ -461,14 +485,7 @@ public static partial class SceneBuilders
         tb.photonManager.playerMalePrefab = playerMale;
         tb.photonManager.playerFemalePrefab = playerFemale;
         // Where new settlers arrive, and the prefabs they are made from.
-        PersonSpawner settlers = tb.characterManager.personSpawner = k.New<PersonSpawner>("PersonSpawner", tb.characterManager.gameObject);
-        if (malePerson == null)
-        {
-            malePerson = CharacterPrefab("Male", true, false);
-            femalePerson = CharacterPrefab("Female", false, false);
-        }
-        settlers.malePrefab = malePerson;
-        settlers.femalePrefab = femalePerson;
+        tb.characterManager.personSpawner = PersonSpawner(k, tb.characterManager.gameObject);
         k.Slots(tb.buffManager, "runeManager", "buffDisplay");
         k.Slots(tb.underwater, "botManager");
         k.Slots(tb.dayNightManager, "rainParticleSystemComponent");
@@ -477,7 +494,7 @@ public static partial class SceneBuilders
         k.Add<DoveManager>(k.Root("DoveManager"));
         k.Add<MultiplayerEvents>(k.Root("MultiplayerEvents"));
         var birdManagers = new List<ParrotManager>();
-        foreach (var (type, kind) in new[] { (typeof(DroneManager), CharacterType.Drone), (typeof(SeagullManager), CharacterType.Seagull),
+        foreach (var (type, kind) in new[] { (typeof(ParrotManager), CharacterType.Parrot), (typeof(DroneManager), CharacterType.Drone), (typeof(SeagullManager), CharacterType.Seagull),
             (typeof(ClownfishManager), CharacterType.Clownfish), (typeof(KewiManager), CharacterType.Kewi), (typeof(WispManager), CharacterType.Wisp) })
         {
             var pm = (ParrotManager)k.Add(k.Go(type.Name, tb.birdManager.gameObject), type);
@@ -492,6 +509,8 @@ public static partial class SceneBuilders
         // The animator stand-in plays no clip, so no clip event ends the day: with it off the Sun counts the day itself.
         k.Add<Animator>(tb.sun.gameObject).enabled = false;
         for (int i = 0; i < 15; i++) k.New<Cinemachine.CinemachineVirtualCamera>("Vcam" + i, tb.vcamsGroup.gameObject);
+        // The camera orbits the player (the objectives measure its yaw).
+        tb.mouseOrbitImproved = k.Add<MouseOrbitImproved>(mainCamera.gameObject);
         tb.mouseOrbitImproved.profile = ScriptableObject.CreateInstance<UnityEngine.Rendering.PostProcessing.PostProcessProfile>();
         tb.air.airBuildings = tb.air.airGridGroup = tb.air.transform;
         // The air base sits under the object whose animator plays its sink animation.
@@ -509,7 +528,8 @@ public static partial class SceneBuilders
         MainBasePropGroup(k, k.Slots(k.Add<PropGroupManager>(k.Root("PropGroupManager")), "!mainBasePropGroup"));
         k.Add<UIController>(k.Root("UIController"));
         k.Slots(tb.uiManager, "condominiumUIContainer");
-        k.Add<RabbitManager>(k.Root("RabbitManager"));
+        AnimalsScene(k, tb, canvas, k.Add<RabbitManager>(k.Root("RabbitManager")));
+        FestivalsScene(k, tb, canvas);
         k.Add<OffMeshLinkManager>(k.Root("OffMeshLinkManager"));
         k.Slots(tb, "houseCanvas");
         foreach (IslandType island in new[] { IslandType.DefaultBase, IslandType.Moon_Bunny_Island })
@@ -531,6 +551,7 @@ public static partial class SceneBuilders
         k.Slots(tb.tradePanel, "buyPanelScrollRectContent", "sellPanelScrollRectContent");
         SettlerIcons(k.Add<GetSettlerIcon>(k.Add<SpriteCache>(k.Root("SpriteCache")).gameObject));
         k.Add<GrantOutfits>(k.Root("GrantOutfits"));
+        k.Add<FarmSprinklerManager>(k.Root("FarmSprinklerManager"));
 
         // UI: chat and log, info panel, resource bars, objectives, settlement stats, building buttons.
         tb.inputFieldManager.canvases = new[] { canvas.GetComponent<Canvas>(), null };
@@ -590,6 +611,8 @@ public static partial class SceneBuilders
         Missions(k, canvas);
         ExploringParts(k, tb, canvas);
         Battleship(k, tb);
+        Rocket(k, tb, canvas);
+        PlayerWorld(k, tb);
         BoathouseParts(k, tb, canvas);
         k.Wake();
     }

@@ -45,6 +45,14 @@ public static partial class SceneBuilders
             if (b is Button) k.Add<PopupScript>(b.gameObject);
         }
         k.Add<PopupScript>(panel.assignButton.gameObject);
+        // The buttons the panel's own code does not wire: the scene wires them to the panel's clicks.
+        k.Slots(panel, "interactButton", "resetRecipeButton", "priorityButton", "moveButton", "deleteButton");
+        panel.interactButton.onClick.AddListener(panel.Interact);
+        panel.assignButton.onClick.AddListener(panel.ClickedAssignCharacterButton);
+        panel.resetRecipeButton.onClick.AddListener(panel.ClickedResetRecipeButton);
+        panel.priorityButton.onClick.AddListener(panel.ClickedPriorityButton);
+        k.Add<Button>(panel.moveButton).onClick.AddListener(panel.ClickedMoveButton);
+        k.Add<Button>(panel.deleteButton).onClick.AddListener(panel.ClickedDeleteButton);
         k.Slots(panel.droneKitButton, "button", "popupScript");
         k.Slots(panel.addPipeButton, "button", "popupScript");
     }
@@ -91,7 +99,12 @@ public static partial class SceneBuilders
         upgradeFx = upgradeFx ?? System.Array.ConvertAll(new[] { "Green", "Red", "Path1", "Path2", "Big" }, n => GameObject.CreatePrefab("UpgradeFx_" + n));
         bs.buildingUpgradeVisuals.upgradeFxPrefabs = upgradeFx;
         System.Type own = bs.data.isDeck ? typeof(Deck) : typeof(Main).Assembly.GetType(bs.data.buildingType.ToString());
-        if (own != null && own.IsSubclassOf(typeof(MonoBehaviour))) k.Add(bs.gameObject, own);
+        // (The School that opens a school's panel is one object of the scene, not a part of each school.)
+        Component c = own != null && own.IsSubclassOf(typeof(MonoBehaviour)) && own != typeof(School) ? k.Add(bs.gameObject, own) : null;
+        if (c is Sprinkler sprinkler) sprinkler.rotateScript = k.New<RotateScript>("Sprinkler", bs.buildingObj.gameObject);
+        if (c is Distiller distiller) distiller.activatableObj = new[] { k.Go("Water", bs.buildingObj.gameObject) };
+        // A building that can have a pipe holds it, inactive until the pipe is added.
+        if (bs.data.canAddPipe) bs.pipe = k.New<Pipe>("Pipe", bs.gameObject, active: false);
     }
 
     static readonly Vector3[] deckCells = { new Vector3(1, 0, 0), new Vector3(-1, 0, 0) };
@@ -136,6 +149,7 @@ public static partial class SceneBuilders
             GameObject go = k.Root(name);
             go.layer = LayerMask.NameToLayer("ClickableDebris");
             k.Add<Rigidbody>(go);
+            k.Add<cakeslice.Outline>(go);
             Trash t = k.Add<Trash>(go);
             t.trashType = type;
             t.meshCollider = k.Add<BoxCollider>(go);
