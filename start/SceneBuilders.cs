@@ -533,7 +533,7 @@ public static partial class SceneBuilders
         FestivalsScene(k, tb, canvas);
         k.Add<OffMeshLinkManager>(k.Root("OffMeshLinkManager"));
         k.Slots(tb, "houseCanvas");
-        foreach (IslandType island in new[] { IslandType.DefaultBase, IslandType.Moon_Bunny_Island })
+        foreach (IslandType island in new[] { IslandType.DefaultBase, IslandType.Bird_Island, IslandType.Moon_Bunny_Island })
         {
             Dock dock = k.New<Dock>("Dock (" + (int)island + ")", tb.islandManager.gameObject);
             dock.islandType = island;
