@@ -51,4 +51,36 @@ public class NeedsTests
         Assert.True(cal.thirst > 50, "thirst " + cal.thirst);
         Assert.True(tank.currConsumables[0] < 3);
     }
+
+    [Fact]
+    public void ASettlerLeftStarvingDiesAndARiotFireIsPutOutWithWaterOnly()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Inventory.instance.AddItem(ItemType.Wood, 15, false);
+        Build(BuildingType.Cookhouse, Vector3.right); // on the deck: buildings under water do not burn
+        Character bea = Settler("Bea");
+        Settler("Cal");
+
+        // 60 s at no food and water: she dies, is listed as dead, and a building is set on fire.
+        for (int i = 0; i < 30 * 70 && CharacterManager.instance.characters.Contains(bea); i++)
+        {
+            bea.hunger = bea.thirst = 0;
+            Loop.RunFrames(1);
+        }
+        Assert.DoesNotContain(bea, CharacterManager.instance.characters);
+        Assert.Single(Game.current.deadSettlers);
+        BuildingScript burning = Assert.Single(BuildingManager.instance.buildings, b => b.isOnFire);
+
+        Toolbox.instance.infoPanel.openPanel(burning);
+        Loop.RunFrames(2);
+        OnFirePanel fire = Toolbox.instance.infoPanel.onFirePanel;
+        fire.waterBtn.onClick.Invoke();
+        Assert.True(burning.isOnFire);
+        Inventory.instance.AddItem(ItemType.Water, 2, false);
+        fire.waterBtn.onClick.Invoke();
+        Loop.RunFrames(2);
+        Assert.False(burning.isOnFire);
+        Assert.Equal(0, Inventory.instance.getItemCount(ItemType.Water));
+        TestScenes.AssertNoException();
+    }
 }
