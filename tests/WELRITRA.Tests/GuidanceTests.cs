@@ -2,6 +2,8 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Input = UnityEngine.Input;
+using Loop = UnityEngine.PlayerLoop.PlayerLoop;
 
 public class GuidanceTests
 {
@@ -28,6 +30,32 @@ public class GuidanceTests
         TestScenes.AssertNoException();
     }
 
+    static void Press(KeyCode key, int frames)
+    {
+        Input.PressKey(key);
+        Loop.RunFrames(frames);
+        Input.ReleaseKey(key);
+        Loop.RunFrames(1);
+    }
+
+    [Fact]
+    public void WalkingThenOrbitingTheCameraCompleteTheFirstTwoSteps()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        ObjectivesPanel main = Toolbox.instance.objectivesManager.objectivesPanels[0];
+        foreach (KeyCode key in new[] { KeyCode.W, KeyCode.A, KeyCode.S })
+            Press(key, 1);
+        Assert.Equal("3/4", main.progressText.text);
+        Press(KeyCode.D, 1);
+        Assert.Equal(5, main.currentObjective.uniqueId);
+        Loop.RunFrames(30);
+        Assert.Equal(1, Game.current.objectivesCompletedArray[0]); // the camera has not moved
+        Press(KeyCode.LeftBracket, 30);
+        Assert.Equal(2, Game.current.objectivesCompletedArray[0]);
+        Assert.Equal(4, main.currentObjective.uniqueId);
+        TestScenes.AssertNoException();
+    }
+
     [Fact]
     public void TheLogbookKeepsEachMessage()
     {
@@ -37,6 +65,19 @@ public class GuidanceTests
         string[] shown = UIManager.instance.logbook.logEntries.Where(e => e.gameObject.activeSelf).Select(e => e.text.text).ToArray();
         Assert.Equal(2, shown.Length);
         Assert.EndsWith("A trader arrived", shown[0]);
+
+        // The keys of the logbook, the guidebook and the journal open and close them.
+        Press(SaveLoad.shortcutKeys.logbookKey, 1);
+        Assert.False(UIManager.instance.logbook.isOpen);
+        Press(SaveLoad.shortcutKeys.guidebook, 1);
+        Assert.True(Toolbox.instance.guidebook.isOpen);
+        Press(SaveLoad.shortcutKeys.guidebook, 1);
+        Assert.False(Toolbox.instance.guidebook.isOpen);
+        Press(SaveLoad.shortcutKeys.journalKey, 1);
+        Assert.True(Toolbox.instance.menuPanelContainer.menuPanel.IsTabOpen(1) && Toolbox.instance.menuPanelContainer.isOpen);
+        Assert.NotEmpty(Object.FindObjectsOfType<JournalPanel>());
         TestScenes.AssertNoException();
+        // What leaving the game scene does: the menu panel gives the global settings panel back.
+        CanvasGlobal.instance.settingsPanel.CleanUpGameSceneObjects();
     }
 }
