@@ -39,9 +39,9 @@ public static partial class SceneBuilders
         bm.settlerBoatPrefabs = new GameObject[System.Enum.GetValues(typeof(SubBoatType)).Length];
         for (int i = 0; i < bm.settlerBoatPrefabs.Length; i++) bm.settlerBoatPrefabs[i] = SettlerBoatPrefab().gameObject;
         bm.spawnPoint = k.Go("SpawnPoint", bm.gameObject).transform;
-        bm.spawnPoint.position = new Vector3(-40, 0, 0);
+        bm.spawnPoint.position = new Vector3(-20, 0, 0);
         bm.destinationPoint = k.Go("DestinationPoint", bm.gameObject).transform;
-        bm.destinationPoint.position = new Vector3(-40, 0, 30);
+        bm.destinationPoint.position = new Vector3(-20, 0, 10);
         bm.dockPoints = new DockPoint[3];
         for (int i = 0; i < bm.dockPoints.Length; i++)
         {
@@ -82,7 +82,7 @@ public static partial class SceneBuilders
             r.boats[i] = BoatModel(k, k.Go("FishingBoat (" + i + ")", village));
             r.boats[i].islandType = IslandType.Fishing_Village;
             r.spawnPoints[i] = k.Go("SpawnPoint (" + i + ")", village).transform;
-            r.spawnPoints[i].position = new Vector3(110, 0, 3 * i);
+            r.spawnPoints[i].position = new Vector3(100, 0, 3 * i);
             r.dockPoints[i] = k.New<DockPoint>("DockPoint (" + i + ")", village);
             r.dockPoints[i].transform.position = new Vector3(90, 0, 3 * i);
         }

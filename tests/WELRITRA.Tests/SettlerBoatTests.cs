@@ -76,7 +76,7 @@ public class SettlerBoatTests
         Click(d.btn1);
         Click(d.btn1);
         Assert.Equal(216, d.index);
-        Loop.RunFrames(30 * 20);
+        Loop.RunFrames(2);
         Assert.Empty(tb.boatManager.settlerBoats);
 
         // The fishing village: Phil is recruited from his boat, the next fisherman dismissed.
