@@ -1,4 +1,4 @@
-// Tests of festivals in the game scene: sky lanterns and their rewards, the moon party.
+// Tests of festivals in the game scene: sky lanterns and their rewards, fireworks, the moon party.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -62,6 +62,29 @@ public class FestivalTests
         Loop.RunFrames(30 * 11);
         Assert.False(party.isPartying);
         Assert.Equal(0, Toolbox.instance.currentCam);
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void AFireworkFromTheLauncherCheersSettlersAndUsesACharge()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        CharacterManager.instance.spawnNewCharacter("Ada", false, 0, 1);
+        Inventory.instance.AddItem(ItemType.Wood, 10, false);
+        BuildingManager bm = BuildingManager.instance;
+        bm.buildingToBuild = bm.GetBuildingData(BuildingType.Firework_Launcher);
+        bm.enterBuildingMode();
+        Assert.True(bm.tryToBuildSelectedBuildingHere(new Vector3(1, 0, 0)));
+        Loop.RunFrames(2);
+        Character ada = CharacterManager.instance.characters.Single();
+        float happiness = ada.happiness;
+        Game.current.fireworksAvailable = 2;    // what a new day gives
+
+        // The launcher's interaction, beside the player.
+        Toolbox.instance.infoPanel.SpecialInteraction(bm.GetBuildingAtPositionImproved(new Vector3(1, 0, 0)));
+        Assert.Equal(1, Game.current.fireworksAvailable);
+        Assert.Equal(happiness + Fireworks.instance.happinessGained, ada.happiness);
+        Assert.True(Fireworks.instance.fireworksPanel.popup.activeSelf);
         TestScenes.AssertNoException();
     }
 }
