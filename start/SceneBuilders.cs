@@ -13,7 +13,7 @@ public static partial class SceneBuilders
     public static readonly List<string> BuildSettings = new List<string>
     {
         Scenes.MAINMENU_SCENE, Scenes.CUTSCENE, Scenes.LOADING_SCENE, Scenes.GAME_SCENE, "CaveScene", "BuildPlayerBaseScene",
-        "BeyondTheSeaScene", "RocketCinematic", "ToBeContinuedScene", "CharSelectScene"
+        "BeyondTheSeaScene", "RocketCinematic", "ToBeContinuedScene", "CharSelectScene", "BoathouseScene"
     };
 
     static GameData gameData;
@@ -70,6 +70,7 @@ public static partial class SceneBuilders
             case "RocketCinematic": RocketCinematicScene(); break;
             case "ToBeContinuedScene": ToBeContinuedScene(); break;
             case "CharSelectScene": CharSelectScene(); break;
+            case "BoathouseScene": BoathouseScene(); break;
             default: Debug.LogError("The start has no scene named " + name); break;
         }
     }
@@ -103,6 +104,7 @@ public static partial class SceneBuilders
         k.New<Letterbox>("Letterbox", root);
         k.Add<MessageScript>(k.New<CanvasGroup>("MessageScript", root).gameObject);
         GlobalUi(k, root, cg);
+        SettingsControls(k, settings, cg.shortcutKeysManager);
         OnlineAccount(k, root);
         k.Wake();
         return root;
@@ -128,9 +130,11 @@ public static partial class SceneBuilders
         {
             rig.characterObjs[i] = k.Go(((AvatarType)i).ToString(), root);
             rig.headAccessories[i] = k.Add<HeadAccessories>(rig.characterObjs[i]);
+            rig.weapons[i] = k.Add<Weapons>(rig.characterObjs[i]);
             rig.itemBoxes[i] = k.New<ItemBox>("ItemBox", rig.characterObjs[i], active: false);
         }
         c.accessoryManager.headAccessories = rig.headAccessories[isMale ? 0 : 1];
+        c.weapons = rig.weapons[isMale ? 0 : 1];
         rig.polyperfect = k.Go("Models", rig.characterObjs[(int)AvatarType.PolyperfectAvatar]).transform;
         // The models a settler's look picks from (7 and 59 are the default man and woman), and a skin for each colour.
         for (int i = 0; i < 60; i++) k.New<SkinnedMeshRenderer>("Model (" + i + ")", rig.polyperfect.gameObject);
@@ -164,6 +168,7 @@ public static partial class SceneBuilders
             ps.character = c;
             ps.jetpack = k.Add<Jetpack>(root);
             k.Add<PlayerManager>(root).playerScript = ps;
+            k.Add<LocalPlayer>(root).ps = ps;
             k.Own(c, "speaker");
             // The player walks with the keys (user control) or by clicks (the agent), on its own object.
             k.Own(c, "agent", "thirdPersonUserControl", "thirdPersonCharacter");
@@ -173,6 +178,7 @@ public static partial class SceneBuilders
             c.playerSkin.skin.sharedMaterials = new[] { new Material((Shader)null), new Material((Shader)null) };
             k.New<Light>("Light", root);
             PlayerAnimals(k, c, ps);
+            c.monster = PlayerFighter(k, ps);
         }
         else
         {
