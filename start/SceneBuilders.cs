@@ -133,6 +133,8 @@ public static partial class SceneBuilders
             rig.weapons[i] = k.Add<Weapons>(rig.characterObjs[i]);
             rig.itemBoxes[i] = k.New<ItemBox>("ItemBox", rig.characterObjs[i], active: false);
         }
+        // The pirate models a fishing-village settler wears (10 and 6 are the default man and woman).
+        for (int i = 0; i < 11; i++) k.Go("Pirate (" + i + ")", rig.characterObjs[(int)AvatarType.SyntyPirate]);
         c.accessoryManager.headAccessories = rig.headAccessories[isMale ? 0 : 1];
         c.weapons = rig.weapons[isMale ? 0 : 1];
         rig.polyperfect = k.Go("Models", rig.characterObjs[(int)AvatarType.PolyperfectAvatar]).transform;

@@ -81,6 +81,7 @@ public static partial class SceneBuilders
         {
             r.boats[i] = BoatModel(k, k.Go("FishingBoat (" + i + ")", village));
             r.boats[i].islandType = IslandType.Fishing_Village;
+            r.boats[i].persons[0].GetComponent<Character>().characterType = CharacterType.Human; // a fisherman wears the village's look
             r.spawnPoints[i] = k.Go("SpawnPoint (" + i + ")", village).transform;
             r.spawnPoints[i].position = new Vector3(100, 0, 3 * i);
             r.dockPoints[i] = k.New<DockPoint>("DockPoint (" + i + ")", village);

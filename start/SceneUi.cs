@@ -146,5 +146,9 @@ public static partial class SceneBuilders
             foreach (Transform model in person.GetComponent<RigController>().polyperfect)
                 sprites.Add((Sprite)SceneKit.NewArt(typeof(Sprite), model.name + "_Icon"));
         icons.sprites = sprites.ToArray();
+        var pirates = new System.Collections.Generic.List<Sprite>();
+        foreach (Transform model in malePerson.GetComponent<RigController>().characterObjs[(int)AvatarType.SyntyPirate].transform)
+            pirates.Add((Sprite)SceneKit.NewArt(typeof(Sprite), model.name));
+        icons.syntySprites = pirates.ToArray();
     }
 }
