@@ -116,7 +116,16 @@ public static partial class SceneBuilders
         Character c = root.GetComponent<Character>();
         c.characterType = CharacterType.Creature;
         Creature creature = c.creature = k.Add<Creature>(root);
-        creature.creatureObjGroup = k.Go("CreatureObjs", root).transform;
+        CreatureModels(k, creature);
+        creature.favouriteFood = items.Find(i => i.itemType == ItemType.Meal);
+        k.Wake();
+        return root;
+    }
+
+    /// <summary>A creature's models, one for each creature type, of which the creature's type shows.</summary>
+    static void CreatureModels(SceneKit k, Creature creature)
+    {
+        creature.creatureObjGroup = k.Go("CreatureObjs", creature.gameObject).transform;
         for (int i = 0; i < 10; i++)
         {
             CreatureObj obj = k.New<CreatureObj>(((CreatureType)i).ToString(), creature.creatureObjGroup.gameObject);
@@ -124,9 +133,6 @@ public static partial class SceneBuilders
             obj.creature = creature;
             obj.materials = Materials(1);
         }
-        creature.favouriteFood = items.Find(i => i.itemType == ItemType.Meal);
-        k.Wake();
-        return root;
     }
 
     /// <summary>The game scene's animals: bird lists, rabbits, the farmer's dog and cat, their panels, creatures, chickens, the pet selector.</summary>
@@ -172,5 +178,20 @@ public static partial class SceneBuilders
         for (int i = 0; i < 10; i++) k.New<TMPro.TextMeshProUGUI>("Chance (" + i + ")", hatcher.chanceTextGroup.gameObject);
         hatcher.eggButtons = new UnityEngine.UI.Button[4];
         for (int i = 0; i < 4; i++) hatcher.eggButtons[i] = k.Button("Egg (" + i + ")", hatcher.gameObject);
+
+        // The panel a selected creature opens: its level, stats and a dummy that wears its model.
+        CreaturePanelContainer creatures = tb.uiManager.creaturePanelContainer = k.New<CreaturePanelContainer>("CreaturePanelContainer", tb.uiManager.gameObject);
+        CreaturePanel panel = creatures.popup = k.New<CreaturePanel>("CreaturePanel", creatures.gameObject, active: false);
+        panel.nextBtn = k.Button("NextBtn", panel.gameObject);
+        panel.prevBtn = k.Button("PrevBtn", panel.gameObject);
+        panel.giftBtn = k.Button("GiftBtn", panel.gameObject);
+        k.Slots(panel, "traitGroup", "starGroup", "expBar");
+        int categories = System.Enum.GetValues(typeof(CreatureCategory)).Length;
+        panel.traitIconBgColors = new Color[categories];
+        panel.classIcons = new Sprite[categories];
+        for (int i = 0; i < categories; i++) panel.classIcons[i] = (Sprite)SceneKit.NewArt(typeof(Sprite), "ClassIcon" + i);
+        panel.dummyCreature = k.New<Creature>("DummyCreature", panel.gameObject);
+        k.Add<UnityEngine.AI.NavMeshAgent>(panel.dummyCreature.gameObject).enabled = false;    // it stands still
+        CreatureModels(k, panel.dummyCreature);
     }
 }

@@ -73,6 +73,9 @@ public class AnimalTests
 
         Creature creature = Assert.Single(CharacterManager.instance.creatures).creature;
         Assert.Equal(0, Inventory.instance.getItemCount(ItemType.Seacat));
+        CharacterManager.instance.selectCharacter(creature.character);
+        Loop.RunFrames(1);
+        Assert.Same(creature.character, UIManager.instance.creaturePanel.selectedCharacter);
         int exp = creature.exp;
         creature.Gift(Inventory.instance.getItemData(ItemType.Wood));
         Assert.Equal(exp + 10, creature.exp);
