@@ -16,7 +16,7 @@ public class BuildBarTests
     static int Wood => Inventory.instance.getItemCount(ItemType.Wood);
 
     /// <summary>What the player does: building mode for the type, then a click on the cell.</summary>
-    static BuildingScript Place(BuildingManager bm, BuildingType type, GridButton cell)
+    internal static BuildingScript Place(BuildingManager bm, BuildingType type, GridButton cell)
     {
         bm.buildingToBuild = bm.GetBuildingData(type);
         bm.enterBuildingMode();

@@ -7,15 +7,6 @@ public class FarmingTests
 {
     static int Count(ItemType t) => Inventory.instance.getItemCount(t);
 
-    static BuildingScript Place(BuildingManager bm, BuildingType type, GridButton cell)
-    {
-        bm.buildingToBuild = bm.GetBuildingData(type);
-        bm.enterBuildingMode();
-        cell.ClickedButton();
-        bm.ExitBuildingMode();
-        return cell.building;
-    }
-
     [Fact]
     public void FarmGrowsThePickedSeedAndTheCookhouseCooksTheCrop()
     {
@@ -24,8 +15,8 @@ public class FarmingTests
         SeedPanelContainer panels = Toolbox.instance.seedPanelContainer;
         Inventory.instance.AddItem(ItemType.Wood, 25, false);
         Inventory.instance.AddItem(ItemType.Seeds, 4, false);
-        BuildingScript farm = Place(bm, BuildingType.Farm, bm.gridButtons[1]);
-        BuildingScript cook = Place(bm, BuildingType.Cookhouse, bm.gridButtons[2]);
+        BuildingScript farm = BuildBarTests.Place(bm, BuildingType.Farm, bm.gridButtons[1]);
+        BuildingScript cook = BuildBarTests.Place(bm, BuildingType.Cookhouse, bm.gridButtons[2]);
 
         // Selecting the farm offers the seeds; the first (lettuce) takes the 4 seeds.
         bm.SelectBuilding(farm);
