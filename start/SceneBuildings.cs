@@ -1,4 +1,5 @@
-// The start's building parts of the game scene: the info panel a selected building opens (see README).
+// The start's building parts of the game scene (see README): the info panel a selected building opens, the building
+// prefab's parts, the first island's deck cells, the object pool's prefabs, the build bar and the seeds.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -82,12 +83,12 @@ public static partial class SceneBuilders
         return storagePanel;
     }
 
+    static GameObject[] upgradeFx;
+
     /// <summary>
     /// What every building prefab holds beside its script: the clickable model tagged "Building", the spots
     /// where a settler stands and deposits, the rarity of its outputs, and the component of its own type.
     /// </summary>
-    static GameObject[] upgradeFx;
-
     static void BuildingParts(SceneKit k, BuildingScript bs)
     {
         bs.buildingObj.gameObject.tag = "Building";
@@ -141,8 +142,8 @@ public static partial class SceneBuilders
         GameObject fly = k.Root("FlyToInventory");
         k.Add<RectTransform>(fly);
         k.Slots(k.Add<FlyToInventory>(fly), "icon");
-        var list = new System.Collections.Generic.List<GameObject> { fly };
-        var trash = new System.Collections.Generic.List<Trash>();
+        var list = new List<GameObject> { fly };
+        var trash = new List<Trash>();
         foreach (var (name, type) in new[] { ("Fish", TrashType.Fish), ("FishBig", TrashType.BigFish), ("Planks", TrashType.Planks), ("Crate", TrashType.Crate) })
         {
             GameObject go = k.Root(name);
