@@ -28,13 +28,30 @@ public class ExploringTests
     }
 
     [Fact]
+    public void TheAirEngineIsRebuiltThroughItsCostPopupAndTakesThePlayerUp()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Game.current.researchLevels[(int)ResearchType.Flight] = 1;
+        Dialog.instance.Display(14);
+        Dialog.instance.btn1.onClick.Invoke();
+        foreach (CostData c in CostPopup.instance.costs) Inventory.instance.AddItem(c.itemType, c.amount, false);
+        CostPopup.instance.buildButton.onClick.Invoke();
+        Assert.True(Program.RunUntil(() => Game.current.hasBuiltAirengine, 30 * 20));
+        Assert.True(Toolbox.instance.player.character.isInAir);
+        Assert.Equal(0, Inventory.instance.getItemCount(ItemType.Diamond));
+        Loop.RunFrames(10);
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
     public void TheCaveIsEnteredThroughDialog119AndLeftThroughDialog120()
     {
         TestScenes.Load(Scenes.GAME_SCENE, null, 30);
         Dialog.instance.Display(119);
         Dialog.instance.btn1.onClick.Invoke();
         Assert.True(Program.RunUntil(() => Scenes.isCaveScene, 200));
-        Loop.RunFrames(60);
+        Assert.True(Program.RunUntil(() => !FadeBlackscreen.instance.enabled, 200));
+        Loop.RunFrames(30);
         // The player fights with the cave's stats: 5 damage and 20 health, times 100.
         Monster player = PlayerManager.LocalPlayerInstance.GetComponent<Monster>();
         Assert.Equal(500, player.damage);
@@ -44,7 +61,11 @@ public class ExploringTests
         Assert.Equal(120, Dialog.instance.index);
         Dialog.instance.btn1.onClick.Invoke();
         Assert.True(Program.RunUntil(() => Scenes.IsGameScene && Toolbox.instance != null && Toolbox.instance.hasStarted, 200));
+        Assert.True(Program.RunUntil(() => !FadeBlackscreen.instance.enabled, 200));
         Loop.RunFrames(30);
+        // Both trips saved the game on the way.
+        Assert.Contains(SaveLoad.savedGames, g => g.fileName.StartsWith("Autosave_"));
         TestScenes.AssertNoException();
+        SaveLoad.savedGames.RemoveAll(g => g.fileName.StartsWith("Autosave_"));
     }
 }
