@@ -68,10 +68,7 @@ public static partial class SceneBuilders
     static void BoathouseScene()
     {
         var k = new SceneKit();
-        AddMain(k);
-        PlayerPrefabs();
-        GameObject canvas = k.Root("Canvas");
-        k.Add<Canvas>(canvas);
+        GameObject canvas = PlayerScene(k);
         RotateScript dock = k.Add<RotateScript>(k.Root("DockPivot*"));
         dock.enabled = false;
         k.Add<ObjectPool>(k.Root("ObjectPool")).prefab = PoolPrefabs();

@@ -402,13 +402,20 @@ public static partial class SceneBuilders
         playerFemale = CharacterPrefab("PlayerFemale", false, true);
     }
 
-    static void CutsceneScene()
+    /// <summary>What every scene with the player holds first: Main, the player's prefabs, and the UI canvas.</summary>
+    static GameObject PlayerScene(SceneKit k)
     {
-        var k = new SceneKit();
         AddMain(k);
         PlayerPrefabs();
         GameObject canvas = k.Root("Canvas");
         k.Add<Canvas>(canvas);
+        return canvas;
+    }
+
+    static void CutsceneScene()
+    {
+        var k = new SceneKit();
+        GameObject canvas = PlayerScene(k);
         Cutscene cutscene = k.Add<Cutscene>(k.Root("Cutscene"));
         k.Add<AudioSource>(cutscene.gameObject);
         cutscene.playerMalePrefab = playerMale;
@@ -439,10 +446,7 @@ public static partial class SceneBuilders
     static void GameScene()
     {
         var k = new SceneKit();
-        AddMain(k);
-        PlayerPrefabs();
-        GameObject canvas = k.Root("Canvas");
-        k.Add<Canvas>(canvas);
+        GameObject canvas = PlayerScene(k);
 
         // The grid cells are collected in BuildingManager.Awake, before Toolbox.Awake builds on them.
         BuildingManager bm = k.Add<BuildingManager>(k.Root("BuildingManager"));

@@ -14,10 +14,7 @@ public static partial class SceneBuilders
             slimeData.prefab = MonsterPrefab(slimeData);
         }
         var k = new SceneKit();
-        AddMain(k);
-        PlayerPrefabs();
-        GameObject canvas = k.Root("Canvas");
-        k.Add<Canvas>(canvas);
+        GameObject canvas = PlayerScene(k);
 
         Inventory inventory = k.New<Inventory>("Inventory", canvas);
         inventory.isSingleton = true;

@@ -114,10 +114,7 @@ public static partial class SceneBuilders
     static void CharSelectScene()
     {
         var k = new SceneKit();
-        AddMain(k);
-        PlayerPrefabs();
-        GameObject canvas = k.Root("Canvas");
-        k.Add<Canvas>(canvas);
+        GameObject canvas = PlayerScene(k);
         // The characters' manager only spawns the rocket's settlers here: it sleeps (no Start, no Update).
         CharacterManager cm = k.Add<CharacterManager>(k.Root("CharacterManager"));
         cm.enabled = false;
