@@ -50,11 +50,16 @@ public static partial class SceneBuilders
         group.prefab = propButtonPrefab;
     }
 
-    /// <summary>The game scene's wheel outside the boathouse and its house props.</summary>
+    /// <summary>The game scene's wheel outside the boathouse, the boathouse with its boat, and its house props.</summary>
     static void BoathouseParts(SceneKit k, Toolbox tb, GameObject canvas)
     {
         WheelEndTurnButton wheel = k.Add<WheelEndTurnButton>(k.Button("WheelButton", canvas).gameObject);
         wheel.button = wheel.GetComponent<Button>();
+        // The boathouse beside the island (shown where the build has one), with the boat a save from the boathouse lands on.
+        GameObject boathouse = k.Root("Boathouse");
+        boathouse.transform.position = new Vector3(0, 0, -4);
+        k.Add<ActivateBoathouseObjInGameScene>(k.Root("ActivateBoathouseObj")).boathouseObj = boathouse;
+        tb.visualBoatEntity = k.Go("VisualBoatEntity", boathouse).transform;
         CafeCanvasParts(k, tb.placeObjects);
     }
 }
@@ -63,7 +68,7 @@ public static partial class SceneBuilders
 {
     /// <summary>
     /// BoathouseScene: the boat base with its managers, the player spawned on the boat, the prop placer and its props
-    /// group, and the expedition's boat, map and fishing minigame.
+    /// group, the expedition's boat, map and fishing minigame, and the way back.
     /// </summary>
     static void BoathouseScene()
     {
@@ -141,6 +146,11 @@ public static partial class SceneBuilders
         bh.uiManager.fishingMinigameUiContainer = minigame;
         minigame.prefab = FishingMinigamePrefab();
         k.Add<WheelEndTurnButton>(k.Button("WheelButton", canvas).gameObject).button = canvas.transform.Find("WheelButton").GetComponent<Button>();
+        // The way back: dialog 120, whose yes saves and loads the game scene (as the cave's exit does).
+        Button exit = k.Button("ExitBoathouseButton", canvas);
+        DisplayDialog toGameScene = k.Add<DisplayDialog>(exit.gameObject);
+        toGameScene.dialogIndex = 120;
+        toGameScene.button = exit;
         k.Wake();
     }
 

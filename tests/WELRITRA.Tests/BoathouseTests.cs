@@ -1,5 +1,5 @@
-// Tests of the boathouse: the ride from the game scene, the props rebuilt from the save, picking props, and an
-// expedition to a fishing spot of the rogue map where a fish is caught.
+// Tests of the boathouse: the ride from the game scene, the props rebuilt from the save, picking props, an
+// expedition to a fishing spot of the rogue map where a fish is caught, and the ride back, saved both ways.
 using UnityEngine;
 using Xunit;
 using Loop = UnityEngine.PlayerLoop.PlayerLoop;
@@ -57,5 +57,31 @@ public class BoathouseTests
             return boat.inventory.getItemCount(ItemType.FartFish) > 0;
         }, 900));
         TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void TheRideToTheBoathouseAndBackSavesBothWays()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Object.FindObjectOfType<WheelEndTurnButton>().button.onClick.Invoke();
+        Dialog.instance.btn1.onClick.Invoke();
+        Assert.True(Program.RunUntil(() => Boathouse.instance != null, 200));
+        Assert.False(SavefileManager.GetLatestSavefile().isInBoathouseScene);
+
+        // The boathouse's exit asks dialog 120, whose yes saves there and loads the game scene.
+        Object.FindObjectOfType<DisplayDialog>().button.onClick.Invoke();
+        Assert.Equal(120, Dialog.instance.index);
+        Dialog.instance.btn1.onClick.Invoke();
+        Assert.True(Program.RunUntil(() => Scenes.IsGameScene && Toolbox.instance != null && Toolbox.instance.hasStarted, 300));
+        Assert.True(Program.RunUntil(() => !FadeBlackscreen.instance.enabled, 200));
+        Assert.True(SavefileManager.GetLatestSavefile().isInBoathouseScene);
+
+        // A continue of that save lands in the game scene, the player on the boathouse's boat.
+        TestScenes.Load(Scenes.MAINMENU_SCENE, null, 2);
+        Object.FindObjectOfType<ContinueLatestSaveButton>().button.onClick.Invoke();
+        Assert.True(Program.RunUntil(() => Scenes.IsGameScene && Toolbox.instance != null && Toolbox.instance.hasStarted, 300));
+        Assert.Equal(Toolbox.instance.visualBoatEntity.position, Toolbox.instance.player.transform.position);
+        TestScenes.AssertNoException();
+        SaveLoad.savedGames.RemoveAll(g => g.fileName.StartsWith("Autosave_"));
     }
 }
