@@ -132,6 +132,9 @@ public static partial class SceneBuilders
             obj.type = (CreatureType)i;
             obj.creature = creature;
             obj.materials = Materials(1);
+            // Its model's material slots: the body and the skin (slot 1, which a bunny's skin swaps).
+            obj.skinnedMesh = k.New<SkinnedMeshRenderer>("Model", obj.gameObject);
+            obj.skinnedMesh.sharedMaterials = Materials(2);
         }
     }
 

@@ -118,7 +118,8 @@ public static partial class SceneBuilders
         Character c = k.Add<Character>(root);
         c.isMale = isMale;
         c.isPlayer = isPlayer;
-        k.Own(c, "accessoryManager", "carryItem", "traitEffects", "aiCharacterControl");
+        k.Own(c, "accessoryManager", "carryItem", "traitEffects", "aiCharacterControl", "capsuleCollider");
+        if (isPlayer) root.tag = "Player";
         RigController rig = c.rig = k.Add<RigController>(root);
         int n = System.Enum.GetValues(typeof(AvatarType)).Length - 1;
         rig.avatars = new Avatar[n];
@@ -479,6 +480,7 @@ public static partial class SceneBuilders
             "placeObjects", "inputFieldManager", "objectivesManager", "seedPanelContainer", "buildPierButton", "vcamsGroup",
             "buildingPriorities", "aiManager", "buildingInteriors");
         tb.objectPool.prefab = PoolPrefabs();
+        tb.objectPool.textPrefab = floatingText;
         tb.seedPanelContainer.seedDatas = seeds.ToArray();
         tb.inventory.isSingleton = true;
         tb.inventory.itemDatas = items.ToArray();
@@ -545,6 +547,8 @@ public static partial class SceneBuilders
             dock.islandType = island;
             k.Slots(dock, "boatPos");
             dock.interactButtons = new[] { k.Button("InteractButton", dock.gameObject) };
+            // The dock's trigger shows its button while the player stands on the dock (where a new game starts).
+            k.Add<OnTriggerEnterActivateObject>(dock.gameObject).objsToActivate = new[] { dock.interactButtons[0].gameObject };
         }
         k.Slots(tb.storyObjects, "!boatyard");
         // Trade: the trader boats' manager with its pier, the traders, and the trade panel.

@@ -136,6 +136,8 @@ public static partial class SceneBuilders
     public static Trash[] trashPrefabs;
 
     /// <summary>The object pool's prefabs (found by name): the item that flies to the inventory, and the debris.</summary>
+    static GameObject floatingText;
+
     static GameObject[] PoolPrefabs()
     {
         if (poolPrefabs != null) return poolPrefabs;
@@ -143,6 +145,9 @@ public static partial class SceneBuilders
         GameObject fly = k.Root("FlyToInventory");
         k.Add<RectTransform>(fly);
         k.Slots(k.Add<FlyToInventory>(fly), "icon");
+        // The floating text the pool shows ("Too far", "+20 wood"), with its label.
+        floatingText = k.Root("FloatingText");
+        k.New<TMPro.TextMeshProUGUI>("Text", floatingText);
         var list = new List<GameObject> { fly };
         var trash = new List<Trash>();
         foreach (var (name, type) in new[] { ("Fish", TrashType.Fish), ("FishBig", TrashType.BigFish), ("Planks", TrashType.Planks), ("Crate", TrashType.Crate) })

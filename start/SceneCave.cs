@@ -21,7 +21,9 @@ public static partial class SceneBuilders
         inventory.itemDatas = items.ToArray();
         ItemSlots(k, inventory);
         k.New<ToggleInventoryInCaveScene>("ToggleInventory", canvas).inventory = inventory;
-        k.Add<DisplayDialog>(k.Button("ExitCaveButton", canvas).gameObject).dialogIndex = 120;
+        DisplayDialog exit = k.Add<DisplayDialog>(k.Button("ExitCaveButton", canvas).gameObject);
+        exit.dialogIndex = 120;
+        exit.button = exit.GetComponent<UnityEngine.UI.Button>();
         k.Add<RespawnPlayerCave>(k.Root("RespawnPoint"));
 
         // The player as the scene holds it.

@@ -49,4 +49,32 @@ public class PlayerTests
         Assert.True(!tb.isPhotoMode && tb.canvas.enabled && !UIManager.instance.photoMode.gameObject.activeSelf);
         TestScenes.AssertNoException();
     }
+
+    [Fact]
+    public void EOpensTheBuildingBesideThePlayerAndAFarOneIsTooFar()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Toolbox tb = Toolbox.instance;
+        BuildingManager bm = BuildingManager.instance;
+        Inventory.instance.AddItem(ItemType.Wood, 10, false);
+        BuildingScript box = BuildBarTests.Place(bm, BuildingType.Storage_Box, bm.gridButtons[1]);
+        Loop.RunFrames(2);
+        Assert.Same(box, bm.nearestBuilding);
+        // The player steps off the dock: the physics engine (absent here) would tell the docks' triggers.
+        foreach (Dock dock in tb.islandManager.docks)
+            typeof(OnTriggerEnterActivateObject).GetMethod("OnTriggerExit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(dock.GetComponent<OnTriggerEnterActivateObject>(), new object[] { tb.player.GetComponent<Collider>() });
+        Hold(KeyCode.E, 1);
+        Assert.Same(box, bm.selectedBuilding);
+        Assert.True(tb.infoPanel.isOpen);
+        bm.deselectBuilding();
+
+        tb.player.character.Teleport(box.transform.position + 5 * Vector3.forward);
+        Loop.RunFrames(2);
+        Assert.Null(bm.nearestBuilding);
+        tb.selectObjectScript.ClickOnObject(box.buildingObj.gameObject);
+        Assert.Null(bm.selectedBuilding);
+        Assert.Contains(Object.FindObjectsOfType<TMPro.TMP_Text>(), t => t.text == "Too far");
+        TestScenes.AssertNoException();
+    }
 }
