@@ -1,4 +1,5 @@
-// Tests of animals in the game scene: kewis move into their nests, the farmer's dog takes a gift, a creature hatches.
+// Tests of animals in the game scene: kewis move into their nests, the farmer's dog takes a gift, a creature hatches,
+// a coop takes a chicken and rabbits breed.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -37,12 +38,21 @@ public class AnimalTests
     }
 
     [Fact]
-    public void TheDogRefusesAGiftWithoutABoneAndTakesABone()
+    public void TheDogBoughtFromTheFarmerRefusesAGiftWithoutABoneAndTakesABone()
     {
         TestScenes.Load(Scenes.GAME_SCENE, null, 30);
         CharacterManager cm = CharacterManager.instance;
-        // What buying the golden retriever from the farmer does.
-        cm.SpawnDog();
+        // The farmer docks (as a saved docked trader does); at the first talk his dialogs 20, 22 and 23 lead to trade.
+        Toolbox.instance.boatManager.SpawnNewTraderBoat((int)TraderType.Farmer, 50, true);
+        Loop.RunFrames(2);
+        Inventory.instance.AddItem(ItemType.Wood, 75, false);
+        Toolbox.instance.boatManager.traderBoat.ClickedSpeechBubble();
+        for (int i = 0; i < 3; i++) Dialog.instance.btn1.onClick.Invoke();
+        TradePanel panel = Toolbox.instance.tradePanel;
+        // The dog is worth 50, 75 with the farmer's 50% tax.
+        TradeTests.Type(panel.sellPanelScrollRectContent, ItemType.Wood, 75);
+        TradeTests.Type(panel.buyPanelScrollRectContent, ItemType.Golden_Retriever_Dog, 1);
+        TradeTests.TradeAndConfirm(panel);
         Loop.RunFrames(2);
         Assert.True(Game.current.hasBoughtGoldenRetrieverFromFarmer);
         cm.SelectAnimal(cm.dog);
@@ -58,6 +68,34 @@ public class AnimalTests
         PopupBox.instance.button0.onClick.Invoke();
         Assert.Equal(1, Game.current.timesGiftedToDog);
         Assert.Equal(0, Inventory.instance.getItemCount(ItemType.DogBone));
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void ACoopTakesAChickenAndARabbitHouseBreedsARabbitThatIsSaved()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        BuildingManager bm = BuildingManager.instance;
+        Inventory.instance.AddItem(ItemType.Wood, 20, false);
+        Inventory.instance.AddItem(ItemType.Baby_Snail, 1, false);
+        BuildingScript coop = BuildBarTests.Place(bm, BuildingType.Coop, bm.gridButtons[1]);
+        BuildingScript house = BuildBarTests.Place(bm, BuildingType.Rabbit_House, bm.gridButtons[2]);
+
+        // With its egg recipe picked, the coop takes its animal (BuildingScript.coopAnimal) from the info panel's slot.
+        bm.SelectBuilding(coop);
+        Toolbox.instance.seedPanelContainer.seedPanel.ClickedSeedButton(0);
+        bm.SelectBuilding(coop);
+        Loop.RunFrames(1);
+        Toolbox.instance.infoPanel.botsUI.botButton.button.onClick.Invoke();
+        Assert.IsType<Chicken>(Assert.Single(coop.animals));
+
+        // The rabbit house breeds in its time; taking out its bunny gives a baby rabbit, which the save keeps.
+        Loop.RunFrames(30 * ((int)house.duration + 2));
+        Assert.True(house.TryToRemoveOutputResource(0, false));
+        Assert.Single(RabbitManager.instance.rabbits);
+        SaveGame.DoSaveOperations();
+        TestScenes.Load(Scenes.GAME_SCENE, Game.current.Clone(), 30);
+        Assert.Single(RabbitManager.instance.rabbits);
         TestScenes.AssertNoException();
     }
 

@@ -25,7 +25,7 @@ public class TradeTests
     }
 
     /// <summary>What the player does in a row: types the amount into its field.</summary>
-    static void Type(Transform rows, ItemType item, int amount)
+    internal static void Type(Transform rows, ItemType item, int amount)
     {
         TradeRow row = rows.GetComponentsInChildren<TradeRow>().Single(r => r.itemData.itemType == item);
         row.inputField.text = amount.ToString();
@@ -33,7 +33,7 @@ public class TradeTests
     }
 
     /// <summary>Clicks the trade button and confirms the popup, if one opened.</summary>
-    static void TradeAndConfirm(TradePanel panel)
+    internal static void TradeAndConfirm(TradePanel panel)
     {
         panel.ClickedTradeButton();
         if (PopupBox.instance.popupGroup.activeSelf) PopupBox.instance.button0.onClick.Invoke();
