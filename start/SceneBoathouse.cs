@@ -128,15 +128,7 @@ public static partial class SceneBuilders
         spawn.playerFemalePrefab = playerFemale;
 
         // The chat, where the boat's news is shown.
-        Chat chat = k.New<Chat>("Chat", canvas);
-        chat.enableInSinglePlayer = true;
-        chat.chatGroup = k.Ui("ChatGroup", chat.gameObject).transform;
-        k.Add<VerticalLayoutGroupCustom>(chat.chatGroup.gameObject);
-        k.New<TMPro.TextMeshProUGUI>("Text", k.Add<ChatPanel>(k.Ui("ChatPanel", chat.chatGroup.gameObject)).gameObject);
-        ChatRows(k, chat);
-        GameObject chatSettings = k.Slots(chat, "chatSettings");
-        k.Button("AllOff", chatSettings);
-        k.Button("AllOn", chatSettings);
+        ChatUi(k, k.New<Chat>("Chat", canvas));
 
         // The expedition's map: a button for each of the map's encounters.
         RogueMapUIContainer map = k.New<RogueMapUIContainer>("RogueMapUIContainer", canvas);

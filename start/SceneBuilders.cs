@@ -567,15 +567,7 @@ public static partial class SceneBuilders
         // UI: chat and log, info panel, resource bars, objectives, settlement stats, building buttons.
         tb.inputFieldManager.canvases = new[] { canvas.GetComponent<Canvas>(), null };
         k.Slots(tb.uiManager, "chat", "logbook", "stopFlyingBirdButton");
-        Chat chat = tb.uiManager.chat;
-        chat.enableInSinglePlayer = true;
-        chat.chatGroup = k.Ui("ChatGroup", chat.gameObject).transform;
-        k.Add<VerticalLayoutGroupCustom>(chat.chatGroup.gameObject);
-        k.New<TMPro.TextMeshProUGUI>("Text", k.Add<ChatPanel>(k.Ui("ChatPanel", chat.chatGroup.gameObject)).gameObject);
-        ChatRows(k, chat);
-        GameObject chatSettings = k.Slots(chat, "chatSettings");
-        k.Button("AllOff", chatSettings);
-        k.Button("AllOn", chatSettings);
+        ChatUi(k, tb.uiManager.chat);
         LogEntry log = k.New<LogEntry>("LogEntry", k.Slots(tb.uiManager.logbook, "logGroup"));
         int kinds = System.Enum.GetValues(typeof(Chat.MessageType)).Length;
         log.sprites = new Sprite[kinds];

@@ -27,12 +27,22 @@ public static partial class SceneBuilders
         join.roomNameInputField = k.New<TMPro.TMP_InputField>("RoomNameInputField", roomPanel);
     }
 
-    /// <summary>The chat's rows (one a line it shows) and the field the player types into.</summary>
-    static void ChatRows(SceneKit k, Chat chat)
+    /// <summary>
+    /// The chat, shown in single player: its group of rows (one a line it shows), the field the player types into,
+    /// and its settings' all-off and all-on buttons.
+    /// </summary>
+    static void ChatUi(SceneKit k, Chat chat)
     {
+        chat.enableInSinglePlayer = true;
+        chat.chatGroup = k.Ui("ChatGroup", chat.gameObject).transform;
+        k.Add<VerticalLayoutGroupCustom>(chat.chatGroup.gameObject);
+        k.New<TMPro.TextMeshProUGUI>("Text", k.Add<ChatPanel>(k.Ui("ChatPanel", chat.chatGroup.gameObject)).gameObject);
         for (int i = 1; i < chat.maximumVerticalTextLinesToDisplay; i++)
             k.New<TMPro.TextMeshProUGUI>("Text", k.Add<ChatPanel>(k.Ui("ChatPanel (" + i + ")", chat.chatGroup.gameObject)).gameObject);
         chat.chatInputField = k.New<ChatInputField>("ChatInputField", chat.gameObject);
         chat.chatInputField.inputField = k.New<TMPro.TMP_InputField>("InputField", chat.chatInputField.gameObject, active: false);
+        GameObject chatSettings = k.Slots(chat, "chatSettings");
+        k.Button("AllOff", chatSettings);
+        k.Button("AllOn", chatSettings);
     }
 }
