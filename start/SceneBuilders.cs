@@ -499,6 +499,7 @@ public static partial class SceneBuilders
         k.Slots(tb.underwater, "botManager");
         k.Slots(tb.dayNightManager, "rainParticleSystemComponent");
         k.Slots(tb.placeObjects, "!cafeCanvas");
+        k.Add<PopupScript>(tb.selectObjectScript.gameObject);
         k.Add<Button>(tb.buildPierButton.gameObject);
         k.Add<DoveManager>(k.Root("DoveManager"));
         k.Add<MultiplayerEvents>(k.Root("MultiplayerEvents"));

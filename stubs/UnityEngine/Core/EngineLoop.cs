@@ -32,12 +32,14 @@ namespace UnityEngine
                 try
                 {
                     CallAll(m => m.FixedUpdate);
+                    Physics.Step();
                 }
                 finally
                 {
                     Time.s_InFixedStep = false;
                 }
             }
+            Physics.SendMouseEvents();
             CallAll(m => m.Update);
             EngineSynchronizationContext.Pump();
             Invokes.Run();

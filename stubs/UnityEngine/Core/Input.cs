@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: Input. No device is here: the player's side (the start, a test) presses and
 // releases keys with PressKey/ReleaseKey; the next frame reads them as the engine does (down for one frame,
-// held until released, up for one frame). Axes are the keys' plain -1/0/1 (no smoothing); the mouse never moves (see README).
+// held until released, up for one frame). Axes are the keys' plain -1/0/1 (no smoothing); the mouse is where MoveMouse put it (see README).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -55,7 +55,10 @@ namespace UnityEngine
             s_Pending.Clear();
         }
 
-        public static Vector3 mousePosition => Vector3.zero;
+        /// <summary>The player moves the mouse to a point of the screen, in pixels.</summary>
+        public static void MoveMouse(Vector3 screenPoint) => mousePosition = screenPoint;
+
+        public static Vector3 mousePosition { get; private set; }
         public static Vector2 mouseScrollDelta => Vector2.zero;
         public static bool anyKeyDown => s_Down.Count > 0;
         public static string inputString { get; private set; } = "";
