@@ -17,11 +17,15 @@ public static partial class SceneBuilders
             shipParts = SceneKit.LoadAll<ShipPartData>("ShipParts");
             shipParts.Sort((a, b) => a.shipPartType.CompareTo(b.shipPartType));
             foreach (ShipPartData d in shipParts) SceneKit.Art(d).prefab = GameObject.CreatePrefab(d.name);
-            battlePool = new[] { CannonballPrefab("Cannonball"), CannonballPrefab("Bomb"), GameObject.CreatePrefab("LiquidMuzzleWaterClear") };
+            battlePool = new[] { CannonballPrefab("Cannonball"), CannonballPrefab("Bomb"), GameObject.CreatePrefab("LiquidMuzzleWaterClear"),
+                GameObject.CreatePrefab("LiquidExplosionWaterClear") };
         }
         tb.objectPool.prefab = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(tb.objectPool.prefab, battlePool));
 
+        // The battle stands out at sea, away from the colony's colliders; the ships face each other along X, the
+        // player's on the left (its cannonballs fly +X, the pirate's -X: Cannonball.FixedUpdate).
         BattleshipManager bm = k.Add<BattleshipManager>(k.Root("Battleship"));
+        bm.transform.position = new Vector3(0, 0, 200);
         bm.datas = shipParts.ToArray();
         bm.playerBattleship = Ship(k, bm, "PlayerShip", true);
         bm.enemyBattleship = Ship(k, bm, "PirateShip", false);
@@ -51,7 +55,13 @@ public static partial class SceneBuilders
     static BattleShip Ship(SceneKit k, BattleshipManager bm, string name, bool isPlayer)
     {
         BattleShip ship = k.New<BattleShip>(name, bm.gameObject);
+        ship.transform.localPosition = new Vector3(isPlayer ? -2 : 2, 0, 0);
         ship.isPlayer = isPlayer;
+        // The hitbox the other side's cannonballs enter.
+        ShipHitbox hitbox = k.New<ShipHitbox>("Hitbox", ship.gameObject);
+        hitbox.battleship = ship;
+        hitbox.isPlayer = isPlayer;
+        k.Add<BoxCollider>(hitbox.gameObject).isTrigger = true;
         k.Own(ship, "shipAttackAi");
         ship.shipAttackAi.enabled = false;
         k.Slots(ship, "partPositionsGroup", "!bigExplosion", "rotateScript");
@@ -81,6 +91,9 @@ public static partial class SceneBuilders
     {
         var k = new SceneKit(isPrefab: true);
         GameObject root = k.Root(name);
+        root.tag = "Cannonball";
+        k.Add<SphereCollider>(root).radius = 0.1f;
+        k.Add<Rigidbody>(root).isKinematic = true;
         k.Add<Cannonball>(root);
         k.Wake();
         return root;
