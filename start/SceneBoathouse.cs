@@ -20,7 +20,9 @@ public static partial class SceneBuilders
             PlaceableObject p = k.Add<PlaceableObject>(k.Root(name));
             p.type = list.Count;
             k.Slots(p, "meshGroup", "!additionalHelpToPlaceFloorsBesideWallsEasily", "!bubble", "bubbleIcon");
-            k.Add<BoxCollider>(p.meshGroup.gameObject);
+            // The box the overlap check measures, against the other props' colliders (the default layer), not the floor's.
+            p.boxCollider = k.Add<BoxCollider>(p.meshGroup.gameObject);
+            p.layerMask = 1 << LayerMask.NameToLayer("Default");
             p.foodMaker = k.Add<FoodMaker>(p.gameObject);
             // The cost as the prefab's inspector holds it (the asset's item, not looked up in an inventory).
             var cost = (CostData)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(CostData));
@@ -121,11 +123,24 @@ public static partial class SceneBuilders
         k.Add<Unity.AI.Navigation.NavMeshSurface>(group.gameObject);
         group.saveLoadProps = k.Add<SaveLoadProps>(group.gameObject);
         placer.propGroup = group;
+        // The boat's deck, the floor the placer's ray puts props on (the layer the player walks on).
+        GameObject floor = k.Go("Floor", bh.gameObject);
+        floor.layer = LayerMask.NameToLayer("Deck");
+        BoxCollider deck = k.Add<BoxCollider>(floor);
+        deck.size = new Vector3(20, 1, 20);
+        deck.center = new Vector3(0, -0.5f, 0);
+        placer.floorLayerMask = 1 << floor.layer;
 
         // The player, spawned on the boat.
         SpawnPlayer spawn = k.Add<SpawnPlayer>(k.Root("SpawnPlayer"));
         spawn.playerMalePrefab = playerMale;
         spawn.playerFemalePrefab = playerFemale;
+        // The camera orbits the spawned player, looking down on the deck as the game scene's camera does.
+        AssignPlayerToFollow follow = k.Add<AssignPlayerToFollow>(k.Root("Vcam0"));
+        follow.vcam0 = k.Add<Cinemachine.CinemachineVirtualCamera>(follow.gameObject);
+        follow.mouseOrbitImproved = bh.mouseOrbitImproved;
+        spawn.vcam0 = follow;
+        mainCamera.transform.rotation = Quaternion.Euler(30, 45, 0);
 
         // The chat, where the boat's news is shown.
         ChatUi(k, k.New<Chat>("Chat", canvas));

@@ -1,4 +1,4 @@
-// Tests of the boathouse: the ride from the game scene, the props rebuilt from the save, picking props, an
+// Tests of the boathouse: the ride from the game scene, the props rebuilt from the save, a prop placed by a mouse click, an
 // expedition to a fishing spot of the rogue map where a fish is caught, and the ride back, saved both ways.
 using UnityEngine;
 using Xunit;
@@ -21,13 +21,24 @@ public class BoathouseTests
         Assert.Single(placer.placeableObjects);
         Assert.Equal(new Vector3(1, 0, 1), placer.placeableObjects[0].transform.localPosition);
 
-        // Picking a prop enters build mode for it; picking it again leaves it.
+        // Picking a prop enters build mode for it; a mouse click on the deck places it there and pays its wood.
         PropButton[] props = Object.FindObjectsOfType<PropButton>();
         Assert.Equal(2, props.Length);
+        Inventory.instance.AddItem(ItemType.Wood, 20, false);
         props[1].ClickedPropButton();
         Assert.Equal(props[1].prefab.type, placer.objectTypeToBuild);
-        props[1].ClickedPropButton();
+        Input.MoveMouse(Camera.main.WorldToScreenPoint(new Vector3(-1, 0, -1)));
+        Loop.RunFrames(1);
+        Input.PressKey(KeyCode.Mouse0);
+        Loop.RunFrames(1);
+        Input.ReleaseKey(KeyCode.Mouse0);
+        Loop.RunFrames(1);
+        Assert.Equal(2, placer.placeableObjects.Count);
+        Assert.Equal(new Vector3(-1, 0, -1), placer.placeableObjects[1].transform.localPosition);
+        Assert.Equal(10, Inventory.instance.getItemCount(ItemType.Wood));
         Assert.False(placer.inBuildMode);
+        // The mouse leaves the prop (a click on it selects it, which is not this test's).
+        Input.MoveMouse(Vector3.zero);
 
         // At the wheel: sail out, then travel to the map's fishing spot.
         Object.FindObjectOfType<WheelEndTurnButton>().button.onClick.Invoke();
