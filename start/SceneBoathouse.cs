@@ -24,6 +24,9 @@ public static partial class SceneBuilders
             p.boxCollider = k.Add<BoxCollider>(p.meshGroup.gameObject);
             p.layerMask = 1 << LayerMask.NameToLayer("Default");
             p.foodMaker = k.Add<FoodMaker>(p.gameObject);
+            // What the move button drags over the deck.
+            p.dragObject = k.Add<DragObject>(p.gameObject);
+            p.dragObject.floor = 1 << LayerMask.NameToLayer("Deck");
             // The cost as the prefab's inspector holds it (the asset's item, not looked up in an inventory).
             var cost = (CostData)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(CostData));
             cost.itemData = items.Find(i => i.itemType == ItemType.Wood);
@@ -50,6 +53,21 @@ public static partial class SceneBuilders
         PropButtonGroup group = k.New<PropButtonGroup>("PropButtonGroup", cc.propButtonManager.gameObject);
         group.content = cc.bottomGroup;
         group.prefab = propButtonPrefab;
+        // The selected prop's info panel, beside its rotate/delete/move/upgrade buttons (shown with the selection),
+        // its recipe in a tooltip that stays in the panel.
+        cc.propInfoPanel = k.New<PropInfoPanel>("PropInfoPanel", cc.interactObjButtons);
+        k.Slots(cc.propInfoPanel, "assignSettlerBtnGroup");
+        RecipeTooltip recipe = cc.propInfoPanel.recipeTooltip = k.New<RecipeTooltip>("RecipeTooltip", cc.propInfoPanel.gameObject);
+        recipe.isInstance = recipe.followMouse = false;
+        recipe.popup = k.Ui("RPopup", recipe.gameObject);
+        foreach (InteractObjectButton.BtnType type in System.Enum.GetValues(typeof(InteractObjectButton.BtnType)))
+        {
+            InteractObjectButton b = k.New<InteractObjectButton>(type + "Btn", cc.interactObjButtons);
+            b.btnType = type;
+            k.Slots(b, "popupScript", "shortcutKeyText");
+            b.shortcutKeyText.text = new[] { "R", "Delete", "T", "" }[(int)type];
+            if (type == InteractObjectButton.BtnType.Upgrade) cc.propInfoPanel.upgradeBtnPopupScript = b.popupScript;
+        }
     }
 
     /// <summary>The game scene's wheel outside the boathouse, the boathouse with its boat, and its house props.</summary>

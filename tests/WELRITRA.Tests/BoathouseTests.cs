@@ -1,5 +1,6 @@
-// Tests of the boathouse: the ride from the game scene, the props rebuilt from the save, a prop placed by a mouse click, an
-// expedition to a fishing spot of the rogue map where a fish is caught, and the ride back, saved both ways.
+// Tests of the boathouse: the ride from the game scene, the props rebuilt from the save, a prop placed by a mouse click,
+// selected by a click on it and deleted from its panel, an expedition to a fishing spot of the rogue map where a fish is
+// caught, and the ride back, saved both ways.
 using UnityEngine;
 using Xunit;
 using Loop = UnityEngine.PlayerLoop.PlayerLoop;
@@ -37,8 +38,19 @@ public class BoathouseTests
         Assert.Equal(new Vector3(-1, 0, -1), placer.placeableObjects[1].transform.localPosition);
         Assert.Equal(10, Inventory.instance.getItemCount(ItemType.Wood));
         Assert.False(placer.inBuildMode);
-        // The mouse leaves the prop (a click on it selects it, which is not this test's).
-        Input.MoveMouse(Vector3.zero);
+        // A click on the placed prop (the mouse still on it) selects it and opens its info panel; its delete button removes it and refunds its wood.
+        PlaceableObject placed = placer.placeableObjects[1];
+        Input.PressKey(KeyCode.Mouse0);
+        Loop.RunFrames(1);
+        Input.ReleaseKey(KeyCode.Mouse0);
+        Loop.RunFrames(1);
+        Assert.Same(placed, placer.selectedObj);
+        Assert.True(CafeCanvas.instance.propInfoPanel.gameObject.activeInHierarchy);
+        Assert.Equal(placed.displayName, CafeCanvas.instance.propInfoPanel.titleText.text);
+        System.Array.Find(placer.interactObjButtons.GetComponentsInChildren<InteractObjectButton>(), b => b.btnType == InteractObjectButton.BtnType.Delete).OnPointerDown(null);
+        Loop.RunFrames(1);
+        Assert.Single(placer.placeableObjects);
+        Assert.Equal(20, Inventory.instance.getItemCount(ItemType.Wood));
 
         // At the wheel: sail out, then travel to the map's fishing spot.
         Object.FindObjectOfType<WheelEndTurnButton>().button.onClick.Invoke();
