@@ -119,6 +119,7 @@ public static partial class SceneBuilders
         c.isMale = isMale;
         c.isPlayer = isPlayer;
         k.Own(c, "accessoryManager", "carryItem", "traitEffects", "aiCharacterControl", "capsuleCollider");
+        c.capsuleCollider.center = new Vector3(0, 1, 0); // upright, as Human.StopPassingOut puts it
         if (isPlayer) root.tag = "Player";
         RigController rig = c.rig = k.Add<RigController>(root);
         int n = System.Enum.GetValues(typeof(AvatarType)).Length - 1;
@@ -500,6 +501,9 @@ public static partial class SceneBuilders
         k.Slots(tb.dayNightManager, "rainParticleSystemComponent");
         k.Slots(tb.placeObjects, "!cafeCanvas");
         k.Add<PopupScript>(tb.selectObjectScript.gameObject);
+        // A click reaches what stands on the Default layer (buildings' models, settlers) and the floating debris.
+        tb.selectObjectScript.layerMasks = 1 | 1 << LayerMask.NameToLayer("ClickableDebris");
+        tb.selectObjectScript.mainCamera = mainCamera;
         k.Add<Button>(tb.buildPierButton.gameObject);
         k.Add<DoveManager>(k.Root("DoveManager"));
         k.Add<MultiplayerEvents>(k.Root("MultiplayerEvents"));
@@ -548,8 +552,10 @@ public static partial class SceneBuilders
             dock.islandType = island;
             k.Slots(dock, "boatPos");
             dock.interactButtons = new[] { k.Button("InteractButton", dock.gameObject) };
-            // The dock's trigger shows its button while the player stands on the dock (where a new game starts).
+            // The dock's trigger zone (the dock's extent) shows its button while the player stands on the dock (where a new game starts).
             k.Add<OnTriggerEnterActivateObject>(dock.gameObject).objsToActivate = new[] { dock.interactButtons[0].gameObject };
+            k.Add<BoxCollider>(dock.gameObject).isTrigger = true;
+            dock.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
         }
         k.Slots(tb.storyObjects, "!boatyard");
         // Trade: the trader boats' manager with its pier, the traders, and the trade panel.
@@ -618,6 +624,13 @@ public static partial class SceneBuilders
         Rocket(k, tb, canvas);
         PlayerWorld(k, tb);
         BoathouseParts(k, tb, canvas);
+        // Each cell is a flat button in the world: a click on it in build mode builds there.
+        foreach (GridButton cell in bm.gridGroups.GetComponentsInChildren<GridButton>(true))
+        {
+            BoxCollider face = k.Add<BoxCollider>(cell.gameObject);
+            face.size = new Vector3(1, 0.01f, 1);
+            k.Add<Button>(cell.gameObject).onClick.AddListener(cell.ClickedButton);
+        }
         k.Wake();
     }
 }

@@ -127,6 +127,11 @@ public static partial class SceneBuilders
         {
             Deck deck = k.New<Deck>("Deck", island);
             deck.transform.position = cell;
+            // The deck's plank, on the layer the walk-by-click and the jetpack's ground look for.
+            deck.gameObject.layer = LayerMask.NameToLayer("Deck");
+            BoxCollider plank = k.Add<BoxCollider>(deck.gameObject);
+            plank.center = new Vector3(0, -0.05f, 0);
+            plank.size = new Vector3(1, 0.1f, 1);
             k.Add<AddToWorldDecksInAwake>(deck.gameObject).assignGridBtn = true;
         }
     }

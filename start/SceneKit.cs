@@ -214,6 +214,8 @@ public sealed class SceneKit
             {
                 Type ct = Concrete.TryGetValue(t, out Type k) ? k : t;
                 if (!ct.IsAbstract) v = Add(Go(f.Name, holder.gameObject), ct);
+                // A collider made for a slot stands at the root, not where the prefab would put it: rays pass it.
+                if (v is Collider made) made.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
             }
             if (v != null) f.SetValue(c, v);
         }

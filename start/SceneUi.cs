@@ -16,6 +16,15 @@ public static partial class SceneBuilders
         FadeBlackscreen fade = k.New<FadeBlackscreen>("FadeBlackscreen", root);
         fade.image = k.New<Image>("Image", fade.gameObject, active: false);
         k.New<SaveAndGoToEnding>("SaveAndGoToEnding", root);
+        // The hover tooltip (a building's hints under the mouse, slots' tooltips): its panel, texts, bars and costs.
+        Popup tip = k.New<Popup>("Popup", root);
+        tip.canvas = root.GetComponent<Canvas>();
+        tip.popup = k.Ui("PopupPanel", tip.gameObject);
+        tip.rectTransform = tip.popup.GetComponent<RectTransform>();
+        tip.bgPanel = k.Add<Image>(tip.popup);
+        tip.contentSizeFitter = k.Add<ContentSizeFitter>(tip.popup);
+        k.Slots(tip, "titleText", "text", "image", "imageSizeRect", "bar0", "bar1", "bodyText2", "bodyText3", "displayCosts");
+        CostSlots(k, tip.displayCosts, 4);
         // The menu panel hooks its close button to the shortcut keys panel, a closed panel of the canvas.
         if (cg.shortcutKeysManager == null) cg.shortcutKeysManager = k.New<ShortcutKeysManager>("ShortcutKeysManager", root, active: false);
     }

@@ -277,7 +277,7 @@ public class SelectObjectScript : Singleton<SelectObjectScript>
 	public void OnExitHoveredOnObj(GameObject obj)
 	{
 		if (obj.name == "ScrapPile*" || obj.layer == LayerMask.NameToLayer ("ClickableDebris")) {
-			obj.GetComponentInChildren<cakeslice.Outline> ().enabled = false;
+			obj.GetComponentInChildren<cakeslice.Outline> (true).enabled = false;
 		} else if (obj.CompareTag ("Building")) {
 			// Ending the building hover is skipped when the cursor moved straight onto another
 			// building, so moving across a row of buildings keeps the build-mode hover state. The

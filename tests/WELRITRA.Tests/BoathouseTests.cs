@@ -28,22 +28,14 @@ public class BoathouseTests
         Inventory.instance.AddItem(ItemType.Wood, 20, false);
         props[1].ClickedPropButton();
         Assert.Equal(props[1].prefab.type, placer.objectTypeToBuild);
-        Input.MoveMouse(Camera.main.WorldToScreenPoint(new Vector3(-1, 0, -1)));
-        Loop.RunFrames(1);
-        Input.PressKey(KeyCode.Mouse0);
-        Loop.RunFrames(1);
-        Input.ReleaseKey(KeyCode.Mouse0);
-        Loop.RunFrames(1);
+        TestScenes.MouseClick(new Vector3(-1, 0, -1));
         Assert.Equal(2, placer.placeableObjects.Count);
         Assert.Equal(new Vector3(-1, 0, -1), placer.placeableObjects[1].transform.localPosition);
         Assert.Equal(10, Inventory.instance.getItemCount(ItemType.Wood));
         Assert.False(placer.inBuildMode);
-        // A click on the placed prop (the mouse still on it) selects it and opens its info panel; its delete button removes it and refunds its wood.
+        // A click on the placed prop selects it and opens its info panel; its delete button removes it and refunds its wood.
         PlaceableObject placed = placer.placeableObjects[1];
-        Input.PressKey(KeyCode.Mouse0);
-        Loop.RunFrames(1);
-        Input.ReleaseKey(KeyCode.Mouse0);
-        Loop.RunFrames(1);
+        TestScenes.MouseClick(placed.transform.position);
         Assert.Same(placed, placer.selectedObj);
         Assert.True(CafeCanvas.instance.propInfoPanel.gameObject.activeInHierarchy);
         Assert.Equal(placed.displayName, CafeCanvas.instance.propInfoPanel.titleText.text);

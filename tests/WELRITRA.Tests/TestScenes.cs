@@ -31,6 +31,17 @@ public static class TestScenes
         Loop.RunFrames(frames);
     }
 
+    /// <summary>The player moves the mouse onto a world point (through the main camera) and clicks there.</summary>
+    public static void MouseClick(Vector3 world)
+    {
+        Input.MoveMouse(Camera.main.WorldToScreenPoint(world));
+        Loop.RunFrames(1);
+        Input.PressKey(KeyCode.Mouse0);
+        Loop.RunFrames(1);
+        Input.ReleaseKey(KeyCode.Mouse0);
+        Loop.RunFrames(1);
+    }
+
     public static void AssertNoException()
     {
         Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: Physics queries, trigger and collision messages, and the mouse's OnMouse messages.
 // No forces, gravity or solver: colliders are their world axis-aligned bounds (Collider.bounds); rays and overlaps test
-// them, and after each fixed step the pairs whose bounds meet get their messages (see README).
+// them, and after each fixed step bodies move by their velocity and the pairs whose bounds meet get their messages (see README).
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
@@ -32,6 +32,7 @@ namespace UnityEngine
         public static bool queriesHitTriggers { get; set; } = true;
 
         internal static readonly List<Collider> s_Colliders = new List<Collider>();
+        internal static readonly List<Rigidbody> s_Bodies = new List<Rigidbody>();
         static readonly bool[] s_IgnoredLayers = new bool[32 * 32];
 
         // The enabled colliders of active objects in a scene.
@@ -56,31 +57,6 @@ namespace UnityEngine
             => (layerMask & (1 << c.m_GameObject.layer)) != 0
                && (!c.isTrigger || q == QueryTriggerInteraction.Collide || (q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers));
 
-        // Where a ray enters a box (0 when it starts inside), or -1 when it misses it within maxDistance.
-        static float Enter(Bounds b, Vector3 origin, Vector3 dir, float maxDistance)
-        {
-            float near = 0f, far = maxDistance;
-            Vector3 min = b.min, max = b.max;
-            for (int i = 0; i < 3; i++)
-            {
-                float o = i == 0 ? origin.x : i == 1 ? origin.y : origin.z;
-                float d = i == 0 ? dir.x : i == 1 ? dir.y : dir.z;
-                float lo = i == 0 ? min.x : i == 1 ? min.y : min.z;
-                float hi = i == 0 ? max.x : i == 1 ? max.y : max.z;
-                if (Mathf.Abs(d) < 1e-8f)
-                {
-                    if (o < lo || o > hi) return -1f;
-                    continue;
-                }
-                float t1 = (lo - o) / d, t2 = (hi - o) / d;
-                if (t1 > t2) (t1, t2) = (t2, t1);
-                near = Mathf.Max(near, t1);
-                far = Mathf.Min(far, t2);
-                if (near > far) return -1f;
-            }
-            return near;
-        }
-
         static List<RaycastHit> Hits(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction q)
         {
             var hits = new List<RaycastHit>();
@@ -89,10 +65,8 @@ namespace UnityEngine
             foreach (Collider c in Live())
             {
                 if (!Queried(c, layerMask, q)) continue;
-                Bounds b = c.bounds;
-                if (b.Contains(origin)) continue;
-                float t = Enter(b, origin, dir, maxDistance);
-                if (t >= 0f) hits.Add(new RaycastHit { point = origin + dir * t, distance = t, collider = c });
+                float t = c.RayEnter(origin, dir, maxDistance);
+                if (t > 0f) hits.Add(new RaycastHit { point = origin + dir * t, distance = t, collider = c });
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits;
@@ -195,6 +169,11 @@ namespace UnityEngine
 
         internal static void Step()
         {
+            // A body that is not kinematic goes where the game's velocity takes it (no forces act).
+            foreach (Rigidbody body in s_Bodies.ToArray())
+                if (!body.m_Destroyed && !body.isKinematic && body.linearVelocity != Vector3.zero && body.m_GameObject.IsInScene && body.m_GameObject.activeInHierarchy)
+                    body.transform.position += body.linearVelocity * Time.fixedDeltaTime;
+            s_Bodies.RemoveAll(b => b.m_Destroyed);
             List<Collider> live = Live();
             var bounds = new Bounds[live.Count];
             var bodies = new Rigidbody[live.Count];
