@@ -17,6 +17,9 @@ public static partial class SceneBuilders
         k.Slots(c, "charCanvas");
         ParrotAI ai = k.Add<ParrotAI>(go);
         ai.state = ParrotState.InitialSpawn;    // a new bird looks for a free home first
+        // The AgentAI every character holds (the code reads agentAi of each), off: its ParrotAI (the first MovementAI) flies it.
+        c.agentAi = k.Add<AgentAI>(go);
+        c.agentAi.enabled = false;
         k.Add<DoJobs>(go);
         k.Add<CarryItem>(go);
         if (p.isSeagullOrClownfish) k.Add<SeagullSkin>(go).skinMaterials = Materials(4);

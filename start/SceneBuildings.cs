@@ -23,6 +23,8 @@ public static partial class SceneBuilders
         panel.botsUI.botButtonClickableItemSlot = panel.botsUI.botButton.GetComponent<ClickableItemSlot>();
         panel.botsUI.botButtonClickableItemSlot2 = panel.botsUI.botButton2.GetComponent<ClickableItemSlot>();
         k.Slots(panel.seagullItemSlot, "itemSlot");
+        // The effectiveness bar (a launcher's charges, a building's rarity): its segments on a grid as wide as the bar.
+        panel.effectivenessBarGridLayoutGroup = k.Add<GridLayoutGroup>(k.Ui("EffectivenessBar", panel.bodyText3Popup.gameObject));
 
         GameObject slots = k.Go("Slots", panel.gameObject);
         panel.inputItemSlots = new ItemSlot[InfoPanelSlots];

@@ -49,6 +49,14 @@ public static partial class SceneBuilders
         k.Add<PopupScript>(fly.gameObject);
         FakeAirEngine fake = k.Add<FakeAirEngine>(k.Root("FakeAirEngine"));
         k.Slots(fake, "!fire", "audioSource", "!light");
+        // Its interact button (dialog 14), shown by its trigger while the player stands by it; built shown, as the docks'
+        // are, since a new game starts beside it.
+        GameObject airCanvas = k.Go("InteractCanvas", fake.gameObject);
+        k.Add<Canvas>(airCanvas);
+        DisplayDialog airInteract = k.Add<DisplayDialog>(k.Button("InteractButton", airCanvas).gameObject);
+        airInteract.dialogIndex = 14;
+        airInteract.button = airInteract.GetComponent<Button>();
+        k.Add<OnTriggerEnterActivateObject>(fake.gameObject).objsToActivate = new[] { airInteract.gameObject };
         tb.air.airEngineBuilding.standHere = new[] { k.New<StandHere>("StandHere", tb.air.airEngineBuilding.gameObject) };
         // The flying base is moved as a character is: its controls, its mover and its body.
         k.Add<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonUserControl>(tb.air.gameObject);

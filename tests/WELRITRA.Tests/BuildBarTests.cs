@@ -58,11 +58,41 @@ public class BuildBarTests
     }
 
     [Fact]
-    public void MovedBuildingIsSavedAtItsNewCell()
+    public void EveryTabOpensWithItsBuildingsLockedWhereResearchSays()
     {
-        BuildingManager bm = StartGame(10);
+        BuildingButtons bar = StartGame(0).buildingButtons;
+        for (int tab = 0; tab < bar.tabButtons.Length - 1; tab++)
+        {
+            bar.tabButtons[tab].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.Equal(tab, bar.currentTab);
+            BuildingType[] order = bar.GetButtonOrder(tab);
+            for (int i = 0; i < bar.buildingButtons.Length; i++)
+            {
+                BuildingButton b = bar.buildingButtons[i];
+                Assert.Equal(i < order.Length, b.gameObject.activeSelf);
+                if (i >= order.Length) continue;
+                Assert.Equal(order[i], b.buildingData.buildingType);
+                Assert.Equal(Toolbox.instance.researchManager.CheckIfBuildingLocked(order[i]), b.isLocked);
+            }
+        }
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void AnUpgradedBoxIsMovedAfterAKewiNestStandsAndSavedAtItsNewCell()
+    {
+        BuildingManager bm = StartGame(30);
         GridButton from = bm.gridButtons[1], to = bm.gridButtons[2];
         BuildingScript box = Place(bm, BuildingType.Storage_Box, from);
+        bm.SelectBuilding(box);
+        Toolbox.instance.infoPanel.upgradeButton.onClick.Invoke();
+        Assert.Equal(1, box.level);
+        Assert.Equal(10, Wood);
+        bm.buildingToBuild = bm.GetBuildingData(BuildingType.Kewi_Nest);
+        bm.enterBuildingMode();
+        Assert.True(bm.tryToBuildSelectedBuildingHere(Game.positionOfFirstOrePatch + Vector3.right));
+        Loop.RunFrames(3);
+        Assert.Equal(1, BirdManager.GetBirdManager(CharacterType.Kewi).birdCount);
 
         bm.SelectBuilding(box);
         Assert.True(Toolbox.instance.infoPanel.isOpen);
@@ -72,7 +102,7 @@ public class BuildBarTests
 
         Assert.Same(box, to.building);
         Assert.Null(from.building);
-        Assert.Contains(Game.current.buildingSaveDatas, d => d.buildingType == BuildingType.Storage_Box && d.xPos == Mathf.RoundToInt(to.transform.position.x));
+        Assert.Contains(Game.current.buildingSaveDatas, d => d.buildingType == BuildingType.Storage_Box && d.level == 1 && d.xPos == Mathf.RoundToInt(to.transform.position.x));
         Assert.DoesNotContain(Game.current.buildingSaveDatas, d => d.buildingType == BuildingType.Storage_Box && d.xPos == Mathf.RoundToInt(from.transform.position.x));
         TestScenes.AssertNoException();
     }

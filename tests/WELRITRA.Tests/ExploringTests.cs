@@ -28,11 +28,15 @@ public class ExploringTests
     }
 
     [Fact]
-    public void TheAirEngineIsRebuiltThroughItsCostPopupAndTakesThePlayerUp()
+    public void TheFakeAirEngineButtonOpensDialog14AndTheAirEngineIsRebuiltThroughItsCostPopup()
     {
         TestScenes.Load(Scenes.GAME_SCENE, null, 30);
         Game.current.researchLevels[(int)ResearchType.Flight] = 1;
-        Dialog.instance.Display(14);
+        // The fake air engine's interact button, shown while the player stands by it (where a new game starts).
+        DisplayDialog interact = Object.FindObjectOfType<FakeAirEngine>().GetComponentInChildren<DisplayDialog>();
+        Assert.True(interact.gameObject.activeInHierarchy);
+        interact.button.onClick.Invoke();
+        Assert.Equal(14, Dialog.instance.index);
         Dialog.instance.btn1.onClick.Invoke();
         foreach (CostData c in CostPopup.instance.costs) Inventory.instance.AddItem(c.itemType, c.amount, false);
         CostPopup.instance.buildButton.onClick.Invoke();

@@ -79,6 +79,9 @@ public class FestivalTests
         Character ada = CharacterManager.instance.characters.Single();
         float happiness = ada.happiness;
         Game.current.fireworksAvailable = 2;    // what a new day gives
+        bm.SelectBuilding(bm.GetBuildingAtPositionImproved(new Vector3(1, 0, 0)));
+        Loop.RunFrames(2);
+        Assert.Contains("100% (2 ", Toolbox.instance.infoPanel.bodyText3.text);
 
         // The launcher's interaction, beside the player.
         Toolbox.instance.infoPanel.SpecialInteraction(bm.GetBuildingAtPositionImproved(new Vector3(1, 0, 0)));
