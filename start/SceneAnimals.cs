@@ -11,8 +11,9 @@ public static partial class SceneBuilders
         k.Add<AudioSource>(go);
         Character c = k.Add<Character>(go);
         c.characterType = p.characterType;
-        // Birds fly: their agent stays off, so they take no settler's job.
-        c.agent = k.Add<UnityEngine.AI.NavMeshAgent>(go);
+        // Birds fly: their agent stays off, so they take no settler's job (it stands on a child, where their AgentAI's
+        // Awake, which turns on the agent beside it, does not reach it).
+        c.agent = k.New<UnityEngine.AI.NavMeshAgent>("Agent", go);
         c.agent.enabled = false;
         k.Slots(c, "charCanvas");
         ParrotAI ai = k.Add<ParrotAI>(go);
