@@ -11,12 +11,16 @@ public static partial class SceneBuilders
         k.Add<AudioSource>(go);
         Character c = k.Add<Character>(go);
         c.characterType = p.characterType;
-        // Birds fly: their agent stays off, so they take no settler's job.
-        c.agent = k.Add<UnityEngine.AI.NavMeshAgent>(go);
+        // Birds fly: their agent stays off, so they take no settler's job (it stands on a child, where their AgentAI's
+        // Awake, which turns on the agent beside it, does not reach it).
+        c.agent = k.New<UnityEngine.AI.NavMeshAgent>("Agent", go);
         c.agent.enabled = false;
         k.Slots(c, "charCanvas");
         ParrotAI ai = k.Add<ParrotAI>(go);
         ai.state = ParrotState.InitialSpawn;    // a new bird looks for a free home first
+        // The AgentAI every character holds (the code reads agentAi of each), off: its ParrotAI (the first MovementAI) flies it.
+        c.agentAi = k.Add<AgentAI>(go);
+        c.agentAi.enabled = false;
         k.Add<DoJobs>(go);
         k.Add<CarryItem>(go);
         if (p.isSeagullOrClownfish) k.Add<SeagullSkin>(go).skinMaterials = Materials(4);
