@@ -632,5 +632,7 @@ public static partial class SceneBuilders
             k.Add<Button>(cell.gameObject).onClick.AddListener(cell.ClickedButton);
         }
         k.Wake();
+        // The character panels' readout of a settler's AI state is a developer's text the scene leaves empty.
+        foreach (CharPanel panel in Object.FindObjectsOfType<CharPanel>(true)) panel.debugText2 = null;
     }
 }

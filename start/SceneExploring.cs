@@ -57,6 +57,8 @@ public static partial class SceneBuilders
         airInteract.dialogIndex = 14;
         airInteract.button = airInteract.GetComponent<Button>();
         k.Add<OnTriggerEnterActivateObject>(fake.gameObject).objsToActivate = new[] { airInteract.gameObject };
+        k.Add<BoxCollider>(fake.gameObject).isTrigger = true;
+        fake.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
         tb.air.airEngineBuilding.standHere = new[] { k.New<StandHere>("StandHere", tb.air.airEngineBuilding.gameObject) };
         // The flying base is moved as a character is: its controls, its mover and its body.
         k.Add<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonUserControl>(tb.air.gameObject);

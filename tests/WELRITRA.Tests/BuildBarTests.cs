@@ -35,7 +35,7 @@ public class BuildBarTests
         box.button.onClick.Invoke();
         Assert.True(bm.inBuildingMode);
 
-        bm.gridButtons[1].ClickedButton();
+        TestScenes.MouseClick(bm.gridButtons[1].transform.position);
 
         Assert.Equal(BuildingType.Storage_Box, bm.gridButtons[1].building.buildingType);
         Assert.Equal(0, Wood);

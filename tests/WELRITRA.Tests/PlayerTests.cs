@@ -1,4 +1,6 @@
-// Tests of the player in the start's game scene: walking with the keys, collecting debris, photo mode.
+// Tests of the player in the start's game scene: walking with the keys off the dock and back, collecting debris and
+// selecting buildings with the mouse, click-to-move, a net catching debris, photo mode.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using Loop = UnityEngine.PlayerLoop.PlayerLoop;
@@ -14,32 +16,41 @@ public class PlayerTests
     }
 
     [Fact]
-    public void ThePlayerWalksCollectsDebrisAndTakesPhotos()
+    public void ThePlayerWalksOffTheDockCollectsDebrisAndTakesPhotos()
     {
         TestScenes.Load(Scenes.GAME_SCENE, null, 30);
         Toolbox tb = Toolbox.instance;
         Transform player = tb.player.transform;
         Vector3 start = player.position;
-        Hold(SaveLoad.shortcutKeys.up, 15);
+        // The dock the game starts on shows its board button while the player stands in its trigger.
+        GameObject board = tb.islandManager.docks.OrderBy(d => Vector3.Distance(d.transform.position, start)).First().interactButtons[0].gameObject;
+        Assert.True(board.activeSelf);
+        Hold(SaveLoad.shortcutKeys.up, 30);
         Vector3 ahead = player.position, forward = ahead - start;
         Assert.True(forward.magnitude > 0.5f);
+        Assert.False(board.activeSelf);
         // Right is square to forward, as the camera sees it.
         Hold(SaveLoad.shortcutKeys.right, 15);
         Vector3 side = player.position - ahead;
         Assert.True(side.magnitude > 0.5f && Mathf.Abs(Vector3.Dot(forward, side)) < 0.01f);
+        Hold(SaveLoad.shortcutKeys.left, 15);
+        Hold(SaveLoad.shortcutKeys.down, 30);
+        Assert.True(board.activeSelf);
 
-        // The two planks lying on the first island, then a fish floating past.
+        // The two planks lying on the first island, then a fish floating past, each clicked from beside it.
         int wood = Inventory.instance.getItemCount(ItemType.Wood);
         foreach (WorldDebris plank in tb.worldPlanks)
         {
-            tb.player.character.Teleport(plank.transform.position);
-            tb.selectObjectScript.ClickOnObject(plank.gameObject);
+            tb.player.character.Teleport(plank.transform.position + Vector3.forward);
+            Loop.RunFrames(2);
+            TestScenes.MouseClick(plank.transform.position);
         }
         Assert.Equal(2, Game.current.plankObjectsClicked);
         Assert.Equal(wood + 40, Inventory.instance.getItemCount(ItemType.Wood));
         Trash fish = tb.trashSpawner.SpawnSpecificTrash(TrashType.Fish);
-        tb.player.character.Teleport(fish.transform.position);
-        tb.selectObjectScript.ClickOnObject(fish.gameObject);
+        tb.player.character.Teleport(fish.transform.position + Vector3.forward);
+        Loop.RunFrames(2);
+        TestScenes.MouseClick(fish.transform.position);
         Assert.Equal(1, Game.current.fishesCollected);
         Assert.Equal(1, Inventory.instance.getItemCount(ItemType.RawFish));
 
@@ -51,30 +62,68 @@ public class PlayerTests
     }
 
     [Fact]
-    public void EOpensTheBuildingBesideThePlayerAndAFarOneIsTooFar()
+    public void EOrAClickSelectsTheBuildingBesideThePlayerAFarOneIsTooFarAndAClickOnADeckWalksThere()
     {
         TestScenes.Load(Scenes.GAME_SCENE, null, 30);
         Toolbox tb = Toolbox.instance;
         BuildingManager bm = BuildingManager.instance;
         Inventory.instance.AddItem(ItemType.Wood, 10, false);
-        BuildingScript box = BuildBarTests.Place(bm, BuildingType.Storage_Box, bm.gridButtons[1]);
+        GridButton cell = bm.gridButtons.First(g => g.transform.position == new Vector3(-1, 0, 0));
+        BuildingScript box = BuildBarTests.Place(bm, BuildingType.Storage_Box, cell);
+        // Off the dock, beside the box, E opens it.
+        tb.player.character.Teleport(box.transform.position - Vector3.right);
         Loop.RunFrames(2);
         Assert.Same(box, bm.nearestBuilding);
-        // The player steps off the dock: the physics engine (absent here) would tell the docks' triggers.
-        foreach (Dock dock in tb.islandManager.docks)
-            typeof(OnTriggerEnterActivateObject).GetMethod("OnTriggerExit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .Invoke(dock.GetComponent<OnTriggerEnterActivateObject>(), new object[] { tb.player.GetComponent<Collider>() });
         Hold(KeyCode.E, 1);
         Assert.Same(box, bm.selectedBuilding);
         Assert.True(tb.infoPanel.isOpen);
+        // A click on the empty sea deselects it, a click on its model selects it.
+        TestScenes.MouseClick(box.transform.position + new Vector3(4, 0, 4));
+        Assert.Null(bm.selectedBuilding);
+        TestScenes.MouseClick(box.transform.position);
+        Assert.Same(box, bm.selectedBuilding);
         bm.deselectBuilding();
 
         tb.player.character.Teleport(box.transform.position + 5 * Vector3.forward);
         Loop.RunFrames(2);
         Assert.Null(bm.nearestBuilding);
-        tb.selectObjectScript.ClickOnObject(box.buildingObj.gameObject);
+        TestScenes.MouseClick(box.transform.position);
         Assert.Null(bm.selectedBuilding);
         Assert.Contains(Object.FindObjectsOfType<TMPro.TMP_Text>(), t => t.text == "Too far");
+
+        // Click-to-move, turned on in the settings: a click on a deck walks the player there.
+        UnityEngine.UI.Toggle mouseToMove = Object.FindObjectsOfType<SettingToggle>(true).First(t => t.settingType == SettingType.MouseToMove).GetComponent<UnityEngine.UI.Toggle>();
+        mouseToMove.isOn = true;
+        Vector3 deck = Object.FindObjectsOfType<Deck>().First(d => d.transform.position.x > 0).transform.position;
+        tb.player.character.Teleport(deck - 2 * Vector3.right);
+        Loop.RunFrames(2);
+        TestScenes.MouseClick(deck);
+        Loop.RunFrames(90);
+        mouseToMove.isOn = false;
+        Assert.True(Vector3.Distance(tb.player.transform.position, deck) < 0.5f, tb.player.transform.position.ToString());
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void ANetBuiltByAClickOnACellCatchesDriftingDebris()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        BuildingManager bm = BuildingManager.instance;
+        Inventory.instance.AddItem(ItemType.Wood, 10, false);
+        GridButton cell = bm.gridButtons.First(g => g.transform.position == new Vector3(1, 0, 0));
+        bm.buildingToBuild = bm.GetBuildingData(BuildingType.Basic_Net);
+        bm.enterBuildingMode();
+        TestScenes.MouseClick(cell.transform.position);
+        Net net = cell.building.GetComponentInChildren<Net>();
+        // Planks set afloat just upstream drift into it; each is caught at the net's chance (30 % at level 0).
+        Random.InitState(1);
+        for (int i = 0; i < 10 && net.trashList.Count == 0; i++)
+        {
+            Trash plank = Toolbox.instance.trashSpawner.SpawnSpecificTrash(TrashType.Planks);
+            plank.transform.position = net.transform.position + 2 * Vector3.right;
+            Program.RunUntil(() => plank.transform.position.x < net.transform.position.x - 1, 30 * 10);
+        }
+        Assert.Single(net.trashList);
         TestScenes.AssertNoException();
     }
 }
