@@ -120,7 +120,12 @@ public static partial class SceneBuilders
         c.isPlayer = isPlayer;
         k.Own(c, "accessoryManager", "carryItem", "traitEffects", "aiCharacterControl", "capsuleCollider");
         c.capsuleCollider.center = new Vector3(0, 1, 0); // upright, as Human.StopPassingOut puts it
-        if (isPlayer) root.tag = "Player";
+        // The trigger that keeps the character in trigger zones while it can't move (disableMovement turns it on).
+        k.Own(c, "triggerCollider");
+        c.triggerCollider.center = c.capsuleCollider.center;
+        c.triggerCollider.isTrigger = true;
+        c.triggerCollider.enabled = false;
+        root.tag = isPlayer ? "Player" : "Character";
         RigController rig = c.rig = k.Add<RigController>(root);
         int n = System.Enum.GetValues(typeof(AvatarType)).Length - 1;
         rig.avatars = new Avatar[n];

@@ -54,6 +54,12 @@ public static partial class SceneBuilders
             grid.requiresDeck = false;
         }
         k.Add<MeshRenderer>(astro.onTriggerEnterSetIsland3.gameObject);
+        // The zone over the island that makes whoever walks onto it one of its islanders.
+        astro.onTriggerEnterSetIsland3.transform.position = new Vector3(-18.5f, 2, 69);
+        BoxCollider zone = k.Add<BoxCollider>(astro.onTriggerEnterSetIsland3.gameObject);
+        zone.isTrigger = true;
+        zone.size = new Vector3(8, 4, 8);
+        zone.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
         tb.uiManager.rocketPanelContainer = k.New<RocketPanelContainer>("RocketPanelContainer", canvas);
         tb.uiManager.rocketPanelContainer.prefab = RocketPanelPrefab();
     }

@@ -18,6 +18,9 @@ public static partial class SceneBuilders
         lh.fixLightHouseButton = k.Add<FixLighthouseButton>(fix.gameObject);
         lh.fixLightHouseButton.lighthouse = lh;
         lh.costText = k.New<TMPro.TextMeshProUGUI>("CostText", fix.gameObject);
+        lh.sphereColliderTrigger = k.Add<SphereCollider>(lh.gameObject);
+        lh.sphereColliderTrigger.isTrigger = true;
+        lh.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
 
         // The boatyard panel, closed, with a button per boat; the boatyard building opens it.
         k.Slots(tb.boatyard, "boatButtonGroup");

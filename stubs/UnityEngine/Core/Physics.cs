@@ -199,13 +199,13 @@ namespace UnityEngine
             }
             Dictionary<(int, int), Contact> before = s_Contacts;
             s_Contacts = now;
+            foreach (var p in before)
+                if (!now.ContainsKey(p.Key)) Send(p.Value, p.Value.trigger ? "OnTriggerExit" : "OnCollisionExit");
             foreach (var p in now)
             {
                 bool stays = before.ContainsKey(p.Key);
                 Send(p.Value, p.Value.trigger ? stays ? "OnTriggerStay" : "OnTriggerEnter" : stays ? "OnCollisionStay" : "OnCollisionEnter");
             }
-            foreach (var p in before)
-                if (!now.ContainsKey(p.Key)) Send(p.Value, p.Value.trigger ? "OnTriggerExit" : "OnCollisionExit");
         }
 
         static void Send(Contact c, string message)
