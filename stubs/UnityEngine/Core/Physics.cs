@@ -24,12 +24,10 @@ namespace UnityEngine
 
     public static partial class Physics
     {
-        public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = -5;
         public const int AllLayers = -1;
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-        public static bool queriesHitTriggers { get; set; } = true;
 
         internal static readonly List<Collider> s_Colliders = new List<Collider>();
         internal static readonly List<Rigidbody> s_Bodies = new List<Rigidbody>();
@@ -55,7 +53,7 @@ namespace UnityEngine
 
         static bool Queried(Collider c, int layerMask, QueryTriggerInteraction q)
             => (layerMask & (1 << c.m_GameObject.layer)) != 0
-               && (!c.isTrigger || q == QueryTriggerInteraction.Collide || (q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers));
+               && (!c.isTrigger || q != QueryTriggerInteraction.Ignore); // the engine's default: queries hit triggers
 
         static List<RaycastHit> Hits(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction q)
         {
