@@ -32,16 +32,19 @@ namespace UnityEngine
         public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
         public float aspect => pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f;
 
+        // Every camera made, so that main looks through the cameras and not through every object.
+        static readonly System.Collections.Generic.List<Camera> s_Cameras = new System.Collections.Generic.List<Camera>();
+
+        public Camera() => s_Cameras.Add(this);
+
         // The first enabled camera tagged "MainCamera" on an active object.
         public static Camera main
         {
             get
             {
-                foreach (Object o in Registry.Find(typeof(Camera), false))
-                {
-                    var c = (Camera)o;
-                    if (c.enabled && c.CompareTag("MainCamera")) return c;
-                }
+                s_Cameras.RemoveAll(c => c.m_Destroyed);
+                foreach (Camera c in s_Cameras)
+                    if (c.enabled && c.m_GameObject.IsInScene && c.m_GameObject.activeInHierarchy && c.CompareTag("MainCamera")) return c;
                 return null;
             }
         }
