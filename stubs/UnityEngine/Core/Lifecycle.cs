@@ -139,8 +139,11 @@ namespace UnityEngine
             return Call(target, mi, mi.GetParameters().Length == 1 ? new[] { value } : null);
         }
 
+        static readonly Dictionary<(Type, string, bool), MethodInfo> s_Named = new Dictionary<(Type, string, bool), MethodInfo>();
+
         static MethodInfo FindNamed(Type type, string name, bool oneArgFirst)
         {
+            if (s_Named.TryGetValue((type, name, oneArgFirst), out MethodInfo found)) return found;
             MethodInfo zero = null, one = null;
             for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
             {
@@ -153,7 +156,7 @@ namespace UnityEngine
                 }
                 if (zero != null || one != null) break;
             }
-            return oneArgFirst ? one ?? zero : zero ?? one;
+            return s_Named[(type, name, oneArgFirst)] = oneArgFirst ? one ?? zero : zero ?? one;
         }
 
         // ---- components ----

@@ -1,9 +1,7 @@
 // Stand-in for the Unity engine: Physics queries, trigger and collision messages, and the mouse's OnMouse messages.
 // No forces, gravity or solver: colliders are their world axis-aligned bounds (Collider.bounds); rays and overlaps test
 // them, and after each fixed step bodies move by their velocity and the pairs whose bounds meet get their messages (see README).
-using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -36,19 +34,8 @@ namespace UnityEngine
         // The enabled colliders of active objects in a scene.
         static List<Collider> Live()
         {
-            var live = new List<Collider>();
-            bool dead = false;
-            foreach (Collider c in s_Colliders)
-            {
-                if (c.m_Destroyed || c.m_GameObject is null || c.m_GameObject.m_Destroyed)
-                {
-                    dead = true;
-                    continue;
-                }
-                if (c.m_Enabled && c.m_GameObject.IsInScene && c.m_GameObject.activeInHierarchy) live.Add(c);
-            }
-            if (dead) s_Colliders.RemoveAll(c => c.m_Destroyed || c.m_GameObject is null || c.m_GameObject.m_Destroyed);
-            return live;
+            s_Colliders.RemoveAll(c => c.m_Destroyed || c.m_GameObject is null || c.m_GameObject.m_Destroyed);
+            return s_Colliders.FindAll(c => c.m_Enabled && c.m_GameObject.IsInScene && c.m_GameObject.activeInHierarchy);
         }
 
         static bool Queried(Collider c, int layerMask, QueryTriggerInteraction q)
@@ -142,11 +129,8 @@ namespace UnityEngine
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation = default, int layerMask = AllLayers,
             QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
-            Matrix4x4 m = Matrix4x4.TRS(Vector3.zero, orientation, Vector3.one);
-            var e = new Vector3(Mathf.Abs(m.m00) * halfExtents.x + Mathf.Abs(m.m01) * halfExtents.y + Mathf.Abs(m.m02) * halfExtents.z,
-                Mathf.Abs(m.m10) * halfExtents.x + Mathf.Abs(m.m11) * halfExtents.y + Mathf.Abs(m.m12) * halfExtents.z,
-                Mathf.Abs(m.m20) * halfExtents.x + Mathf.Abs(m.m21) * halfExtents.y + Mathf.Abs(m.m22) * halfExtents.z);
-            return Overlapping(new Bounds(center, e * 2f), center, -1f, layerMask, queryTriggerInteraction).ToArray();
+            Bounds area = Collider.Hull(Matrix4x4.TRS(center, orientation, Vector3.one), new Bounds(Vector3.zero, halfExtents * 2f));
+            return Overlapping(area, center, -1f, layerMask, queryTriggerInteraction).ToArray();
         }
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
@@ -222,28 +206,11 @@ namespace UnityEngine
             if (body is not null && !ReferenceEquals(body.m_GameObject, self.m_GameObject)) SendTo(body.m_GameObject, message, arg);
         }
 
-        static readonly Dictionary<(System.Type, string), MethodInfo> s_Handlers = new Dictionary<(System.Type, string), MethodInfo>();
-
         internal static void SendTo(GameObject go, string message, object arg)
         {
             if (go.m_Destroyed) return;
             foreach (Component c in go.m_Components.ToArray())
-            {
-                if (c.m_Destroyed || c is not MonoBehaviour mb) continue;
-                if (!s_Handlers.TryGetValue((c.GetType(), message), out MethodInfo mi))
-                {
-                    for (System.Type t = c.GetType(); mi == null && t != typeof(MonoBehaviour); t = t.BaseType)
-                    {
-                        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-                        mi = arg == null ? t.GetMethod(message, flags, null, System.Type.EmptyTypes, null)
-                            : t.GetMethod(message, flags, null, new[] { arg.GetType() }, null) ?? t.GetMethod(message, flags, null, System.Type.EmptyTypes, null);
-                    }
-                    s_Handlers[(c.GetType(), message)] = mi;
-                }
-                if (mi == null) continue;
-                object r = Lifecycle.Call(mb, mi, mi.GetParameters().Length == 1 ? new[] { arg } : null);
-                if (r is IEnumerator routine && !mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) Coroutines.Start(mb, routine, message);
-            }
+                if (!c.m_Destroyed && c is MonoBehaviour) Lifecycle.CallMessage(c, message, arg);
         }
 
         // ---- the mouse, before Update ----

@@ -44,7 +44,7 @@ namespace UnityEngine.EventSystems
         // The input module's part: a left button pressed and released over the same world element clicks it.
         private void Update()
         {
-            if (current != this) return;
+            if (current != this || !Input.GetMouseButtonDown(0) && !Input.GetMouseButtonUp(0)) return;
             GameObject over = WorldElementAt(Input.mousePosition);
             if (Input.GetMouseButtonDown(0)) m_Pressed = over;
             if (!Input.GetMouseButtonUp(0)) return;

@@ -33,18 +33,16 @@ namespace UnityEngine
         // The collider's own box in its object's space; world bounds are its axis-aligned hull.
         internal virtual Bounds LocalBox => new Bounds(Vector3.zero, Vector3.one);
 
-        public Bounds bounds
+        public Bounds bounds => Hull(transform.localToWorldMatrix, LocalBox);
+
+        // The axis-aligned hull of a box carried by a transform.
+        internal static Bounds Hull(Matrix4x4 m, Bounds b)
         {
-            get
-            {
-                Bounds b = LocalBox;
-                Matrix4x4 m = transform.localToWorldMatrix;
-                Vector3 c = b.center, e = b.extents;
-                var center = new Vector3(m.m00 * c.x + m.m01 * c.y + m.m02 * c.z + m.m03, m.m10 * c.x + m.m11 * c.y + m.m12 * c.z + m.m13, m.m20 * c.x + m.m21 * c.y + m.m22 * c.z + m.m23);
-                var extents = new Vector3(Mathf.Abs(m.m00) * e.x + Mathf.Abs(m.m01) * e.y + Mathf.Abs(m.m02) * e.z,
-                    Mathf.Abs(m.m10) * e.x + Mathf.Abs(m.m11) * e.y + Mathf.Abs(m.m12) * e.z, Mathf.Abs(m.m20) * e.x + Mathf.Abs(m.m21) * e.y + Mathf.Abs(m.m22) * e.z);
-                return new Bounds(center, extents * 2f);
-            }
+            Vector3 c = b.center, e = b.extents;
+            var center = new Vector3(m.m00 * c.x + m.m01 * c.y + m.m02 * c.z + m.m03, m.m10 * c.x + m.m11 * c.y + m.m12 * c.z + m.m13, m.m20 * c.x + m.m21 * c.y + m.m22 * c.z + m.m23);
+            var extents = new Vector3(Mathf.Abs(m.m00) * e.x + Mathf.Abs(m.m01) * e.y + Mathf.Abs(m.m02) * e.z,
+                Mathf.Abs(m.m10) * e.x + Mathf.Abs(m.m11) * e.y + Mathf.Abs(m.m12) * e.z, Mathf.Abs(m.m20) * e.x + Mathf.Abs(m.m21) * e.y + Mathf.Abs(m.m22) * e.z);
+            return new Bounds(center, extents * 2f);
         }
 
         // Where a ray from outside first meets the collider (0 when it starts inside, -1 when it misses within maxDistance).
@@ -152,9 +150,9 @@ namespace UnityEngine
             }
             // The side: points whose distance from the axis line is r, between the ends.
             Vector3 m = origin - p, n = q - p;
-            float nn = Vector3.Dot(n, n), md = Vector3.Dot(m, dir) - Vector3.Dot(m, n) * Vector3.Dot(dir, n) / Mathf.Max(nn, 1e-8f);
+            float nn = Vector3.Dot(n, n);
             Vector3 dPerp = dir - n * (Vector3.Dot(dir, n) / Mathf.Max(nn, 1e-8f)), mPerp = m - n * (Vector3.Dot(m, n) / Mathf.Max(nn, 1e-8f));
-            float qa = Vector3.Dot(dPerp, dPerp), qc = Vector3.Dot(mPerp, mPerp) - r * r;
+            float qa = Vector3.Dot(dPerp, dPerp), md = Vector3.Dot(mPerp, dPerp), qc = Vector3.Dot(mPerp, mPerp) - r * r;
             if (nn > 1e-8f && qa > 1e-8f)
             {
                 float disc = md * md - qa * qc;
