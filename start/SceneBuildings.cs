@@ -89,7 +89,7 @@ public static partial class SceneBuilders
 
     /// <summary>
     /// What every building prefab holds beside its script: the clickable model tagged "Building", the spots
-    /// where a settler stands and deposits, the rarity of its outputs, and the component of its own type.
+    /// where a settler stands and deposits, the rarity of its outputs, the component of its own type, and its bubble.
     /// </summary>
     static void BuildingParts(SceneKit k, BuildingScript bs)
     {
@@ -108,6 +108,9 @@ public static partial class SceneBuilders
         if (c is Distiller distiller) distiller.activatableObj = new[] { k.Go("Water", bs.buildingObj.gameObject) };
         // A building that can have a pipe holds it, inactive until the pipe is added.
         if (bs.data.canAddPipe) bs.pipe = k.New<Pipe>("Pipe", bs.gameObject, active: false);
+        // The bubble (its image and the icon in it) a farm shows while it waits for its seeds.
+        bs.bubble = k.New<Image>("Bubble", bs.gameObject, active: false).gameObject;
+        bs.bubbleIcon = k.New<Image>("BubbleIcon", bs.bubble);
     }
 
     static readonly Vector3[] deckCells = { new Vector3(1, 0, 0), new Vector3(-1, 0, 0) };

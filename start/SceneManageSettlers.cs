@@ -107,7 +107,7 @@ public static partial class SceneBuilders
 
     /// <summary>
     /// The panel of item buttons its container instantiates (seeds, recipes, food, gifts): nine buttons, and the
-    /// items a settler takes as a gift (the meals).
+    /// items a settler or a creature takes as a gift (the meals).
     /// </summary>
     static SeedPanel SeedPanelPrefab()
     {
@@ -122,7 +122,11 @@ public static partial class SceneBuilders
             b.button = k.Add<Button>(b.gameObject);
             k.Slots(b, "popupScript", "showRecipeTooltip");
         }
-        panel.giftDatas = items.FindAll(i => i.itemType == ItemType.Meal).ToArray();
+        var gifts = items.FindAll(i => i.itemType == ItemType.Meal);
+        panel.giftDatas = gifts.ToArray();
+        // A creature takes the same gifts; the last slot is its favourite food, which the panel puts there as it opens.
+        gifts.Add(null);
+        panel.creatureGiftDatas = gifts.ToArray();
         k.Wake();
         return panel;
     }

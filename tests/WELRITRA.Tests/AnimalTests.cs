@@ -1,5 +1,5 @@
-// Tests of animals in the game scene: kewis move into their nests, the farmer's dog takes a gift, a creature hatches,
-// a coop takes a chicken and rabbits breed.
+// Tests of animals in the game scene: kewis move into their nests, the farmer's dog takes a gift, a creature hatches
+// and takes a gift from its panel, a coop takes a chicken and rabbits breed.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -100,7 +100,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void ACreatureEggHatchesAndAGiftRaisesItsExp()
+    public void ACreatureEggHatchesAndTakesAHeldGiftFromItsPanel()
     {
         TestScenes.Load(Scenes.GAME_SCENE, null, 30);
         Inventory.instance.AddItem(ItemType.Seacat, 1, false);
@@ -114,9 +114,21 @@ public class AnimalTests
         CharacterManager.instance.selectCharacter(creature.character);
         Loop.RunFrames(1);
         Assert.Same(creature.character, UIManager.instance.creaturePanel.selectedCharacter);
-        int exp = creature.exp;
-        creature.Gift(Inventory.instance.getItemData(ItemType.Wood));
-        Assert.Equal(exp + 10, creature.exp);
+
+        // Its gift button opens the gift panel; a meal not held is refused, a meal held is taken. The meal is the
+        // creature's favourite food (the panel's last slot): 500 EXP, at least a level (a hatchling is below level 11).
+        int level = creature.level, exp = creature.exp;
+        UIManager.instance.creaturePanel.giftBtn.onClick.Invoke();
+        SeedPanel gifts = Toolbox.instance.seedPanelContainer.seedPanel;
+        Assert.Equal(PanelType.CreatureGiftPanel, gifts.panelType);
+        Assert.Equal(ItemType.Meal, gifts.creatureGiftDatas[0].itemType);
+        gifts.seedButtons[0].button.onClick.Invoke();
+        Assert.Equal((level, exp), (creature.level, creature.exp));
+        Inventory.instance.AddItem(ItemType.Meal, 1, false);
+        UIManager.instance.creaturePanel.giftBtn.onClick.Invoke();
+        gifts.seedButtons[0].button.onClick.Invoke();
+        Assert.True(creature.level > level);
+        Assert.Equal(0, Inventory.instance.getItemCount(ItemType.Meal));
         TestScenes.AssertNoException();
     }
 }

@@ -1,4 +1,5 @@
-// Tests of farming and cooking in the start's game scene: the seed panel, the farm's crop, the cookhouse's recipe.
+// Tests of farming and cooking in the start's game scene: the seed panel, the farm's crop, the cookhouse's recipe,
+// and a continued game with a farm.
 using UnityEngine;
 using Xunit;
 using Loop = UnityEngine.PlayerLoop.PlayerLoop;
@@ -39,5 +40,26 @@ public class FarmingTests
         cook.TryToRemoveOutputResource(0, true);
         Assert.Equal(1, Count(ItemType.CookedVegetables));
         TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void AContinuedGameWithAFarmStartsWithoutAnException()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        BuildingManager bm = BuildingManager.instance;
+        Inventory.instance.AddItem(ItemType.Wood, 25, false);
+        BuildBarTests.Place(bm, BuildingType.Farm, bm.gridButtons[1]);
+        SaveGame.DoSaveOperations();
+        SaveLoad.Save();
+
+        // Back in the main menu the player clicks continue; the scene's starts (Underwater, OuterSpace) show the farm.
+        TestScenes.Load(Scenes.MAINMENU_SCENE, null, 2);
+        Object.FindObjectOfType<ContinueLatestSaveButton>().button.onClick.Invoke();
+        Assert.True(Program.RunUntil(() => Scenes.IsGameScene && Toolbox.instance != null && Toolbox.instance.hasStarted, 300));
+        Loop.RunFrames(2);
+        Assert.Contains(BuildingManager.instance.buildings, b => b.buildingType == BuildingType.Farm);
+        TestScenes.AssertNoException();
+        foreach (Game g in SaveLoad.savedGames) ReadWriteTextFile.Delete(g.fileName);
+        SaveLoad.savedGames.Clear();
     }
 }

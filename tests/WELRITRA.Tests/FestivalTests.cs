@@ -42,7 +42,7 @@ public class FestivalTests
     }
 
     [Fact]
-    public void TheMoonPartyCheersTheSettlersAndEndsBackHome()
+    public void TheMoonPartyCheersTheSettlersEndsBackHomeAndASecondCostsMoondust()
     {
         TestScenes.Load(Scenes.GAME_SCENE, null, 30);
         CharacterManager.instance.spawnNewCharacter("Ada", false, 0, 1);
@@ -62,6 +62,24 @@ public class FestivalTests
         Loop.RunFrames(30 * 11);
         Assert.False(party.isPartying);
         Assert.Equal(0, Toolbox.instance.currentCam);
+
+        // A second party costs 20 Moondust (dialog 174 from the party bunny): without it Yes is refused with a message,
+        // with it the party starts and the Moondust is paid.
+        OnClickedNPC bunny = MoonBunnyIsland.instance.partyBunny.GetComponent<OnClickedNPC>();
+        bunny.ClickThisObj();
+        Assert.Equal(174, Dialog.instance.index);
+        Dialog.instance.btn1.onClick.Invoke();
+        Loop.RunFrames(1);
+        Assert.Contains("Moondust", Dialog.instance.msg);
+        Assert.False(party.isPartying);
+        Dialog.instance.close.Invoke();
+        Inventory.instance.AddItem(ItemType.Moondust, 20, false);
+        bunny.ClickThisObj();
+        Dialog.instance.btn1.onClick.Invoke();
+        Loop.RunFrames(1);
+        Assert.True(party.isPartying);
+        Assert.Equal(2, Game.current.moonPartiesThrown);
+        Assert.Equal(0, Inventory.instance.getItemCount(ItemType.Moondust));
         TestScenes.AssertNoException();
     }
 
