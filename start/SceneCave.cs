@@ -1,5 +1,6 @@
 // The start's scenes, the cave: what CaveScene holds (see README). The player fights as a Monster among the cave's
 // monsters, with the cave's own inventory, and leaves through dialog 120.
+using System.Linq;
 using UnityEngine;
 
 public static partial class SceneBuilders
@@ -11,6 +12,7 @@ public static partial class SceneBuilders
         if (slimeData == null)
         {
             slimeData = SceneKit.Load<MonsterData>("Monsters/Slime");
+            SceneKit.LinkAll(); // its rewards' items
             slimeData.prefab = MonsterPrefab(slimeData);
         }
         var k = new SceneKit();
@@ -25,6 +27,17 @@ public static partial class SceneBuilders
         exit.dialogIndex = 120;
         exit.button = exit.GetComponent<UnityEngine.UI.Button>();
         k.Add<RespawnPlayerCave>(k.Root("RespawnPoint"));
+        // The prop placer, which the player's controls tell whether props may be picked (Character.UpdateAbilityToMove).
+        k.Slots(k.Add<PlaceObjects>(k.Root("PlaceObjects")), "!cafeCanvas");
+        // The pool a dead monster's reward (Collectible2D) comes from, with its floating text on the canvas.
+        ObjectPool pool = k.Add<ObjectPool>(k.Root("ObjectPool"));
+        pool.prefab = PoolPrefabs().Append(Collectible2DPrefab()).ToArray();
+        pool.textPrefab = floatingText;
+        pool.canvas = canvas.GetComponent<Canvas>();
+        // The numbers over a fighter that is hit: the player's on a monster (0) and a monster's on the player (1).
+        SpawnDamageNumbers numbers = k.Add<SpawnDamageNumbers>(k.Root("SpawnDamageNumbers"));
+        numbers.numberPrefabs = new[] { k.New<DamageNumbersPro.DamageNumber>("PlayerDamageOnMonster", numbers.gameObject),
+            k.New<DamageNumbersPro.DamageNumber>("MonsterDamageOnPlayer", numbers.gameObject) };
 
         // The player as the scene holds it.
         Object.Instantiate(Game.current.gender == 0 ? playerMale : playerFemale, k.Root("Player").transform);
@@ -44,6 +57,7 @@ public static partial class SceneBuilders
         fighter.tps = ps.character.thirdPersonUserControl;
         fighter.playerScript = ps;
         fighter.animator = ps.GetComponent<Animator>();
+        fighter.layerMask = 1 << LayerMask.NameToLayer("Monster");
         k.Slots(fighter, "hpBar");
         return fighter;
     }
@@ -55,12 +69,28 @@ public static partial class SceneBuilders
         k.Add<UnityEngine.AI.NavMeshAgent>(root);
         k.Add<Animator>(root);
         k.Add<Wanderer>(root);
+        root.layer = LayerMask.NameToLayer("Monster");
+        k.Add<CapsuleCollider>(root).center = new Vector3(0, 1, 0);
         Monster m = k.Add<Monster>(root);
         m.monsterData = data;
+        m.layerMask = 1 << 11; // the layer the player's fighter moves itself to
         m.agent = root.GetComponent<UnityEngine.AI.NavMeshAgent>();
         k.Slots(m, "hpBar");
         k.Wake();
         m.tps = null; // a monster is moved by its agent, not by the player's controls
         return m;
+    }
+
+    static GameObject collectible2D;
+
+    /// <summary>A monster's reward: the item that flies to the player once near.</summary>
+    static GameObject Collectible2DPrefab()
+    {
+        if (collectible2D != null) return collectible2D;
+        var k = new SceneKit(isPrefab: true);
+        collectible2D = k.Root("Collectible2D");
+        k.Add<Collectible>(collectible2D);
+        k.Wake();
+        return collectible2D;
     }
 }

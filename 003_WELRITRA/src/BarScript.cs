@@ -293,8 +293,9 @@ public class BarScript : MonoBehaviour {
 	public float durationAlive;
 	public Image flashingImg;
 
+	// The colony's fighters show their own numbers (SpawnDamageNumbers) and have no defense.
 	public void takeDamage( double amt ) {
-		TakeDamage( amt );
+		TakeDamageBypassingDefense( amt, false );
 	}
 
 	public void setMaxValue( double maxValue ) {

@@ -141,6 +141,7 @@ public class Monster : MonoBehaviour
             int escortsMaxHPBonus = 0;
             foreach (Item item in Inventory.instance.items)
             {
+                if (item.itemData == null) { item.itemData = Inventory.instance.getItemData(item.itemType); }
                 if (item.itemData.itemCategory == ItemCategory.Tool)
                 {
                     toolsDamageBonus = Mathf.Max(item.itemData.damage, toolsDamageBonus);

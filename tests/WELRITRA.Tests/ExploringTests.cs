@@ -1,4 +1,5 @@
 // Tests of exploring: buying a boat at the boatyard, and the trip into the cave and back.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -69,6 +70,42 @@ public class ExploringTests
         Loop.RunFrames(30);
         // Both trips saved the game on the way.
         Assert.Contains(SaveLoad.savedGames, g => g.fileName.StartsWith("Autosave_"));
+        TestScenes.AssertNoException();
+        SaveLoad.savedGames.RemoveAll(g => g.fileName.StartsWith("Autosave_"));
+    }
+
+    [Fact]
+    public void ASlimeStruckWithSpaceInTheCaveDiesItsRewardFliesToTheInventoryAndANewOneComes()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Dialog.instance.Display(119);
+        Dialog.instance.btn1.onClick.Invoke();
+        Assert.True(Program.RunUntil(() => Scenes.isCaveScene && !FadeBlackscreen.instance.enabled, 400));
+        Loop.RunFrames(30);
+        Monster player = PlayerManager.LocalPlayerInstance.GetComponent<Monster>();
+        Monster slime = Object.FindObjectsOfType<Monster>().Single(m => m != player);
+        // The player walks up to the slime with the movement keys, each pointing its own way as the camera sees it.
+        for (int i = 0; i < 300 && Vector3.Distance(player.transform.position, slime.transform.position) > player.range * 0.9f; i++)
+        {
+            Vector3 to = slime.transform.position - player.transform.position, forward = Camera.main.transform.forward, right = Camera.main.transform.right;
+            forward.y = right.y = 0;
+            KeyCode key = new[] { (SaveLoad.shortcutKeys.up, forward), (SaveLoad.shortcutKeys.down, -forward), (SaveLoad.shortcutKeys.right, right),
+                (SaveLoad.shortcutKeys.left, -right) }.OrderByDescending(k => Vector3.Dot(k.Item2.normalized, to)).First().Item1;
+            Input.PressKey(key);
+            Loop.RunFrames(1);
+            Input.ReleaseKey(key);
+        }
+        long gold = Inventory.instance.getItemCount(ItemType.Gold);
+
+        // Space strikes it (500 damage on its 20 health); it drops its gold, which flies into the cave's inventory.
+        Input.PressKey(KeyCode.Space);
+        Assert.True(Program.RunUntil(() => slime == null, 150));
+        Input.ReleaseKey(KeyCode.Space);
+        Assert.True(Program.RunUntil(() => Inventory.instance.getItemCount(ItemType.Gold) == gold + 1, 90));
+        // The spawner brings a new slime after its spawnDuration (30 s).
+        Loop.RunFrames(30 * 29);
+        Assert.DoesNotContain(Object.FindObjectsOfType<Monster>(), m => m != player);
+        Assert.True(Program.RunUntil(() => Object.FindObjectsOfType<Monster>().Any(m => m != player && !m.isDead), 30 * 2));
         TestScenes.AssertNoException();
         SaveLoad.savedGames.RemoveAll(g => g.fileName.StartsWith("Autosave_"));
     }
