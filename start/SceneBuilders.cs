@@ -272,7 +272,7 @@ public static partial class SceneBuilders
 
     static ResearchPanel researchPanel;
 
-    /// <summary>The research panel as its container instantiates it: a button for each research entry.</summary>
+    /// <summary>The research panel as its container instantiates it: a button for each research entry, and the search field.</summary>
     static ResearchPanel ResearchPanelPrefab()
     {
         if (researchPanel != null) return researchPanel;
@@ -287,9 +287,13 @@ public static partial class SceneBuilders
         {
             ResearchButton rb = k.New<ResearchButton>(r.name, root);
             k.Add<RectTransform>(rb.gameObject);
+            k.Own(rb, "canvasGroup");
             rb.data = r;
             return rb;
         }).ToArray();
+        SearchResearch search = k.New<SearchResearch>("SearchResearch", root);
+        search.rm = researchPanel;
+        search.inputField = k.New<TMPro.TMP_InputField>("InputField", search.gameObject);
         k.Wake();
         return researchPanel;
     }

@@ -12,6 +12,14 @@ public static partial class SceneBuilders
         SettingType.VSync, SettingType.AntiAliasing, SettingType.HDR, SettingType.MouseToMove, SettingType.Sharks
     };
 
+    static readonly string[] colonyKeys =
+    {
+        "journalKey", "upgradeKey", "up", "left", "down", "right", "cancel", "moveKey", "rotateKey", "upgradeKey2", "deleteKey",
+        "rotateLeftKey", "rotateRightKey", "photoMode", "interactKey", "interact2Key", "inventoryKey", "characterPanelKey",
+        "menuPanelKey", "logbookKey", "guidebook", "objectivesOverviewKey", "prioritiesKey", "settlerPrioritiesKey",
+        "spellbookKey", "whistle", "multiBuildKey", "upgradeModeKey", "deleteModeKey"
+    };
+
     /// <summary>The controls of the settings page, its buttons' listeners, and the shortcut keys rows.</summary>
     static void SettingsControls(SceneKit k, SettingsPanel sp, ShortcutKeysManager keys)
     {
@@ -52,11 +60,15 @@ public static partial class SceneBuilders
         Wire(k.Button("ResetSoundsButton", sp.gameObject).onClick, sp.ResetMusicAndSoundsToDefault);
         Wire(k.Button("ResetPageButton", sp.gameObject).onClick, sp.ResetThisPageToggleAndSliders);
         Wire(k.Button("ResetAllButton", sp.gameObject).onClick, sp.initializeSettings.ResetSettingsToDefault);
+        // The stats upload, which shows itself in the game scene only.
+        k.Add<SubmitStatsButton>(k.Button("SubmitStatsButton", sp.gameObject).gameObject);
 
-        // One row for each key of ShortcutKeys, in their order (the row's index is in its name).
+        // One row for each key of ShortcutKeys the colony game reads (the others are read only by the idle
+        // game's ShortcutScreen and attribute panel), in their order; the row's index in ShortcutKeys is in its name.
         System.Reflection.FieldInfo[] fields = typeof(ShortcutKeys).GetFields();
         for (int i = 0; i < fields.Length; i++)
         {
+            if (System.Array.IndexOf(colonyKeys, fields[i].Name) < 0) continue;
             ShortcutKeyInputField row = k.New<ShortcutKeyInputField>("ShortcutKey (" + i + ")", keys.gameObject);
             k.Slots(row, "inputField", "!warningSign", "nameText");
             row.nameText.text = fields[i].Name;

@@ -87,6 +87,14 @@ public static partial class SceneBuilders
         CharPanelParts(k, menuPanel.charPanel, 3);
         menuPanel.statsText = k.Add<StatsText>(menuPanel.tabs[2]);
         menuPanel.charactersPanel = CharactersPanelParts(k, k.Add<CharactersPanel>(menuPanel.tabs[MenuPanel.CHARACTERS_PANEL_TAB]));
+        BuildingPrioritiesPanel priorities = k.Add<BuildingPrioritiesPanel>(menuPanel.tabs[(int)MenuType.PriorityList]);
+        priorities.btnGroup = k.Ui("BtnGroup", priorities.gameObject).transform;
+        // A priority button for each building that can be in the list; the ones the list leaves over hide themselves.
+        foreach (BuildingData b in buildings) k.Slots(k.New<PriorityButton>("PriorityButton", priorities.btnGroup.gameObject), "text");
+        priorities.resetToDefaultBtn = k.Button("ResetToDefaultButton", priorities.gameObject);
+        priorities.lockedPanel = k.Ui("LockedPanel", priorities.gameObject);
+        k.New<TMPro.TextMeshProUGUI>("Text", priorities.lockedPanel);
+        priorities.researchXToUnlock = new UnityEngine.Localization.LocalizedString("UI", "Research {0} to unlock");
         k.Wake();
         return menuPanel;
     }

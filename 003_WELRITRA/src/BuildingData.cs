@@ -719,7 +719,7 @@ public class BuildingData : ScriptableObject
     {
         get
         {
-            if(workerType != CharacterType.None)
+            if(workerType != CharacterType.None && workerType != CharacterType.Human)
                 return true;
             return false;
         }

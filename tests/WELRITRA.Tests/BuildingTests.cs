@@ -89,4 +89,36 @@ public class BuildingTests
         Assert.Contains(box, bm.buildings);
         Assert.Single(bm.buildings, b => b.buildingType == BuildingType.Mineral_Patch);
     }
+
+    [Fact]
+    public void ThePriorityButtonShowsTheSavedPriorityListAndItsResetPutsTheDefaultOrderBack()
+    {
+        BuildingManager bm = StartGame(null);
+        Inventory.instance.AddItem(ItemType.Wood, 10, false);
+        Assert.True(PlaceBuilding(bm, BuildingType.Water_Tank, freeCell));
+        bm.saveBuildings();
+        // A save whose player put the farm first.
+        Game saved = Game.current.Clone();
+        saved.hasCustomizedBuildingPriorities = true;
+        saved.buildingPriorities = new[] { (int)BuildingType.Farm, (int)BuildingType.Water_Tank };
+        bm = StartGame(saved);
+
+        bm.SelectBuilding(bm.GetBuildingAtPositionImproved(freeCell));
+        Loop.RunFrames(2);
+        Toolbox.instance.infoPanel.priorityButton.onClick.Invoke();
+        Loop.RunFrames(2);
+        BuildingPrioritiesPanel panel = Object.FindObjectOfType<BuildingPrioritiesPanel>();
+        BuildingType[] Shown() => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(
+            panel.btnGroup.GetComponentsInChildren<PriorityButton>(), b => b.data.buildingType));
+        Assert.Equal(Toolbox.instance.buildingPriorities.priorityList, Shown());
+        Assert.Equal(new[] { BuildingType.Farm, BuildingType.Water_Tank }, Shown()[..2]);
+
+        panel.resetToDefaultBtn.onClick.Invoke();
+        Assert.Equal(new[] { BuildingType.Cookhouse, BuildingType.Water_Tank }, Shown()[..2]);
+        Assert.Equal(Toolbox.instance.buildingPriorities.priorityList, Shown());
+        Assert.False(Game.current.hasCustomizedBuildingPriorities);
+        TestScenes.AssertNoException();
+        // What leaving the game scene does: the menu panel gives the global settings panel back.
+        CanvasGlobal.instance.settingsPanel.CleanUpGameSceneObjects();
+    }
 }

@@ -77,6 +77,25 @@ public class OnlineTests
         Assert.False(MainMenu.instance.isIntendingToPlayMultiplayer);
     }
 
+    [Fact]
+    public void LoggedOutTheStatsButtonInTheGamesSettingsAsksForAnAccountAndOpensTheSignIn()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        SettingsPanel settings = CanvasGlobal.instance.settingsPanel;
+        settings.Toggle();
+        Loop.RunFrames(1);
+        UnityEngine.UI.Button stats = settings.GetComponentInChildren<SubmitStatsButton>().GetComponent<UnityEngine.UI.Button>();
+        Assert.True(stats.image.enabled);
+
+        stats.onClick.Invoke();
+        SignInPanel panel = Object.FindObjectOfType<LoginPlayFab>().signInPanel;
+        Assert.True(PopupBox.instance.isOpen && panel.isOpen);
+        PopupBox.instance.ForceClosePopup();
+        panel.Close();
+        settings.Toggle();
+        TestScenes.AssertNoException();
+    }
+
     static void ClickMultiplayer()
     {
         Object.FindObjectOfType<MultiplayerButton>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();

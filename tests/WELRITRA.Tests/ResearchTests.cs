@@ -95,4 +95,43 @@ public class ResearchTests
         Assert.False(panel.getButton(ResearchType.Jetpack_Fuel_Duration).isLocked);
         TestScenes.AssertNoException();
     }
+
+    [Fact]
+    public void TypingPartOfAResearchsNameInTheSearchFieldFadesTheOthers()
+    {
+        ResearchPanel panel = OpenGame(null);
+        TMPro.TMP_InputField field = panel.GetComponentInChildren<SearchResearch>().inputField;
+
+        field.text = "jetpack";
+        Assert.Equal(1f, panel.getButton(ResearchType.Jetpack_Duration).canvasGroup.alpha);
+        Assert.Equal(1f, panel.getButton(ResearchType.Jetpack_Fuel_Duration).canvasGroup.alpha);
+        Assert.Equal(0.05f, panel.getButton(ResearchType.Interaction_Distance).canvasGroup.alpha);
+        field.text = "";
+        Assert.Equal(1f, panel.getButton(ResearchType.Interaction_Distance).canvasGroup.alpha);
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void WorkingAtTheWorkshopOpensTheResearchPanel()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        BuildingManager bm = BuildingManager.instance;
+        Inventory.instance.AddItem(ItemType.Wood, 10, false);
+        bm.buildingToBuild = bm.GetBuildingData(BuildingType.Workshop);
+        bm.enterBuildingMode();
+        Assert.True(bm.tryToBuildSelectedBuildingHere(Vector3.right));
+        Loop.RunFrames(2);
+
+        bm.SelectBuilding(bm.GetBuildingAtPositionImproved(Vector3.right));
+        Loop.RunFrames(2);
+        InfoPanel info = Toolbox.instance.infoPanel;
+        Assert.True(info.interactButton.gameObject.activeSelf);
+        info.interactButton.onClick.Invoke();
+        Loop.RunFrames(30);
+        Assert.True(Toolbox.instance.researchPanelContainer.isOpen);
+        // Closing the panel lets the workshop go and puts the camera back.
+        Toolbox.instance.researchPanelContainer.close();
+        Assert.False(Toolbox.instance.player.character.isInteracting);
+        TestScenes.AssertNoException();
+    }
 }

@@ -47,4 +47,34 @@ public class SettingsTests
         SaveLoad.shortcutKeys.photoMode = KeyCode.F11;
         TestScenes.AssertNoException();
     }
+
+    [Fact]
+    public void TheShortcutKeysPanelWarnsOnlyWhereAKeyIsBoundTwice()
+    {
+        TestScenes.Load(Scenes.MAINMENU_SCENE, null, 2);
+        ShortcutKeysManager keys = CanvasGlobal.instance.shortcutKeysManager;
+        System.Reflection.FieldInfo[] fields = typeof(ShortcutKeys).GetFields();
+        string Warned() => string.Join(",", System.Linq.Enumerable.Select(System.Array.FindAll(keys.inputFields,
+            f => f.warningSign.gameObject.activeSelf), f => fields[f.index].Name));
+        keys.Open();
+        // With the default keys only the game's own double binding of U (upgrade and upgrade mode) warns.
+        Assert.Equal("upgradeKey,upgradeModeKey", Warned());
+
+        // Interact rebound to X, the delete mode's key: both rows warn; E again clears them.
+        ShortcutKeyInputField interact = System.Array.Find(keys.inputFields, f => fields[f.index].Name == "interactKey");
+        void Bind(KeyCode key)
+        {
+            interact.inputField.onSelect.Invoke(interact.inputField.text);
+            Input.PressKey(key);
+            Loop.RunFrames(1);
+            Input.ReleaseKey(key);
+            interact.inputField.onDeselect.Invoke("");
+        }
+        Bind(KeyCode.X);
+        Assert.Equal("upgradeKey,interactKey,upgradeModeKey,deleteModeKey", Warned());
+        Bind(KeyCode.E);
+        Assert.Equal("upgradeKey,upgradeModeKey", Warned());
+        keys.Close();
+        TestScenes.AssertNoException();
+    }
 }
