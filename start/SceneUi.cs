@@ -72,7 +72,7 @@ public static partial class SceneBuilders
 
     static MenuPanel menuPanel;
 
-    /// <summary>The menu panel its container instantiates: its tabs (the last one becomes the settings panel), the player's panel and the characters panel.</summary>
+    /// <summary>The menu panel its container instantiates: its tabs (the last one becomes the settings panel), the player's panel, the characters panel and the building priority list.</summary>
     static MenuPanel MenuPanelPrefab()
     {
         if (menuPanel != null) return menuPanel;
@@ -89,7 +89,7 @@ public static partial class SceneBuilders
         menuPanel.charactersPanel = CharactersPanelParts(k, k.Add<CharactersPanel>(menuPanel.tabs[MenuPanel.CHARACTERS_PANEL_TAB]));
         BuildingPrioritiesPanel priorities = k.Add<BuildingPrioritiesPanel>(menuPanel.tabs[(int)MenuType.PriorityList]);
         priorities.btnGroup = k.Ui("BtnGroup", priorities.gameObject).transform;
-        // A priority button for each building that can be in the list; the ones the list leaves over hide themselves.
+        // A priority button for each building's data (the list holds a building at most once); the ones the list leaves over hide themselves.
         foreach (BuildingData b in buildings) k.Slots(k.New<PriorityButton>("PriorityButton", priorities.btnGroup.gameObject), "text");
         priorities.resetToDefaultBtn = k.Button("ResetToDefaultButton", priorities.gameObject);
         priorities.lockedPanel = k.Ui("LockedPanel", priorities.gameObject);
