@@ -535,6 +535,8 @@ public static partial class SceneBuilders
         // The air base sits under the object whose animator plays its sink animation.
         tb.air.transform.SetParent(k.Add<Animator>(k.Go("AirBase", tb.gameObject)).transform, false);
         k.Slots(tb.air, "!airEngineBuilding");
+        // The air engine's ending group, which the end cinematic shows.
+        k.Slots(tb, "!airGroup");
         tb.air.airEngineBuilding.data = buildings.Find(b => b.buildingType == BuildingType.Air_Engine);
         tb.playerBoat = k.New<PlayerBoat>("PlayerBoat", k.Go("Boats", k.Root("World")));
         k.Own(tb.playerBoat, "aiCharacterControl");
@@ -610,6 +612,12 @@ public static partial class SceneBuilders
 
         SettlementStats stats = k.New<SettlementStats>("SettlementStats", canvas);
         k.Slots(stats, "foodGraph", "waterGraph", "boozeGraph");
+        foreach (Window_Graph graph in new[] { stats.foodGraph, stats.waterGraph, stats.boozeGraph }) k.Slots(graph, "!expandedView");
+        // The wizard island's canvas (after the Toolbox, which makes a game opened without one), its spellbook and
+        // finder closed; it hides itself without the island.
+        GameObject wizardCanvas = k.Root("WizardCanvas");
+        k.Add<Canvas>(wizardCanvas);
+        k.Slots(k.Add<WizardCanvas>(wizardCanvas), "spellbookContainer", "!wizardFinderPanel", "!secondBigManaBar");
         stats.settlementFoodWaterIndicators = new SettlementFoodWaterIndicator[3];
         for (int i = 0; i < 3; i++) stats.settlementFoodWaterIndicators[i] = k.New<SettlementFoodWaterIndicator>("Indicator (" + i + ")", stats.gameObject);
 

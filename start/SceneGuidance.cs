@@ -26,8 +26,10 @@ public static partial class SceneBuilders
         k.Own(achievementUI.achievementPanel, "animator", "audioSource");
         achievementUI.achievementButtonsGroup = k.Go("AchievementButtons", achievementUI.achievementsUI).transform;
         // The button's serialized achievement, as the engine gives a [Serializable] field that has no default constructor.
-        k.New<AchievementButton>("AchievementButton (0)", achievementUI.achievementButtonsGroup.gameObject).achievement =
-            (Achievement)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(Achievement));
+        AchievementButton template = k.New<AchievementButton>("AchievementButton (0)", achievementUI.achievementButtonsGroup.gameObject);
+        template.achievement = (Achievement)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(Achievement));
+        // Its own icon, sparkle and exclamation mark, which each clone copies.
+        k.Slots(template, "icon", "!sparkleFX", "!exclamationIcon");
         achievementUI.icons = new Sprite[System.Enum.GetValues(typeof(AchievementType)).Length];
         for (int i = 0; i < achievementUI.icons.Length; i++) achievementUI.icons[i] = (Sprite)SceneKit.NewArt(typeof(Sprite), "Achievement" + i);
         k.Wake();
@@ -63,7 +65,10 @@ public static partial class SceneBuilders
         for (int i = 0; i < 6; i++)
         {
             Notification n = tb.notificationManager.notificationPanels[i] = k.New<Notification>("Notification (" + i + ")", tb.notificationManager.gameObject, active: false);
-            k.Slots(n, "popupScript", "exclamationMark");
+            k.Slots(n, "popupScript", "exclamationMark", "image", "closeButton", "inspectButton");
+            Wire(n.image.onClick, n.ClickedNotification);
+            Wire(n.closeButton.onClick, n.close);
+            Wire(n.inspectButton.onClick, n.Inspect);
         }
 
         tb.uiManager.journalPanelContainer = k.New<JournalPanelContainer>("JournalPanelContainer", canvas);

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public static partial class SceneBuilders
 {
-    /// <summary>The save panel's buttons: save (with its label), new game, and moving saves.</summary>
+    /// <summary>The save panel's buttons: save (with its label), new game, moving saves, sorting, and the lost saves' slots.</summary>
     static void SavePanel(SceneKit k, SavefileManager files)
     {
         files.saveButton = k.Button("SaveButton", files.gameObject);
@@ -16,6 +16,19 @@ public static partial class SceneBuilders
         files.exportButton = MoveSaveButton(k, files, ImportExportSave.ImportOrExportType.Export);
         files.uploadButton = MoveSaveButton(k, files, ImportExportSave.ImportOrExportType.Upload);
         files.downloadButton = MoveSaveButton(k, files, ImportExportSave.ImportOrExportType.Download);
+        foreach (SortSavefiles.FileSortType type in new[] { SortSavefiles.FileSortType.Alphabetically, SortSavefiles.FileSortType.Date })
+        {
+            SortSavefiles sort = k.Add<SortSavefiles>(k.Button("Sort" + type + "Button", files.gameObject).gameObject);
+            sort.fileSortType = type;
+            sort.sfm = files;
+            sort.button = sort.GetComponent<Button>();
+            k.Slots(sort, "triangle");
+        }
+        // "Lost your save?" opens the slots of the saves older versions kept in PlayerPrefs.
+        PlayerPrefSaveSlots lost = k.New<PlayerPrefSaveSlots>("PlayerPrefSaveSlots", files.transform.parent.gameObject);
+        k.Slots(lost, "!panel");
+        for (int i = 0; i < 3; i++)
+            k.Slots(k.New<PlayerPrefSaveSlot>("PlayerPrefSaveSlot (" + i + ")", lost.panel), "text", "exportStringBtn");
     }
 
     static ImportExportSave MoveSaveButton(SceneKit k, SavefileManager files, ImportExportSave.ImportOrExportType type)

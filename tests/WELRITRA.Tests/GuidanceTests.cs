@@ -30,6 +30,18 @@ public class GuidanceTests
         TestScenes.AssertNoException();
     }
 
+    [Fact]
+    public void ClickingATipOpensItsGuidebookPageAndClosesTheTip()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Notification tip = Toolbox.instance.notificationManager.notificationPanels.First(n => n.isActiveAndEnabled && n.index == 0);
+        tip.image.onClick.Invoke();
+        Assert.True(Toolbox.instance.guidebook.isOpen);
+        Assert.Equal(LoadGuidebookStrings.GetTitle(0), Toolbox.instance.guidebook.guidebookUi.titleText.text);
+        Assert.False(tip.gameObject.activeSelf || Game.current.guidebookActiveIndexes.Contains(0));
+        TestScenes.AssertNoException();
+    }
+
     static void Press(KeyCode key, int frames)
     {
         Input.PressKey(key);

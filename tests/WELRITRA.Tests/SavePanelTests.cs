@@ -1,4 +1,4 @@
-// Tests of the save panel: loading a slot, moving a save as a string, and the time-lapse of a save.
+// Tests of the save panel: loading a slot, sorting, the lost saves' slots, moving a save as a string, and the time-lapse of a save.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -53,6 +53,36 @@ public class SavePanelTests : System.IDisposable
 
         Assert.Equal("Slot1", Game.current.fileName);
         Assert.Equal(7, Inventory.instance.getItemCount(ItemType.Wood));
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void TheSavesSortByNameAndByDateAndLostSavesOpenTheirSlots()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        SaveAs("Bravo");
+        SaveAs("Alpha");
+        Panel.OpenLoadPanel();
+        Loop.RunFrames(1);
+        SortSavefiles[] sorts = Panel.GetComponentsInChildren<SortSavefiles>();
+        string Order() => string.Join(",", Panel.savefileButtons.Where(b => b.game != null && (b.fileName == "Alpha" || b.fileName == "Bravo")).Select(b => b.fileName));
+
+        // Each button's first click sorts from the end (Z to A, newest first), the next turns the order.
+        UnityEngine.UI.Button byName = sorts.First(s => s.fileSortType == SortSavefiles.FileSortType.Alphabetically).button;
+        Click(byName);
+        Assert.Equal("Bravo,Alpha", Order());
+        Click(byName);
+        Assert.Equal("Alpha,Bravo", Order());
+        UnityEngine.UI.Button byDate = sorts.First(s => s.fileSortType == SortSavefiles.FileSortType.Date).button;
+        Click(byDate);
+        Assert.Equal("Alpha,Bravo", Order());
+        Click(byDate);
+        Assert.Equal("Bravo,Alpha", Order());
+
+        Click(Panel.lostSaveButton);
+        Assert.False(Panel.isOpen);
+        Assert.True(PlayerPrefSaveSlots.instance.panel.activeInHierarchy);
+        PlayerPrefSaveSlots.instance.Close();
         TestScenes.AssertNoException();
     }
 

@@ -1,10 +1,42 @@
-// Tests of the settings panel of the start's global canvas: settings applied, saved, read back and reset; a key rebound.
+// Tests of the settings panel of the start's global canvas: Escape in the game, settings applied, saved, read back and reset; a key rebound.
 using UnityEngine;
 using Xunit;
 using Loop = UnityEngine.PlayerLoop.PlayerLoop;
 
 public class SettingsTests
 {
+    [Fact]
+    public void EscapeClosesOneOpenThingAPressThenLeavesBuildingModeThenOpensTheSettings()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        BuildingButtons bar = BuildingManager.instance.buildingButtons;
+        bar.tabButtons[0].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        System.Array.Find(bar.buildingButtons, b => b.gameObject.activeSelf && b.buildingType == BuildingType.Storage_Box).button.onClick.Invoke();
+        Assert.True(BuildingManager.instance.inBuildingMode);
+
+        // What stands open (the objectives overview and the logbook of a new game, a popup) closes first, one a press.
+        int open = (Toolbox.instance.objectivesManager.isObjectivesOverviewPanelUiOpen ? 1 : 0) + (Logbook.instance.isOpen ? 1 : 0) + (PopupBox.instance.isOpen ? 1 : 0);
+        int presses = 0;
+        for (; presses < 6 && BuildingManager.instance.inBuildingMode; presses++) PressEscape();
+        Assert.Equal(open + 1, presses);
+        // Then it deselects (the build bar's tab), then opens the settings.
+        PressEscape();
+        Assert.True(bar.currentTab == -1 && !Toolbox.instance.menuPanelContainer.isOpen);
+        PressEscape();
+        Assert.True(Toolbox.instance.menuPanelContainer.isOpen && CanvasGlobal.instance.settingsPanel.gameObject.activeInHierarchy);
+        TestScenes.AssertNoException();
+        // What leaving the game scene does: the menu panel gives the global settings panel back.
+        CanvasGlobal.instance.settingsPanel.CleanUpGameSceneObjects();
+    }
+
+    static void PressEscape()
+    {
+        Input.PressKey(KeyCode.Escape);
+        Loop.RunFrames(1);
+        Input.ReleaseKey(KeyCode.Escape);
+        Loop.RunFrames(1);
+    }
+
     [Fact]
     public void SettingsAreSavedReadBackAndResetAndAReboundKeyWorks()
     {
