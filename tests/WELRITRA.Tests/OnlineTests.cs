@@ -78,13 +78,10 @@ public class OnlineTests
     }
 
     [Fact]
-    public void LoggedOutTheStatsButtonInTheGamesSettingsAsksForAnAccountAndOpensTheSignIn()
+    public void LoggedOutTheStatsButtonInTheGameAsksForAnAccountAndOpensTheSignIn()
     {
         TestScenes.Load(Scenes.GAME_SCENE, null, 30);
-        SettingsPanel settings = CanvasGlobal.instance.settingsPanel;
-        settings.Toggle();
-        Loop.RunFrames(1);
-        UnityEngine.UI.Button stats = settings.GetComponentInChildren<SubmitStatsButton>().GetComponent<UnityEngine.UI.Button>();
+        UnityEngine.UI.Button stats = CanvasGlobal.instance.GetComponentInChildren<SubmitStatsButton>().GetComponent<UnityEngine.UI.Button>();
         Assert.True(stats.image.enabled);
 
         stats.onClick.Invoke();
@@ -92,7 +89,6 @@ public class OnlineTests
         Assert.True(PopupBox.instance.isOpen && panel.isOpen);
         PopupBox.instance.ForceClosePopup();
         panel.Close();
-        settings.Toggle();
         TestScenes.AssertNoException();
     }
 
