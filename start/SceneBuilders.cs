@@ -176,6 +176,9 @@ public static partial class SceneBuilders
             PlayerScript ps = k.Add<PlayerScript>(root);
             ps.character = c;
             ps.jetpack = k.Add<Jetpack>(root);
+            // What the jetpack's Reset gives it: the player's body and animator, and the decks as its ground.
+            k.Own(ps.jetpack, "rb", "animator");
+            ps.jetpack.groundLayerMask = 1 << LayerMask.NameToLayer("Deck");
             k.Add<PlayerManager>(root).playerScript = ps;
             k.Add<LocalPlayer>(root).ps = ps;
             k.Own(c, "speaker");

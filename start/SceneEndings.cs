@@ -6,10 +6,12 @@ public static partial class SceneBuilders
 {
     static RaidUI raidUI;
 
-    /// <summary>The raid panel's container, which the scavenging tent opens when selected.</summary>
+    /// <summary>The raid panel's container, which the scavenging tent opens when selected, and the manager that
+    /// rebuilds a loaded tent's mission.</summary>
     static void Missions(SceneKit k, GameObject canvas)
     {
         k.New<RaidUIContainer>("RaidUIContainer", canvas).uiPrefab = RaidUIPrefab();
+        k.Add<RaidManager>(k.Root("RaidManager"));
     }
 
     /// <summary>The raid panel: a button for each mission, the mission's rewards and costs, and the start button.</summary>
@@ -89,6 +91,7 @@ public static partial class SceneBuilders
         GameObject canvas = k.Root("Canvas");
         BeyondTheSea scene = k.Add<BeyondTheSea>(k.Root("BeyondTheSea"));
         scene.canvas = k.Add<Canvas>(canvas);
+        scene.photoModePrefab = PhotoModePrefab();
         k.Own(scene, "timeline", "bgm");
         k.Wake();
     }

@@ -1266,6 +1266,7 @@ public class BuildingManager : MonoBehaviour
         bsd.elapsed = bs.elapsed;
         bsd.var1 = GetVar1(bs);
         bsd.recipeIndex = bs.recipe != null ? bs.recipe.recipeID : -1;
+        bsd.missionIndex = bs.mission != null ? bs.mission.index : -1;
         bsd.currentResources = bs.currResources != null ? (int[])bs.currResources.Clone() : new int[0];
         int inputCount = bs.currConsumables != null ? bs.currConsumables.Length : 0;
         bsd.inputCounts = new long[inputCount];
@@ -1313,6 +1314,12 @@ public class BuildingManager : MonoBehaviour
             if (bsd.recipeIndex >= 0 && bs.recipe == null)
             {
                 bs.SetRecipe(new Recipe(bsd.recipeIndex), false);
+            }
+            // A tent's mission recipe has no ID; RaidManager rebuilds the mission with its settlers once they are loaded.
+            if (bsd.missionIndex >= 0 && bs.buildingType == BuildingType.Scavenging_Tent)
+            {
+                bs.mission = new Mission(bsd.missionIndex, bs.assignedCharacters);
+                bs.SetRecipe(bs.mission.recipe, false);
             }
             if (bsd.inputCounts != null)
             {

@@ -91,6 +91,10 @@ public class BuildingSaveData
 	/// Extra per-building value (a farm's seed type, a cannon's landing pad); -1 for none.
 	/// </summary>
 	public int var1 = -1;
+	/// <summary>
+	/// A scavenging tent's running mission (Mission.index); -1 for none.
+	/// </summary>
+	public int missionIndex = -1;
 	public float yPosition { get { return yPos; } set { yPos = value; } }
 }
 [Serializable]

@@ -71,12 +71,12 @@ public class InventoryBonuses : MonoBehaviour
 		{
 			HasHammer = true;
 		}
-		if (inventory.getItemCount(ItemType.Jetpack1) > 0)
+		if (inventory.getItemCount(ItemType.Jetpack_1) > 0)
 		{
 			jetpackLevel = 1;
 		}
-		// Jetpack2 overrides Jetpack1, giving the highest level held.
-		if (inventory.getItemCount(ItemType.Jetpack2) > 0)
+		// Jetpack_2 overrides Jetpack_1, giving the highest level held.
+		if (inventory.getItemCount(ItemType.Jetpack_2) > 0)
 		{
 			jetpackLevel = 2;
 		}

@@ -53,4 +53,20 @@ public class EndingTests
         Assert.Equal(1, Game.current.newGamePlus);
         TestScenes.AssertNoException();
     }
+
+    [Fact]
+    public void PInBeyondTheSeaTogglesItsPhotoMode()
+    {
+        TestScenes.Load("BeyondTheSeaScene", null, 2);
+        Input.PressKey(KeyCode.P);
+        Loop.RunFrames(1);
+        Input.ReleaseKey(KeyCode.P);
+        PhotoMode photoMode = Object.FindObjectOfType<PhotoMode>();
+        Assert.True(photoMode != null && photoMode.gameObject.activeSelf);
+        Input.PressKey(KeyCode.P);
+        Loop.RunFrames(1);
+        Input.ReleaseKey(KeyCode.P);
+        Assert.False(photoMode.gameObject.activeSelf);
+        TestScenes.AssertNoException();
+    }
 }

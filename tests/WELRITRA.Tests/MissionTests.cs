@@ -7,8 +7,8 @@ using Loop = UnityEngine.PlayerLoop.PlayerLoop;
 
 public class MissionTests
 {
-    [Fact]
-    public void SettlersSentOnAMissionPayItsCostAndBringLoot()
+    /// <summary>A new game with a scavenging tent built and selected, its raid panel open on the first mission.</summary>
+    static BuildingScript TentOnFirstMission()
     {
         TestScenes.Load(Scenes.GAME_SCENE, null, 30);
         BuildingManager bm = BuildingManager.instance;
@@ -21,16 +21,27 @@ public class MissionTests
         bm.SelectBuilding(tent);
         Loop.RunFrames(2);
         Assert.True(RaidUIContainer.instance.isPanelOpen);
-
         Object.FindObjectsOfType<MissionButton>().First(b => b.name == "MissionButton (0)").GetComponent<Button>().onClick.Invoke();
-        RaidUI.instance.startMissionBtn.onClick.Invoke();
-        Assert.Null(tent.mission); // no settler assigned
+        return tent;
+    }
 
+    static void AssignTwoSettlers(BuildingScript tent)
+    {
         CharacterManager.instance.spawnNewCharacter("Bo", true, 0, 1);
         CharacterManager.instance.spawnNewCharacter("Cy", false, 0, 1);
         Loop.RunFrames(2);
         foreach (Character c in CharacterManager.instance.characters) c.assignBuilding(tent);
         Loop.RunFrames(1);
+    }
+
+    [Fact]
+    public void SettlersSentOnAMissionPayItsCostAndBringLoot()
+    {
+        BuildingScript tent = TentOnFirstMission();
+        RaidUI.instance.startMissionBtn.onClick.Invoke();
+        Assert.Null(tent.mission); // no settler assigned
+
+        AssignTwoSettlers(tent);
         Inventory.instance.AddItem(ItemType.Coconut, 1, false);
         RaidUI.instance.startMissionBtn.onClick.Invoke();
         Assert.Null(tent.mission); // two settlers take two coconuts
@@ -39,6 +50,30 @@ public class MissionTests
         RaidUI.instance.startMissionBtn.onClick.Invoke();
         Assert.Equal(0, tent.mission.index);
         Assert.Equal(1, Inventory.instance.getItemCount(ItemType.Coconut));
+        Assert.True(Program.RunUntil(() => tent.currResources.Sum() > 0, 30 * 200));
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void AMissionRunningWhenTheGameIsSavedGoesOnAfterContinueAndBringsLoot()
+    {
+        BuildingScript tent = TentOnFirstMission();
+        AssignTwoSettlers(tent);
+        Inventory.instance.AddItem(ItemType.Coconut, 2, false);
+        RaidUI.instance.startMissionBtn.onClick.Invoke();
+        Assert.Equal(0, tent.mission.index);
+        Loop.RunFrames(30 * 10);
+        SaveGame.DoSaveOperations();
+        SaveLoad.Save();
+
+        TestScenes.Load(Scenes.MAINMENU_SCENE, null, 2);
+        Object.FindObjectOfType<ContinueLatestSaveButton>().button.onClick.Invoke();
+        Assert.True(Program.RunUntil(() => Scenes.IsGameScene && Toolbox.instance != null && Toolbox.instance.hasStarted, 300));
+        foreach (Game g in SaveLoad.savedGames) ReadWriteTextFile.Delete(g.fileName);
+        SaveLoad.savedGames.Clear();
+        tent = BuildingManager.instance.GetBuildingByType(BuildingType.Scavenging_Tent);
+        Assert.Equal(0, tent.mission.index);
+        Assert.Equal(2, tent.mission.recipe.ingredientCounts[0]);
         Assert.True(Program.RunUntil(() => tent.currResources.Sum() > 0, 30 * 200));
         TestScenes.AssertNoException();
     }

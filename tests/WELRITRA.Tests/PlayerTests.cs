@@ -126,4 +126,36 @@ public class PlayerTests
         Assert.Single(net.trashList);
         TestScenes.AssertNoException();
     }
+    [Fact]
+    public void AJetpackBoughtFromTheTraderTakesThePlayerUpWithSpaceWhileFuelLasts()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Toolbox.instance.boatManager.SpawnNewTraderBoat((int)TraderType.Lone_Blacksmith, 0, true);
+        Loop.RunFrames(2);
+        Inventory.instance.AddItem(ItemType.Wood, 100, false);
+        Inventory.instance.AddItem(ItemType.Fuel, 1, false);
+        // The Lone Blacksmith introduces himself first; the dialog's button opens his trade.
+        Toolbox.instance.boatManager.traderBoat.ClickedSpeechBubble();
+        Dialog.instance.btn1.onClick.Invoke();
+        Loop.RunFrames(1);
+        TradePanel panel = Toolbox.instance.tradePanel;
+        TradeTests.Type(panel.sellPanelScrollRectContent, ItemType.Wood, 100);
+        TradeTests.Type(panel.buyPanelScrollRectContent, ItemType.Jetpack_1, 1);
+        TradeTests.TradeAndConfirm(panel);
+        Assert.Equal(1, Inventory.instance.getItemCount(ItemType.Jetpack_1));
+
+        // On a deck, Space takes off: one fuel burns for 15 s while the player hovers above the deck, then it lands.
+        Transform player = Toolbox.instance.player.transform;
+        Toolbox.instance.player.character.Teleport(Object.FindObjectsOfType<Deck>().First().transform.position);
+        Loop.RunFrames(2);
+        float ground = player.position.y;
+        Hold(KeyCode.Space, 1);
+        Loop.RunFrames(30);
+        Jetpack jetpack = Toolbox.instance.player.jetpack;
+        Assert.True(jetpack.isFlying && player.position.y > ground + 0.5f, player.position.ToString());
+        Assert.Equal(0, Inventory.instance.getItemCount(ItemType.Fuel));
+        Loop.RunFrames(30 * 15);
+        Assert.False(jetpack.isFlying);
+        TestScenes.AssertNoException();
+    }
 }
