@@ -69,12 +69,13 @@ public class MissionTests
         TestScenes.Load(Scenes.MAINMENU_SCENE, null, 2);
         Object.FindObjectOfType<ContinueLatestSaveButton>().button.onClick.Invoke();
         Assert.True(Program.RunUntil(() => Scenes.IsGameScene && Toolbox.instance != null && Toolbox.instance.hasStarted, 300));
-        foreach (Game g in SaveLoad.savedGames) ReadWriteTextFile.Delete(g.fileName);
-        SaveLoad.savedGames.Clear();
         tent = BuildingManager.instance.GetBuildingByType(BuildingType.Scavenging_Tent);
+        // The mission is back with both its settlers (their two coconuts), and they come back with its loot.
         Assert.Equal(0, tent.mission.index);
         Assert.Equal(2, tent.mission.recipe.ingredientCounts[0]);
         Assert.True(Program.RunUntil(() => tent.currResources.Sum() > 0, 30 * 200));
         TestScenes.AssertNoException();
+        foreach (Game g in SaveLoad.savedGames) ReadWriteTextFile.Delete(g.fileName);
+        SaveLoad.savedGames.Clear();
     }
 }
