@@ -84,6 +84,14 @@ public static partial class SceneBuilders
                 pet.icons[j] = (Sprite)SceneKit.NewArt(typeof(Sprite), "PetIcon" + j);
             }
         }
+        // What the player can be turned into: itself (0), then the animals' models (1 to 7, the rabbit with its Rabbit), and
+        // the player's polyperfect model.
+        TransformIntoChick animals = ps.transformIntoChick = k.New<TransformIntoChick>("TransformIntoChick", root);
+        animals.objs = new GameObject[(int)AnimalType.Parrot + 1];
+        animals.objs[0] = c.rig.gameObject;
+        for (int i = 1; i < animals.objs.Length; i++) k.Add<Animator>(animals.objs[i] = k.Go(((AnimalType)i).ToString(), animals.gameObject, active: false));
+        k.Add<Rabbit>(animals.objs[(int)AnimalType.Rabbit]);
+        k.New<PlayerFakePolyperfectAnimator>("Polyperfect", root);
     }
 }
 

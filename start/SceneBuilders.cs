@@ -208,6 +208,18 @@ public static partial class SceneBuilders
     {
         var k = new SceneKit(isPrefab: true);
         GameObject root = k.Root(data.name);
+        BuildingScript bs = BuildingObject(k, root, data);
+        // A net catches the debris that floats into its trigger.
+        if (data.buildingType == BuildingType.Basic_Net) k.Add<BoxCollider>(k.New<Net>("Net", root).gameObject).isTrigger = true;
+        AnimalHome(k, bs);
+        k.Wake();
+        bs.waitingSpot = null; // only a bar has a spot where drinkers wait
+        return root;
+    }
+
+    /// <summary>A building's script on its object, with its model and collider and the parts every building holds.</summary>
+    static BuildingScript BuildingObject(SceneKit k, GameObject root, BuildingData data)
+    {
         BuildingScript bs = k.Add<BuildingScript>(root);
         bs.data = data;
         k.Slots(bs, "buildingObj", "buildingUpgradeVisuals");
@@ -215,12 +227,7 @@ public static partial class SceneBuilders
         k.Add<PopupScript>(root);
         k.New<BuildingStatusIcon>("StatusIcon", root);
         BuildingParts(k, bs);
-        // A net catches the debris that floats into its trigger.
-        if (data.buildingType == BuildingType.Basic_Net) k.Add<BoxCollider>(k.New<Net>("Net", root).gameObject).isTrigger = true;
-        AnimalHome(k, bs);
-        k.Wake();
-        bs.waitingSpot = null; // only a bar has a spot where drinkers wait
-        return root;
+        return bs;
     }
 
     /// <summary>An inventory's item slots (the inventory fills an item's data through its slots).</summary>

@@ -101,13 +101,56 @@ public static partial class SceneBuilders
         k.Add<Animator>(bs.buildingObj.gameObject);
         upgradeFx = upgradeFx ?? System.Array.ConvertAll(new[] { "Green", "Red", "Path1", "Path2", "Big" }, n => GameObject.CreatePrefab("UpgradeFx_" + n));
         bs.buildingUpgradeVisuals.upgradeFxPrefabs = upgradeFx;
-        System.Type own = bs.data.isDeck ? typeof(Deck) : typeof(Main).Assembly.GetType(bs.data.buildingType.ToString());
+        // (The human cannon's and the landing pad's classes are named without the type's underscore.)
+        BuildingType type = bs.data.buildingType;
+        string ownName = type == BuildingType.Human_Cannon || type == BuildingType.Landing_Pad ? type.ToString().Replace("_", "") : type.ToString();
+        System.Type own = bs.data.isDeck ? typeof(Deck) : typeof(Main).Assembly.GetType(ownName);
         // (The School that opens a school's panel is one object of the scene, not a part of each school.)
         Component c = own != null && own.IsSubclassOf(typeof(MonoBehaviour)) && own != typeof(School) ? k.Add(bs.gameObject, own) : null;
         if (c is Sprinkler sprinkler) sprinkler.rotateScript = k.New<RotateScript>("Sprinkler", bs.buildingObj.gameObject);
         if (c is Distiller distiller) distiller.activatableObj = new[] { k.Go("Water", bs.buildingObj.gameObject) };
+        // The cannon flies the player in its projectile; a pad has one look (its model and icon); a teleporter links others by its link prefab.
+        if (c is HumanCannon cannon) (cannon.prefab, cannon.bs) = (ParabolaProjectilePrefab(), bs);
+        if (c is LandingPad pad) (pad.visualObjects, pad.landingPadSprites) = (new[] { k.Go("Pad (0)", bs.buildingObj.gameObject) }, new[] { (Sprite)SceneKit.NewArt(typeof(Sprite), "LandingPad0") });
+        if (c is Teleporter teleporter) teleporter.oml_prefab = TeleporterLinkPrefab();
         // A building that can have a pipe holds it, inactive until the pipe is added.
         if (bs.data.canAddPipe) bs.pipe = k.New<Pipe>("Pipe", bs.gameObject, active: false);
+    }
+
+    static ParabolaProjectile parabolaProjectile;
+    static TeleporterOffMeshLink teleporterLink;
+
+    /// <summary>The projectile a human cannon launches the player in.</summary>
+    static ParabolaProjectile ParabolaProjectilePrefab() => parabolaProjectile = parabolaProjectile ?? OnePartPrefab<ParabolaProjectile>("HumanCannonProjectile");
+
+    /// <summary>The off-mesh link a home teleporter makes to each teleporter on another island.</summary>
+    static TeleporterOffMeshLink TeleporterLinkPrefab() => teleporterLink = teleporterLink ?? OnePartPrefab<TeleporterOffMeshLink>("TeleporterOffMeshLink");
+
+    /// <summary>A prefab of one script, its slots filled.</summary>
+    static T OnePartPrefab<T>(string name) where T : Component
+    {
+        var k = new SceneKit(isPrefab: true);
+        T part = k.Add<T>(k.Root(name));
+        k.Wake();
+        return part;
+    }
+
+    static HumanCannonUI humanCannonUi;
+
+    /// <summary>The human cannon's panel: a row for each landing pad, with its launch, view and look buttons.</summary>
+    static HumanCannonUI HumanCannonUiPrefab()
+    {
+        if (humanCannonUi != null) return humanCannonUi;
+        var k = new SceneKit(isPrefab: true);
+        humanCannonUi = k.Add<HumanCannonUI>(k.Root("HumanCannonUI"));
+        k.Slots(humanCannonUi, "btnGroup", "noLandingPadWarningText", "countText");
+        GameObject row = k.Root("LandingPadButton");
+        LandingPadButton b = k.Add<LandingPadButton>(row);
+        k.Slots(b, "text", "costText", "button", "launchButton", "viewPadButton", "prevPadButton", "nextPadButton", "landingPadIcon");
+        b.doubleClick = k.Add<DoubleClick>(b.button.gameObject);
+        humanCannonUi.landingPadButtonPrefab = row;
+        k.Wake();
+        return humanCannonUi;
     }
 
     static readonly Vector3[] deckCells = { new Vector3(1, 0, 0), new Vector3(-1, 0, 0) };
@@ -174,8 +217,9 @@ public static partial class SceneBuilders
         return poolPrefabs = list.ToArray();
     }
 
-    // The build bar: a tab for each list BuildingButtons.GetButtonOrder holds (0 to MARINE_LIFE_TAB), then Tools.
-    const int BuildingButtonCount = 10, ToolCount = 4;
+    // The build bar: a tab for each list BuildingButtons.GetButtonOrder holds (0 to MARINE_LIFE_TAB), then Tools; as many
+    // building buttons as the longest list (the special tab 5: 26 with every festival and achievement building).
+    const int BuildingButtonCount = 26, ToolCount = 4;
 
     /// <summary>The build bar with its tab buttons and its building buttons, each wired to its click.</summary>
     static BuildingButtons BuildBar(SceneKit k, GameObject canvas)

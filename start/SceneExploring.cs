@@ -21,6 +21,14 @@ public static partial class SceneBuilders
         lh.sphereColliderTrigger = k.Add<SphereCollider>(lh.gameObject);
         lh.sphereColliderTrigger.isTrigger = true;
         lh.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
+        // A building that stands there from the start (registered, not saved) on a cell of its own off the dock, its model
+        // clickable; selected, it opens the panel that summons traders.
+        lh.transform.position = new Vector3(-3, 0, 3);
+        k.New<GridButton>("Grid (lighthouse)", tb.buildingManager.gridGroups).transform.position = lh.transform.position;
+        BuildingObject(k, lh.gameObject, buildings.Find(b => b.buildingType == BuildingType.Lighthouse));
+        k.Add<BuiltByDefault>(lh.gameObject).skipInitialize = false;
+        tb.uiManager.lighthousePanelPrefab = LighthousePanelPrefab();
+        tb.uiManager.humanCannonUiPrefab = HumanCannonUiPrefab();
 
         // The boatyard panel, closed, with a button per boat; the boatyard building opens it.
         k.Slots(tb.boatyard, "boatButtonGroup");
@@ -70,6 +78,18 @@ public static partial class SceneBuilders
 
         // Under the sea: the group the first dive makes, and the submarine's panel.
         tb.underwater.underwaterGroupPrefab = UnderwaterGroupPrefab();
+        // The submarine, built on the home island's edge, with its interact button shown while the player stands by it
+        // (built shown, as the docks' are); its cinematic plays the first ride.
+        GameObject sub = k.Slots(tb.underwater, "!submarine");
+        sub.transform.position = new Vector3(3, 0, 3);
+        GameObject subCanvas = k.Go("InteractCanvas", sub);
+        k.Add<Canvas>(subCanvas);
+        TakeSubmarineInteractButton take = k.Add<TakeSubmarineInteractButton>(k.Button("InteractButton", subCanvas).gameObject);
+        k.Add<OnTriggerEnterActivateObject>(sub).objsToActivate = new[] { take.gameObject };
+        k.Add<BoxCollider>(sub).isTrigger = true;
+        sub.layer = LayerMask.NameToLayer("Ignore Raycast");
+        k.Slots(tb, "submarineCinematic");
+        tb.submarineCinematic.landSubmarine = sub.transform;
         k.Slots(k.New<SubmarineColorSelectionPanelContainer>("SubmarineColorSelectionPanelContainer", canvas), "!panelUi", "rideButton");
 
         // Outer space and the sky (its clouds drawn by the main camera's effect).
@@ -85,6 +105,25 @@ public static partial class SceneBuilders
     {
         k.Add<Unity.AI.Navigation.NavMeshSurface>(group.transform.parent.gameObject);
         k.Add<SaveLoadProps>(group).propGroupId = 3;
+    }
+
+    static LighthousePanel lighthousePanel;
+
+    /// <summary>The lighthouse's panel: the next trader's countdown and a summon button per trader (its index in the name).</summary>
+    static LighthousePanel LighthousePanelPrefab()
+    {
+        if (lighthousePanel != null) return lighthousePanel;
+        var k = new SceneKit(isPrefab: true);
+        lighthousePanel = k.Add<LighthousePanel>(k.Root("LighthousePanel"));
+        k.Slots(lighthousePanel, "traderArrivingGroup");
+        k.Slots(k.New<BarScript>("Bar", lighthousePanel.traderArrivingGroup), "slider", "text");
+        for (int i = 0; i < traders.Count; i++)
+        {
+            SummonTraderInstantlyButton b = k.New<SummonTraderInstantlyButton>("SummonTraderInstantlyButton (" + i + ")", lighthousePanel.gameObject);
+            k.Slots(b, "!lockedPanelBlocker", "button", "traderNameText", "costText", "popupScript");
+        }
+        k.Wake();
+        return lighthousePanel;
     }
 
     static UnderwaterGroup UnderwaterGroupPrefab()

@@ -327,7 +327,7 @@ public sealed class SceneKit
                     i++;
                 }
             }
-            else if (v.ValueKind == System.Text.Json.JsonValueKind.Object && f.GetValue(target) is object inner && IsPlainSerializable(t))
+            else if (v.ValueKind == System.Text.Json.JsonValueKind.Object && f.GetValue(target) is object inner && t.IsClass && !typeof(UnityEngine.Object).IsAssignableFrom(t))
                 Link(inner, v);
         }
     }

@@ -555,16 +555,19 @@ public class BuildingManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Numbers the buildings and the decks by their place in their list. Saved jobs, characters and
-    /// RPCs refer to buildings by this number, and saving keeps the same order.
+    /// Numbers the buildings and the decks by their place in their list, which RPCs refer to them by.
+    /// A saved building's saveIndex is its place among the saved ones (those placed by default are not
+    /// saved), which is its place in the list when loading rebuilds them; saved characters refer to
+    /// buildings by it.
     /// </summary>
     public void updateAllBuildingIndexes()
     {
+        int saved = 0;
         for (int i = 0; i < buildings.Count; i++)
         {
             buildings[i].index = i;
             buildings[i].arrayIndex = i;
-            buildings[i].saveIndex = i;
+            buildings[i].saveIndex = buildings[i].isBuiltByDefault ? -1 : saved++;
         }
         for (int i = 0; i < decks.Count; i++)
         {
@@ -1222,8 +1225,8 @@ public class BuildingManager : MonoBehaviour
 
     /// <summary>
     /// Writes every built deck, then every building in list order, to Game.current. Buildings placed
-    /// by default and scene decks are not saved. Because loading rebuilds them in this order after
-    /// the default ones, each building's saveIndex still points at it after loading.
+    /// by default and scene decks are not saved. Loading rebuilds them in this order before the scene's
+    /// default ones register, so each building's saveIndex still points at it after loading.
     /// </summary>
     public void saveBuildings()
     {

@@ -1,5 +1,6 @@
 // Tests of building through the build bar and the info panel in the start's game scene.
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using Loop = UnityEngine.PlayerLoop.PlayerLoop;
@@ -104,6 +105,119 @@ public class BuildBarTests
         Assert.Null(from.building);
         Assert.Contains(Game.current.buildingSaveDatas, d => d.buildingType == BuildingType.Storage_Box && d.level == 1 && d.xPos == Mathf.RoundToInt(to.transform.position.x));
         Assert.DoesNotContain(Game.current.buildingSaveDatas, d => d.buildingType == BuildingType.Storage_Box && d.xPos == Mathf.RoundToInt(from.transform.position.x));
+        TestScenes.AssertNoException();
+    }
+
+    /// <summary>The player's way: the first tab, the building's button there, then the cell's button.</summary>
+    static BuildingScript BuildFromFirstTab(BuildingManager bm, BuildingType type, GridButton cell)
+    {
+        BuildingButtons bar = bm.buildingButtons;
+        if (bar.currentTab != 0) bar.tabButtons[0].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Array.Find(bar.buildingButtons, b => b.gameObject.activeSelf && b.buildingType == type).button.onClick.Invoke();
+        cell.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        bm.ExitBuildingMode();
+        Loop.RunFrames(2);
+        return cell.building;
+    }
+
+    static GridButton Cell(BuildingManager bm, Vector3 at) => bm.gridButtons.First(g => g.transform.position == at);
+
+    static GridButton FreeCellOnAnotherIsland(BuildingManager bm) => bm.gridButtons.First(g => g.island != 0 && g.building == null);
+
+    [Fact]
+    public void TheFirstTabShowsAButtonForEachOfItsBuildingsPastTheTenth()
+    {
+        BuildingManager bm = StartGame(10);
+        BuildingButtons bar = bm.buildingButtons;
+        bar.tabButtons[0].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        BuildingType[] order = bar.GetButtonOrder(0);
+        Assert.Equal(order, bar.buildingButtons.Where(b => b.gameObject.activeSelf).Select(b => b.buildingType));
+
+        // The landing pad, past the tenth place, is built by its button and a click on a deck cell.
+        Assert.True(Array.IndexOf(order, BuildingType.Landing_Pad) >= 10);
+        Array.Find(bar.buildingButtons, b => b.gameObject.activeSelf && b.buildingType == BuildingType.Landing_Pad).button.onClick.Invoke();
+        TestScenes.MouseClick(new Vector3(1, 0, 0));
+
+        Assert.Equal(BuildingType.Landing_Pad, Cell(bm, new Vector3(1, 0, 0)).building.buildingType);
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void TheHumanCannonLaunchesThePlayerOntoTheLandingPadAndRefusesOneTooNear()
+    {
+        BuildingManager bm = StartGame(30);
+        Toolbox tb = Toolbox.instance;
+        // The player owns the rowboat and holds the launch's gunpowder.
+        Game.current.boatsOwned[0] = 1;
+        Inventory.instance.AddItem(HumanCannon.ITEM_COST, 2, false);
+        BuildingScript near = BuildFromFirstTab(bm, BuildingType.Landing_Pad, Cell(bm, new Vector3(-1, 0, 0)));
+        BuildingScript cannon = BuildFromFirstTab(bm, BuildingType.Human_Cannon, Cell(bm, new Vector3(1, 0, 0)));
+        HumanCannon hc = cannon.GetComponent<HumanCannon>();
+        Assert.Same(near.GetComponent<LandingPad>(), hc.landingPadTarget);
+
+        // The pad beside it is too near: the launch is refused.
+        TestScenes.MouseClick(cannon.transform.position);
+        Assert.Same(cannon, bm.selectedBuilding);
+        tb.infoPanel.specialButton.onClick.Invoke();
+        Loop.RunFrames(2);
+        Assert.False(tb.player.character.isUsingHumanCannon);
+        Assert.Equal("Landing pad is too near to the cannon", MessageScript.instance.messageText.text);
+
+        // A pad on another island, picked in the cannon's panel, and launched to.
+        BuildingScript far = BuildFromFirstTab(bm, BuildingType.Landing_Pad, FreeCellOnAnotherIsland(bm));
+        TestScenes.MouseClick(cannon.transform.position);
+        LandingPadButton row = tb.uiManager.humanCannonUi.buttons.Single(b => b.landingPad.bs == far);
+        row.launchButton.onClick.Invoke();
+        Assert.True(tb.player.character.isUsingHumanCannon);
+        Program.RunUntil(() => !tb.player.character.isUsingHumanCannon, 30 * 20);
+
+        Assert.True(Vector3.Distance(tb.player.transform.position, far.transform.position) < 0.1f, tb.player.transform.position.ToString());
+        Assert.Equal(far.island, Game.current.currentIsland);
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void ATeleporterOnAnotherIslandLinksWithTheHomeOne()
+    {
+        BuildingManager bm = StartGame(0);
+        BuildingScript home = BuildFromFirstTab(bm, BuildingType.Teleporter, Cell(bm, new Vector3(1, 0, 0)));
+        Assert.Empty(home.teleporter.offMeshLinks);
+
+        BuildingScript away = BuildFromFirstTab(bm, BuildingType.Teleporter, FreeCellOnAnotherIsland(bm));
+
+        TeleporterOffMeshLink link = Assert.Single(home.teleporter.offMeshLinks);
+        Assert.Same(away.transform, link.offMeshLink.endTransform);
+        Assert.Same(home.teleporter, link.island0_startTeleporter);
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void TheSubmarinesButtonStandsByItAndTakesThePlayerDown()
+    {
+        BuildingManager bm = StartGame(0);
+        Toolbox tb = Toolbox.instance;
+        tb.underwater.BuildSubmarineForFirstTime();
+        Loop.RunFrames(2);
+        TakeSubmarineInteractButton take = tb.underwater.submarine.GetComponentInChildren<TakeSubmarineInteractButton>(true);
+        // The player walks up to the submarine and away: its button shows and hides.
+        tb.player.character.Teleport(tb.underwater.submarine.transform.position);
+        Loop.RunFrames(2);
+        Assert.True(take.gameObject.activeInHierarchy);
+        tb.player.character.Teleport(Vector3.zero);
+        Loop.RunFrames(2);
+        Assert.False(take.gameObject.activeInHierarchy);
+
+        // Back by it, the first click asks (dialog 18); once ridden, a click dives.
+        tb.player.character.Teleport(tb.underwater.submarine.transform.position);
+        Loop.RunFrames(2);
+        take.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.True(Dialog.instance.isOpen && Dialog.instance.index == 18);
+        Dialog.instance.btn2.onClick.Invoke();
+        Game.current.hasTakenSubmarineBefore = true;
+        take.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Loop.RunFrames(3);
+
+        Assert.True(tb.underwater.isUnderwater && tb.player.transform.position.y < -5);
         TestScenes.AssertNoException();
     }
 }

@@ -110,4 +110,36 @@ public class TradeTests
         Assert.Equal(TraderType.Lone_Blacksmith, next.trader.traderData.traderType);
         TestScenes.AssertNoException();
     }
+
+    [Fact]
+    public void TheFixedLighthouseIsSelectedAndItsPanelSummonsATraderPaidAndRefusesUnpaid()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Toolbox tb = Toolbox.instance;
+        BoatManager boats = tb.boatManager;
+        // The lighthouse was repaired; the player walks up beside it and clicks it.
+        Game.current.fixedLighthouse = true;
+        BuildingScript lighthouse = BuildingManager.instance.buildings.Single(b => b.buildingType == BuildingType.Lighthouse);
+        tb.player.character.Teleport(lighthouse.transform.position + Vector3.right);
+        Loop.RunFrames(2);
+        TestScenes.MouseClick(lighthouse.transform.position);
+        Assert.Same(lighthouse, BuildingManager.instance.selectedBuilding);
+        LighthousePanel panel = tb.uiManager.lighthousePanel;
+        Assert.True(panel.isOpen);
+
+        // The Lone Blacksmith's summon button: refused without its price, then paid.
+        int smith = tb.traderManager.traderDatas.ToList().FindIndex(d => d.traderType == TraderType.Lone_Blacksmith);
+        SummonTraderInstantlyButton summon = panel.GetComponentsInChildren<SummonTraderInstantlyButton>().Single(b => b.name.EndsWith("(" + smith + ")"));
+        CostData price = tb.traderManager.traderDatas[smith].instantArriveCostData;
+        summon.button.onClick.Invoke();
+        Loop.RunFrames(2);
+        Assert.Null(boats.traderBoat);
+        Inventory.instance.AddItem(price.itemType, price.cost, false);
+        summon.button.onClick.Invoke();
+        Loop.RunFrames(2);
+
+        Assert.Equal(TraderType.Lone_Blacksmith, boats.traderBoat.trader.traderData.traderType);
+        Assert.Equal(0, Inventory.instance.getItemCount(price.itemType));
+        TestScenes.AssertNoException();
+    }
 }
