@@ -534,7 +534,8 @@ public static partial class SceneBuilders
         k.Add<Light>(tb.sun.gameObject);
         // The animator stand-in plays no clip, so no clip event ends the day: with it off the Sun counts the day itself.
         k.Add<Animator>(tb.sun.gameObject).enabled = false;
-        for (int i = 0; i < 15; i++) k.New<Cinemachine.CinemachineVirtualCamera>("Vcam" + i, tb.vcamsGroup.gameObject);
+        // (Up to camera 21, the one deselectEverything resets.)
+        for (int i = 0; i < 22; i++) k.New<Cinemachine.CinemachineVirtualCamera>("Vcam" + i, tb.vcamsGroup.gameObject);
         // The camera orbits the player (the objectives measure its yaw).
         tb.mouseOrbitImproved = k.Add<MouseOrbitImproved>(mainCamera.gameObject);
         tb.mouseOrbitImproved.profile = ScriptableObject.CreateInstance<UnityEngine.Rendering.PostProcessing.PostProcessProfile>();

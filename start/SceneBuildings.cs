@@ -58,6 +58,12 @@ public static partial class SceneBuilders
         k.Add<Button>(panel.deleteButton).onClick.AddListener(panel.ClickedDeleteButton);
         k.Slots(panel.droneKitButton, "button", "popupScript");
         k.Slots(panel.addPipeButton, "button", "popupScript");
+        // The landing pad's look buttons (a pad has one look), shown while a pad is selected.
+        panel.padTypeButtons = k.Go("PadTypeButtons", panel.gameObject);
+        k.Add<TabButtons>(panel.padTypeButtons);
+        PadTypeButton padType = k.New<PadTypeButton>("PadTypeButton (0)", panel.padTypeButtons);
+        padType.button = k.Add<Button>(padType.gameObject);
+        k.Add<TabButton>(padType.gameObject);
     }
 
     /// <summary>An item slot of the info panel, clickable, with its tooltip and the "settlers coming" icon.</summary>

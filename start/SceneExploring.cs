@@ -90,6 +90,9 @@ public static partial class SceneBuilders
         sub.layer = LayerMask.NameToLayer("Ignore Raycast");
         k.Slots(tb, "submarineCinematic");
         tb.submarineCinematic.landSubmarine = sub.transform;
+        // Its camera (3) orbits the submarine; the main camera blends between the virtual cameras.
+        k.Add<OrbitCM>(tb.vcamsGroup.Find("Vcam3").gameObject);
+        k.Add<Cinemachine.CinemachineBrain>(mainCamera.gameObject);
         k.Slots(k.New<SubmarineColorSelectionPanelContainer>("SubmarineColorSelectionPanelContainer", canvas), "!panelUi", "rideButton");
 
         // Outer space and the sky (its clouds drawn by the main camera's effect).
@@ -131,6 +134,7 @@ public static partial class SceneBuilders
         var k = new SceneKit(isPrefab: true);
         UnderwaterGroup g = k.Add<UnderwaterGroup>(k.Root("UnderwaterGroup"));
         k.Slots(g, "causticsProjector", "submarineUnderwater", "!submarineUnderwaterMovable", "rightSideBoxCollider", "mineralPatchLight");
+        k.Go("Submarine", g.submarineUnderwater);
         k.Wake();
         return g;
     }

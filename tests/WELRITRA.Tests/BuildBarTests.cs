@@ -207,13 +207,14 @@ public class BuildBarTests
         Loop.RunFrames(2);
         Assert.False(take.gameObject.activeInHierarchy);
 
-        // Back by it, the first click asks (dialog 18); once ridden, a click dives.
+        // Back by it, the first click asks (dialog 18) and yes plays the submarine's cinematic; after it a click dives.
         tb.player.character.Teleport(tb.underwater.submarine.transform.position);
         Loop.RunFrames(2);
         take.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         Assert.True(Dialog.instance.isOpen && Dialog.instance.index == 18);
-        Dialog.instance.btn2.onClick.Invoke();
-        Game.current.hasTakenSubmarineBefore = true;
+        Dialog.instance.btn1.onClick.Invoke();
+        Loop.RunFrames(2);
+        Assert.True(Program.RunUntil(() => !tb.submarineCinematic.isPlayingCinematic, 30 * 20));
         take.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         Loop.RunFrames(3);
 
