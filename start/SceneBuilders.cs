@@ -186,6 +186,8 @@ public static partial class SceneBuilders
             c.playerSkin.skin = k.New<SkinnedMeshRenderer>("Body", c.playerSkin.gameObject);
             c.playerSkin.skin.sharedMaterials = new[] { new Material((Shader)null), new Material((Shader)null) };
             k.New<Light>("Light", root);
+            // The balloon the fly button floats the player up with, hidden until it shows.
+            k.Slots(k.Add<FloatDown>(root), "!balloon");
             PlayerAnimals(k, c, ps);
             c.monster = PlayerFighter(k, ps);
         }
@@ -537,7 +539,14 @@ public static partial class SceneBuilders
         k.Slots(tb.air, "!airEngineBuilding");
         tb.air.airEngineBuilding.data = buildings.Find(b => b.buildingType == BuildingType.Air_Engine);
         tb.playerBoat = k.New<PlayerBoat>("PlayerBoat", k.Go("Boats", k.Root("World")));
-        k.Own(tb.playerBoat, "aiCharacterControl");
+        // Its controls, mover and body stand on the boat itself, as its click-to-move control does.
+        k.Own(tb.playerBoat, "aiCharacterControl", "thirdPersonCharacter", "thirdPersonUserControl", "rb");
+        // The click-to-move hitbox: wide, at sea level, on the layer a click-to-move click looks for.
+        GameObject seaHitbox = k.Slots(tb.playerBoat, "hitboxForMouseClicksToMoveBoat");
+        seaHitbox.layer = LayerMask.NameToLayer("Deck");
+        BoxCollider sea = k.Add<BoxCollider>(seaHitbox);
+        sea.size = new Vector3(500, 0.1f, 500);
+        sea.center = new Vector3(0, -0.05f, 0);
         k.Slots(tb.playerBoat, "rotateScript", "boatMeshGroup");
         tb.playerBoat.defaultStandHere = k.New<StandHere>("StandHere", k.Go("Boat (0)", tb.playerBoat.boatMeshGroup.gameObject));
         k.Add<Animator>(k.Slots(tb.playerBoat.aiCharacterControl, "target"));
@@ -639,5 +648,7 @@ public static partial class SceneBuilders
         k.Wake();
         // The character panels' readout of a settler's AI state is a developer's text the scene leaves empty.
         foreach (CharPanel panel in Object.FindObjectsOfType<CharPanel>(true)) panel.debugText2 = null;
+        // The air UI's selected island is assigned at run time, by a click on an island.
+        AirUI.instance.selectedIsland = null;
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public static partial class SceneBuilders
 {
-    static GameObject buffEffect;
+    static GameObject buffEffect, planePrefab;
 
     /// <summary>The game scene's lighthouse, boatyard, docks, underwater, air and space parts.</summary>
     static void ExploringParts(SceneKit k, Toolbox tb, GameObject canvas)
@@ -50,6 +50,20 @@ public static partial class SceneBuilders
         FlyButton fly = k.New<FlyButton>("FlyButton", airUI.gameObject);
         k.Add<Button>(fly.gameObject);
         k.Add<PopupScript>(fly.gameObject);
+        // An island the planes fly to, on the sea off the home island (a click selects it), the panels its hover and its
+        // click show, and the plane manager, whose plane the object pool makes.
+        Island island = k.Add<Island>(k.Root("Cotton Island"));
+        island.gameObject.tag = "Island";
+        island.transform.position = new Vector3(20, 0, 10);
+        island.itemData = items.Find(i => i.itemType == ItemType.Cotton);
+        k.Add<BoxCollider>(island.gameObject).size = new Vector3(3, 1, 3);
+        k.New<TMPro.TextMeshProUGUI>("Text", k.Slots(airUI, "!islandHoverPanel"));
+        airUI.islandSelectedPanel = k.New<IslandSelectedPanel>("IslandSelectedPanel", airUI.gameObject, active: false);
+        k.Slots(airUI.islandSelectedPanel, "closeBtn", "planeCountText");
+        tb.air.planeManager = k.Add<PlaneManager>(k.Root("PlaneManager"));
+        if (planePrefab == null) planePrefab = GameObject.CreatePrefab("Plane", typeof(Plane));
+        tb.air.planeManager.planePrefab = planePrefab;
+        tb.objectPool.prefab = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Append(tb.objectPool.prefab, planePrefab));
         FakeAirEngine fake = k.Add<FakeAirEngine>(k.Root("FakeAirEngine"));
         k.Slots(fake, "!fire", "audioSource", "!light");
         // Its interact button (dialog 14), shown by its trigger while the player stands by it; built shown, as the docks'

@@ -73,7 +73,9 @@ public class FloatDown : MonoBehaviour
             rb.linearDamping = balloonDrag;
         }
 
-        if (durationFalling > 0)
+        // The ride up shows the balloon from its start, so it never counts as falling; its arrival
+        // at maxHeight ends it all the same.
+        if (durationFalling > 0 || (isGoingUp && transform.position.y >= maxHeight))
         {
             // Leaving the height band or touching the ground ends the float. Only the local player
             // is moved to the base or refreshes the building buttons.
@@ -85,6 +87,8 @@ public class FloatDown : MonoBehaviour
                     if (transform.position.y >= maxHeight && isGoingUp)
                     {
                         isGoingUp = false;
+                        // The climb's speed ends with it (the engine's gravity would end it on the base).
+                        rb.linearVelocity = Vector3.zero;
                         Air.instance.TeleportToAirEngine();
                     }
                     else if (tps.IsGrounded || transform.position.y <= minHeight)

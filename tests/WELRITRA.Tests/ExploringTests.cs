@@ -1,4 +1,5 @@
-// Tests of exploring: buying a boat at the boatyard, and the trip into the cave and back.
+// Tests of exploring: buying a boat at the boatyard, the trip into the cave and back, rowing the boat, the air engine's
+// fly button and its planes.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -71,5 +72,85 @@ public class ExploringTests
         Assert.Contains(SaveLoad.savedGames, g => g.fileName.StartsWith("Autosave_"));
         TestScenes.AssertNoException();
         SaveLoad.savedGames.RemoveAll(g => g.fileName.StartsWith("Autosave_"));
+    }
+
+    [Fact]
+    public void TheBoatIsRowedWithWAndSentByAClickOnTheSea()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Toolbox tb = Toolbox.instance;
+        PlayerBoat boat = PlayerBoat.instance;
+        System.Array.Find(tb.islandManager.docks, d => d.islandType == IslandType.DefaultBase).interactButtons[0].onClick.Invoke();
+        Loop.RunFrames(2);
+        Assert.True(boat.isRidingBoat);
+        Vector3 from = boat.transform.position;
+        Input.PressKey(KeyCode.W);
+        Loop.RunFrames(30);
+        Input.ReleaseKey(KeyCode.W);
+        Loop.RunFrames(2);
+        Assert.True(Vector3.Distance(boat.transform.position, from) > 1f, boat.transform.position.ToString());
+        Assert.True(Vector3.Distance(tb.player.transform.position, boat.transform.position) < 1f);
+
+        // Click-to-move, turned on in the settings: a click on the sea beside the player sends the boat there.
+        UnityEngine.UI.Toggle mouseToMove = System.Array.Find(Object.FindObjectsOfType<SettingToggle>(true), t => t.settingType == SettingType.MouseToMove).GetComponent<UnityEngine.UI.Toggle>();
+        mouseToMove.isOn = true;
+        Vector3 sea = boat.transform.position + new Vector3(3, 0, -1);
+        TestScenes.MouseClick(sea);
+        Loop.RunFrames(90);
+        mouseToMove.isOn = false;
+        Assert.True(Vector3.Distance(boat.transform.position, sea) < 0.1f, boat.transform.position.ToString());
+        TestScenes.AssertNoException();
+    }
+
+    /// <summary>A saved game whose air engine is built, continued: the player stands on the home island.</summary>
+    static void LoadAGameWithTheAirEngineBuilt()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Game.current.hasBuiltAirengine = true;
+        TestScenes.Load(Scenes.GAME_SCENE, Game.current.Clone(), 30);
+    }
+
+    [Fact]
+    public void TheFlyButtonFloatsThePlayerUpToTheAirEngineForTwoEnergyDrinks()
+    {
+        LoadAGameWithTheAirEngineBuilt();
+        Toolbox tb = Toolbox.instance;
+        UnityEngine.UI.Button fly = AirUI.instance.flyButton.GetComponent<UnityEngine.UI.Button>();
+        FloatDown floatDown = tb.player.GetComponent<FloatDown>();
+
+        Inventory.instance.AddItem(ItemType.EnergyDrink, 2, false);
+        fly.onClick.Invoke();
+        Assert.True(floatDown.balloon.activeSelf);
+        Assert.True(Program.RunUntil(() => !floatDown.isGoingUp, 30 * 5));
+        // At the balloon's top height the player is set down on the air engine, wherever the base hovers now.
+        Assert.True(Vector3.Distance(Air.instance.airEngineBuilding.standHere[0].transform.position, tb.player.transform.position) < 0.01f, tb.player.transform.position.ToString());
+        Assert.False(floatDown.balloon.activeSelf);
+        Assert.Equal(0, Inventory.instance.getItemCount(ItemType.EnergyDrink));
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void AHangarsPlaneIsSentToAClickedIslandAndCalledBackFromTheAirUI()
+    {
+        LoadAGameWithTheAirEngineBuilt();
+        BuildingManager bm = BuildingManager.instance;
+        Inventory.instance.AddItem(ItemType.Wood, 10, false);
+        BuildBarTests.Place(bm, BuildingType.Hangar, System.Array.Find(bm.gridButtons, g => g.transform.position == new Vector3(1, 0, 0)));
+        Island island = Object.FindObjectOfType<Island>();
+        PlaneManager planes = Air.instance.planeManager;
+
+        TestScenes.MouseClick(island.transform.position);
+        Assert.Equal(island, AirUI.instance.selectedIsland);
+        Assert.True(AirUI.instance.islandSelectedPanel.gameObject.activeSelf);
+        // One plane a hangar: the second + is refused.
+        AirUI.instance.plusBtn.onClick.Invoke();
+        AirUI.instance.plusBtn.onClick.Invoke();
+        Assert.Single(planes.planes);
+        Assert.True(Program.RunUntil(() => island.resourcesLeft < 20, 30 * 20));
+
+        AirUI.instance.minusBtn.onClick.Invoke();
+        Assert.Empty(island.planesAssignedToThisIsland);
+        Assert.True(Program.RunUntil(() => planes.planes.Count == 0, 30 * 30));
+        TestScenes.AssertNoException();
     }
 }
