@@ -9,16 +9,20 @@ public static partial class SceneBuilders
     static PlaceableObject[] props;
     static GameObject propButtonPrefab;
 
-    /// <summary>The props, indexed by their type: a chair and a table, each paid in wood.</summary>
+    /// <summary>
+    /// The props, indexed by their type: a chair (0) and a table (1) and the cannon (PropID.BasicCannon), each paid in
+    /// wood, and a plain prop of no category (offered by no button) at every other type.
+    /// </summary>
     static PlaceableObject[] Props()
     {
         if (props != null) return props;
         var k = new SceneKit(isPrefab: true);
-        var list = new List<PlaceableObject>();
-        foreach (string name in new[] { "Chair", "Table" })
+        var list = new PlaceableObject[(int)PropID.BasicCannon + 1];
+        int n = 0;
+        foreach (var (name, type) in new[] { ("Chair", 0), ("Table", 1), ("Deck_Cannon", (int)PropID.BasicCannon) })
         {
             PlaceableObject p = k.Add<PlaceableObject>(k.Root(name));
-            p.type = list.Count;
+            p.type = type;
             k.Slots(p, "meshGroup", "!additionalHelpToPlaceFloorsBesideWallsEasily", "!bubble", "bubbleIcon");
             // The box the overlap check measures, against the other props' colliders (the default layer), not the floor's.
             p.boxCollider = k.Add<BoxCollider>(p.meshGroup.gameObject);
@@ -30,10 +34,27 @@ public static partial class SceneBuilders
             // The cost as the prefab's inspector holds it (the asset's item, not looked up in an inventory).
             var cost = (CostData)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(CostData));
             cost.itemData = items.Find(i => i.itemType == ItemType.Wood);
-            cost.amount = 5 * (list.Count + 1);
+            cost.amount = 5 * ++n;
             cost.success = 100;
             typeof(PlaceableObject).GetField("cost", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(p, new[] { cost });
-            list.Add(p);
+            list[type] = p;
+        }
+        // The cannon's block entity shoots the enemies (its data's target category) with the gunpowder the boat carries,
+        // turning its mesh toward them.
+        PlaceableObject cannon = list[(int)PropID.BasicCannon];
+        cannon.blockEntity = k.Add<BlockEntity>(cannon.gameObject);
+        cannon.blockEntity.data = AirEntity("CannonBlock");
+        ShootEntity gun = k.Add<ShootEntity>(cannon.gameObject);
+        gun.self = cannon.blockEntity;
+        gun.ammoType = ItemType.Gunpowder;
+        gun.objToRotate = cannon.meshGroup;
+        k.Slots(gun, "!rangeCircle");
+        for (int i = 0; i < list.Length; i++)
+        {
+            if (list[i] != null) continue;
+            list[i] = GameObject.CreatePrefab(((PropID)i).ToString()).AddComponent<PlaceableObject>();
+            list[i].type = i;
+            list[i].category = FurnitureCategory.None;
         }
         k.Wake();
         var bk = new SceneKit(isPrefab: true);
@@ -41,7 +62,7 @@ public static partial class SceneBuilders
         bk.Add<Button>(propButtonPrefab);
         bk.Slots(bk.Add<PropButton>(propButtonPrefab), "nameText", "costText", "comfortText", "shortcutKeyText", "popupScript", "icon", "costIcon", "productIcon");
         bk.Wake();
-        return props = list.ToArray();
+        return props = list;
     }
 
     /// <summary>The prop placer's canvas: its prop buttons (one group a category) and the build instructions.</summary>
@@ -96,9 +117,17 @@ public static partial class SceneBuilders
         GameObject canvas = PlayerScene(k);
         RotateScript dock = k.Add<RotateScript>(k.Root("DockPivot*"));
         dock.enabled = false;
-        k.Add<ObjectPool>(k.Root("ObjectPool")).prefab = PoolPrefabs();
-        // The tower-defence side the boat's hull joins as a target.
-        k.Slots(k.Add<TD>(k.Root("TD")), "airEntityManager", "hpBarManager");
+        k.Add<ObjectPool>(k.Root("ObjectPool")).prefab = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(PoolPrefabs(), CombatPrefabs()));
+        // The tower-defence side the boat's hull joins as a target, with the enemies that come at it in combat from
+        // spawn points around the boat.
+        TD td = k.Add<TD>(k.Root("TD"));
+        k.Slots(td, "airEntityManager", "hpBarManager", "enemyManager");
+        td.hpBarManager.hpBarPrefabAlly = combatPrefabs[0];
+        td.hpBarManager.hpBarPrefabEnemy = combatPrefabs[1];
+        td.enemyManager.enemyPrefabs = new[] { EnemyPrefab() };
+        k.Slots(td.enemyManager, "spawnPointsGroup");
+        for (int i = 0; i < 4; i++)
+            k.Go("SpawnPoint (" + i + ")", td.enemyManager.spawnPointsGroup.gameObject).transform.position = Quaternion.Euler(0, 90 * i, 0) * new Vector3(0, 1, 6);
 
         Boathouse bh = k.Add<Boathouse>(k.Root("Boathouse"));
         bh.dockPivot = dock.gameObject;
@@ -120,11 +149,16 @@ public static partial class SceneBuilders
             ItemSlots(k, inv);
         }
         k.Slots(bh.rogueBoat, "fishingMinigame");
+        // The scenery that drifts past while the boat travels, with the tourists' and the treasure's islands, shown when
+        // the boat heads for them.
+        bh.rogueBoat.worldObjectSpawner = k.Add<WorldObjectSpawner>(k.Root("WorldObjectSpawner"));
+        bh.rogueBoat.touristIsland = k.New<RogueIsland>("TouristIsland", bh.rogueBoat.worldObjectSpawner.gameObject, active: false);
+        bh.rogueBoat.treasureIsland = k.New<RogueIsland>("TreasureIsland", bh.rogueBoat.worldObjectSpawner.gameObject, active: false);
+        bh.rogueBoat.touristIsland.transform.position = bh.rogueBoat.treasureIsland.transform.position = new Vector3(15, 0, 0);
         // The boat's hull: the entity the pirates shoot at, refilled on each expedition.
         k.Add<BuildingEntity>(bh.rogueBoat.gameObject);
         bh.rogueBoat.blockEntity = k.Add<BlockEntity>(bh.rogueBoat.gameObject);
-        if (boathouseBlock == null) boathouseBlock = SceneKit.Load<WELRITRA.AirEntityData>("AirEntities/BoathouseBlock");
-        bh.rogueBoat.blockEntity.data = boathouseBlock;
+        bh.rogueBoat.blockEntity.data = AirEntity("BoathouseBlock");
         k.Slots(k.Slots(bh.uiManager, "selectDestinationPanel").GetComponent<SelectDestinationPanel>(), "setWorldToScreenPosition");
         FishingMinigame fishing = bh.rogueBoat.fishingMinigame;
         k.Slots(fishing, "fishGroup");
@@ -160,6 +194,9 @@ public static partial class SceneBuilders
         spawn.vcam0 = follow;
         mainCamera.transform.rotation = Quaternion.Euler(30, 45, 0);
 
+        // A mouse click on a fish within the player's reach starts the fishing minigame.
+        Selection(k, k.Add<SelectObjectScript>(k.Root("SelectObjectScript")));
+
         // The chat, where the boat's news is shown.
         ChatUi(k, k.New<Chat>("Chat", canvas));
 
@@ -179,7 +216,52 @@ public static partial class SceneBuilders
         k.Wake();
     }
 
-    static WELRITRA.AirEntityData boathouseBlock;
+    static List<WELRITRA.AirEntityData> airEntities;
+
+    /// <summary>The data of the boat's hull, the cannon and the enemies (Data/AirEntities).</summary>
+    static WELRITRA.AirEntityData AirEntity(string name)
+    {
+        if (airEntities == null) airEntities = SceneKit.LoadAll<WELRITRA.AirEntityData>("AirEntities");
+        return airEntities.Find(a => a.name == name);
+    }
+
+    static GameObject[] combatPrefabs;
+
+    /// <summary>What combat takes from the pool: the hp bars of allies and enemies, the cannonball, the explosions.</summary>
+    static GameObject[] CombatPrefabs()
+    {
+        if (combatPrefabs != null) return combatPrefabs;
+        var k = new SceneKit(isPrefab: true);
+        var list = new List<GameObject>();
+        foreach (string name in new[] { "HPBarAlly", "HPBarEnemy" })
+        {
+            GameObject bar = k.Root(name);
+            k.Slots(k.Add<BarScript>(bar), "barImage", "text");
+            list.Add(bar);
+        }
+        GameObject ball = k.Root("CannonballBH");
+        k.Add<Bullet>(ball);
+        list.Add(ball);
+        list.Add(k.Root("SmallExplosion"));
+        list.Add(k.Root("LiquidExplosionWaterClear"));
+        k.Wake();
+        foreach (string name in new[] { "CannonBlock", "Creature" }) AirEntity(name).bulletPrefab = ball;
+        return combatPrefabs = list.ToArray();
+    }
+
+    static EnemyEntity enemyPrefab;
+
+    /// <summary>The enemy of the boat's combat: it shoots the boat and its cannons (its data's target category).</summary>
+    static EnemyEntity EnemyPrefab()
+    {
+        if (enemyPrefab != null) return enemyPrefab;
+        var k = new SceneKit(isPrefab: true);
+        enemyPrefab = k.Add<EnemyEntity>(k.Root("Creature"));
+        enemyPrefab.data = AirEntity("Creature");
+        k.Add<ShootEntity>(enemyPrefab.gameObject).self = enemyPrefab;
+        k.Wake();
+        return enemyPrefab;
+    }
     static CafeNPC cafeNpc;
 
     /// <summary>A visitor of the boathouse's cafe, as the cafe manager spawns them.</summary>
@@ -198,12 +280,15 @@ public static partial class SceneBuilders
 
     static GameObject fishPrefab;
 
-    /// <summary>A fish of the fishing minigame: debris the player clicks to fish it.</summary>
+    /// <summary>A fish of the fishing minigame: debris the player clicks to fish it (the selection script's boathouse debris).</summary>
     static GameObject FishPrefab()
     {
         if (fishPrefab != null) return fishPrefab;
         var k = new SceneKit(isPrefab: true);
         fishPrefab = k.Root("FishBH");
+        fishPrefab.layer = LayerMask.NameToLayer("ClickableDebris");
+        fishPrefab.tag = "BoathouseDebris";
+        k.Add<BoxCollider>(fishPrefab);
         k.Add<Photon.Pun.PhotonView>(fishPrefab);
         k.Add<cakeslice.Outline>(fishPrefab);
         k.Add<ClickableDebris>(fishPrefab).trashType = TrashType.Fish;

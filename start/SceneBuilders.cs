@@ -419,6 +419,19 @@ public static partial class SceneBuilders
         return canvas;
     }
 
+    /// <summary>
+    /// The selection script with its hint popup: a click reaches what stands on the Default layer (buildings' models,
+    /// settlers) and the floating debris, through the main camera; the lines it draws to the debris under the mouse
+    /// (green within reach, red beyond).
+    /// </summary>
+    static void Selection(SceneKit k, SelectObjectScript select)
+    {
+        k.Add<PopupScript>(select.gameObject);
+        select.layerMasks = 1 | 1 << LayerMask.NameToLayer("ClickableDebris");
+        select.mainCamera = mainCamera;
+        k.Slots(k.Add<DrawLine>(k.Root("DrawLine")), "greenLine", "redLine", "blueLine");
+    }
+
     static void CutsceneScene()
     {
         var k = new SceneKit();
@@ -505,10 +518,7 @@ public static partial class SceneBuilders
         k.Slots(tb.underwater, "botManager");
         k.Slots(tb.dayNightManager, "rainParticleSystemComponent");
         k.Slots(tb.placeObjects, "!cafeCanvas");
-        k.Add<PopupScript>(tb.selectObjectScript.gameObject);
-        // A click reaches what stands on the Default layer (buildings' models, settlers) and the floating debris.
-        tb.selectObjectScript.layerMasks = 1 | 1 << LayerMask.NameToLayer("ClickableDebris");
-        tb.selectObjectScript.mainCamera = mainCamera;
+        Selection(k, tb.selectObjectScript);
         k.Add<Button>(tb.buildPierButton.gameObject);
         k.Add<DoveManager>(k.Root("DoveManager"));
         k.Add<MultiplayerEvents>(k.Root("MultiplayerEvents"));

@@ -22,8 +22,6 @@ public static partial class SceneBuilders
             planks[i] = k.Add<WorldDebris>(go);
         }
         tb.worldPlanks = planks;
-        // The lines from the player to the debris under the mouse (green within reach, red beyond).
-        k.Slots(k.Add<DrawLine>(k.Root("DrawLine")), "greenLine", "redLine", "blueLine");
         tb.uiManager.photoModePrefab = PhotoModePrefab();
         // The mother kewi the player can ride, flown with the walking keys, and the button that lands it.
         FlyingDove dove = k.Add<FlyingDove>(k.Root("FlyingDove"));

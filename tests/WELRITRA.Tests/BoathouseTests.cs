@@ -1,6 +1,8 @@
 // Tests of the boathouse: the ride from the game scene, the props rebuilt from the save, a prop placed by a mouse click,
-// selected by a click on it and deleted from its panel, an expedition to a fishing spot of the rogue map where a fish is
-// caught, and the ride back, saved both ways.
+// selected by a click on it and deleted from its panel, an expedition to a fishing spot of the rogue map where a fish
+// clicked with the mouse is caught, a cannon that clears the combat's wave, the islands and the way home, and the ride
+// back, saved both ways.
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using Loop = UnityEngine.PlayerLoop.PlayerLoop;
@@ -23,11 +25,10 @@ public class BoathouseTests
         Assert.Equal(new Vector3(1, 0, 1), placer.placeableObjects[0].transform.localPosition);
 
         // Picking a prop enters build mode for it; a mouse click on the deck places it there and pays its wood.
-        PropButton[] props = Object.FindObjectsOfType<PropButton>();
-        Assert.Equal(2, props.Length);
+        PropButton table = System.Array.Find(Object.FindObjectsOfType<PropButton>(), b => b.prefab.type == 1);
         Inventory.instance.AddItem(ItemType.Wood, 20, false);
-        props[1].ClickedPropButton();
-        Assert.Equal(props[1].prefab.type, placer.objectTypeToBuild);
+        table.ClickedPropButton();
+        Assert.Equal(1, placer.objectTypeToBuild);
         TestScenes.MouseClick(new Vector3(-1, 0, -1));
         Assert.Equal(2, placer.placeableObjects.Count);
         Assert.Equal(new Vector3(-1, 0, -1), placer.placeableObjects[1].transform.localPosition);
@@ -57,12 +58,21 @@ public class BoathouseTests
         // Fuel paid for the trip: 100 aboard, 5 a trip.
         Assert.Equal(95, boat.inventory.getItemCount(ItemType.Fuel));
 
-        // A fish comes; the player fishes it, clicking whenever the sweeping line is in the safe zone.
+        // A fish comes; the player walks up to it (the up key) and clicks it with the mouse, which starts the minigame.
         Assert.True(Program.RunUntil(() => boat.fishingMinigame.fishObjects.Count > 0, 300));
-        var minigame = Boathouse.instance.uiManager.fishingMinigameUiContainer;
-        minigame.Open();
-        minigame.popup.Open(boat.fishingMinigame.fishObjects[0].GetComponent<ClickableDebris>());
-        FishingMinigameUI ui = minigame.popup;
+        GameObject fish = boat.fishingMinigame.fishObjects[0];
+        PlayerScript player = Boathouse.instance.player;
+        Assert.True(Program.RunUntil(() =>
+        {
+            Input.PressKey(SaveLoad.shortcutKeys.up);
+            Loop.RunFrames(1);
+            Input.ReleaseKey(SaveLoad.shortcutKeys.up);
+            return Vector3.Distance(fish.transform.position, player.transform.position) <= player.collectionDistance;
+        }, 120));
+        TestScenes.MouseClick(fish.transform.position);
+        FishingMinigameUI ui = Boathouse.instance.uiManager.fishingMinigameUiContainer.popup;
+        Assert.True(ui != null && ui.gameObject.activeInHierarchy);
+        // The player fishes it, clicking whenever the sweeping line is in the safe zone.
         Assert.True(Program.RunUntil(() =>
         {
             bool inZone = Mathf.Abs(ui.line.localPosition.x - ui.safeRect.localPosition.x) < ui.safeRect.sizeDelta.x / 2f;
@@ -71,6 +81,101 @@ public class BoathouseTests
             if (inZone) Input.ReleaseKey(KeyCode.Mouse0);
             return boat.inventory.getItemCount(ItemType.FartFish) > 0;
         }, 900));
+        // The wheel offers to leave the fishing grounds (dialog 208), whose yes ends the encounter, counted.
+        Object.FindObjectOfType<WheelEndTurnButton>().button.onClick.Invoke();
+        Assert.Equal(208, Dialog.instance.index);
+        Dialog.instance.btn1.onClick.Invoke();
+        Loop.RunFrames(2);
+        Assert.False(boat.isEncounterOngoing);
+        Assert.Equal(1, Game.current.encountersBeaten);
+        TestScenes.AssertNoException();
+    }
+
+    static void RideToTheBoathouse()
+    {
+        Object.FindObjectOfType<WheelEndTurnButton>().button.onClick.Invoke();
+        Dialog.instance.btn1.onClick.Invoke();
+        Assert.True(Program.RunUntil(() => Boathouse.instance != null && PlaceObjects.instance.hasStarted, 200));
+    }
+
+    static void ClickMapButton(int index)
+    {
+        Boathouse.instance.rogueMapUI.mapButtonGroup.GetChild(index).GetComponent<RogueMapButton>().button.onClick.Invoke();
+        Loop.RunFrames(2);
+    }
+
+    [Fact]
+    public void ACannonPlacedByAClickClearsTheCombatsWave()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        RideToTheBoathouse();
+        // The cannon's button picks it; a click on the deck places it, paid in wood.
+        PropButton button = System.Array.Find(Object.FindObjectsOfType<PropButton>(), b => b.prefab.propId == PropID.BasicCannon);
+        Inventory.instance.AddItem(ItemType.Wood, 15, false);
+        button.ClickedPropButton();
+        TestScenes.MouseClick(new Vector3(1, 0, -1));
+        PlaceableObject cannon = PlaceObjects.instance.placeableObjects[0];
+        Assert.Equal(PropID.BasicCannon, cannon.propId);
+        Assert.True(cannon.canShoot);
+        Assert.Equal(0, Inventory.instance.getItemCount(ItemType.Wood));
+
+        // Sailing out at the wheel, then to the map's combat (2): the enemies come from around the boat, and the cannon
+        // shoots them down with the boat's gunpowder until the wave is cleared, which ends the encounter.
+        Object.FindObjectOfType<WheelEndTurnButton>().button.onClick.Invoke();
+        Dialog.instance.btn1.onClick.Invoke();
+        ClickMapButton(2);
+        RogueBoat boat = Boathouse.instance.rogueBoat;
+        Assert.True(Program.RunUntil(() => boat.isEncounterOngoing, 3000));
+        Assert.Equal(EncounterType.Combat, boat.currentEncounterType);
+        EnemyManager enemies = TD.instance.enemyManager;
+        Assert.True(Program.RunUntil(() => enemies.enemies.Count > 0, 300));
+        Assert.True(Program.RunUntil(() => !boat.isEncounterOngoing, 30 * 120));
+        Assert.Equal(8, enemies.enemiesSpawnedThisWave);
+        Assert.Equal(8, enemies.enemiesKilledThisWave);
+        Assert.Equal(1, Game.current.combatEncountersBeaten);
+        Assert.Equal(1, Game.current.encountersBeaten);
+        Assert.True(boat.inventory.getItemCount(ItemType.Gunpowder) <= 150 - 8);
+        Assert.False(boat.blockEntity.isDead);
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void AnExpeditionGoesOnToTheIslandsAndHome()
+    {
+        // An expedition saved at the map's combat (2), beaten, with a cannon on the boat.
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Game.current.furnitureListBase.Add(new FurnitureObject((int)PropID.BasicCannon, 1f, 0f, -1f, 0));
+        Game.current.isRunningRoguelikeExpedition = true;
+        Game.current.currentMapDestinationBtnArrayIndex = 2;
+        Game.current.expeditionItems = new List<Item> { new Item(ItemType.Fuel, 20), new Item(ItemType.FoodMeat, 4), new Item(ItemType.Gunpowder, 50) };
+        RideToTheBoathouse();
+        RogueBoat boat = Boathouse.instance.rogueBoat;
+        WheelEndTurnButton wheel = Object.FindObjectOfType<WheelEndTurnButton>();
+
+        // The tourists' island (4) and the treasure (5) end as soon as the boat reaches them; the combat (6) when its
+        // wave is cleared.
+        foreach (int b in new[] { 4, 5, 6 })
+        {
+            int beaten = Game.current.encountersBeaten;
+            wheel.button.onClick.Invoke();
+            Loop.RunFrames(2);
+            ClickMapButton(b);
+            Assert.True(Program.RunUntil(() => boat.isEncounterOngoing || Game.current.encountersBeaten > beaten, 3000));
+            Assert.Equal(Boathouse.instance.rogueMap.encounters[b].encounterType, boat.currentEncounterType);
+            Assert.True(Program.RunUntil(() => !boat.isEncounterOngoing, 30 * 120));
+            Assert.Equal(beaten + 1, Game.current.encountersBeaten);
+        }
+        Assert.True(boat.touristIsland.gameObject.activeSelf && boat.treasureIsland.gameObject.activeSelf);
+
+        // Home (0) asks first (popup 61); its yes ends the expedition.
+        wheel.button.onClick.Invoke();
+        Loop.RunFrames(2);
+        ClickMapButton(0);
+        Assert.True(PopupBox.instance.gameObject.activeInHierarchy);
+        PopupBox.instance.button0.onClick.Invoke();
+        Loop.RunFrames(60);
+        Assert.False(Boathouse.instance.isRoguelikeOrFishingExpedition);
+        Assert.Equal(0, boat.inventory.getItemCount(ItemType.Fuel));
         TestScenes.AssertNoException();
     }
 
