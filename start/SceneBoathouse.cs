@@ -159,6 +159,17 @@ public static partial class SceneBuilders
         k.Add<BuildingEntity>(bh.rogueBoat.gameObject);
         bh.rogueBoat.blockEntity = k.Add<BlockEntity>(bh.rogueBoat.gameObject);
         bh.rogueBoat.blockEntity.data = AirEntity("BoathouseBlock");
+        // When the hull runs out: the cinematic, which ends the expedition (crazy mode, which never does, is the film's
+        // only), with the boat's own lighthouse cannon (a prop not saved, never deleted) that shatters in it.
+        k.Add<BoathouseDestroyedCinematic>(k.Root("BoathouseDestroyedCinematic")).isCrazyMode = false;
+        k.Add<Cinemachine.CinemachineImpulseSource>(mainCamera.gameObject);
+        LighthouseCannon lighthouse = k.New<LighthouseCannon>("LighthouseCannon", bh.visualBoatEntity.gameObject);
+        PlaceableObject lighthouseProp = lighthouse.placeableObject = k.Add<PlaceableObject>(lighthouse.gameObject);
+        lighthouseProp.type = (int)PropID.LighthouseCannon;
+        lighthouseProp.allowSaving = false;
+        k.Slots(lighthouseProp, "meshGroup", "!additionalHelpToPlaceFloorsBesideWallsEasily", "!bubble", "bubbleIcon");
+        lighthouseProp.foodMaker = k.Add<FoodMaker>(lighthouse.gameObject);
+        lighthouse.shatterPrefab = GameObject.CreatePrefab("Shatters");
         k.Slots(k.Slots(bh.uiManager, "selectDestinationPanel").GetComponent<SelectDestinationPanel>(), "setWorldToScreenPosition");
         FishingMinigame fishing = bh.rogueBoat.fishingMinigame;
         k.Slots(fishing, "fishGroup");
@@ -242,8 +253,7 @@ public static partial class SceneBuilders
         GameObject ball = k.Root("CannonballBH");
         k.Add<Bullet>(ball);
         list.Add(ball);
-        list.Add(k.Root("SmallExplosion"));
-        list.Add(k.Root("LiquidExplosionWaterClear"));
+        foreach (string name in new[] { "SmallExplosion", "LiquidExplosionWaterClear", "BigExplosion" }) list.Add(k.Root(name));
         k.Wake();
         foreach (string name in new[] { "CannonBlock", "Creature" }) AirEntity(name).bulletPrefab = ball;
         return combatPrefabs = list.ToArray();
@@ -260,6 +270,8 @@ public static partial class SceneBuilders
         enemyPrefab.data = AirEntity("Creature");
         k.Add<ShootEntity>(enemyPrefab.gameObject).self = enemyPrefab;
         k.Wake();
+        // Its target is picked at run time (a hidden slot the prefab leaves empty).
+        enemyPrefab.target = null;
         return enemyPrefab;
     }
     static CafeNPC cafeNpc;

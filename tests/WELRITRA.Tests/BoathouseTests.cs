@@ -21,8 +21,9 @@ public class BoathouseTests
         Loop.RunFrames(5);
         Assert.True(Scenes.isBoathouseScene);
         PlaceObjects placer = PlaceObjects.instance;
-        Assert.Single(placer.placeableObjects);
-        Assert.Equal(new Vector3(1, 0, 1), placer.placeableObjects[0].transform.localPosition);
+        PlaceableObject chair = placer.placeableObjects.Find(p => p.propId == 0);
+        Assert.Equal(new Vector3(1, 0, 1), chair.transform.localPosition);
+        int count = placer.placeableObjects.Count;
 
         // Picking a prop enters build mode for it; a mouse click on the deck places it there and pays its wood.
         PropButton table = System.Array.Find(Object.FindObjectsOfType<PropButton>(), b => b.prefab.type == 1);
@@ -30,19 +31,19 @@ public class BoathouseTests
         table.ClickedPropButton();
         Assert.Equal(1, placer.objectTypeToBuild);
         TestScenes.MouseClick(new Vector3(-1, 0, -1));
-        Assert.Equal(2, placer.placeableObjects.Count);
-        Assert.Equal(new Vector3(-1, 0, -1), placer.placeableObjects[1].transform.localPosition);
+        PlaceableObject placed = placer.placeableObjects[count];
+        Assert.Equal(1, (int)placed.propId);
+        Assert.Equal(new Vector3(-1, 0, -1), placed.transform.localPosition);
         Assert.Equal(10, Inventory.instance.getItemCount(ItemType.Wood));
         Assert.False(placer.inBuildMode);
         // A click on the placed prop selects it and opens its info panel; its delete button removes it and refunds its wood.
-        PlaceableObject placed = placer.placeableObjects[1];
         TestScenes.MouseClick(placed.transform.position);
         Assert.Same(placed, placer.selectedObj);
         Assert.True(CafeCanvas.instance.propInfoPanel.gameObject.activeInHierarchy);
         Assert.Equal(placed.displayName, CafeCanvas.instance.propInfoPanel.titleText.text);
         System.Array.Find(placer.interactObjButtons.GetComponentsInChildren<InteractObjectButton>(), b => b.btnType == InteractObjectButton.BtnType.Delete).OnPointerDown(null);
         Loop.RunFrames(1);
-        Assert.Single(placer.placeableObjects);
+        Assert.Equal(count, placer.placeableObjects.Count);
         Assert.Equal(20, Inventory.instance.getItemCount(ItemType.Wood));
 
         // At the wheel: sail out, then travel to the map's fishing spot.
@@ -114,8 +115,7 @@ public class BoathouseTests
         Inventory.instance.AddItem(ItemType.Wood, 15, false);
         button.ClickedPropButton();
         TestScenes.MouseClick(new Vector3(1, 0, -1));
-        PlaceableObject cannon = PlaceObjects.instance.placeableObjects[0];
-        Assert.Equal(PropID.BasicCannon, cannon.propId);
+        PlaceableObject cannon = PlaceObjects.instance.placeableObjects.Find(p => p.propId == PropID.BasicCannon);
         Assert.True(cannon.canShoot);
         Assert.Equal(0, Inventory.instance.getItemCount(ItemType.Wood));
 
@@ -136,6 +136,26 @@ public class BoathouseTests
         Assert.Equal(1, Game.current.encountersBeaten);
         Assert.True(boat.inventory.getItemCount(ItemType.Gunpowder) <= 150 - 8);
         Assert.False(boat.blockEntity.isDead);
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void WithoutACannonTheHullRunsOutAndTheExpeditionEnds()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        RideToTheBoathouse();
+        Object.FindObjectOfType<WheelEndTurnButton>().button.onClick.Invoke();
+        Dialog.instance.btn1.onClick.Invoke();
+        ClickMapButton(2);
+        // Nothing shoots back: the enemies shoot the hull down, the boathouse's destruction plays and ends the expedition.
+        RogueBoat boat = Boathouse.instance.rogueBoat;
+        Assert.True(Program.RunUntil(() => boat.blockEntity.isDead, 30 * 120));
+        Assert.True(Program.RunUntil(() => !Boathouse.instance.isRoguelike, 30 * 10));
+        Assert.False(boat.isEncounterOngoing);
+        Assert.Equal(0, Game.current.combatEncountersBeaten);
+        Assert.Empty(TD.instance.enemyManager.enemies);
+        Assert.Equal(boat.blockEntity.maxHP, boat.blockEntity.hp);
+        Assert.True(PopupBox.instance.gameObject.activeInHierarchy);
         TestScenes.AssertNoException();
     }
 
