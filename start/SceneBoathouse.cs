@@ -118,8 +118,8 @@ public static partial class SceneBuilders
         RotateScript dock = k.Add<RotateScript>(k.Root("DockPivot*"));
         dock.enabled = false;
         k.Add<ObjectPool>(k.Root("ObjectPool")).prefab = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(PoolPrefabs(), CombatPrefabs()));
-        // The tower-defence side the boat's hull joins as a target, with the enemies that come at it in combat from
-        // spawn points around the boat.
+        // The tower-defence side the boat's hull joins as a target, with the enemies a combat spawns at points around
+        // the boat, within their reach of it.
         TD td = k.Add<TD>(k.Root("TD"));
         k.Slots(td, "airEntityManager", "hpBarManager", "enemyManager");
         td.hpBarManager.hpBarPrefabAlly = combatPrefabs[0];
@@ -274,6 +274,7 @@ public static partial class SceneBuilders
         enemyPrefab.target = null;
         return enemyPrefab;
     }
+
     static CafeNPC cafeNpc;
 
     /// <summary>A visitor of the boathouse's cafe, as the cafe manager spawns them.</summary>
