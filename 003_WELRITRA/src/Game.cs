@@ -186,7 +186,10 @@ public partial class Game
     public float cameraX, cameraY;
     public bool isRidingBoat;
     public bool isInBoathouseScene;
-    public bool isOnBoathouse;
+    /// <summary>
+    /// The player stands on the boathouse while the boathouse scene runs (where the fishing minigame sets the reach).
+    /// </summary>
+    public bool isOnBoathouse => Scenes.isBoathouseScene;
     public bool isInMultiBuildMode;
     public int currentIsland;
     public PetType petType;

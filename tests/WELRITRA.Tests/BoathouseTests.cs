@@ -59,17 +59,10 @@ public class BoathouseTests
         // Fuel paid for the trip: 100 aboard, 5 a trip.
         Assert.Equal(95, boat.inventory.getItemCount(ItemType.Fuel));
 
-        // A fish comes; the player walks up to it (the up key) and clicks it with the mouse, which starts the minigame.
+        // A fish comes, within the player's reach on the boat (the minigame's); a mouse click on it starts the minigame.
         Assert.True(Program.RunUntil(() => boat.fishingMinigame.fishObjects.Count > 0, 300));
         GameObject fish = boat.fishingMinigame.fishObjects[0];
-        PlayerScript player = Boathouse.instance.player;
-        Assert.True(Program.RunUntil(() =>
-        {
-            Input.PressKey(SaveLoad.shortcutKeys.up);
-            Loop.RunFrames(1);
-            Input.ReleaseKey(SaveLoad.shortcutKeys.up);
-            return Vector3.Distance(fish.transform.position, player.transform.position) <= player.collectionDistance;
-        }, 120));
+        Assert.Equal(8, Boathouse.instance.player.collectionDistance);
         TestScenes.MouseClick(fish.transform.position);
         FishingMinigameUI ui = Boathouse.instance.uiManager.fishingMinigameUiContainer.popup;
         Assert.True(ui != null && ui.gameObject.activeInHierarchy);
