@@ -561,10 +561,14 @@ public static partial class SceneBuilders
         tb.air.airBuildings = tb.air.airGridGroup = tb.air.transform;
         // The air base sits under the object whose animator plays its sink animation.
         tb.air.transform.SetParent(k.Add<Animator>(k.Go("AirBase", tb.gameObject)).transform, false);
-        k.Slots(tb.air, "!airEngineBuilding");
+        // The air engine: a building that stands on the air base from the start (registered, not saved), on a cell of its
+        // own where Air.Awake puts the base (y 20); its uplift keeps the base up. Its top pipe and smoke show the load.
+        tb.air.airEngineBuilding = BuildingObject(k, k.Go("airEngineBuilding", tb.air.gameObject), buildings.Find(b => b.buildingType == BuildingType.Air_Engine));
+        k.Add<BuiltByDefault>(tb.air.airEngineBuilding.gameObject).skipInitialize = false;
+        k.New<GridButton>("Grid (air engine)", bm.gridGroups).transform.position = new Vector3(0, 20, 0);
+        k.Slots(tb.air, "airEngineBuildingTopPipe", "!smokeFx");
         // The air engine's ending group, which the end cinematic shows.
         k.Slots(tb, "!airGroup");
-        tb.air.airEngineBuilding.data = buildings.Find(b => b.buildingType == BuildingType.Air_Engine);
         tb.playerBoat = k.New<PlayerBoat>("PlayerBoat", k.Go("Boats", k.Root("World")));
         // Its controls, mover and body stand on the boat itself, as its click-to-move control does.
         k.Own(tb.playerBoat, "aiCharacterControl", "thirdPersonCharacter", "thirdPersonUserControl", "rb");

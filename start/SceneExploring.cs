@@ -84,7 +84,6 @@ public static partial class SceneBuilders
         k.Add<OnTriggerEnterActivateObject>(fake.gameObject).objsToActivate = new[] { airInteract.gameObject };
         k.Add<BoxCollider>(fake.gameObject).isTrigger = true;
         fake.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
-        tb.air.airEngineBuilding.standHere = new[] { k.New<StandHere>("StandHere", tb.air.airEngineBuilding.gameObject) };
         // The flying base is moved as a character is: its controls, its mover and its body.
         k.Add<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonUserControl>(tb.air.gameObject);
         k.Add<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonCharacter>(tb.air.gameObject);

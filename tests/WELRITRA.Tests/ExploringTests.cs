@@ -159,9 +159,12 @@ public class ExploringTests
         fly.onClick.Invoke();
         Assert.True(floatDown.balloon.activeSelf);
         Assert.True(Program.RunUntil(() => !floatDown.isGoingUp, 30 * 5));
-        // At the balloon's top height the player is set down on the air engine, wherever the base hovers now.
-        Assert.True(Vector3.Distance(Air.instance.airEngineBuilding.standHere[0].transform.position, tb.player.transform.position) < 0.01f, tb.player.transform.position.ToString());
+        // At the balloon's top height the player is set down on the air engine, and stays up there: the engine's uplift
+        // keeps the base in the air.
         Assert.False(floatDown.balloon.activeSelf);
+        Loop.RunFrames(30 * 10);
+        Assert.True(Vector3.Distance(Air.instance.airEngineBuilding.standHere[0].transform.position, tb.player.transform.position) < 0.01f, tb.player.transform.position.ToString());
+        Assert.True(tb.player.character.isInAir, tb.player.transform.position.ToString());
         Assert.Equal(0, Inventory.instance.getItemCount(ItemType.EnergyDrink));
         TestScenes.AssertNoException();
     }
