@@ -16,8 +16,6 @@ public static partial class SceneBuilders
         FadeBlackscreen fade = k.New<FadeBlackscreen>("FadeBlackscreen", root);
         fade.image = k.New<Image>("Image", fade.gameObject, active: false);
         k.New<SaveAndGoToEnding>("SaveAndGoToEnding", root);
-        // The stats upload, which shows itself in the game scene only.
-        k.Add<SubmitStatsButton>(k.Button("SubmitStatsButton", root).gameObject);
         // The hover tooltip (a building's hints under the mouse, slots' tooltips): its panel, texts, bars and costs.
         Popup tip = k.New<Popup>("Popup", root);
         tip.canvas = root.GetComponent<Canvas>();

@@ -78,10 +78,13 @@ public class OnlineTests
     }
 
     [Fact]
-    public void LoggedOutTheStatsButtonInTheGameAsksForAnAccountAndOpensTheSignIn()
+    public void LoggedOutTheStatsButtonInTheGamesSettingsAsksForAnAccountAndOpensTheSignIn()
     {
         TestScenes.Load(Scenes.GAME_SCENE, null, 30);
-        UnityEngine.UI.Button stats = CanvasGlobal.instance.GetComponentInChildren<SubmitStatsButton>().GetComponent<UnityEngine.UI.Button>();
+        SettingsPanel settings = CanvasGlobal.instance.settingsPanel;
+        settings.Toggle();
+        Loop.RunFrames(1);
+        UnityEngine.UI.Button stats = settings.GetComponentInChildren<SubmitStatsButton>().GetComponent<UnityEngine.UI.Button>();
         Assert.True(stats.image.enabled);
 
         stats.onClick.Invoke();
@@ -89,6 +92,7 @@ public class OnlineTests
         Assert.True(PopupBox.instance.isOpen && panel.isOpen);
         PopupBox.instance.ForceClosePopup();
         panel.Close();
+        settings.Toggle();
         TestScenes.AssertNoException();
     }
 
