@@ -60,7 +60,8 @@ public static partial class SceneBuilders
         Wire(k.Button("ResetSoundsButton", sp.gameObject).onClick, sp.ResetMusicAndSoundsToDefault);
         Wire(k.Button("ResetPageButton", sp.gameObject).onClick, sp.ResetThisPageToggleAndSliders);
         Wire(k.Button("ResetAllButton", sp.gameObject).onClick, sp.initializeSettings.ResetSettingsToDefault);
-        // The stats upload, which shows itself in the game scene only.
+        // The stats upload, which shows itself in the game scene only: its OnEnable runs each time the panel opens, as the
+        // global canvas itself stays enabled across scenes.
         k.Add<SubmitStatsButton>(k.Button("SubmitStatsButton", sp.gameObject).gameObject);
 
         // One row for each key of ShortcutKeys the colony game reads (the others are read only by the idle

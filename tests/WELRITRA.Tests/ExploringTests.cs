@@ -85,23 +85,24 @@ public class ExploringTests
         Loop.RunFrames(30);
         Monster player = PlayerManager.LocalPlayerInstance.GetComponent<Monster>();
         Monster slime = Object.FindObjectsOfType<Monster>().Single(m => m != player);
-        // The player walks up to the slime with the movement keys, each pointing its own way as the camera sees it.
-        for (int i = 0; i < 300 && Vector3.Distance(player.transform.position, slime.transform.position) > player.range * 0.9f; i++)
+        long gold = Inventory.instance.getItemCount(ItemType.Gold);
+        // The player holds Space (a strike each attack interval, 500 damage on its 20 health) and walks up to the slime
+        // with the movement keys, each pointing its own way as the camera sees it, following it where it wanders.
+        Input.PressKey(KeyCode.Space);
+        for (int i = 0; i < 30 * 60 && slime != null; i++)
         {
             Vector3 to = slime.transform.position - player.transform.position, forward = Camera.main.transform.forward, right = Camera.main.transform.right;
             forward.y = right.y = 0;
+            if (to.magnitude <= player.range * 0.9f) { Loop.RunFrames(1); continue; }
             KeyCode key = new[] { (SaveLoad.shortcutKeys.up, forward), (SaveLoad.shortcutKeys.down, -forward), (SaveLoad.shortcutKeys.right, right),
                 (SaveLoad.shortcutKeys.left, -right) }.OrderByDescending(k => Vector3.Dot(k.Item2.normalized, to)).First().Item1;
             Input.PressKey(key);
             Loop.RunFrames(1);
             Input.ReleaseKey(key);
         }
-        long gold = Inventory.instance.getItemCount(ItemType.Gold);
-
-        // Space strikes it (500 damage on its 20 health); it drops its gold, which flies into the cave's inventory.
-        Input.PressKey(KeyCode.Space);
-        Assert.True(Program.RunUntil(() => slime == null, 150));
         Input.ReleaseKey(KeyCode.Space);
+        Assert.True(slime == null);
+        // It drops its gold, which flies into the cave's inventory.
         Assert.True(Program.RunUntil(() => Inventory.instance.getItemCount(ItemType.Gold) == gold + 1, 90));
         // The spawner brings a new slime after its spawnDuration (30 s).
         Loop.RunFrames(30 * 29);

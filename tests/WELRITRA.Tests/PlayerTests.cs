@@ -47,6 +47,8 @@ public class PlayerTests
         }
         Assert.Equal(2, Game.current.plankObjectsClicked);
         Assert.Equal(wood + 40, Inventory.instance.getItemCount(ItemType.Wood));
+        // The other floating debris is taken away first, so none drifts between the camera and the fish.
+        foreach (GameObject other in tb.trashSpawner.trashes.ToArray()) tb.trashSpawner.removeTrash(other);
         Trash fish = tb.trashSpawner.SpawnSpecificTrash(TrashType.Fish);
         tb.player.character.Teleport(fish.transform.position + Vector3.forward);
         Loop.RunFrames(2);

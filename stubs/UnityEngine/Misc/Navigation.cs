@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: navigation (see README). Nothing walks: every point is on the mesh, every path is
-// complete and an agent that moves its transform is put at its destination (remainingDistance 0) as soon as it is given one.
+// Stand-in for the Unity engine: navigation (see README). Nothing walks: the mesh is level at the heights where agents
+// stand (elsewhere every point is on it), every path is complete and an agent that moves its transform is put at its
+// destination (remainingDistance 0) as soon as it is given one.
 namespace UnityEngine.AI
 {
     public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
@@ -32,9 +33,22 @@ namespace UnityEngine.AI
     {
         public const int AllAreas = -1;
 
+        // The point at the height of the nearest agent's floor within maxDistance above or below it, else the point itself.
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit { position = sourcePosition };
+            Vector3 position = sourcePosition;
+            float nearest = maxDistance;
+            NavMeshAgent.s_Agents.RemoveAll(a => a == null);
+            foreach (NavMeshAgent agent in NavMeshAgent.s_Agents)
+            {
+                float floor = agent.transform.position.y;
+                if (agent.isActiveAndEnabled && agent.gameObject.IsInScene && Mathf.Abs(floor - sourcePosition.y) <= nearest)
+                {
+                    nearest = Mathf.Abs(floor - sourcePosition.y);
+                    position.y = floor;
+                }
+            }
+            hit = new NavMeshHit { position = position };
             return true;
         }
     }
@@ -45,6 +59,10 @@ namespace UnityEngine.AI
 
     public partial class NavMeshAgent : Behaviour
     {
+        internal static readonly System.Collections.Generic.List<NavMeshAgent> s_Agents = new System.Collections.Generic.List<NavMeshAgent>();
+
+        public NavMeshAgent() => s_Agents.Add(this);
+
         NavMeshPath currentPath = new NavMeshPath();
         Vector3 currentDestination;
 
