@@ -84,13 +84,5 @@ public static partial class SceneBuilders
     static GameObject collectible2D;
 
     /// <summary>A monster's reward: the item that flies to the player once near.</summary>
-    static GameObject Collectible2DPrefab()
-    {
-        if (collectible2D != null) return collectible2D;
-        var k = new SceneKit(isPrefab: true);
-        collectible2D = k.Root("Collectible2D");
-        k.Add<Collectible>(collectible2D);
-        k.Wake();
-        return collectible2D;
-    }
+    static GameObject Collectible2DPrefab() => collectible2D = collectible2D ?? OnePartPrefab<Collectible>("Collectible2D").gameObject;
 }

@@ -16,7 +16,7 @@ public class BuildingTests
     }
 
     /// <summary>What the building button does: picks the building and enters building mode; then a click on a cell.</summary>
-    static bool PlaceBuilding(BuildingManager bm, BuildingType type, Vector3 cell)
+    internal static bool PlaceBuilding(BuildingManager bm, BuildingType type, Vector3 cell)
     {
         bm.buildingToBuild = bm.GetBuildingData(type);
         bm.enterBuildingMode();

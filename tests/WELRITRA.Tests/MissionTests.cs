@@ -13,9 +13,7 @@ public class MissionTests
         TestScenes.Load(Scenes.GAME_SCENE, null, 30);
         BuildingManager bm = BuildingManager.instance;
         Inventory.instance.AddItem(ItemType.Wood, 10, false);
-        bm.buildingToBuild = bm.GetBuildingData(BuildingType.Scavenging_Tent);
-        bm.enterBuildingMode();
-        Assert.True(bm.tryToBuildSelectedBuildingHere(Game.positionOfFirstOrePatch + Vector3.right));
+        Assert.True(BuildingTests.PlaceBuilding(bm, BuildingType.Scavenging_Tent, Game.positionOfFirstOrePatch + Vector3.right));
         Loop.RunFrames(2);
         BuildingScript tent = bm.GetBuildingByType(BuildingType.Scavenging_Tent);
         bm.SelectBuilding(tent);

@@ -117,9 +117,7 @@ public class ResearchTests
         TestScenes.Load(Scenes.GAME_SCENE, null, 30);
         BuildingManager bm = BuildingManager.instance;
         Inventory.instance.AddItem(ItemType.Wood, 10, false);
-        bm.buildingToBuild = bm.GetBuildingData(BuildingType.Workshop);
-        bm.enterBuildingMode();
-        Assert.True(bm.tryToBuildSelectedBuildingHere(Vector3.right));
+        Assert.True(BuildingTests.PlaceBuilding(bm, BuildingType.Workshop, Vector3.right));
         Loop.RunFrames(2);
 
         bm.SelectBuilding(bm.GetBuildingAtPositionImproved(Vector3.right));
