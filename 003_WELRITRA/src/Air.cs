@@ -293,7 +293,7 @@ public class Air : MonoBehaviour
         float oldY = transform.position.y;
         transform.position = new Vector3(transform.position.x, newHeight, transform.position.z);
 
-        if (!PlayerManager.LocalPlayerInstance.playerScript.character.isInteracting)
+        if (!PlayerManager.LocalPlayerInstance.playerScript.character.isInteracting && PlayerManager.LocalPlayerInstance.playerScript.character.isInAir)
             PlayerManager.LocalPlayerInstance.playerScript.character.Teleport(PlayerManager.LocalPlayerInstance.playerScript.character.transform.position + new Vector3(0, (newHeight - oldY), 0));
 
         foreach (BuildingScript buildingInAir in BuildingManager.instance.buildings)
