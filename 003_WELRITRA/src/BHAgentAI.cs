@@ -46,14 +46,14 @@ public class BHAgentAI : MonoBehaviour
         {
             // Entering this state issues SetDestination once; later frames only check proximity
             // instead of re-pathing every frame.
-            if (state != CharState.MovingToAssignedProp)
+            if (state == CharState.Idle)
             {
                 state = CharState.MovingToAssignedProp;
                 MoveToward(c.assignedProp);
             }
             else if (Toolbox.checkIfNearby(transform.position, c.assignedProp.transform.position, 0.8f) && !isInteracting)
                 Interact(c.assignedProp);
-            else
+            else if (state == CharState.WorkingAtAssignedProp)
             {
                 // While working, the character is pinned to the stand spot each frame so nothing
                 // can drift it off the station.
