@@ -129,8 +129,8 @@ public class BarScript : MonoBehaviour {
 
 		} else {
 
-			// Non-slider bars need barImage, even when only a sprite renderer is set.
-			sliderPercentage = barImage.fillAmount;
+			// Non-slider bars read the fill from barImage; sprite-only bars start from the current value.
+			sliderPercentage = barImage != null ? barImage.fillAmount : (float)( currValue/maxValue );
 
 		}
 
@@ -170,7 +170,7 @@ public class BarScript : MonoBehaviour {
 
 		} else {
 
-			barImage.fillAmount = sliderPercentage;
+			if ( barImage != null ) barImage.fillAmount = sliderPercentage;
 
 		}
 
@@ -355,7 +355,7 @@ public class BarScript : MonoBehaviour {
 
 			currValue -= amt;
 
-			if ( currValue < 0 ) {
+			if ( currValue <= 0 ) {
 				
 				currValue = 0;
 
