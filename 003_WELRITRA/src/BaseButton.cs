@@ -59,12 +59,12 @@ public class BaseButton : MonoBehaviour
     public void UpdateActiveSelf()
     {
         // Any one matching location makes the tab visible; island rules are applied only when a
-        // location matched.
+        // location matched or the tab is always shown.
         bool show = Toolbox.instance.player.character.isUnderwater && showUnderwater;
         show |= Toolbox.instance.player.character.isOnLand && showOnLand;
         show |= Toolbox.instance.player.character.isInAir && showInAir;
         show |= Toolbox.instance.player.character.isInSpace && showInSpace;
-        if (show)
+        if (show || alwaysShown)
         {
             // The island filter is applied before the overrides below, so showAllTabs, alwaysShown
             // and the not-home rule can still bring the tab back.
