@@ -79,6 +79,8 @@ public class BattleshipPanel : MonoBehaviour
     {
         // The part is added to the list without spawning a model, so shipParts and partObjects can
         // drift apart.
+        if (battleShip.shipParts.Contains(selectedShipPartButton.shipPart))
+            return;
         battleShip.shipParts.Add(selectedShipPartButton.shipPart);
         battleShip.RecalculateStats();
     }
