@@ -107,9 +107,9 @@ public class BirdPetManager : MonoBehaviour
 
     public void DecreasePetType()
     {
-        // With six values, adding 4 modulo 6 moves the same way as subtracting 2, for example 3
-        // becomes 1.
-        SetCurrentPetType(GetNextAvailablePet(4));
+        // With six values, adding 5 modulo 6 moves the same way as subtracting 1, for example 3
+        // becomes 2.
+        SetCurrentPetType(GetNextAvailablePet(5));
     }
 
     /// <summary>
