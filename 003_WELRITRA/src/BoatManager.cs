@@ -395,9 +395,9 @@ public class BoatManager : MonoBehaviour
                 chickenChance = 0;
             }
 
-            int goldenSeagullChance = (Game.current.babySeagulls >= 100 && !Game.current.birdPetsUnlocked[(int) CharacterType.Bird_GS]) ? 3 : 0;
-            int petParrotChance = (BuildingManager.instance.parrotHouses.Count >= 2 && !Game.current.birdPetsUnlocked[(int)CharacterType.Bird_Parrot]) ? 3 : 0;
-            int petKewiChance = (BirdManager.GetBirdManager(CharacterType.Bird_Kewi).birdCount >= 100 && !Game.current.birdPetsUnlocked[(int)CharacterType.Bird_Parrot]) ? 3 : 0;
+            int goldenSeagullChance = (Game.current.babySeagulls >= 100 && !Game.current.birdPetsUnlocked[(int) PetType.Golden_Seagull]) ? 3 : 0;
+            int petParrotChance = (BuildingManager.instance.parrotHouses.Count >= 2 && !Game.current.birdPetsUnlocked[(int)PetType.Parrot]) ? 3 : 0;
+            int petKewiChance = (BirdManager.GetBirdManager(CharacterType.Bird_Kewi).birdCount >= 100 && !Game.current.birdPetsUnlocked[(int)PetType.Kewi]) ? 3 : 0;
 
             //Increase chance
             if (Inventory.instance.getItemCount(ItemType.BirdBoom) > 0) {
