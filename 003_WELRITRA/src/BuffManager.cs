@@ -34,6 +34,7 @@ public class BuffManager : MonoBehaviour
     public int staminaRegen;
     public int maxStamina;
     bool initialized;
+    System.Action restorePlayerWorkSpeed;
 
     /// <summary>
     /// Counts wizard and potion buffs together; GetPotionBuffCount excludes wizard ones.
@@ -50,6 +51,11 @@ public class BuffManager : MonoBehaviour
         buildingFrenzyWorkMult = 1;
         timeSpeed = 1;
         additionalItemsCarried = staminaRegen = maxStamina = 0;
+        if (restorePlayerWorkSpeed != null)
+        {
+            restorePlayerWorkSpeed();
+            restorePlayerWorkSpeed = null;
+        }
     }
 
     public void Initialize()
@@ -185,7 +191,13 @@ public class BuffManager : MonoBehaviour
             }
             else if (currBuff.buffType == BuffType.FrenzyPlayer)
             {
-                PlayerManager.LocalPlayerInstance.playerScript.character.workSpeed = currBuff.power;
+                var character = PlayerManager.LocalPlayerInstance.playerScript.character;
+                if (restorePlayerWorkSpeed == null)
+                {
+                    var originalWorkSpeed = character.workSpeed;
+                    restorePlayerWorkSpeed = () => character.workSpeed = originalWorkSpeed;
+                }
+                character.workSpeed = currBuff.power;
             }
         }
     }
