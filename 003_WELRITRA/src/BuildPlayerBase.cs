@@ -95,14 +95,17 @@ public class BuildPlayerBase : MonoBehaviour
             Character character = CharacterManager.instance.characters[humansSpawned];
             // Walk speed, animation and wander radius are multiplied and the wander timer divided;
             // OnAllLandBuildingsSpawned undoes each one with the inverse operation.
-            character.agent.speed *= humanWalkSpeed;
-            if (character.animator != null)
+            if (!hasSpawnedAllBuildings)
             {
-                character.animator.speed *= humanWalkSpeed;
+                character.agent.speed *= humanWalkSpeed;
+                if (character.animator != null)
+                {
+                    character.animator.speed *= humanWalkSpeed;
+                }
+                Wanderer component = character.GetComponent<Wanderer>();
+                component.wanderTimer /= humanWalkSpeed;
+                component.wanderRadius *= humanWalkSpeed;
             }
-            Wanderer component = character.GetComponent<Wanderer>();
-            component.wanderTimer /= humanWalkSpeed;
-            component.wanderRadius *= humanWalkSpeed;
             yield return new WaitForSeconds(peopleDelay);
         }
     }
