@@ -229,8 +229,7 @@ public class BuildingButton : MonoBehaviour
             shortcutKeyText.text = "";
             popupScript.title = text.text = LoadMessageStrings.GetKey("Bulldoze");
             popupScript.body = LoadMessageStrings.GetKey("BulldozeTooltip");
-            // Bulldoze shows only offline, but the SetActive(true) below runs afterwards and makes
-            // it visible in every case.
+            // Bulldoze shows only offline.
             gameObject.SetActive(PhotonNetwork.OfflineMode);
         }
         else
@@ -238,7 +237,7 @@ public class BuildingButton : MonoBehaviour
             gameObject.SetActive(false);
             return;
         }
-        gameObject.SetActive(true);
+        gameObject.SetActive(index != 3 || PhotonNetwork.OfflineMode);
 
         // toolsSprites is indexed by the tool index, so it must hold at least four entries.
         icon.sprite = BuildingManager.instance.buildingButtons.toolsSprites[index];
