@@ -105,6 +105,8 @@ public class BuildingPrioritiesPanel : MonoBehaviour
         // The save array is emptied first, so reloading falls back to the default order.
         buildingPriorities.LoadPrioritiesInStart();//instead of reloading the game, just call this function again.
         UpdateButtonOrderVisuallyInUI();
+        UpdateButtonsVisibility();
+        Toolbox.instance.jobManager.RecalculateBuildingPriorityList();
     }
 
     public void PlayerJustChangedOrder()
