@@ -11,11 +11,11 @@ public class BuiltByDefault : MonoBehaviour
     [Tooltip("If true, the BuildingScript attached is disabled and Update() wont be called on it.")]
     public bool disableUpdate = true;
     [Tooltip("If true, prevents this deck or building from being saved to player's file.")]
-    public bool dontSave => true;
+    public bool dontSave = true;
     [Tooltip("Only set to false for the spot to build Steel Factory as it can be built on top of. However, skipInitialize MUST be true, or else two buildings will inherit the same grid and cause problems!")]
     public bool permanentlyDeactivateGridButton = true;
     [Tooltip("If true, players are not allowed to change the character assigned to this building")]
-    public bool cannotChangeAssignedCharacter => true;
+    public bool cannotChangeAssignedCharacter = true;
 
     private void Start()
     {
