@@ -64,7 +64,7 @@ public class CafeNPC : MonoBehaviour
 
         // This branch and the later Idle branch share the same condition, so the sit/dance branch
         // runs only when no food maker with available food is found.
-        if (state == CafeNPCState.Idle && Time.time - timeLastInteracted > interactCooldown) //try to find the nearest food maker with food
+        if (state == CafeNPCState.Idle && Time.time - timeLastInteracted > interactCooldown && FindNearestProp(FurnitureInteractionType.Food, true) != null) //try to find the nearest food maker with food
         {
             propToGoTo = FindNearestProp(FurnitureInteractionType.Food, true);
             debugState = 0;
