@@ -67,7 +67,8 @@ public class Card : MonoBehaviour
 			bodyText2.text = "Your cannon shoots extremely fast at a cost of being weaker. Watch out for your gunpowder consumption!";
 		}
 
-		// A listener is added on each call, so repeated calls stack handlers on the same button.
+		// Any earlier listener is removed first, so repeated calls keep a single handler on the button.
+		button.onClick.RemoveListener(ClickedBtn);
 		button.onClick.AddListener(ClickedBtn);
 	}
 
