@@ -60,10 +60,10 @@ public class CardButton : MonoBehaviour
         if (Game.current.ascensions > 0 && level < cardLevelMaxAllowed)
         {
             // After the first ascension, stat cards of type 0 to 4 always roll the maximum allowed
-            // level. This ignores the cap from the line before.
+            // level. The cap from the line before still applies.
             if (cardType <= 4)
             {
-                level = cardLevelMaxAllowed;
+                level = Mathf.Min(cardLevelMaxAllowed, CARD_MAX_LEVEL - Game.current.cardsTaken[cardType]);
             }
         }
 
