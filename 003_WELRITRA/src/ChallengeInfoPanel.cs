@@ -84,9 +84,8 @@ public class ChallengeInfoPanel : MonoBehaviour, IPointerEnterHandler, IPointerE
                 abandonChallengeBtnText2.gameObject.SetActive(true);
             }
 
-            // With this false, Update returns at once, so the one-hour lock below is never
-            // applied.
-            updateEveryFrame = false;
+            // With this true, Update applies the one-hour lock below every frame.
+            updateEveryFrame = true;
         }
     }
 
