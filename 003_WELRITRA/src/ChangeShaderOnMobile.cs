@@ -9,13 +9,15 @@ public class ChangeShaderOnMobile : MonoBehaviour
 
     public static bool hasSetCallback = false;
 
+    private bool isSubscribed = false;
+
     private void Start()
     {
-        // A static flag so only one component subscribes, and that one handler updates only its
-        // own materials.
-        if (!hasSetCallback)
+        // Each component subscribes once, so every handler updates its own materials.
+        if (!isSubscribed)
         {
             CanvasGlobal.instance.settingsPanel.onQualityChanged += SetShader;
+            isSubscribed = true;
             hasSetCallback = true;
         }
 
@@ -40,11 +42,11 @@ public class ChangeShaderOnMobile : MonoBehaviour
 
     void OnDestroy()
     {
-        // Any instance that is destroyed clears the flag, though the handler it removes is its
-        // own.
-        if (hasSetCallback)
+        // An instance that subscribed removes its own handler when destroyed.
+        if (isSubscribed)
         {
             CanvasGlobal.instance.settingsPanel.onQualityChanged -= SetShader;
+            isSubscribed = false;
             hasSetCallback = false;
         }
     }
