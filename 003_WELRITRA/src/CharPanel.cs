@@ -70,9 +70,9 @@ public class CharPanel : EntityPanel
 		{
 			ItemType.Hunger,
 			ItemType.Thirst,
-			ItemType.Thirst,
+			ItemType.Rest,
 			ItemType.Happiness,
-			ItemType.Hunger,
+			ItemType.Health,
 			ItemType.Electricity
 		};
 		if (this.isMenuPanel)
@@ -469,10 +469,10 @@ public class CharPanel : EntityPanel
 		}
 		foreach (StatBar statBar in this.statBars)
 		{
-			// Humans see every bar except bot energy, bots see only bot energy, and fish see only
-			// hunger regardless of the rules above.
-			bool flag = this.character.isBot && statBar.itemType == ItemType.BotEnergy;
-			flag |= (this.character.isHuman && statBar.itemType != ItemType.BotEnergy);
+			// Humans see every bar except the bot's electricity, bots see only electricity, and fish
+			// see only hunger regardless of the rules above.
+			bool flag = this.character.isBot && statBar.itemType == ItemType.Electricity;
+			flag |= (this.character.isHuman && statBar.itemType != ItemType.Electricity);
 			if (this.character.characterType == CharacterType.Fish)
 			{
 				flag = (statBar.itemType == ItemType.Hunger);
