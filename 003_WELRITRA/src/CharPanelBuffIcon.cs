@@ -80,9 +80,9 @@ public class CharPanelBuffIcon : MonoBehaviour
             {
                 popupScript.title = buffName.GetLocalizedString();
 
-                (int nightOwlPerc, float sunDayLoss, string daywalker) formatParams = (ResearchBonuses.VampiricBuffNightOwlLevelBonus, ResearchBonuses.VampireDaySleepLoss, LoadItemStrings.GetItemName(ItemType.DaywalkerCap));
+                var formatParams = new { nightOwlPerc = (int)ResearchBonuses.VampiricBuffNightOwlLevelBonus, sunDayLoss = (float)ResearchBonuses.VampireDaySleepLoss, daywalker = (string)LoadItemStrings.GetItemName(ItemType.DaywalkerCap) };
 
-                // Smart.Format is used instead of string.Format so the description can name tuple
+                // Smart.Format is used instead of string.Format so the description can name
                 // fields (nightOwlPerc, sunDayLoss, daywalker) rather than positional indexes.
                 popupScript.body = Smart.Format(buffDesc.GetLocalizedString(), formatParams);
                 durationText.text = Mathf.CeilToInt(dur).ToString();
