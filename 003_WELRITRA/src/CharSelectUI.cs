@@ -157,6 +157,11 @@ public class CharSelectUI : MonoBehaviour {
 	}
 
     void Begin() {
+        if (Scenes.isMainMenu && page == 0) {
+            page = 1;
+            UpdatePage();
+            return;
+        }
         if (Scenes.isMainMenu) {
             // A new game is created first, so SaveCustomizationToSavefile below writes into the
             // new Game.current.
