@@ -70,6 +70,10 @@ public class CharacterButton : MonoBehaviour
         // Bool to track if we should open the settlerPrioritiesContainer. 
         bool openPriorities = false; 
 
+        // Dead and fisherman rows have no character to select.
+        if (character == null)
+            return;
+
         // Parrots take a separate selection path and never open the priorities panel.
         if (character.CompareTag("Parrot"))
             characterManager.SelectParrot(character.GetComponent<Parrot>()); 
@@ -485,6 +489,14 @@ public class CharacterButton : MonoBehaviour
             ObjectPool.createTextWithKey("Only {0} can work here!", LoadMessageStrings.GetCharacterOrAnimalString(selectedBuilding.data.workerType));
         }
         else if (!Scenes.isBoathouseScene && !selectedBuilding.data.canAssignWorkers)
+        {
+            ObjectPool.createTextWithKey("Select a building that requires workers.");
+        }
+        else if (Scenes.isBoathouseScene && selectedObj.workerType != character.characterType)
+        {
+            ObjectPool.createTextWithKey("Only {0} can work here!", LoadMessageStrings.GetCharacterOrAnimalString(selectedObj.workerType));
+        }
+        else if (Scenes.isBoathouseScene && !selectedObj.canAssignWorkers)
         {
             ObjectPool.createTextWithKey("Select a building that requires workers.");
         }

@@ -86,11 +86,11 @@ public class CharactersPanel : MonoBehaviour
 			if (characterButton.gameObject.activeSelf)
 			{
 				bool flag = false;
-				if (characterButton.character.assignedBuilding != null && characterButton.character.assignedBuilding == Toolbox.instance.buildingManager.selectedBuilding)
+				if (characterButton.character != null && characterButton.character.assignedBuilding != null && characterButton.character.assignedBuilding == Toolbox.instance.buildingManager.selectedBuilding)
 				{
 					flag = true;
 				}
-				else if (characterButton.character.assignedProp != null && characterButton.character.assignedProp == PlaceObjects.instance.selectedObj)
+				else if (characterButton.character != null && characterButton.character.assignedProp != null && characterButton.character.assignedProp == PlaceObjects.instance.selectedObj)
 				{
 					flag = true;
 				}
