@@ -155,7 +155,7 @@ public class CharacterEquipWindow : MonoBehaviour
                 // Only the first ten rects count per colour band: values 0–5 fill white, 5–10 add
                 // yellow, above 10 add green; e.g. value 12 makes two rects green and the rest
                 // yellow.
-                if(child.name == "Rect*")
+                if(child.name.StartsWith("Rect"))
                 {
                     if (value >= 10)
                     {
