@@ -748,6 +748,10 @@ public class CharacterManager : MonoBehaviour
                 characterList.Add(character);
             }
         }
+        if (characterList.Count == 0)
+        {
+            return null;
+        }
         return characterList[Random.Range(0, characterList.Count)];
     }
 
