@@ -551,7 +551,14 @@ public class CharacterSelection : MonoBehaviour
             // repeating the confirm does not stack them.
             if (Game.current.HasTrait(TraitType.BANANA))
                 if (!Game.current.hasScraps && !Game.current.builtBoatyard)
-                    Toolbox.instance.storyObjects.GainScraps();
+                {
+                    // Outside the game scene there is no Toolbox; the flag alone shows the scraps
+                    // when the game scene's StoryObjects initialize.
+                    if (Toolbox.instance)
+                        Toolbox.instance.storyObjects.GainScraps();
+                    else
+                        Game.current.hasScraps = true;
+                }
         }
 
         onChangedCharacterConfirmed?.Invoke();
