@@ -182,7 +182,7 @@ public class CharactersPanel : MonoBehaviour
 		}
 		this.charactersToShow = new List<Character>();
 		// Bird types come from their own manager rather than the character list.
-		if (this.currentCharacterType == CharacterType.Parrot || this.currentCharacterType == CharacterType.Peacock || this.currentCharacterType == CharacterType.GoldenPheasant)
+		if (this.currentCharacterType == CharacterType.Parrot || this.currentCharacterType == CharacterType.Peacock || this.currentCharacterType == CharacterType.GoldenPheasant || this.currentCharacterType == CharacterType.Flamingo)
 		{
 			ParrotManager birdManager = BirdManager.GetBirdManager(this.currentCharacterType);
 			foreach (Parrot parrot in birdManager.parrots)
