@@ -88,6 +88,7 @@ public class Cheats : MonoBehaviour
     public void ToggleHideUI()
     {
         instance.isUiHidden = !instance.isUiHidden;
+        instance.gameObject.SetActive(instance.isUiHidden || Application.isEditor);
         UIManager.instance.canvas.enabled = !instance.isUiHidden;
     }
 
