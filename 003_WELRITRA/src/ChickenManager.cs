@@ -132,6 +132,7 @@ public class ChickenManager : MonoBehaviour
                 if (bs.animals[i] == c)
                 {
                     bs.animals.Remove(c);
+                    bs.RecalculateElapsedDuration();
                 }
             }
         }
