@@ -13,6 +13,12 @@ public class Collectible : MonoBehaviour
 
     int amount;
 
+    // A pooled pickup is reused for a new drop, so it starts uncollected each time it is enabled.
+    void OnEnable()
+    {
+        isBeingCollected = false;
+    }
+
     public void SetItemType(ItemData itemData, int amount = 1)
     {
         this.rewardItemType = itemData.itemType;
