@@ -32,14 +32,15 @@ namespace Com.LormeNex.MyGame
 
             string defaultName = string.Empty;
 
-            // The saved name is only loaded when a legacy InputField sits on the same object; with
-            // only the TMP field, defaultName stays empty.
+            // The saved name is loaded into the TMP field, and also into a legacy InputField when
+            // one sits on the same object.
             InputField _oldInputField = this.GetComponent<InputField>();
-            if (_oldInputField!=null)
+            if (PlayerPrefs.HasKey(playerNamePrefKey))
             {
-                if (PlayerPrefs.HasKey(playerNamePrefKey))
+                defaultName = PlayerPrefs.GetString(playerNamePrefKey);
+                _inputField.text = defaultName;
+                if (_oldInputField!=null)
                 {
-                    defaultName = PlayerPrefs.GetString(playerNamePrefKey);
                     _oldInputField.text = defaultName;
                 }
             }
