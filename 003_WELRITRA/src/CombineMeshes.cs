@@ -85,9 +85,8 @@ public class CombineMeshes : MonoBehaviour
         }
         
                 
-        // Index 0 is left out, so an empty list gives a length of -1 and the array creation
-        // throws.
-        CombineInstance[] combine = new CombineInstance[meshFilters.Length - 1];
+        // Index 0 is left out; an empty list gives an empty array.
+        CombineInstance[] combine = new CombineInstance[Mathf.Max(0, meshFilters.Length - 1)];
 
         //skip 0 since its the parent
         for (int i = 0; i < combine.Length; i++)
