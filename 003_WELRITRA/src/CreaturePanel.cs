@@ -49,14 +49,17 @@ public class CreaturePanel : UIPanel
         prevBtn.onClick.AddListener(PreviousCreature);
         giftBtn.onClick.AddListener(ClickedGiftBtn);
 
-        DisplayCharacter(CharacterManager.instance.selectedCharacter);
+        if (CharacterManager.instance.selectedCharacter != null)
+        {
+            DisplayCharacter(CharacterManager.instance.selectedCharacter);
+        }
     }
 
     void Update()
     {
-        // Redraws only when experience or level change; selectedCharacter must already be set by
-        // Start.
-        if (previousExp != selectedCharacter.creature.exp || previousLevel != selectedCharacter.creature.level)
+        // Redraws only when experience or level change; nothing is drawn until a character is
+        // selected.
+        if (selectedCharacter != null && (previousExp != selectedCharacter.creature.exp || previousLevel != selectedCharacter.creature.level))
         {
             DisplayCharacter(selectedCharacter);
         }
