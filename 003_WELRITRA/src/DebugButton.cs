@@ -21,7 +21,7 @@ public class DebugButton : MonoBehaviour
 	}
 	void OnEnable()
 	{
-
+		index = Toolbox.GetIndex(name);
 		if (index == 1)
 		{
 			// The win button only works once distance reaches 200.
