@@ -54,7 +54,7 @@ public static class DeepCopy
 			// Primitive arrays: shallow copy is sufficient and much cheaper.
 			if (elemType.IsPrimitive)
 			{
-				Array copy = Array.CreateInstance(elemType, length);
+				Array copy = (Array)srcArr.Clone();
 				Array.Copy(srcArr, copy, length);
 				// Registered too, so a second reference to this array in the graph gets this same
 				// copy.
@@ -62,14 +62,15 @@ public static class DeepCopy
 				return copy;
 			}
 
-			Array dstArr = Array.CreateInstance(elemType, length);
+			Array dstArr = (Array)srcArr.Clone();
 			// Registered before the elements are cloned, so an element that refers back to this
 			// array resolves to the copy in progress instead of recursing forever.
 			visited[source] = dstArr;
 			for (int i = 0; i < length; i++)
 			{
-				object elem = CloneObject(srcArr.GetValue(i), visited);
-				dstArr.SetValue(elem, i);
+				int[] idx = GetIndices(srcArr, i);
+				object elem = CloneObject(srcArr.GetValue(idx), visited);
+				dstArr.SetValue(elem, idx);
 			}
 			return dstArr;
 		}
@@ -97,7 +98,7 @@ public static class DeepCopy
 		{
 			IDictionary srcDict = (IDictionary)source;
 			Type[]      kvType  = t.GetGenericArguments();
-			IDictionary dstDict = (IDictionary)Activator.CreateInstance(typeof(Dictionary<,>).MakeGenericType(kvType), srcDict.Count);
+			IDictionary dstDict = (IDictionary)Activator.CreateInstance(typeof(Dictionary<,>).MakeGenericType(kvType), srcDict.Count, t.GetProperty("Comparer").GetValue(source, null));
 			visited[source] = dstDict;
 			// Keys are cloned as well; a key type with value-based equality still works, but
 			// reference-keyed entries get the cloned key, not the original.
@@ -153,6 +154,18 @@ public static class DeepCopy
 			f.SetValue(target, value);
 		}
 		return target;
+	}
+
+	private static int[] GetIndices(Array arr, int flat)
+	{
+		int[] idx = new int[arr.Rank];
+		for (int d = arr.Rank - 1; d >= 0; d--)
+		{
+			int len = arr.GetLength(d);
+			idx[d] = arr.GetLowerBound(d) + flat % len;
+			flat /= len;
+		}
+		return idx;
 	}
 
 	/// <summary>
