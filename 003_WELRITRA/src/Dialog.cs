@@ -3435,7 +3435,7 @@ public class Dialog : MonoBehaviour
                 if (quantity == 0 || Inventory.instance.CheckIfEnoughItems(itemType, quantity, true, true))
                 {
                     string randomMaleName = CharacterManager.generateRandomSettlerName(touristNpc.isMale);
-                    CharacterManager.instance.spawnNewCharacter(randomMaleName, true, touristNpc.rig.activePolyperfectModelIndex, 1, touristNpc.rig.skinColor);
+                    CharacterManager.instance.spawnNewCharacter(randomMaleName, touristNpc.isMale, touristNpc.rig.activePolyperfectModelIndex, 1, touristNpc.rig.skinColor);
 
                     // Display message about new person arriving
                     if (!PhotonNetwork.OfflineMode)
@@ -3681,9 +3681,8 @@ public class Dialog : MonoBehaviour
             SmartData dataScrap = new SmartData();
             dataScrap.quantity = quantityScrap;
             dataScrap.itemType = ItemType.StoneHeart_Arm;
-            // Both formats use the artifact data; the scrap data is built but not passed to any
-            // format.
-            btnText1.text = Smart.Format(btnText1.text, dataArtifact);
+            // The second button is formatted with the scrap data.
+            btnText2.text = Smart.Format(btnText2.text, dataScrap);
 
             btn1.onClick.AddListener(delegate
             {
