@@ -91,6 +91,7 @@ public class DisplayLeaderboard : UIPanel
         else
         {
             Debug.Log($"Failed to find '{leaderboardName}' leaderboard. Player either has no internet or the leaderboard name doesn't exist");
+            instance.failedToLoadPopup.SetActive(true);
         }
     }
 
@@ -122,7 +123,7 @@ public class DisplayLeaderboard : UIPanel
         int entryCount = pCallback.m_cEntryCount;
         this.m_SteamLeaderboardEntries = pCallback.m_hSteamLeaderboardEntries;
         Debug.Log($"Processing {entryCount} scores for leaderboard ID: {pCallback.m_hSteamLeaderboard}");
-        for (int i = 0; i < leaderboardEntries.Length; i++)
+        for (int i = 0; i < leaderboardEntries.Length - 1; i++)
         {
             this.leaderboardEntries[i].ResetToDefaultTexts();
         }
