@@ -320,10 +320,10 @@ public class DoJobs : MonoBehaviourPun
 
             if (job.status == JobStatus.gettingItem)
             {
-                int i = job.resourceIndexToPickup;
+                int i = 0;
                 foreach (ItemType it in job.source.resourcesProduced)
                 {
-                    if (it == job.itemType)
+                    if (it == job.itemType && i == job.resourceIndexToPickup)
                     {
                         if (job.source.peopleComingToTake.Length <= i)
                         {
@@ -333,7 +333,7 @@ public class DoJobs : MonoBehaviourPun
                         {
                             job.source.peopleComingToTake[i]--;
                             job.source.peopleNamesComingToTake[i].Remove(character);
-                            break; // Only need +1 in the first iteration, as job.resourceIndexToPickup determines which index should have the +1
+                            break; // Only need it in the matching iteration, as job.resourceIndexToPickup determines which index should have the +1
                         }
                     }
                     i++;
