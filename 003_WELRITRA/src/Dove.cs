@@ -100,7 +100,7 @@ public class Dove : MonoBehaviour
     float nearDist = 1;
     public void ManualUpdate()
     {
-        if (Scenes.isGameScene)
+        if (Scenes.isGameScene && state != DoveState.FlyingAwayFromBuilding)
         {
             // Driven by the manager instead of Update; in the game scene the dove flees when the
             // local player is within 1 unit or stands inside any scarecrow's range.
