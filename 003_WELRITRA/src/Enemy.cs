@@ -578,9 +578,10 @@ public class Enemy : Singleton<Enemy>
                     isRaging = true;
                     rageBarFillAnimator.enabled = true;
                     currentRageAttackSpeedMult = 2f;
-                    // The first rage frame uses 10x damage; on later frames rage stacks replace
-                    // this with 2 raised to the stack count.
+                    // The first rage frame sets 10x damage; rage stacks then replace this with
+                    // 2 raised to the stack count.
                     currentRageDamageMult = 10f;
+                    rageStacks = -1;
                     RecalculateDamage();
                     foreach (var item in fires)
                     {
