@@ -169,9 +169,9 @@ public class EnhanceButton : BuyButton
                 result = 8000 + ((level - 19) * 4000);
             }
 
-            float discount = Perks.instance.GetPerkPower3(SkillId.Shadow_Seeker) / 100f;
-            // The discount is applied here to the cost that already came out of
-            // darkMatterCostFibonacci.
+            float discount = level > 19 ? Perks.instance.GetPerkPower3(SkillId.Shadow_Seeker) / 100f : 0f;
+            // Up to level 19 the discount is already included by darkMatterCostFibonacci, so it is
+            // applied here only to the linear cost above level 19.
             int folus = Mathf.RoundToInt(result * (1 - discount));
             if (folus < 1)
             {
