@@ -382,8 +382,8 @@ public class EquipManager : UIContainer<EquipUI>
     }
     public void DismantleEquip(Equip equip)
     {
-        // Worn items are unequipped first only when running in the editor.
-        if (Application.isEditor && Game.current.equippedEquips.Contains(equip))
+        // Worn items are unequipped first.
+        if (Game.current.equippedEquips.Contains(equip))
         {
             Unequip(equip);
         }
