@@ -51,7 +51,7 @@ public class ExpBar : MonoBehaviour
 	/// </summary>
     public const int SENTINEL_DISTANCE_REQUIRED = 50;
 
-    public bool isOpen => levelUI.activeSelf;
+    public bool isOpen => expUi.activeSelf;
 
     public BonusType activeBoostedGrowthStat { get; private set; } = BonusType.None;
 
