@@ -42,6 +42,9 @@ public class FishingMinigame : MonoBehaviour {
     for (int i = 0; i < charactersCurrentlyFishing.Count; i++) {
       // charactersCurrentlyFishing and fishesBeingFished are parallel lists; index i of one must
       // match index i of the other.
+      if (fishesBeingFished[i] == null) {
+        continue;
+      }
       DrawLine.instance.DrawBlueLine(charactersCurrentlyFishing[i].transform.position, fishesBeingFished[i].transform.position);
     }
   }
