@@ -21,6 +21,12 @@ public class FixedItemSlot : MonoBehaviour {
         UpdateUI();
     }
 
+    void OnDestroy() {
+        if (inventory != null) {
+            inventory.onInventoryChanged -= UpdateUI;
+        }
+    }
+
     [ContextMenu("UpdateUI")]
     void UpdateUI() {
         // Refreshed on every inventory change so the count stays current.
