@@ -217,9 +217,8 @@ public class GameSimulator : MonoBehaviour
 
             // Collect planks with super mallet
             Toolbox.instance.selectObjectScript.ClickOnObject(GameObject.Find("Planks (3)"));
-            // Adds 40 wood so the check below reaches 45, which assumes the two plank pickups just
-            // above leave the total at 5.
-            Inventory.instance.AddItem(ItemType.Wood, 40, true);
+            // The two plank pickups just above bring the total from 5 to the 45 that the check
+            // below expects.
             if (Inventory.instance.getItemCount(ItemType.Wood) != 45)
             {
                 DebugPanel.LogError("Player does not have 45 wood!");
