@@ -60,14 +60,15 @@ public class GrantOfflineRewards : MonoBehaviour
     private void GrantRewards()
     {
         // Check if player cheated by submiting a lower system clock
-        if (System.DateTime.Now < Game.current.latestDateSaved)
+        bool cheatedThisLaunch = System.DateTime.Now < Game.current.latestDateSaved;
+        if (cheatedThisLaunch)
         {
             Game.current.timesCheatedSystemClock++;
             Game.current.isCheating = true;
         }
 
         // The first offense shows a warning, resets the save date and grants nothing this time.
-        if (Game.current.timesCheatedSystemClock == 1)
+        if (cheatedThisLaunch && Game.current.timesCheatedSystemClock == 1)
         {
             PopupBox.instance.OpenPopup(54);
             Game.current.latestDateSaved = DateTime.Now;
