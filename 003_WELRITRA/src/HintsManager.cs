@@ -64,8 +64,10 @@ public class HintsManager : MonoBehaviour
             msg = "To get water, I need a <color=blue>Pump</color>";
             advancedMsg = "On the bottom, click on the button that reads 'Pump', then place it on a deck close to you.";
         } else if (!hasGotSeawater) {
-            msg = "To get water, I need a <color=blue>Pump</color>";
-            advancedMsg = "On the bottom, click on the button that reads 'Pump', then place it on a deck close to you.";
+            msg = "I should use my <color=blue>Pump</color> to collect some <color=blue>Seawater</color>";
+            advancedMsg = "Go to the Pump you built and use it to collect seawater.";
+        } else {
+            return;
         }
 
         // Showing the same hint twice in a row switches to the step-by-step text.
