@@ -49,7 +49,7 @@ public class HomeShopPanel : BuyButton
         // The dreamsand button passes true and the purplesand button passes false; ClickedBuy
         // branches on that flag.
         buyBtn.onClick.AddListener(()=>{this.ClickedBuy(true);});
-        buyBtnPurple.onClick.AddListener(()=>{this.ClickedBuy(false);});
+        if (buyBtnPurple != null) buyBtnPurple.onClick.AddListener(()=>{this.ClickedBuy(false);});
     }
 
     public void Initialize(HomeUpgradeType homeUpgradeType, HomeShopUI homeShopUi)
