@@ -16,11 +16,11 @@ public class HumanCannonUI : MonoBehaviour
 
     private void Start()
     {
-        // Reopens whenever a pad is built, even while the panel is closed, and this makes it
-        // visible again. This needs bs from an earlier Open.
+        // Reopens when a pad is built while the panel is open on a cannon that still exists.
+        // This needs bs from an earlier Open.
         BuildingManager.instance.onBuiltBuilding += pad =>
         {
-            if (pad.data.buildingType == BuildingType.Landing_Pad)
+            if (pad.data.buildingType == BuildingType.Landing_Pad && isOpen && bs != null)
             {
                 Reopen();
             }
