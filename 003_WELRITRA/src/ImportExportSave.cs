@@ -81,12 +81,12 @@ public class ImportExportSave : MonoBehaviour
                     PopupBox.instance.OpenPopup(8, new string[] { fileName }, null, null);
 
                     // On a name clash nothing is written until the popup's first button is
-                    // pressed. That then writes the imported string under the existing game's
-                    // entry.
+                    // pressed. That then writes the imported string and replaces the existing
+                    // game's entry with the imported game.
                     PopupBox.instance.button0.onClick.AddListener
                         (() =>
                         {
-                            ImportFile(sg, fileName, s); //overwriting
+                            ImportFile(g, fileName, s); //overwriting
                         }
                         );
                 }
