@@ -169,7 +169,7 @@ public class Inventory : MonoBehaviour
     [ContextMenu("Empty inventory")]
     public void Empty()
     {
-        items = new List<Item>();
+        items.Clear();
         updateInventoryUI();
     }
 
@@ -360,7 +360,7 @@ public class Inventory : MonoBehaviour
     [ContextMenu("Delete All Items")]
     public void DeleteAllItems()
     {
-        items = new List<Item>();
+        items.Clear();
         onInventoryChanged?.Invoke();
         updateInventoryUI();
     }
