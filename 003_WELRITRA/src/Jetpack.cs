@@ -139,7 +139,7 @@ public class Jetpack : MonoBehaviour {
 
 			RaycastHit raycastHit;
 			if (Physics.Raycast(new Ray(transform.position + new Vector3(0f, rayOffset, 0f), Vector3.down),
-				out raycastHit, (float)groundLayerMask)) {
+				out raycastHit, Mathf.Infinity, groundLayerMask)) {
 				float speed = 2f;
 				Vector3 position = transform.position;
 
@@ -243,10 +243,10 @@ public class Jetpack : MonoBehaviour {
 		Physics.IgnoreLayerCollision(0, 2, false);
 		Physics.IgnoreLayerCollision(0, 10, false);
 		Physics.IgnoreLayerCollision(0, 1, false);
-		// Resetting an empty timer on landing avoids a fuel item being consumed immediately on the
-		// next takeoff without also charging one here.
+		// An empty timer is clamped to zero on landing, so the next takeoff has to consume a
+		// fuel item before flying again.
 		if (Game.current.durationLeftToConsumeNextJetpackFuel <= 0f && consumeFuel && !isGhost) {
-			Game.current.durationLeftToConsumeNextJetpackFuel = fuelUnitMaxDuration;
+			Game.current.durationLeftToConsumeNextJetpackFuel = 0f;
 		}
 
 		lastJetpackUseTime = Time.time;
