@@ -135,10 +135,15 @@ public class JobManager : MonoBehaviour
                 Debug.LogError(string.Format("Trying to deliver to building[{0}] but there are only {1} buildings! Discarding this job", jsd.destination, Toolbox.instance.buildingManager.buildings.Count));
                 continue;
             }
-            // When no ParrotManager claimed this type, it falls back to the character list. That
-            // list's index is only range-checked for settlers and goats.
+            // When no ParrotManager claimed this type, it falls back to the character list. An
+            // index out of range there discards the job.
             if (e == null)
             {
+                if (jsd.character >= Toolbox.instance.characterManager.characters.Count || jsd.character < 0)
+                {
+                    Debug.LogError(string.Format("Trying to assign to characters[{0}] but there are only {1} characters! Discarding this job", jsd.character, Toolbox.instance.characterManager.characters.Count));
+                    continue;
+                }
                 e = Toolbox.instance.characterManager.characters[jsd.character];
             }
             if (!e.doJobs.canCarryItems)
