@@ -22,9 +22,9 @@ public class JournalManager : MonoBehaviour
         int unlockedJournalsCount = 0;
         foreach (JournalPanel journalPanel in journalPanels)
         {
-            // The count goes up for each panel that is still locked, so the text shows locked
+            // The count goes up for each panel that is unlocked, so the text shows unlocked
             // entries over the total.
-            if (!journalPanel.isUnlocked)
+            if (journalPanel.isUnlocked)
             {
                 unlockedJournalsCount++;
             }
