@@ -50,6 +50,8 @@ public class Launcher : MonoBehaviourPunCallbacks
 
     bool startNewGame;
 
+    bool hasRetriedJoin;
+
     #endregion
 
 
@@ -261,6 +263,7 @@ public class Launcher : MonoBehaviourPunCallbacks
     public override void OnJoinedRoom()
     {
         Debug.Log("PUN Basics Tutorial/Launcher: OnJoinedRoom() called by PUN. Now this client is in a room.");
+        hasRetriedJoin = false;
 
         // Only the room's creator loads the scene. Players who join later get it through
         // AutomaticallySyncScene.
@@ -284,9 +287,22 @@ public class Launcher : MonoBehaviourPunCallbacks
         base.OnJoinRoomFailed(returnCode, message);
 
         Debug.Log("PUN Basics Tutorial/Launcher:OnJoinRoomFailed() was called by PUN. Re-trying.");
-        // Calling Connect again while still connected goes straight back to JoinOrCreateRoom, so
-        // repeated failures keep retrying.
-        Connect();
+        // Calling Connect again while still connected goes straight back to JoinOrCreateRoom. It is
+        // retried once; after that the control panel is shown again so the player can choose.
+        if (!hasRetriedJoin)
+        {
+            hasRetriedJoin = true;
+            Connect();
+        }
+        else
+        {
+            hasRetriedJoin = false;
+            if (progressLabel != null)
+            {
+                progressLabel.SetActive(false);
+                controlPanel.SetActive(true);
+            }
+        }
 
         PopupBox.instance.OpenPopup(message, "Error: "+returnCode.ToString(), "Okay", "", "", 1f);
     }
