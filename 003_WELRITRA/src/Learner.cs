@@ -159,14 +159,9 @@ public class Learner : MonoBehaviour
         {
             character.SetIsInjured(false);
         }
-        // If no School exists in the scene, this returns early, and everything after it (equipment
-        // recalculation, the event, outfits) is skipped too.
+        // If no School exists in the scene, only the school panel refresh is skipped.
         School school = FindObjectOfType<School>();
-        if(school == null)
-        {
-            return;
-        }
-        SchoolPanel learningPanel = school.schoolPanel;
+        SchoolPanel learningPanel = school != null ? school.schoolPanel : null;
         if (learningPanel != null)
         {
             if (learningPanel.isOpen)
