@@ -39,6 +39,7 @@ public class LoadLocalizedStrings<T> : MonoBehaviour where T : LoadLocalizedStri
         // text.
         if (!Game.useLocalization || Main.instance.enterPlayModeData.isFastPlayMode) return entryName;
 
+        if (stringTable == null) return entryName;
         StringTableEntry entry = stringTable.GetEntry(entryName);
         // A missing entry gives an empty string rather than the key.
         return entry != null ? entry.GetLocalizedString() : "";
