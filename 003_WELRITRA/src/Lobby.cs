@@ -305,7 +305,7 @@ public class Lobby : MonoBehaviourPunCallbacks
         // can save it locally.
         if (!PhotonNetwork.IsMasterClient)
         {
-            if (SaveLoad.saveGameAsFiles)
+            if (!SaveLoad.saveGameAsFiles)
             {
                 for (int i = 0; i < 999; i++)
                 {
