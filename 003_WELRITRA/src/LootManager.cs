@@ -68,9 +68,10 @@ public class LootManager : MonoBehaviour
             if (isExpedition)
             {
                 positionIsValid = NavMesh.SamplePosition(finalPositionOfLoot, out NavMeshHit hit, 0.5f, NavMesh.AllAreas);
-                // When sampling fails, hit.position is not a real navmesh point, but it is still
-                // written here and used if every attempt fails.
-                finalPositionOfLoot = hit.position;
+                // When sampling fails, hit.position is not a real navmesh point, so it is only
+                // written here when sampling succeeds.
+                if (positionIsValid)
+                    finalPositionOfLoot = hit.position;
             }
             else
             {
