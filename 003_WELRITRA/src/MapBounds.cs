@@ -45,9 +45,9 @@ public class MapBounds : MonoBehaviour
         backWall.localPosition = backBuoyline.transform.localPosition = new Vector3(0, 0, -zLength / 2);
         leftWall.localPosition = leftBuoyline.transform.localPosition = new Vector3(-xLength / 2, 0, 0);
 
-        topBuoyline.SetWidth(zLength);
+        topBuoyline.SetWidth(xLength);
         rightBuoyline.SetWidth(zLength);
-        backBuoyline.SetWidth(zLength);
+        backBuoyline.SetWidth(xLength);
         leftBuoyline.SetWidth(zLength);
 
         // Walls stretch along their own local x; the top and back walls span the width, and the
