@@ -36,13 +36,15 @@ public class MonsterSpawner : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the first dying monster of each slot has a handler; the clone made here gets no onDied
-    /// subscription, so it is never respawned again.
+    /// The clone made here gets its own onDied subscription, so it is respawned again each time
+    /// it dies.
     /// </summary>
     private IEnumerator RespawnAfterDurationCR(int monsterIndexToRespawn)
     {
         yield return new WaitForSeconds(spawnDuration);
-        Instantiate(prefabArray[monsterIndexToRespawn], spawnPositions[monsterIndexToRespawn],
+        Monster respawned = Instantiate(prefabArray[monsterIndexToRespawn], spawnPositions[monsterIndexToRespawn],
         spawnRotations[monsterIndexToRespawn], transform);
+        spawnedMonsters[monsterIndexToRespawn] = respawned;
+        respawned.onDied += () => { StartCoroutine(RespawnAfterDurationCR(monsterIndexToRespawn)); };
     }
 }
