@@ -253,12 +253,13 @@ public class MouseOrbitImproved : MonoBehaviour
         distance = Mathf.Lerp(distance, targetDistance, mouseWheelLerpPower * Time.deltaTime) * lookUpOnEarth;
         if (distance < 1) distance = 1;
 
-        // Pulls the camera in by the distance to the first collider between the pivot and the
-        // current camera position.
-        if (!ignoreColliders && Physics.Linecast(follow.position + offset, transform.position, out var hit))
-            distance -= hit.distance;
+        // Pulls the camera in to the first collider between the pivot and the desired camera
+        // position.
+        var castDistance = distance;
+        if (!ignoreColliders && Physics.Linecast(follow.position + offset, rotation * new Vector3(0.0f, 0.0f, -distance) + follow.position + offset, out var hit))
+            castDistance = hit.distance;
 
-        var negDistance = new Vector3(0.0f, 0.0f, -distance);
+        var negDistance = new Vector3(0.0f, 0.0f, -castDistance);
         var position = rotation * negDistance + follow.position + offset;
 
         transform.rotation = rotation;
