@@ -70,6 +70,7 @@ public class MoveScript : MonoBehaviour
 		{
 			// The component stays disabled until the delay elapses; OnEnable then starts any
 			// duration timer.
+			StopAllCoroutines();
 			base.enabled = false;
 			Invoke("Enable", delay);
 		}
