@@ -249,6 +249,10 @@ public class MultiplayerEvents : MonoBehaviour, IOnEventCallback {
         {
             object[] data = (object[])photonEvent.CustomData;
 
+            // only the master client may send its game state
+            if (PhotonNetwork.MasterClient == null || photonEvent.Sender != PhotonNetwork.MasterClient.ActorNumber)
+                return;
+
             if (!Toolbox.hasRetrievedMasterSavefileInMultiplayer) {
                 Game.current = convertStringToGame((string)data[0]);
                 // doesn't work; need to manually assign

@@ -66,6 +66,14 @@ public class PhotonNetwork
     }
 
     /// <summary>
+    /// The master client: offline, or when it holds the room, the local one.
+    /// </summary>
+    public static Player MasterClient
+    {
+        get { return IsMasterClient ? localPlayer : null; }
+    }
+
+    /// <summary>
     /// The players in the current room (offline only the local one), or none outside a room.
     /// </summary>
     public static Player[] PlayerList
@@ -238,7 +246,7 @@ public class PhotonNetwork
         {
             return true;
         }
-        EventData eventData = new EventData { Code = eventCode, CustomData = eventContent };
+        EventData eventData = new EventData { Code = eventCode, CustomData = eventContent, Sender = localPlayer.ActorNumber };
         foreach (object target in CallbackTargets())
         {
             if (target is IOnEventCallback listener)

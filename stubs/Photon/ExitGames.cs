@@ -18,5 +18,6 @@ namespace ExitGames.Client.Photon
     {
         public byte Code;
         public object CustomData;
+        public int Sender;
     }
 }
