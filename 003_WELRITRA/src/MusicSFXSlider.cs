@@ -117,7 +117,7 @@ public class MusicSFXSlider : SettingSlider
             // The exposed mixer parameter must be named exactly like the SettingType value.
             audioMixer.SetFloat(settingType.ToString(), -80);
         }
-        else if (slider.value <= 1f)
+        else if (f <= 1f)
         {
             // Linear to decibels: 0.5 after the music scaling gives 20 * log10(0.5), about -6 dB.
             audioMixer.SetFloat(settingType.ToString(), Mathf.Log10(f) * 20);
