@@ -32,11 +32,10 @@ public class Net : MonoBehaviour
 	{
 		if (trashList.Count > 0 && bs.IsOutputEmpty())
 		{
-                // Always removes index 0, relying on each removal shrinking the list through the
-                // collect callback.
-                for (int i = 0; i < trashList.Count; i++)
+                // Walks from the end, so removals through the collect callback keep indices valid.
+                for (int i = trashList.Count - 1; i >= 0; i--)
                 {
-                    Toolbox.instance.trashSpawner.removeTrash(trashList[0].gameObject);
+                    Toolbox.instance.trashSpawner.removeTrash(trashList[i].gameObject);
                 }
 		}
 	}
@@ -64,6 +63,8 @@ public class Net : MonoBehaviour
 		trash.OnCaughtInNet(bs);
 
 		SetTrashPositionToBeOnThisNet(trash);
+		if (trash.trashType == TrashType.Crate)
+			trash.transform.localScale *= 0.8f;
 
 		if (Main.instance.gameData.canSettlersTakeFromNets && addResourcesToNet)
 		{
@@ -86,7 +87,6 @@ public class Net : MonoBehaviour
 		// Crates sit lower on the net.
 		if (trash.trashType == TrashType.Crate)
 		{
-			transform.localScale *= 0.8f;
 			trash.transform.position -= new Vector3(0f, 0.8f, 0f);
 		} 
 	}
