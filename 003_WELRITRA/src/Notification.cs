@@ -69,8 +69,10 @@ public class Notification : MonoBehaviour
         {
             text.text = LoadMessageStrings.GetKey("Tip") + ": " + LoadGuidebookStrings.GetTitle(index);
             popupScript.body = LoadGuidebookStrings.GetTooltip(index);
-            // Tips are recorded as active so close can remove them again.
-            Game.current.guidebookActiveIndexes.Add(index);
+            // Tips are recorded as active so close can remove them again; a tip restored from the
+            // save is already recorded.
+            if (!Game.current.guidebookActiveIndexes.Contains(index))
+                Game.current.guidebookActiveIndexes.Add(index);
         }
 
         // Warnings cannot be closed and offer inspect; tips have a close button and an exclamation

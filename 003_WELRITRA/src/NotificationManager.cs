@@ -36,9 +36,9 @@ public class NotificationManager : MonoBehaviour
     {
         Initialize();
 
-        foreach (int guidebookIndex in Game.current.guidebookActiveIndexes)
+        foreach (int guidebookIndex in new List<int>(Game.current.guidebookActiveIndexes))
         {
-            DisplayIfNotYetSeen(guidebookIndex);
+            open(guidebookIndex);
         }
     }
 
