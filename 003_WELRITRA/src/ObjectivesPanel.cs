@@ -215,6 +215,9 @@ public class ObjectivesPanel : MonoBehaviour
         for (int i = 0; i < objectives.Count; i++) {
             var shortDesc = GetShortDescription(index, i, objectives[i]);
             var longDesc = GetLongDescription(index, i);
+            if (longDesc != "") {
+                objectives[i].longDesc = longDesc;
+            }
             // When the table gives an empty string, the hard-coded English shortDesc from
             // CreateObjectives is kept, and the missing key is logged.
             if (shortDesc != "") {
