@@ -75,8 +75,7 @@ public class Parrot : Animal
 
     /// <summary>
     /// Applied locally first, then sent to other clients. The RPC sends only some fields, so remote
-    /// clients receive a default position, which is zero unless ParrotSaveData sets otherwise, and
-    /// no traits.
+    /// clients keep their current position and traits.
     /// </summary>
     public void SetStatsToSaveData(ParrotSaveData psd)
     {
@@ -91,7 +90,14 @@ public class Parrot : Animal
     [PunRPC]
     public void SetStatsToSaveDataRpc(float hunger, float happiness, float nextInteractionProgressMultiplier, int skin, bool isEating)
     {
-        SetStatsToSaveDataLocally(new ParrotSaveData() { hunger = hunger, happiness = happiness, nextInteractionProgressMultiplier = nextInteractionProgressMultiplier, skin = skin, isEating = isEating });
+        List<Trait> currentPermTraits = character.traitEffects ? character.traitEffects.permTraits : null;
+        Vector3 currentPos = transform.position;
+        SetStatsToSaveDataLocally(new ParrotSaveData() { hunger = hunger, happiness = happiness, nextInteractionProgressMultiplier = nextInteractionProgressMultiplier, skin = skin, isEating = isEating, xPos = currentPos.x, yPos = currentPos.y, zPos = currentPos.z });
+        if (currentPermTraits != null)
+        {
+            character.traitEffects.permTraits = currentPermTraits;
+            character.parrot.traitEffects.RecalculateFinalTraits();
+        }
     }
 
     public void SetStatsToSaveDataLocally( ParrotSaveData psd )
