@@ -160,9 +160,9 @@ public class ParrotAI : MovementAI
 
 	public string GetParrotStateString()
 	{
-		if (parrot.doJobs.hasJob)
+		if (parrot.doJobs.hasJob && parrot.ai.currentDestination != null)
 		{
-			// Assumes currentDestination is set whenever a job exists.
+			// Uses the job's destination when one is set; otherwise falls back to the state text.
 			return string.Format(LoadMessageStrings.GetKey("Flying to"), parrot.ai.currentDestination.data.displayName + " " + Item.GetSprite(parrot.doJobs.job.itemType));
 		}
 
