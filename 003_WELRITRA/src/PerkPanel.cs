@@ -327,6 +327,7 @@ public class PerkPanel : MonoBehaviour
         if (isSelectingFirstBtn && selectedSkillButton.index == lastVisibleSkillBtnIndex)
         {
             Open((PerkType)(((int)panelType + 1) % 3));
+            return;
         }
 
         // -1 when nothing is selected, so the first step lands on index 0.
