@@ -601,7 +601,7 @@ public class PlaceObjects : MonoBehaviour
             {
                 foreach (var objA in placeableObjects)
                 {
-                    if (!objA.isFloor)
+                    if (objA == objB || !objA.isFloor)
                         continue;
 
                     if ((objA.transform.position - objB.transform.position).sqrMagnitude <= .01f)
