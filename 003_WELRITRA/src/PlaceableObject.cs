@@ -288,7 +288,7 @@ public class PlaceableObject : BuildingEntity
 
         // The half extents are scaled down to 85% so props that only touch, or sit slightly inside
         // each other at grid edges, are not counted as overlapping.
-        overlappingColliders = Physics.OverlapBox(transform.position + boxCollider.center, Vector3.Scale(boxCollider.size, transform.localScale)/2 * scaleOfComparer, transform.rotation, layerMask);
+        overlappingColliders = Physics.OverlapBox(transform.TransformPoint(boxCollider.center), Vector3.Scale(boxCollider.size, transform.localScale)/2 * scaleOfComparer, transform.rotation, layerMask);
         // Play 'Is grid on' and 'Hovering over objects' with grid with slight overlaps to find an acceptable scale for the above variable. Accounting for wall curvatures.
 
         if (Application.isEditor)
