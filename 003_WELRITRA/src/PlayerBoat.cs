@@ -34,7 +34,7 @@ public class PlayerBoat : MonoBehaviour
     [Header("Mouse to Move")]
     public GameObject hitboxForMouseClicksToMoveBoat;
 
-    public bool isRidingBoat => Game.current.isRidingBoat;
+    public bool isRidingBoat => Game.current == null || Game.current.isRidingBoat;
 
     public Rigidbody rb;
 
@@ -176,7 +176,8 @@ public class PlayerBoat : MonoBehaviour
         gameObject.SetActive(true);
         boatMeshGroup.gameObject.SetActive(true);
 
-        Game.current.isRidingBoat = true;
+        if (Game.current != null)
+            Game.current.isRidingBoat = true;
 
         boatMeshGroup.transform.SetParent(transform); //Remove from Boathouse before we hide it
         boatMeshGroup.localPosition = Vector3.zero;
@@ -248,7 +249,7 @@ public class PlayerBoat : MonoBehaviour
             return customBoatToUse;
         }
 
-        return Game.current.currentBoatIndex;
+        return Game.current != null ? Game.current.currentBoatIndex : -1;
     }
 
     /// <summary>
@@ -282,10 +283,11 @@ public class PlayerBoat : MonoBehaviour
         else
         {
             BoatData boatData = boatyard.datas[currentBoatIndex];
+            float speedPercent = Game.current != null ? Game.current.sandboxData.boatSpeedPercent : 100f;
             // Both percents scale the speed, e.g. speed 150 at 80% gives 1.5 * 0.8 = 1.2. Both
             // move paths get the same value.
-            thirdPersonCharacter.m_MoveSpeedMultiplier = boatData.speed / 100f * Game.current.sandboxData.boatSpeedPercent / 100f;
-            aiCharacterControl.speedMult = boatData.speed / 100f * Game.current.sandboxData.boatSpeedPercent / 100f;
+            thirdPersonCharacter.m_MoveSpeedMultiplier = boatData.speed / 100f * speedPercent / 100f;
+            aiCharacterControl.speedMult = boatData.speed / 100f * speedPercent / 100f;
         }
     }
 
@@ -298,7 +300,8 @@ public class PlayerBoat : MonoBehaviour
     //Ride boat
     public void RideBoat()
     {
-        Game.current.hasRiddenBoatBefore = true;
+        if (Game.current != null)
+            Game.current.hasRiddenBoatBefore = true;
 
         // currentBoatIndex must be set before RecalculateSpeed and ShowMesh, because both read it
         // or its value.
