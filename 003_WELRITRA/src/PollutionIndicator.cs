@@ -104,6 +104,7 @@ public class PollutionIndicator : MonoBehaviour, IPointerEnterHandler, IPointerE
 
                 if (n < rows.Count)
                 {
+                    row.gameObject.SetActive(true);
                     row.SetBuildingData(rows[n].data);
                     if (stat == ItemType.Pollution)
                     {
@@ -118,8 +119,7 @@ public class PollutionIndicator : MonoBehaviour, IPointerEnterHandler, IPointerE
                 }
                 else
                 {
-                    // Hidden rows are never reactivated here, so a row hidden once stays hidden
-                    // even when more rows are needed later.
+                    // Unused rows are hidden; they are shown again when more rows are needed later.
                     row.gameObject.SetActive(false);
                 }
                 n++;
