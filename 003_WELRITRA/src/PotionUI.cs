@@ -26,6 +26,10 @@ public class PotionUI : UIPanel
     private void OnDestroy()
     {
         onClose -= HideAllRedDotsOnPotionButtons;
+        if (Perks.instance != null)
+        {
+            Perks.instance.onLevelUpSpell -= this.UpdateUI;
+        }
     }
 
     void HideAllRedDotsOnPotionButtons()
