@@ -45,7 +45,7 @@ public class Rabbit : Animal
         }
     }
     void RandomizeSkinColor() {
-        int materialRandomizer = Random.Range(0, materials.Length);
+        int materialRandomizer = Random.Range(0, 2);
         foreach (SkinnedMeshRenderer skinnedMeshRenderer in skinnedMeshRenderers) {
             skinnedMeshRenderer.material = materials[materialRandomizer];
         }
