@@ -355,7 +355,7 @@ public class ResearchData : ScriptableObject
     public int index
     {
         get{
-            return (int)researchData.researchType;
+            return (int)researchType;
         }
     }
 }
