@@ -136,7 +136,9 @@ public class RiotManager : MonoBehaviour {
             return;
         }
 
-        buildingsSetOnFire.Add(bs);
+        if (!buildingsSetOnFire.Contains(bs)) {
+            buildingsSetOnFire.Add(bs);
+        }
         // Hazardry research cuts the duration by 20%, so 75 becomes 60.
         fireDuration = Mathf.RoundToInt(baseFireDuration * (Toolbox.instance.researchManager.CheckIfHasResearched(ResearchType.HazardryResearch) ? 0.8f : 1));
 
