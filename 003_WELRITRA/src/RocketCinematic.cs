@@ -17,12 +17,12 @@ public class RocketCinematic : MonoBehaviour
 
     /// <summary>
     /// Fills the cutscene from the save: villager models, bots, parrots and selected buildings.
-    /// Nothing changes when loadSavefiles is off.
+    /// In the editor, nothing changes when loadSavefiles is off.
     /// </summary>
     void Awake()
     {
         //For the Editor and Build
-        if (loadSavefiles)
+        if (loadSavefiles || !Application.isEditor)
         {
             // Only the editor loads the newest save as a fallback; in a build Game.current must
             // already be set.
