@@ -17,9 +17,9 @@ public class RocketPartButton : MonoBehaviour
     public int index;
 
     /// <summary>
-    /// Any owned copy of the part allows insertion, even when this slot is already used.
+    /// Any owned copy of the part allows insertion, as long as this slot is not already used.
     /// </summary>
-    public bool canInsertRocketPart => Inventory.instance.getItemCount(itemData.itemType) > 0;
+    public bool canInsertRocketPart => !Game.current.rocketPartsUsed[index] && Inventory.instance.getItemCount(itemData.itemType) > 0;
 
     void Reset()
     {
