@@ -607,5 +607,6 @@ public class RogueBoat : MonoBehaviour
         Game.current.currentMapDestinationBtnArrayIndex = 0;
         // Reset after the popup has read the distance.
         totalDistanceTravelled = 0;
+        distanceTravelledAfterLastEncounter = 0;
     }
 }
