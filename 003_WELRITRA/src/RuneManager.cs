@@ -43,14 +43,15 @@ public class RuneManager : MonoBehaviour
             preferredRune.SetColor(runeColor, durationToAdd);
         } else
         {
-            // If the preferred rune is already coloured, every default-coloured rune gets the
-            // colour, not only the first.
+            // If the preferred rune is already coloured, the first default-coloured rune gets the
+            // colour.
             foreach (var building in Toolbox.instance.buildingManager.runes)
             {
                 SetRuneColor rune = building.GetComponentInChildren<SetRuneColor>();
                 if (rune.isDefaultColor)
                 {
                     rune.SetColor(runeColor, durationToAdd);
+                    break;
                 }
             }
         }       
