@@ -243,13 +243,13 @@ public class SandboxUI : MonoBehaviour
             case 1:
                 sandboxData.pollution = value;
                 // Turning pollution off also clears the current game's pollution.
-                if (!sandboxData.pollution)
+                if (!sandboxData.pollution && Game.current != null)
                     Game.current.pollution = 0;
                 break;
             case 9:
                 sandboxData.fires = value;
                 // Turning fires off also puts out fires already burning.
-                if (!sandboxData.fires)
+                if (!sandboxData.fires && Toolbox.instance != null)
                     Toolbox.instance.riotManager.PutOutAllFires();
                 break;
             case 10:
@@ -315,7 +315,8 @@ public class SandboxUI : MonoBehaviour
                 sandboxData.boatSpeedPercent = (int)val * multiplier;
                 // Boat speed is recalculated now because the new percent would not otherwise reach
                 // the boat.
-                PlayerBoat.instance.RecalculateSpeed();
+                if (PlayerBoat.instance != null)
+                    PlayerBoat.instance.RecalculateSpeed();
                 break;
             case 17:
                 sandboxData.playerBuildRangePercent = (int)val * multiplier;
@@ -338,10 +339,13 @@ public class SandboxUI : MonoBehaviour
 
     public void ResetToDefault()
     {
-        // A fresh object replaces the old one in both the panel and the game, so both keep
-        // pointing at the same data.
+        // A fresh object replaces the old one in the panel and, when a game is running, in the
+        // game, so both keep pointing at the same data.
         sandboxData = new SandboxData();
-        Game.current.sandboxData = sandboxData;
+        // The sandbox mode toggle is not a tab child, so its current state is copied in here.
+        sandboxData.isSandboxMode = sandboxModeToggle.isOn;
+        if (Game.current != null)
+            Game.current.sandboxData = sandboxData;
         // The listeners stay attached, so redrawing the UI also writes every value back into the
         // new data.
         DisplayUI();
