@@ -49,13 +49,13 @@ public static class SaveLoad
 
             Game.current.dateLastSaved = DateTime.Now;
 
-            var t = System.Threading.Tasks.Task.Run(() =>
-            {
-                var sw = System.Diagnostics.Stopwatch.StartNew();
-                var cloned = DeepCopy.Clone(Game.current);
-                cloned.fileName = autosaveFilename;
+            var sw = System.Diagnostics.Stopwatch.StartNew();
+            var cloned = DeepCopy.Clone(Game.current);
+            cloned.fileName = autosaveFilename;
 
-                SaveToDiskAsync.Save(cloned, autosaveFilename);
+            var t = System.Threading.Tasks.Task.Run(async () =>
+            {
+                await SaveToDiskAsync.Save(cloned, autosaveFilename);
 
                 MainThreadDispatcher.Post(() =>
                 {
@@ -77,6 +77,11 @@ public static class SaveLoad
                     lock (AutosaveGuard) _autosaveRunning = false;
                 });
             });
+            t.ContinueWith(task =>
+            {
+                lock (AutosaveGuard) _autosaveRunning = false;
+                Debug.LogException(task.Exception);
+            }, System.Threading.Tasks.TaskContinuationOptions.OnlyOnFaulted);
 
         }
         catch (System.Exception e)
@@ -681,6 +686,7 @@ public static class SaveLoad
     public static void deleteCurrentSave()
     {
         savedGames.Remove(Game.current);
+        Game.current = new Game();
         Save();
     }
 
