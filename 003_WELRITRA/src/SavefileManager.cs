@@ -684,7 +684,8 @@ public class SavefileManager : MonoBehaviour
 
     void Update()
     {
-        if (savefileButtons.Count > 0)
+        int gameCount = savefileButtons.Count(b => b.game != null);
+        if (gameCount > 0)
         {
 
             // Arrows wrap around: up from index 0 selects the last button, down from the last
@@ -699,7 +700,7 @@ public class SavefileManager : MonoBehaviour
                 {
                     if (selectedSavefileButton.index - 1 < 0)
                     {
-                        SelectSavefileBtn(savefileButtons[savefileButtons.Count - 1]);
+                        SelectSavefileBtn(savefileButtons[gameCount - 1]);
                     }
                     else
                     {
@@ -711,11 +712,11 @@ public class SavefileManager : MonoBehaviour
             {
                 if (selectedSavefileButton == null)
                 {
-                    SelectSavefileBtn(savefileButtons[savefileButtons.Count - 1]);
+                    SelectSavefileBtn(savefileButtons[gameCount - 1]);
                 }
                 else
                 {
-                    if (selectedSavefileButton.index + 1 >= savefileButtons.Count)
+                    if (selectedSavefileButton.index + 1 >= gameCount)
                     {
                         SelectSavefileBtn(savefileButtons[0]);
                     }
