@@ -136,7 +136,8 @@ public class ScrollViewWELRITRA : MonoBehaviour
         }
 
         // The scrollbar value runs opposite to the index: 1 is the top, 0 the last page.
-        scrollBar.SetValueWithoutNotify(1f - ((float)currentElementAtTop / (totalCount - elementsPerPage)));
+        var range = totalCount - elementsPerPage;
+        scrollBar.SetValueWithoutNotify(range != 0 ? 1f - ((float)currentElementAtTop / range) : 1f);
     }
 
     void OnValueChanged(float value)
