@@ -58,7 +58,7 @@ public class SeedButton : MonoBehaviour
             else if (itemType == ItemType.CookedFish)
                 return Inventory.instance.getItemCount(ItemType.Fish) == 0 && Inventory.instance.getItemCount(ItemType.PorklingMeat) == 0;
             else if (itemType == ItemType.CookedPorklingMeat)
-                return Inventory.instance.getItemCount(ItemType.Fish) == 0;
+                return Inventory.instance.getItemCount(ItemType.PorklingMeat) == 0;
         }
 
         return false;
