@@ -322,15 +322,14 @@ public class SeedPanel : MonoBehaviour {
                         recipes[j] = recipe;
                     }
                     else if (buildingScript.data.recipeDatas.Length != 0) {
+                        // recipeDatas lines up with the building's unfiltered productDatas, so the
+                        // filtered slot is mapped back to its original position first.
+                        int r = GetOriginalProductIndex(buildingScript.data.productDatas, j);
                         // Coops show the animal of the recipe entry, not the product item.
                         if (buildingScript.data.isCoop) {
-                            itemData = buildingScript.data.recipeDatas[j].animal;
+                            itemData = buildingScript.data.recipeDatas[r].animal;
                         }
-                        // This assumes recipeDatas has at least as many entries as the filtered
-                        // productDatas. Filtering removes products but leaves recipeDatas whole,
-                        // so from the first removed slot onward later entries can pair with the
-                        // wrong recipe.
-                        recipe = new Recipe(buildingScript.data.recipeDatas[j].output.itemType, buildingScript.data.recipeDatas[j].index);
+                        recipe = new Recipe(buildingScript.data.recipeDatas[r].output.itemType, buildingScript.data.recipeDatas[r].index);
                         recipes[j] = recipe;
                     }
                     else {
@@ -693,9 +692,9 @@ public class SeedPanel : MonoBehaviour {
                 // partial
                 for (int i = 0; i < recipe.ingredients.Length; i++) {
                     var item = recipe.ingredients[i];
-                    // Amounts already loaded into the building reduce what the inventory must
-                    // cover. For example, with 5 required and 2 loaded, 3 are needed.
-                    var alreadyAdded = buildingScript.currConsumables.Length > i ? buildingScript.currConsumables[i] : 0;
+                    // Amounts of the same ingredient already loaded into the building reduce what
+                    // the inventory must cover. For example, with 5 required and 2 loaded, 3 are needed.
+                    var alreadyAdded = buildingScript.currConsumables.Length > i && buildingScript.resourcesConsumed[i] == item ? buildingScript.currConsumables[i] : 0;
                     var required = recipe.ingredientCounts[i] - alreadyAdded;
                     if (Inventory.instance.getItemCount(item) < required) {
                         haveInInventory = false;
@@ -703,10 +702,11 @@ public class SeedPanel : MonoBehaviour {
                     }
                 }
                 if (haveInInventory) {
-                    // This removes the full recipe count, not the reduced amount checked above.
+                    // This removes the reduced amount checked above, not the full recipe count.
                     for (int i = 0; i < recipe.ingredients.Length; i++) {
                         var item = recipe.ingredients[i];
-                        var count = recipe.ingredientCounts[i];
+                        var alreadyAdded = buildingScript.currConsumables.Length > i && buildingScript.resourcesConsumed[i] == item ? buildingScript.currConsumables[i] : 0;
+                        var count = Mathf.Max(0, recipe.ingredientCounts[i] - alreadyAdded);
                         Inventory.instance.RemoveItem(item, count, true);
                     }
                 }
@@ -724,9 +724,8 @@ public class SeedPanel : MonoBehaviour {
             seedButton.text.text = Inventory.instance.getItemCount(itemData.itemType).ToString() ?? "";
         }
         else if (panelType == PanelType.SnackPanel || panelType == PanelType.FeedPanel) {
-            // A snack click indexes snackDatas. A feed click then replaces that with the
-            // building's product, which can throw if the index is past the end of snackDatas.
-            ItemData itemData = snackDatas[index];
+            // A snack click indexes snackDatas. A feed click indexes the building's products.
+            ItemData itemData = panelType == PanelType.FeedPanel ? Toolbox.instance.buildingManager.selectedBuilding.data.productDatas[index] : snackDatas[index];
             var building = Toolbox.instance.buildingManager.selectedBuilding;
             if (panelType == PanelType.FeedPanel) {
                 itemData = building.data.productDatas[index];
@@ -788,5 +787,18 @@ public class SeedPanel : MonoBehaviour {
 
     public void close() {
         gameObject.SetActive(false);
+    }
+
+    private int GetOriginalProductIndex(ItemData[] all, int filteredIndex) {
+        int k = 0;
+        for (int i = 0; i < all.Length; i++) {
+            if (k < productDatas.Length && all[i] == productDatas[k]) {
+                if (k == filteredIndex) {
+                    return i;
+                }
+                k++;
+            }
+        }
+        return filteredIndex;
     }
 }
