@@ -301,7 +301,7 @@ public class SelectObjectScript : Singleton<SelectObjectScript>
 			Debug.Log ("Selected: " + obj.name + "\nLayer:" + LayerMask.LayerToName (obj.layer) );
 		}
 
-		if (obj.name == "BoatClickableObject*") {
+		if (obj.name.StartsWith ("BoatClickableObject")) {
 			obj.GetComponentInParent<Boat>().ClickedSpeechBubble();
 		} else if (obj.layer == LayerMask.NameToLayer ("ClickableDebris")) {
 
