@@ -227,7 +227,7 @@ public class ShootEntity : MonoBehaviour
     {
         if (self.animator)
             self.animator.Play("Attack");
-        if (shootSnd)
+        if (shootSnd && audioSource)
         {
             audioSource.Play();
         }
