@@ -32,8 +32,7 @@ public class ShowMeatAndBottleWhenHungryThirsty : MonoBehaviour
             yield return new WaitForSeconds(2.0f);
             if (Toolbox.instance != null)
             {
-                // Outside hallucination the meshes are left in whatever state they were last set
-                // to.
+                // Outside hallucination both meshes are hidden.
                 if (WizardManager.instance.spellManager.isHallucinating)
                 {
                     if (Toolbox.instance.player.character.isHungry && Toolbox.instance.player.character.isThirsty)
@@ -56,6 +55,11 @@ public class ShowMeatAndBottleWhenHungryThirsty : MonoBehaviour
                         meat.SetActive(false);
                         waterBottle.SetActive(false);
                     }
+                }
+                else
+                {
+                    meat.SetActive(false);
+                    waterBottle.SetActive(false);
                 }
             }
         }
