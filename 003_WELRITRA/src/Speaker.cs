@@ -222,7 +222,7 @@ public class Speaker : CharacterBase
 
     public void speak()
     {
-        if (PersonSpawner.instance.allowTalking == false)
+        if (PersonSpawner.instance && PersonSpawner.instance.allowTalking == false)
         {
             return;
         }
