@@ -23,16 +23,31 @@ public class SpellManager : Singleton<SpellManager>
          isZeus,
          isWraith;
 
+    Dictionary<Action, int> spellCasts = new Dictionary<Action, int>();
+
     void Start() {
         
     }
 
     /// <summary>
-    /// Runs the action once after the delay in seconds.
+    /// Runs the action once after the delay in seconds, unless it was called again meanwhile.
     /// </summary>
     IEnumerator InvokeFunctionAfterDelay(Action action, float delay) {
+        int cast = CastCount(action);
         yield return new WaitForSeconds(delay);
-        action();
+        if (CastCount(action) == cast) {
+            action();
+        }
+    }
+
+    int CastCount(Action spell) {
+        int count;
+        spellCasts.TryGetValue(spell, out count);
+        return count;
+    }
+
+    void CountCast(Action spell) {
+        spellCasts[spell] = CastCount(spell) + 1;
     }
 
     [Button]
@@ -43,6 +58,7 @@ public class SpellManager : Singleton<SpellManager>
 
     [Button]
     public void Wraith() {
+        CountCast(Wraith);
         isWraith = !isWraith;
         if (isWraith) {
             PlayerManager.LocalPlayerInstance.playerScript.jetpack.Fly(true);
@@ -57,6 +73,7 @@ public class SpellManager : Singleton<SpellManager>
 
     [Button]
     public void Zeus() {
+        CountCast(Zeus);
         isZeus = !isZeus;
         
         // The coroutine ends by itself once isZeus is false.
@@ -69,6 +86,7 @@ public class SpellManager : Singleton<SpellManager>
 
     [Button]
     public void Hallucinate() {
+        CountCast(Hallucinate);
         isHallucinating = !isHallucinating;
         if (isHallucinating) {
             // Hunger and thirst are both set to 0 when the effect starts.
@@ -92,6 +110,7 @@ public class SpellManager : Singleton<SpellManager>
 
     [Button]
     public void RainingDucks() {
+        CountCast(RainingDucks);
         isRainingDucks = !isRainingDucks;
         spawnDucks.gameObject.SetActive(isRainingDucks);
 
@@ -103,6 +122,7 @@ public class SpellManager : Singleton<SpellManager>
 
     [Button]
     public void BigHeadMode() {
+        CountCast(BigHeadMode);
         isBigHeadMode = !isBigHeadMode;
         foreach (var character in CharacterManager.instance.characters) {
             if (character.rig != null) {
@@ -117,6 +137,7 @@ public class SpellManager : Singleton<SpellManager>
 
     [Button]
     public void GiantBirdsAndPoop() {
+        CountCast(GiantBirdsAndPoop);
         giantBirdsAndPoopMode = !giantBirdsAndPoopMode;
         foreach (var parrot in Toolbox.instance.birdManager.allParrots) {
             // 0.7 is twice the normal bird scale of 0.35.
@@ -130,6 +151,7 @@ public class SpellManager : Singleton<SpellManager>
     }
 
     public void Diarrhea() {
+        CountCast(Diarrhea);
         isDiarrhea = !isDiarrhea;
         foreach (var settler in CharacterManager.instance.characters) {
             // Bots are skipped, so only settlers poop.
@@ -145,6 +167,7 @@ public class SpellManager : Singleton<SpellManager>
 
     [Button]
     public void GiantSettlersAndBots() {
+        CountCast(GiantSettlersAndBots);
         isGiantSettlersAndBots = !isGiantSettlersAndBots;
         foreach (var character in CharacterManager.instance.characters) {
             if (isGiantSettlersAndBots) {
@@ -170,6 +193,7 @@ public class SpellManager : Singleton<SpellManager>
 
     [Button]
     public void DancingBuildings() {
+        CountCast(DancingBuildings);
         isBuildingsDancing = !isBuildingsDancing;
         foreach (var building in BuildingManager.instance.buildings) {
             var animator = building.buildingObj.GetComponent<Animator>();
