@@ -227,13 +227,14 @@ public class StoragePanel : MonoBehaviour
                         // Local copy captured by the closure so each listener refers to its own
                         // slot.
                         ItemSlot itemSlot = itemSlots[count];
+                        itemSlots[count].button.onClick.RemoveAllListeners();
                         itemSlots[count].Initialize(data);
                         itemSlots[count].countText.text = "";
                         itemSlots[count].gameObject.SetActive(true);
                         if (isDropItemPanel)
                         {
-                            // Listeners are added each time the list is built and never removed,
-                            // so a reused slot gets every handler it has been given.
+                            // Listeners from earlier listings are removed above, so a reused slot
+                            // only has the handler for its current item.
                             itemSlots[count].button.onClick.AddListener
                             (
                                 () =>
@@ -268,11 +269,13 @@ public class StoragePanel : MonoBehaviour
                 }
             }
         }
+        shownSlotCount = count;
     }
 
     public ItemData selectedItemData;
     private bool hasSortedItemDatas;
     private List<ItemData> sortedItemDatas;
+    private int shownSlotCount;
     private ItemSlot selectedItemSlotToDrop;
     private void ClickedItemInDropperPanel(ItemSlot itemSlot, ItemData data)
     {
@@ -332,10 +335,10 @@ public class StoragePanel : MonoBehaviour
     {
         foreach (ItemSlot itemSlot in itemSlots)
         {
-            if (itemSlot.itemData != null)
+            if (itemSlot.itemData != null && Array.IndexOf(itemSlots, itemSlot) < shownSlotCount)
             {
-                // Case-insensitive substring match; an empty search shows every slot that has
-                // data, including ones the current listing had hidden.
+                // Case-insensitive substring match; an empty search shows every slot used by the
+                // current listing.
                 itemSlot.gameObject.SetActive(itemSlot.itemData.displayName.ToLower().Contains(searchInputField.text.ToLower()));
             }
         }
