@@ -155,8 +155,8 @@ public class SubmitLeaderboard : MonoBehaviour
                 SteamLeaderboardManager.UpdateScore("Fastest Ascension", Mathf.CeilToInt(Game.current.ascensionPlaytime + Game.current.totalDurationOfflineThisAscension), false); //Fastest Ascension
             }
 
-            int sp = Mathf.FloorToInt(Game.current.bestSpPerSecondLifetime/60f);
-            // Values that floor to zero, e.g. 59 / 60, are not sent.
+            int sp = Mathf.FloorToInt(Game.current.bestSpPerSecondLifetime*60f);
+            // Values that floor to zero, e.g. 0.01 * 60, are not sent.
             if(sp > 0)
                 SteamLeaderboardManager.UpdateScore("SP Per Minute", sp, false); //SP Per Minute
 
