@@ -114,11 +114,13 @@ public class TakeScreenshot : MonoBehaviour
         Destroy(rt);
 
         byte[] bytes = screenShot.EncodeToPNG();
+        Destroy(screenShot);
 
        
         string filename = getScreenShotName(resWidth, resHeight);
 
         // Throws if the folder does not exist; it is not created here.
+        takeHiResShot = false;
         System.IO.File.WriteAllBytes(filename, bytes);
         Debug.Log(string.Format("Screenshot saved to {0}", filename));
 
