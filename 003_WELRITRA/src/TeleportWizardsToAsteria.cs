@@ -41,6 +41,18 @@ public class TeleportWizardsToAsteria : MonoBehaviour
 		}
 	}
 
+	private static GameObject FindByNamePrefix(string prefix)
+	{
+		foreach (GameObject obj in Object.FindObjectsOfType<GameObject>())
+		{
+			if (obj.name.StartsWith(prefix, System.StringComparison.Ordinal))
+			{
+				return obj;
+			}
+		}
+		return null;
+	}
+
 	[ContextMenu("Teleport Wizards")]
 	public void TeleportWizardPositionsToArteria()
 	{
@@ -55,7 +67,7 @@ public class TeleportWizardsToAsteria : MonoBehaviour
 		}
 		// Aligns this root to the island trigger object; without it the stored local poses are
 		// applied relative to the old place.
-		GameObject gameObject = GameObject.Find("OnTriggerInstantiateWizardIsland*");
+		GameObject gameObject = FindByNamePrefix("OnTriggerInstantiateWizardIsland");
 		if ((bool)gameObject)
 		{
 			base.transform.position = gameObject.transform.position;
