@@ -68,14 +68,14 @@ public class TextToImage : MonoBehaviour
 
         RenderTexture.active = renderTexture;
 
-        // Reads the camera's full pixel size from a target that may be smaller; a maintainer
-        // changing sizes should keep these two in step.
-        Texture2D croppedTexture = new Texture2D(cam.pixelWidth, cam.pixelHeight, TextureFormat.RGB24, false);
-        croppedTexture.ReadPixels(new Rect(0, 0, cam.pixelWidth, cam.pixelHeight), 0, 0);
+        // Reads exactly the render target's size, so the read stays within the target.
+        Texture2D croppedTexture = new Texture2D(width, height, TextureFormat.RGB24, false);
+        croppedTexture.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         croppedTexture.Apply();
 
         cam.targetTexture = null;
         RenderTexture.active = null;
+        Destroy(renderTexture);
 
         return convertTextureToString(croppedTexture);
     }
