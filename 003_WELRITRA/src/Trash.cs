@@ -79,6 +79,16 @@ public class Trash : ClickableDebris
         isOnWaterAndCanMoveForward = true;
         isCaughtInNet = false;
         netBs = null;
+
+        if (animator) {
+            animator.enabled = true;
+        }
+        if (rotateScript) {
+            rotateScript.enabled = true;
+        }
+        if (rotateScript2) {
+            rotateScript2.enabled = true;
+        }
     }
 
     protected override void Awake() {
@@ -124,9 +134,9 @@ public class Trash : ClickableDebris
             }
         }
         else {
-            // The z step does not use Time.deltaTime, so speed on water without a Rigidbody
-            // depends on frame rate.
-            transform.position += new Vector3(-xSpeed * Time.deltaTime, 0, -zSpeed);
+            // Both steps are scaled by Time.deltaTime, so speed on water without a Rigidbody
+            // does not depend on frame rate.
+            transform.position += new Vector3(-xSpeed * Time.deltaTime, 0, -zSpeed * Time.deltaTime);
         }
     }
 
