@@ -76,7 +76,10 @@ public class UIContainer<T> : MonoBehaviour where T:UIPanel
             Toggle();
         }
 
-        // Throws if Close is called before any popup has been created.
-        popup.onClose?.Invoke();
+        // Skipped if Close is called before any popup has been created.
+        if (popup != null)
+        {
+            popup.onClose?.Invoke();
+        }
     }
 }
