@@ -66,7 +66,7 @@ namespace WELRITRA
 
                     if (showHealthBarAndText)
                     {
-                        HPBarManager.instance.ShowHPBar(this, amtToHeal, maxHP);
+                        HPBarManager.instance.ShowHPBar(this, hp, maxHP);
 
                         ObjectPool.createText("<color=green>" + amtToHeal + "</color>", transform.position);
                     }
