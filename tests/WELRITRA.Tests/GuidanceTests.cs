@@ -92,4 +92,38 @@ public class GuidanceTests
         // What leaving the game scene does: the menu panel gives the global settings panel back.
         CanvasGlobal.instance.settingsPanel.CleanUpGameSceneObjects();
     }
+
+    static Notification ShownTip(int index) =>
+        Toolbox.instance.notificationManager.notificationPanels.FirstOrDefault(n => n.isActiveAndEnabled && n.index == index);
+
+    static void SaveAndContinue()
+    {
+        SaveGame.DoSaveOperations();
+        SaveLoad.Save();
+        TestScenes.Load(Scenes.MAINMENU_SCENE, null, 2);
+        Object.FindObjectOfType<ContinueLatestSaveButton>().button.onClick.Invoke();
+        Assert.True(Program.RunUntil(() => Scenes.IsGameScene && Toolbox.instance != null && Toolbox.instance.hasStarted, 300));
+        Loop.RunFrames(2);
+    }
+
+    [Fact]
+    public void ATipLeftOpenShowsAgainInTheContinuedGameAndStaysClosedOnceClosed()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Assert.NotNull(ShownTip(0));
+
+        // The tip is still open when the game is saved: the continued game shows it again.
+        SaveAndContinue();
+        Notification tip = ShownTip(0);
+        Assert.NotNull(tip);
+
+        // The player closes it; the game continued after that shows it no more.
+        tip.closeButton.onClick.Invoke();
+        SaveAndContinue();
+        Assert.Null(ShownTip(0));
+        Assert.DoesNotContain(0, Game.current.guidebookActiveIndexes);
+        TestScenes.AssertNoException();
+        foreach (Game g in SaveLoad.savedGames) ReadWriteTextFile.Delete(g.fileName);
+        SaveLoad.savedGames.Clear();
+    }
 }
