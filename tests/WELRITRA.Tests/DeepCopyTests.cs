@@ -22,4 +22,20 @@ public class DeepCopyTests
         Assert.Equal(new List<int> { 3 }, copy.values);
         Assert.Same(copy, copy.other);
     }
+
+    [Fact]
+    public void CloneCopiesATwoDimensionalArrayAndKeepsADictionarysComparer()
+    {
+        Node[,] grid = { { new Node(), null }, { null, new Node() } };
+        grid[1, 1].values.Add(7);
+        Node[,] gridCopy = DeepCopy.Clone(grid);
+        Assert.Equal(2, gridCopy.GetLength(1));
+        Assert.NotSame(grid[1, 1], gridCopy[1, 1]);
+        Assert.Equal(new List<int> { 7 }, gridCopy[1, 1].values);
+        Assert.Null(gridCopy[0, 1]);
+        Assert.Equal(4, DeepCopy.Clone(new int[,] { { 1, 2 }, { 3, 4 } })[1, 1]);
+
+        var names = new Dictionary<string, int>(System.StringComparer.OrdinalIgnoreCase) { { "Wood", 3 } };
+        Assert.Equal(3, DeepCopy.Clone(names)["WOOD"]);
+    }
 }
