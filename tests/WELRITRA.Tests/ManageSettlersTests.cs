@@ -103,4 +103,19 @@ public class ManageSettlersTests
         Assert.True(bea.HasPermTrait(TraitType.Energetic));
         TestScenes.AssertNoException();
     }
+
+    [Fact]
+    public void ASettlersPanelShowsEachOfHerNeedsOnce()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        CharacterManager cm = CharacterManager.instance;
+        cm.spawnNewCharacter("Bea", false, 0, 1);
+        Loop.RunFrames(5);
+        cm.selectCharacter(cm.characters.Single(c => c.charName == "Bea"));
+        Loop.RunFrames(1);
+        // One bar a need, none twice; the bots' electricity is not hers.
+        Assert.Equal(new[] { ItemType.Hunger, ItemType.Thirst, ItemType.Rest, ItemType.Happiness, ItemType.Health },
+            cm.charPanel.GetComponentsInChildren<StatBar>(true).Where(b => b.gameObject.activeSelf).Select(b => b.itemType));
+        TestScenes.AssertNoException();
+    }
 }
