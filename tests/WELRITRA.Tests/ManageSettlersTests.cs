@@ -118,4 +118,26 @@ public class ManageSettlersTests
             cm.charPanel.GetComponentsInChildren<StatBar>(true).Where(b => b.gameObject.activeSelf).Select(b => b.itemType));
         TestScenes.AssertNoException();
     }
+
+    [Fact]
+    public void ADeadSettlersRowInTheCharactersPanelTakesAClick()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        // A settler the save lists as dead.
+        Game.current.deadSettlers.Add(new DeadSettlerData("Dee", ItemType.Hunger, false, 3));
+        Toolbox.instance.menuPanelContainer.ToggleTab(MenuPanel.CHARACTERS_PANEL_TAB);
+        Loop.RunFrames(1);
+        CharactersPanel panel = Toolbox.instance.charactersPanel;
+        // What the dead settlers' tab calls (SelectCharTypeBtn.ClickedBtn).
+        panel.SetCharacterType(CharacterType.DeadSettler);
+        Loop.RunFrames(1);
+        CharacterButton row = panel.characterButtonsGroup.GetComponentsInChildren<CharacterButton>().First();
+        Assert.Equal("Dee", row.nameText.text);
+        row.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Loop.RunFrames(1);
+        Assert.Null(CharacterManager.instance.selectedCharacter);
+        TestScenes.AssertNoException();
+        // The game scene left as the game leaves it (the menu hands the settings panel back).
+        CanvasGlobal.instance.settingsPanel.CleanUpGameSceneObjects();
+    }
 }
