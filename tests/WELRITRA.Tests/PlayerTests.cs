@@ -160,4 +160,24 @@ public class PlayerTests
         Assert.False(jetpack.isFlying);
         TestScenes.AssertNoException();
     }
+
+    [Fact]
+    public void AJetpackThatRanOutOfFuelDoesNotTakeOffAgainWithoutFuel()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Inventory.instance.AddItem(ItemType.Jetpack_1, 1, false);
+        Inventory.instance.AddItem(ItemType.Fuel, 1, false);
+        Toolbox.instance.player.character.Teleport(Object.FindObjectsOfType<Deck>().First().transform.position);
+        Loop.RunFrames(2);
+        Jetpack jetpack = Toolbox.instance.player.jetpack;
+        Hold(KeyCode.Space, 1);
+        Assert.True(jetpack.isFlying);
+        Loop.RunFrames(30 * 16);
+        Assert.False(jetpack.isFlying);
+        // With no fuel left, Space again keeps the player on the deck.
+        Hold(KeyCode.Space, 1);
+        Loop.RunFrames(30);
+        Assert.False(jetpack.isFlying);
+        TestScenes.AssertNoException();
+    }
 }
