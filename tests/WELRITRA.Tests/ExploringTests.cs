@@ -194,4 +194,43 @@ public class ExploringTests
         Assert.True(Program.RunUntil(() => planes.planes.Count == 0, 30 * 30));
         TestScenes.AssertNoException();
     }
+
+    /// <summary>The player holds Space and walks up to the monster with the movement keys until it is gone.</summary>
+    static void StrikeUntilGone(Monster player, Monster monster)
+    {
+        Input.PressKey(KeyCode.Space);
+        for (int i = 0; i < 30 * 60 && monster != null; i++)
+        {
+            Vector3 to = monster.transform.position - player.transform.position, forward = Camera.main.transform.forward, right = Camera.main.transform.right;
+            forward.y = right.y = 0;
+            if (to.magnitude <= player.range * 0.9f) { Loop.RunFrames(1); continue; }
+            KeyCode key = new[] { (SaveLoad.shortcutKeys.up, forward), (SaveLoad.shortcutKeys.down, -forward), (SaveLoad.shortcutKeys.right, right),
+                (SaveLoad.shortcutKeys.left, -right) }.OrderByDescending(k => Vector3.Dot(k.Item2.normalized, to)).First().Item1;
+            Input.PressKey(key);
+            Loop.RunFrames(1);
+            Input.ReleaseKey(key);
+        }
+        Input.ReleaseKey(KeyCode.Space);
+    }
+
+    [Fact]
+    public void ASlimeKilledAgainAfterItsRespawnComesBackAgain()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Dialog.instance.Display(119);
+        Dialog.instance.btn1.onClick.Invoke();
+        Assert.True(Program.RunUntil(() => Scenes.isCaveScene && !FadeBlackscreen.instance.enabled, 400));
+        Loop.RunFrames(30);
+        Monster player = PlayerManager.LocalPlayerInstance.GetComponent<Monster>();
+        for (int kill = 0; kill < 2; kill++)
+        {
+            Monster slime = Object.FindObjectsOfType<Monster>().Single(m => m != player && !m.isDead);
+            StrikeUntilGone(player, slime);
+            Assert.True(slime == null);
+            // The spawner brings a new slime after its spawnDuration (30 s), each time one dies.
+            Assert.True(Program.RunUntil(() => Object.FindObjectsOfType<Monster>().Any(m => m != player && !m.isDead), 30 * 32));
+        }
+        TestScenes.AssertNoException();
+        SaveLoad.savedGames.RemoveAll(g => g.fileName.StartsWith("Autosave_"));
+    }
 }
