@@ -233,4 +233,21 @@ public class ExploringTests
         TestScenes.AssertNoException();
         SaveLoad.savedGames.RemoveAll(g => g.fileName.StartsWith("Autosave_"));
     }
+
+    [Fact]
+    public void TheToolsTabStaysInTheBuildBarWhenThePlayerFloatsUpToTheAirEngine()
+    {
+        LoadAGameWithTheAirEngineBuilt();
+        Toolbox tb = Toolbox.instance;
+        // The tools tab (upgrade, delete) is shown wherever the player is.
+        BaseButton tools = System.Array.Find(BuildingManager.instance.buildingButtons.tabButtons, t => t.alwaysShown);
+        Assert.True(tools.gameObject.activeSelf);
+
+        Inventory.instance.AddItem(ItemType.EnergyDrink, 2, false);
+        AirUI.instance.flyButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.True(Program.RunUntil(() => !tb.player.GetComponent<FloatDown>().isGoingUp, 30 * 5));
+        Assert.True(tb.player.character.isInAir, tb.player.transform.position.ToString());
+        Assert.True(tools.gameObject.activeSelf);
+        TestScenes.AssertNoException();
+    }
 }
