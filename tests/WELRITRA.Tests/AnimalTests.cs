@@ -131,4 +131,21 @@ public class AnimalTests
         Assert.Equal(0, Inventory.instance.getItemCount(ItemType.Meal));
         TestScenes.AssertNoException();
     }
+
+    [Fact]
+    public void ThePetSelectorsPreviousButtonStepsBackOnePet()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        // Input: a player who has every bird pet.
+        for (int i = 1; i <= (int)PetType.Caique; i++) Game.current.birdPetsUnlocked[i] = true;
+        SelectPetUI selector = Object.FindObjectOfType<SelectPetUI>(true);
+        for (int i = 0; i < 6 && Game.current.petType != PetType.Seagull; i++) selector.nextBtn.onClick.Invoke();
+        Assert.Equal(PetType.Seagull, Game.current.petType);
+
+        selector.prevBtn.onClick.Invoke();
+        Assert.Equal(PetType.Parrot, Game.current.petType);
+        selector.prevBtn.onClick.Invoke();
+        Assert.Equal(PetType.Kewi, Game.current.petType);
+        TestScenes.AssertNoException();
+    }
 }
