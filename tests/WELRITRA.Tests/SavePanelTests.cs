@@ -132,4 +132,30 @@ public class SavePanelTests : System.IDisposable
         Assert.Equal(1f, replay.sun.speed);
         TestScenes.AssertNoException();
     }
+
+    [Fact]
+    public void AfterASaveIsDeletedTheArrowKeysWrapOverTheSavesLeft()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        SaveAs("Kept");
+        SaveAs("Gone");
+        Panel.OpenLoadPanel();
+        Loop.RunFrames(1);
+        Select("Gone");
+        Click(Panel.deleteButton);
+        PopupBox.instance.button0.onClick.Invoke();
+        Loop.RunFrames(1);
+        Assert.True(Panel.savefileButtons.Count > Panel.savefileButtons.Count(b => b.game != null));
+
+        // Up selects the first save; up again wraps to the last save left, not to the emptied button.
+        for (int i = 0; i < 2; i++)
+        {
+            Input.PressKey(KeyCode.UpArrow);
+            Loop.RunFrames(1);
+            Input.ReleaseKey(KeyCode.UpArrow);
+            Loop.RunFrames(1);
+        }
+        Assert.NotNull(Panel.selectedSavefileButton.game);
+        TestScenes.AssertNoException();
+    }
 }
