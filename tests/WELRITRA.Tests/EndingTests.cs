@@ -69,4 +69,24 @@ public class EndingTests
         Assert.False(photoMode.gameObject.activeSelf);
         TestScenes.AssertNoException();
     }
+
+    [Fact]
+    public void ARocketPartSlotAlreadyUsedTakesNoSecondPart()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Toolbox.AddRocketPartToInventory(0);
+        Toolbox.AddRocketPartToInventory(0);
+        UIManager.instance.OpenRocketPanel();
+        Loop.RunFrames(2);
+        RocketPanel panel = Object.FindObjectOfType<RocketPanel>();
+        RocketPartButton slot = panel.GetComponentInChildren<RocketPartButton>();
+        slot.button.onClick.Invoke();
+        Assert.True(Game.current.rocketPartsUsed[slot.index]);
+        Assert.Equal(1, Inventory.instance.getItemCount(ItemType.RocketPart));
+
+        // The slot is used: a second click keeps the part.
+        slot.button.onClick.Invoke();
+        Assert.Equal(1, Inventory.instance.getItemCount(ItemType.RocketPart));
+        TestScenes.AssertNoException();
+    }
 }
