@@ -12,6 +12,6 @@ public class AscensionStatsText : MonoBehaviour
         text.text = LoadGeneralStrings.GetKey("Ascensions") + ": " + Game.current.ascensions + "\n" 
 			+ LoadGeneralStrings.GetKey("Distance") + ": " + Game.ConvertToString(Game.current.furthestDistance) + string.Format("m <b><color=#00ffff>(+{0} {1})</color></b>", AscendScene.GetCurrentCoralRewardAmount(), Item.GetSprite(ItemType.Coral)) + "\n" 
 			+ LoadMessageStrings.GetKey("Playtime") + ": " + Game.FormatTimeSpanToString(Game.current.ascensionPlaytime) + "\n" 
-			+ LoadGeneralStrings.GetKey("Offline duration") + ": " + Game.FormatTimeSpanToString((float)Game.current.totalDurationOfflineThisAscension);
+			+ LoadGeneralStrings.GetKey("Offline duration") + ": " + Game.FormatTimeSpanToString(Game.current.totalDurationOfflineThisAscension);
     }
 }

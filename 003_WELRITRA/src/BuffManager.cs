@@ -286,7 +286,7 @@ public class BuffManager : MonoBehaviour
             Buff newBuff;
             if(save.isFromWizardSkill)
             {
-                BuffType buffType = (BuffType)save.buffType;
+                BuffType buffType = save.buffType;
                 // Don't load these buffs because it looks visually weird
                 if (buffType == BuffType.RainingDucks || buffType == BuffType.Zeus || buffType == BuffType.MirrorClones ||
                     buffType == BuffType.TransformIntoRandomCreature)
@@ -294,7 +294,7 @@ public class BuffManager : MonoBehaviour
                 newBuff = new Buff(WizardManager.instance.GetWizardSkillThatCastsBuffType(buffType));
             } else
             {
-                newBuff = new Buff((BuffType)save.buffType, save.level);
+                newBuff = new Buff(save.buffType, save.level);
             }
             // The constructor sets the full duration, so it is overwritten with the saved time
             // left.

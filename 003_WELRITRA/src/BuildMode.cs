@@ -136,7 +136,7 @@ public class BuildMode : MonoBehaviour
                 break;
         }
         // In Default, x stays KeyCode.None; the panel is hidden then, so that text is never seen.
-        string text2 = string.Format(LoadMessageStrings.GetKey("PressXtoToggleOff"), ((object)x).ToString() ?? "");
+        string text2 = string.Format(LoadMessageStrings.GetKey("PressXtoToggleOff"), x.ToString() ?? "");
         modeText.text = text + "\n<size=75%>" + text2 + "</size>";
     }
 

@@ -34,7 +34,7 @@ public class BuildPierButton : MonoBehaviour
     {
         if (!Toolbox.instance.researchManager.CheckIfHasResearched(ResearchType.Pier_Construction))
         {
-            PopupBox.instance.OpenPopup((int)PopupBox.PopupID.PLAYER_DONT_HAVE_PIER_UNLOCK);
+            PopupBox.instance.OpenPopup(PopupBox.PopupID.PLAYER_DONT_HAVE_PIER_UNLOCK);
         }
         else 
         {
@@ -50,7 +50,7 @@ public class BuildPierButton : MonoBehaviour
                 }
                 else
                 {
-                    Chat.instance.displayMessage((int)Chat.MessageID.PLAYER_BUILD_PIER, Chat.MessageType.Story, new[] { "<color=yellow>" + PhotonNetwork.NickName + "</color>" });
+                    Chat.instance.displayMessage(Chat.MessageID.PLAYER_BUILD_PIER, Chat.MessageType.Story, new[] { "<color=yellow>" + PhotonNetwork.NickName + "</color>" });
                     MultiplayerEvents.instance.buildPierForTheFirstTime();
                 }
                 return true;

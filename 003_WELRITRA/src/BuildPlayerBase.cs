@@ -236,7 +236,7 @@ public class BuildPlayerBase : MonoBehaviour
         BuildingSaveData[] buildingSaveDatas = Game.current.buildingSaveDatas;
         foreach (BuildingSaveData buildingSaveData in buildingSaveDatas)
         {
-            text = text + ((BuildingType)buildingSaveData.buildingType).ToString() + ":" + buildingSaveData.xPos + "," + buildingSaveData.yPosition + "," + buildingSaveData.zPos + "\n";
+            text = text + buildingSaveData.buildingType.ToString() + ":" + buildingSaveData.xPos + "," + buildingSaveData.yPosition + "," + buildingSaveData.zPos + "\n";
             num++;
         }
         print(text);

@@ -664,7 +664,7 @@ public class BuildingManager : MonoBehaviour
     /// </summary>
     public BuildingScript SimpleBuild(BuildingSaveData bsd)
     {
-        BuildingData data = GetBuildingData((BuildingType)bsd.buildingType);
+        BuildingData data = GetBuildingData(bsd.buildingType);
         GameObject obj = Instantiate(data.prefab, new Vector3(bsd.xPos, bsd.yPosition, bsd.zPos), Quaternion.Euler(0f, bsd.rotationY, 0f));
         return obj.GetComponent<BuildingScript>();
     }
@@ -1307,7 +1307,7 @@ public class BuildingManager : MonoBehaviour
         saveBuildingsAndUpdateNavMesh = false;
         foreach (BuildingSaveData bsd in saveDatas)
         {
-            BuildingScript bs = Build((BuildingType)bsd.buildingType, new Vector3(bsd.xPos, bsd.yPosition, bsd.zPos), bsd.rotationY, bsd.level);
+            BuildingScript bs = Build(bsd.buildingType, new Vector3(bsd.xPos, bsd.yPosition, bsd.zPos), bsd.rotationY, bsd.level);
             bs.buildingSaveData = bsd;
 
             if (bsd.var1 >= 0 && bs.farm != null)

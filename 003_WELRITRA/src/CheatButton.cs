@@ -83,7 +83,7 @@ public class CheatButton : MonoBehaviour
         {
             // The message shows the new total, which is 100 times the current gold, before the
             // multiplication is applied.
-            MessageScript.instance.displayMessageDirectly(Item.GetSprite(ItemType.Gold) + " +" + Game.ConvertToString(Game.current.gold * (double)100));
+            MessageScript.instance.displayMessageDirectly(Item.GetSprite(ItemType.Gold) + " +" + Game.ConvertToString(Game.current.gold * 100));
             Game.current.gold *= 100;
         }
         else if (index == 12)

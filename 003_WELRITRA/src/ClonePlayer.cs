@@ -71,7 +71,7 @@ public class ClonePlayer : Singleton<ClonePlayer>
 		{
 			// Offline uses the save's skin colour, online the local settings.
 			int skinColor = PhotonNetwork.OfflineMode ? Game.current.skinColor : SaveLoad.settings.skinColor;
-			CharacterManager.instance.spawnNewCharacter(this.characterToClone.charName, this.characterToClone.isMale, 0, 1, skinColor, this.cloneDuration * (float)potionLevel, 0);
+			CharacterManager.instance.spawnNewCharacter(this.characterToClone.charName, this.characterToClone.isMale, 0, 1, skinColor, this.cloneDuration * potionLevel, 0);
 		}
 	}
 

@@ -29,9 +29,9 @@ public class CostPanel : MonoBehaviour
     {
         int num = Inventory.instance.getItemCount(costData.itemData.itemType);
         this.text.text = num.ToString() + "/" + this.goal.ToString();
-        this.slider.value = (float)num;
+        this.slider.value = num;
         // The value is assigned before maxValue, so a count above the old max is clamped by the
         // slider until the next frame.
-        this.slider.maxValue = (float)this.goal;
+        this.slider.maxValue = this.goal;
     }
 }

@@ -34,7 +34,7 @@ public class Creature : MonoBehaviour
 			// Random level is 1 to 10, since Random.Range with ints excludes the upper bound;
 			// starting exp stays below one level's worth.
 			this.level = UnityEngine.Random.Range(1, 11);
-			this.GainEXP(Mathf.FloorToInt(UnityEngine.Random.Range(0f, 0.99f) * (float)this.maxExp));
+			this.GainEXP(Mathf.FloorToInt(UnityEngine.Random.Range(0f, 0.99f) * this.maxExp));
 		}
 		else if (this.level < 1)
 		{

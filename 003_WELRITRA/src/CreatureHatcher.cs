@@ -32,7 +32,7 @@ public class CreatureHatcher : MonoBehaviour
 		float[] probabilities = CreatureHatcher.GetProbabilities(this.selectedRarity, true);
 		for (int i = 0; i < probabilities.Length; i++)
 		{
-			this.chanceTexts[i].text = LoadSkillStrings.GetCreatureTypeString((CreatureType)i) + ": " + Game.ConvertToString((double)probabilities[i], true, false) + "%";
+			this.chanceTexts[i].text = LoadSkillStrings.GetCreatureTypeString((CreatureType)i) + ": " + Game.ConvertToString(probabilities[i], true, false) + "%";
 		}
 	}
 
@@ -48,7 +48,7 @@ public class CreatureHatcher : MonoBehaviour
 		{
 			chances[i] = 10f;
 		}
-		chances[7] = (float)(2 * eggRarity);
+		chances[7] = 2 * eggRarity;
 		if (needToAddUpToHundredPercentExactly)
 		{
 			float total = 0f;

@@ -15,6 +15,6 @@ public class DebugPerson : MonoBehaviour
 
 	private void Update()
 	{
-		(base.transform.Find("CharCanvas").Find("NameText").GetComponent<TextMeshProUGUI>() as TMP_Text).text = GetComponent<NavMeshAgent>().remainingDistance.ToString() + "\n" + GetComponent<NavMeshAgent>().destination;
+		base.transform.Find("CharCanvas").Find("NameText").GetComponent<TextMeshProUGUI>().text = GetComponent<NavMeshAgent>().remainingDistance.ToString() + "\n" + GetComponent<NavMeshAgent>().destination;
 	}
 }

@@ -43,18 +43,18 @@ public class DistanceText : MonoBehaviour
     private void Update()
     {
         popupScript.title = LoadGeneralStrings.GetKey("Distance");
-        popupScript.body = "<color=grey>" + LoadGeneralStrings.GetKey("Furthest:") + "</color> <b>" + Game.ConvertToString((double)Game.current.furthestDistance) + "m</b>" + jetpackText;
+        popupScript.body = "<color=grey>" + LoadGeneralStrings.GetKey("Furthest:") + "</color> <b>" + Game.ConvertToString(Game.current.furthestDistance) + "m</b>" + jetpackText;
 
         // Below 100 m the distance is shown with two decimals.
         if (Game.current.distance < 100)
         {
-            text.text = Game.ConvertToString((double)Game.current.distance, true, false, 2) + " m";
+            text.text = Game.ConvertToString(Game.current.distance, true, false, 2) + " m";
         }
         else
         {
-            text.text = Game.ConvertToString((double)Game.current.distance) + " m";
+            text.text = Game.ConvertToString(Game.current.distance) + " m";
         }
-        speedText.text = LoadGeneralStrings.GetKey("Speed") + ": " + Game.ConvertToString((double)Turtle.instance.moveSpeed, 3) + "m/s";
+        speedText.text = LoadGeneralStrings.GetKey("Speed") + ": " + Game.ConvertToString(Turtle.instance.moveSpeed, 3) + "m/s";
 
         text.color = Game.current.isWalking ? Color.white : new Color(1, 0.7f, 0.7f);//#FFB2B273
 

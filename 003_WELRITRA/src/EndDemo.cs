@@ -28,7 +28,7 @@ public class EndDemo : MonoBehaviour
         if (!Game.current.hasBeatenSentinelAt500m && EnemySpawner.GetDistanceFromLevel(Game.current.highestLevelNaturalSentinelDefeated) >= 500)
         {
             Game.current.timeTakenToReach500mOnline = Game.current.ascensionPlaytime;
-            Game.current.timeTakenToReach500mOffline = (float)Game.current.totalDurationOfflineThisAscension;
+            Game.current.timeTakenToReach500mOffline = Game.current.totalDurationOfflineThisAscension;
             Game.current.hasBeatenSentinelAt500m = true;
             if (Main.instance.gameData.isSteam)
             {

@@ -250,7 +250,7 @@ public class Equip
 			intelligence = Mathf.RoundToInt(baseStat * 0.666f);
 			if((int)rarity >= (int)Rarity.Uncommon)
 			{
-				mpPercent = 0.4f * (float)baseStat;
+				mpPercent = 0.4f * baseStat;
 			}
 			if((int)rarity >= (int)Rarity.Rare)
 			{

@@ -48,7 +48,7 @@ public class FPSChecker : MonoBehaviour
         if (durationLagging >= minimumDuration)
         {
             PopupBox.instance.OpenPopup(
-                (int)BasePopupMessage.LowFPS,
+                BasePopupMessage.LowFPS,
                 null,
                 () => { CanvasGlobal.instance.settingsPanel.Toggle(); }
             );

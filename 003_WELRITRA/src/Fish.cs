@@ -33,7 +33,7 @@ public class Fish
             {
                 return 0;
             }
-            double value = (double)FishingManager.instance.baseFishValue * FishingManager.instance.FishValueMultiplier * Mathf.Max(1, level) * (tier + 1);
+            double value = FishingManager.instance.baseFishValue * FishingManager.instance.FishValueMultiplier * Mathf.Max(1, level) * (tier + 1);
             return type == FishType.Junk ? value * 0.1 : value;
         }
     }

@@ -86,7 +86,7 @@ public class GrantOfflineRewards : MonoBehaviour
         double diffSeconds = diffSecondsRaw;
 
         // 2) Cap by Perk 101 hours
-        int hibH = Mathf.RoundToInt((float)Perks.instance.GetPerkPower(SkillId.Hibernator));
+        int hibH = Mathf.RoundToInt(Perks.instance.GetPerkPower(SkillId.Hibernator));
         // Away time is capped at the Hibernator power in hours; e.g. 8 caps at 28800 seconds.
         double capSeconds = new TimeSpan(hibH, 0, 0).TotalSeconds;
         if (diffSeconds >= capSeconds) diffSeconds = capSeconds;

@@ -235,7 +235,7 @@ public class GridButton : MonoBehaviour
         float num = transform.position.y + OFFSET_Y;
         // Lifts the ghost above the roof by the house's height times the rise per upgrade, plus
         // one. For example, height 2 and rise 1.5 puts it 4 above the cell.
-        BuildingManager.instance.ghost.transform.position = new Vector3(transform.position.x, num + ((float)building.house.height * building.house.roofHeightIncreasePerUpgrade + 1f), transform.position.z);
+        BuildingManager.instance.ghost.transform.position = new Vector3(transform.position.x, num + (building.house.height * building.house.roofHeightIncreasePerUpgrade + 1f), transform.position.z);
     }
 
     // The deck sandbox's names.

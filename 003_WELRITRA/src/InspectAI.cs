@@ -22,7 +22,7 @@ public class InspectAI : MonoBehaviour
   private void Start()
   {
     this.images = this.GetComponentsInChildren<Image>();
-    Array.Sort<Image>(this.images, (Comparison<Image>) ((a, b) => a.name.CompareTo(b.name)));
+    Array.Sort<Image>(this.images, (a, b) => a.name.CompareTo(b.name));
     // Every human is selected in turn, so the one selected last is shown.
     foreach (Character character in Toolbox.instance.characterManager.characters)
     {

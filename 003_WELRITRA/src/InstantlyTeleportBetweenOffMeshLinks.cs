@@ -53,8 +53,8 @@ public class InstantlyTeleportBetweenOffMeshLinks : MonoBehaviour
     Teleporter startTeleporter = BuildingManager.instance.GetBuildingAtPosition(this.agent.currentOffMeshLinkData.startPos).teleporter;
     Teleporter endTeleporter = BuildingManager.instance.GetBuildingAtPosition(this.agent.currentOffMeshLinkData.endPos).teleporter;
     Vector3 endPos = this.agent.currentOffMeshLinkData.endPos;
-    ObjectPool.createObject(offMeshLink.teleportFxPrefab.name, (Transform) null, offMeshLink.offMeshLink.startTransform.position);
-    ObjectPool.createObject(offMeshLink.teleportFxPrefab.name, (Transform) null, offMeshLink.offMeshLink.endTransform.position);
+    ObjectPool.createObject(offMeshLink.teleportFxPrefab.name, null, offMeshLink.offMeshLink.startTransform.position);
+    ObjectPool.createObject(offMeshLink.teleportFxPrefab.name, null, offMeshLink.offMeshLink.endTransform.position);
     this.transform.position = this.agent.currentOffMeshLinkData.startPos;
     OffMeshLinkManager.instance.CreateOrb(this.agent.currentOffMeshLinkData.startPos + new Vector3(0.0f, 1f, 0.0f), this.agent.currentOffMeshLinkData.endPos + new Vector3(0.0f, 1f, 0.0f), startTeleporter.teleportDuration);
     startTeleporter.animator.Play(0, -1, 0.0f);

@@ -242,7 +242,7 @@ public class JobManager : MonoBehaviour
         {
             if (bsd.currentResources.Length > 0)
             {
-                s = s + (BuildingType)bsd.buildingType + ":" + bsd.currentResources[0];
+                s = s + bsd.buildingType + ":" + bsd.currentResources[0];
             }
 
             if (bsd.currentResources.Length > 1)
@@ -267,7 +267,7 @@ public class JobManager : MonoBehaviour
             {
                 if (bsd.currentResources[0] > 0)
                 {
-                    s = s + (BuildingType)bsd.buildingType + ":" + bsd.currentResources[0];
+                    s = s + bsd.buildingType + ":" + bsd.currentResources[0];
                 }
             }
 
@@ -394,7 +394,7 @@ public class JobManager : MonoBehaviour
                 BuildingScript destBuilding = null;
                 // A building can be listed as refuelling even when it holds no fuel yet. Only the
                 // fuel demand check below decides whether a fuel job is made.
-                bool refuels = b.data.mustRefuel || b.options[(int)BuildingOption.Refuel]; //This doesn't guarantee it has fuel
+                bool refuels = b.data.mustRefuel || b.options[BuildingOption.Refuel]; //This doesn't guarantee it has fuel
                 if (b.isAFarmAndNextToSprinkler)
                 {
                     // It refuels but doesn't function with fuel
@@ -420,7 +420,7 @@ public class JobManager : MonoBehaviour
 
                 // Buildings with GetResources turned off still take deliveries while a DJParrot is
                 // assigned to them.
-                if (b.options[(int)BuildingOption.GetResources] || wildShrubTagRight)
+                if (b.options[BuildingOption.GetResources] || wildShrubTagRight)
                 {
 
                     // Look for delivery building
@@ -443,7 +443,7 @@ public class JobManager : MonoBehaviour
                                 int desiredResourceIndex = 0;
                                 foreach (BuildingScript otherbuilding in buildingsSortedByPriority)
                                 {
-                                    if (otherbuilding.options[(int)BuildingOption.GiveResources] && otherbuilding.data.buildingType != BuildingType.Joshs_Grill)
+                                    if (otherbuilding.options[BuildingOption.GiveResources] && otherbuilding.data.buildingType != BuildingType.Joshs_Grill)
                                     {
                                         // One storage building never feeds another of the same
                                         // type, so goods cannot shuttle back and forth between
@@ -545,7 +545,7 @@ public class JobManager : MonoBehaviour
                             int desiredResourceIndex = 0;
                             foreach (BuildingScript otherbuilding in buildingsSortedByPriority)
                             {
-                                if (otherbuilding.options[(int)BuildingOption.GiveResources])
+                                if (otherbuilding.options[BuildingOption.GiveResources])
                                 {
                                     int j = 0;
                                     foreach (ItemType itemType in otherbuilding.resourcesProduced)
@@ -741,7 +741,7 @@ public class JobManager : MonoBehaviour
                 {
                     // Goats are left out of this general pass. They only get jobs through the
                     // staffing pass above.
-                    if (c.characterType != CharacterType.Goat && j.destination.options[(int)BuildingOption.GetResources] && CanTransferBetweenIslands(c, j))
+                    if (c.characterType != CharacterType.Goat && j.destination.options[BuildingOption.GetResources] && CanTransferBetweenIslands(c, j))
                     {
                         
                         if(c.characterType == CharacterType.Miner)

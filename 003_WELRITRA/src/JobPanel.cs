@@ -49,7 +49,7 @@ public class JobPanel : MonoBehaviour
         this.distanceLeftText.text = "<sprite name=Sandal>: " + component.distanceLeft.ToString("F1") + "m";
         this.characterImage.sprite = component.parrot.character.icon;
       }
-      else if ((object) job.c is Character)
+      else if (job.c is Character)
       {
         Character c = (Character) (object) job.c;
         // Distances of 10000 or more show nothing, since they mean no usable path.

@@ -225,7 +225,7 @@ public class LoadGameButton : MonoBehaviour
         var i = 0;
         foreach (var buildingSaveData in Game.current.buildingSaveDatas)
         {
-            s +=  (BuildingType)buildingSaveData.buildingType + ":" + buildingSaveData.xPos + "," + buildingSaveData.yPosition + "," + buildingSaveData.zPos + "\n";
+            s +=  buildingSaveData.buildingType + ":" + buildingSaveData.xPos + "," + buildingSaveData.yPosition + "," + buildingSaveData.zPos + "\n";
             i++;
         }
         print(s);

@@ -113,7 +113,7 @@ public class MoonBunnyIsland : MonoBehaviour
 		ParticleSystem.EmissionModule emission = lanternPS.emission;
 		// Emission scales linearly with lanterns released: at 50 it reaches the default rate, at
 		// 25 it is half, and above 50 it exceeds the default.
-		emission.rateOverTime = defaultEmissionRate * (float)Game.current.lanternsReleased / 50f;
+		emission.rateOverTime = defaultEmissionRate * Game.current.lanternsReleased / 50f;
 		partyBunny.SetActive(Game.current.totalLanternRewardsClaimed >= 3);
 	}
 

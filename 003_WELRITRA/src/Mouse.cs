@@ -39,7 +39,7 @@ public class Mouse : Animal
         }
 
 
-        float mouseSpeedPerTraitAccessory = 1 + ((float)c.equipEffects.speed * 0.25f);
+        float mouseSpeedPerTraitAccessory = 1 + (c.equipEffects.speed * 0.25f);
         float mouseStatBonus = 1 + ((float)Toolbox.instance.researchManager.GetTotalPowerOfResearch(ResearchType.Mouse_Movement_Speed_Increase) / 100);
 
         c.totalSpeedMult = 1 * mouseSpeedPerTraitAccessory * mouseStatBonus;

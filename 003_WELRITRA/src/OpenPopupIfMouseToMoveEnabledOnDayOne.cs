@@ -22,7 +22,7 @@ public class OpenPopupIfMouseToMoveEnabledOnDayOne : MonoBehaviour
     {
         // The fourth argument is the popup action, and it opens the settings tab so the option can
         // be switched off.
-        PopupBox.instance.OpenPopup((int)BasePopupMessage.ClickToMove, null, null, () =>
+        PopupBox.instance.OpenPopup(BasePopupMessage.ClickToMove, null, null, () =>
         {
             Toolbox.instance.menuPanelContainer.ToggleSettingsTab();
         });

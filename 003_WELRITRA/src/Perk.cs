@@ -913,7 +913,7 @@ public class Perk
                 effectString = "Drop rate: {power2}%, amount: {power}, boss amount: {power3}";
                 power2 = 1f + effectiveLevel * 0.01f;
                 power = Mathf.CeilToInt((float)effectiveLevel / 20);
-                power3 = Mathf.CeilToInt((float)effectiveLevel / 13.333333f);
+                power3 = Mathf.CeilToInt(effectiveLevel / 13.333333f);
                 // (effectiveLevel - 1)/2 is integer division, so the cooldown drops 0.01s every
                 // two levels and bottoms out at 3s around level 201.
                 cooldown = 4f - (effectiveLevel - 1) / 2 * 0.01f;
@@ -1253,11 +1253,11 @@ public class Perk
                 break;
             case SkillId.ASC_Darkness:
                 power = ((effectiveLevel == 0) ? 1 : (effectiveLevel * 2 + 1));
-                power2 = ((effectiveLevel == 0) ? 1f : (1f + (float)effectiveLevel * 0.5f));
+                power2 = ((effectiveLevel == 0) ? 1f : (1f + effectiveLevel * 0.5f));
                 break;
             case SkillId.ASC_MoreDungeonBoss:
                 power = ((effectiveLevel == 0) ? 0 : (effectiveLevel * 4));
-                power2 = ((effectiveLevel == 0) ? 0f : ((float)effectiveLevel * 0.2f));
+                power2 = ((effectiveLevel == 0) ? 0f : (effectiveLevel * 0.2f));
                 if (power2 > 20f)
                 {
                     power2 = 20f;
@@ -1322,7 +1322,7 @@ public class Perk
                         break;
                 }
                 power = ((effectiveLevel == 0) ? 0 : (25 + 25 * (effectiveLevel)));
-                power3 = ((effectiveLevel == 0) ? 1f : (1.2f + (float)(effectiveLevel - 1) * 0.05f));
+                power3 = ((effectiveLevel == 0) ? 1f : (1.2f + (effectiveLevel - 1) * 0.05f));
                 if (power3 > 3f)
                 {
                     power3 = 3f;
@@ -1348,20 +1348,20 @@ public class Perk
                 }
                 else
                 {
-                    power2 = ((effectiveLevel == 0) ? 1f : (1.5f + (float)(effectiveLevel) * 0.5f));
+                    power2 = ((effectiveLevel == 0) ? 1f : (1.5f + effectiveLevel * 0.5f));
                 }
 
-                power3 = ((effectiveLevel == 0) ? 1f : (1.5f + (float)(effectiveLevel) * 0.5f));
+                power3 = ((effectiveLevel == 0) ? 1f : (1.5f + effectiveLevel * 0.5f));
                 if (effectiveLevel > 7)
                 {
                     power3 = 5 + (effectiveLevel - 7) * 0.2f;
                 }
                 break;
             case SkillId.ASC_MoveSpeed:
-                power2 = 1f + (float)effectiveLevel * 0.2f;
+                power2 = 1f + effectiveLevel * 0.2f;
                 if (effectiveLevel > 5)
                 {
-                    power2 = 2f + (float)(effectiveLevel - 5) * 0.1f;
+                    power2 = 2f + (effectiveLevel - 5) * 0.1f;
                 }
                 // Assigned directly, so this cap skips equipment bonuses, ascension bonuses and
                 // the challenge clamp.
@@ -1397,7 +1397,7 @@ public class Perk
                 power2 = ((effectiveLevel == 0) ? 0 : effectiveLevel);
                 break;
             case SkillId.ASC_Corals:
-                power2 = ((effectiveLevel == 0 || !Game.current.hasUnlockedHiddenPower) ? 1f : (1.6f + (float)(effectiveLevel - 1) * 0.2f));
+                power2 = ((effectiveLevel == 0 || !Game.current.hasUnlockedHiddenPower) ? 1f : (1.6f + (effectiveLevel - 1) * 0.2f));
                 perkCostMult = 5;
                 break;
             case SkillId.ASC_StartingCompanions:
@@ -1630,7 +1630,7 @@ public class Perk
     private void ScalePower2(int level, float boostPerLevel = 5f, int maxBoost = 1000, int _maxLevel = 1000)
     {
         // Uses the level passed in, read before SetMaxLevel recomputes effectiveLevel.
-        float linearBoost = boostPerLevel * (float)level; // directly based on level
+        float linearBoost = boostPerLevel * level; // directly based on level
         SetMaxLevel(_maxLevel);
         // Square-root curve that reaches maxBoost at maxLevel. Speedy at level 100: min(500, 1000
         // × √(100/999) ≈ 316) = 316.
@@ -1684,7 +1684,7 @@ public class Perk
                 isBossOnlySkillOnNonBoss = true;
             }
         }
-        else if (id == SkillId.Heal && Turtle.instance.hpBar.maxValue - Turtle.instance.hpBar.currValue < Turtle.instance.hpBar.maxValue * (double)power2 / 100.0)
+        else if (id == SkillId.Heal && Turtle.instance.hpBar.maxValue - Turtle.instance.hpBar.currValue < Turtle.instance.hpBar.maxValue * power2 / 100.0)
         {
             return false;
         }

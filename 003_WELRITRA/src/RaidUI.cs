@@ -182,7 +182,7 @@ public class RaidUI : MonoBehaviour
             {
                 // Happiness cost grows with mission index: mission index 2 costs each settler (2 +
                 // 1) * 0.5 = 1.5.
-                c.happiness -= (float)(mission.index + 1) * 0.5f;
+                c.happiness -= (mission.index + 1) * 0.5f;
             }
             BuildingManager.instance.selectedBuilding.SetRecipe(mission.recipe, hasEnoughItems);
             BuildingManager.instance.selectedBuilding.mission = mission;

@@ -449,7 +449,7 @@ public class ResearchPanel : MonoBehaviour
     {
         // The points panel is hidden while the player has zero research points.
         rpPanel.SetActive(Game.current.researchPoints > 0);
-        researchPointsText.text = Game.ConvertToString((double)Game.current.researchPoints, true);
+        researchPointsText.text = Game.ConvertToString(Game.current.researchPoints, true);
     }
 
     public void select(ResearchButton rb)

@@ -108,7 +108,7 @@ public class ResourceManager : MonoBehaviour
 				}
 				if (numPeople > 0)
 				{
-					avgHappiness /= (float)numPeople;
+					avgHappiness /= numPeople;
 				}
 			}
 			resourceBars[0].barScript.setValues(avgHappiness, 100.0);

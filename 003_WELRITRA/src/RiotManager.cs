@@ -154,15 +154,15 @@ public class RiotManager : MonoBehaviour {
 
         //Print message
         if (fireCause == FireCause.Riot) {
-            Chat.instance.displayMessage((int)MessageKey.BlazeRiot, Chat.MessageType.Default, new string[] { bs.data.displayName });
+            Chat.instance.displayMessage(MessageKey.BlazeRiot, Chat.MessageType.Default, new string[] { bs.data.displayName });
         }
         else if (fireCause == FireCause.Lightning) {
             // Lightning messages are shown only locally, while riot and spread messages use the
             // broadcast call.
-            Chat.instance.displayMessageLocal((int)MessageKey.BlazeLightning, Chat.MessageType.Default, new string[] { "<color=" + "yellow" + ">" + bs.data.displayName + "</color>" });
+            Chat.instance.displayMessageLocal(MessageKey.BlazeLightning, Chat.MessageType.Default, new string[] { "<color=" + "yellow" + ">" + bs.data.displayName + "</color>" });
         }
         else if (fireCause == FireCause.SpreadByAdjacentBuilding) {
-            Chat.instance.displayMessage((int)MessageKey.BlazeSpread, Chat.MessageType.Default, new string[] { bs.data.displayName });
+            Chat.instance.displayMessage(MessageKey.BlazeSpread, Chat.MessageType.Default, new string[] { bs.data.displayName });
         }
 
         onBuildingSetOnFire?.Invoke();

@@ -40,7 +40,7 @@ public class RocketCinematic : MonoBehaviour
                 if (c.characterType == 0)
                 {
                     if (TraitEffects.GetPolyperfectModelIndexFromTrait(
-                        (TraitType)(c.traitSaveDatas.Count > 0 ?
+                        (c.traitSaveDatas.Count > 0 ?
                         c.traitSaveDatas[0].traitType : 0),
                         c.isMale) >= 0)
                     {
@@ -62,7 +62,7 @@ public class RocketCinematic : MonoBehaviour
                 {
                     CharacterSaveData s = characterSaves[i];
                     int pIndex = TraitEffects.GetPolyperfectModelIndexFromTrait(
-                        (TraitType)(s.traitSaveDatas.Count > 0 ?
+                        (s.traitSaveDatas.Count > 0 ?
                         s.traitSaveDatas[0].traitType : 0),
                         s.isMale);
                     t.GetComponentInChildren<ActivateRandomChild>().ActivateChild(pIndex);

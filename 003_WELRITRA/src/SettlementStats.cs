@@ -113,7 +113,7 @@ public class SettlementStats : Singleton<SettlementStats>
     /// </summary>
     private void OnSwitchIslandsChangeIndicatorsActiveSelf()
     {
-        if (Game.current.currentIsland == (int)Island.Iron_Horse_Fort)
+        if (Game.current.currentIsland == Island.Iron_Horse_Fort)
         {
             settlementFoodWaterIndicators[0].gameObject.SetActive(false);
             settlementFoodWaterIndicators[1].gameObject.SetActive(false);
@@ -154,7 +154,7 @@ public class SettlementStats : Singleton<SettlementStats>
 
                 foreach (BuildingScript building in BuildingManager.instance.buildings)
                 {
-                    if (building.island == (int)Island.Statue_Island)
+                    if (building.island == Island.Statue_Island)
                     {
                         // Only slot 0 of the consumables is counted for tanks and stands.
                         int j = 0;
@@ -231,7 +231,7 @@ public class SettlementStats : Singleton<SettlementStats>
                         }
                     }
 
-                    else if (building.island == (int)Island.Iron_Horse_Fort)
+                    else if (building.island == Island.Iron_Horse_Fort)
                     {
                         int j = 0;
                         if (building.options[(int)ActiveExtraOptions.ExtraOptions.OnOff] &&

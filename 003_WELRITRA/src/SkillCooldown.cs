@@ -71,7 +71,7 @@ public class SkillCooldown : MonoBehaviour, IPointerClickHandler
                 // zero, but this branch runs only while currentCooldown is positive.
                 blackFill.fillAmount = skill.currentCooldown / skill.cooldown;
                 // Rounded up, so 0.2s left still shows "1".
-                text.text = ((int)Mathf.CeilToInt(skill.currentCooldown)).ToString() ?? "";
+                text.text = Mathf.CeilToInt(skill.currentCooldown).ToString() ?? "";
                 popupScript.body = LoadGeneralStrings.GetKey("Cooldown") + ": " + text.text + "s";
             }
             else
@@ -85,7 +85,7 @@ public class SkillCooldown : MonoBehaviour, IPointerClickHandler
             {
                 // The MP line goes on its own line only when a cooldown line is already above it.
                 string spacing = popupScript.body == "" ? "":"\n";
-                popupScript.body += spacing + "<color=#00ffff>-" + Game.ConvertToString((double)skill.mpCost) + " " + LoadGeneralStrings.GetKey("MP") + "</color>";
+                popupScript.body += spacing + "<color=#00ffff>-" + Game.ConvertToString(skill.mpCost) + " " + LoadGeneralStrings.GetKey("MP") + "</color>";
             }
         }
 

@@ -61,7 +61,7 @@ public class StatBar : MonoBehaviour
                 break;
 
             case ItemType.Health:
-                value = (float)character.health;
+                value = character.health;
                 bar.flashingImg.gameObject.SetActive(character.isGainingHealth);
                 break;
 

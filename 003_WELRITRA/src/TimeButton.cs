@@ -55,13 +55,13 @@ public class TimeButton : MonoBehaviour
         var opHandle2 = LoadGeneralStrings.GetKeyAsync("Day");
         if (opHandle2.IsDone)
         {
-            dayString = opHandle2.Result as string;
+            dayString = opHandle2.Result;
             return;
         }
 
         opHandle2.Completed += (opHandle) =>
         {
-            dayString = opHandle.Result as string;
+            dayString = opHandle.Result;
         };
     }
 

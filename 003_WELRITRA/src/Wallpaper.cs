@@ -229,7 +229,7 @@ public class Wallpaper : MonoBehaviour
 	private void UpdateDockSize(float value)
 	{
 		// Value 0.5 with 10 docks shows 5; the cast truncates, so full count needs value 1.
-		dockGroup.SetChildCount((int)(value * (float)dockGroup.transform.childCount));
+		dockGroup.SetChildCount((int)(value * dockGroup.transform.childCount));
 	}
 
 	private void UpdateVolume(float value)

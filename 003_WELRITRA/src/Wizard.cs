@@ -194,7 +194,7 @@ public class Wizard : MonoBehaviourPun
 			if (Random.Range(0, 100) < skill.power2)
 			{
 				// Gold clovers come in half the count, rounded up: 5 rolled gives 3.
-				Inventory.instance.AddItem(ItemType.Lucky_Clover_Gold, Mathf.CeilToInt((float)count / 2f));
+				Inventory.instance.AddItem(ItemType.Lucky_Clover_Gold, Mathf.CeilToInt(count / 2f));
 			}
 			else
 			{
@@ -230,7 +230,7 @@ public class Wizard : MonoBehaviourPun
 		{
 			// Power encodes a whole multiplier plus a percent chance of one more: 250 gives
 			// multiplier 3 with a 50% chance of 4.
-			int num = Mathf.CeilToInt(((float)skill.power + 1f) / 100f);
+			int num = Mathf.CeilToInt((skill.power + 1f) / 100f);
 			int num2 = skill.power % 100;
 			print(num);
 			int multiplier = num;
@@ -330,8 +330,8 @@ public class Wizard : MonoBehaviourPun
 				// Duration adds on, so repeated casts stack time.
 				item2.wizardSpeedSpellDuration += skill.duration;
 				// Powers are percent bonuses: power 50 gives a 1.5 multiplier.
-				item2.wizardSpellSpeedMult = ((float)skill.power2 + 100f) / 100f;
-				item2.wizardSpellProductivityMult = ((float)skill.power + 100f) / 100f;
+				item2.wizardSpellSpeedMult = (skill.power2 + 100f) / 100f;
+				item2.wizardSpellProductivityMult = (skill.power + 100f) / 100f;
 			}
 		}
 		else if (skill.id == SkillId.InstaRemovePollution)
@@ -432,7 +432,7 @@ public class Wizard : MonoBehaviourPun
 			Game.current.mana -= skill.mpCost;
 			Game.current.wizardSkillStacks[skill.saveIndex]--;
 			// Experience per cast is half the skill level rounded up: level 3 gives 2.
-			exp += Mathf.CeilToInt((float)skill.level / 2f);
+			exp += Mathf.CeilToInt(skill.level / 2f);
 			HandleWizardLevelUp();
 		}
 		// Counted even when the cast did nothing.

@@ -18,7 +18,7 @@ public class WizardBonuses : MonoBehaviour
 	/// <summary>
 	/// Each level of skill 47 cuts cooldowns by 5%: level 4 gives 0.8.
 	/// </summary>
-	public static float skillCooldownMultiplier => 1f - 0.05f * (float)Game.current.wizardSkillLevels[47];
+	public static float skillCooldownMultiplier => 1f - 0.05f * Game.current.wizardSkillLevels[47];
 
 	public static void RecalculateBonuses()
 	{
@@ -28,7 +28,7 @@ public class WizardBonuses : MonoBehaviour
 		// Powers are percent bonuses: 20 gives a 1.2 multiplier.
 		expMult = (float)(100 + WizardManager.instance.GetSkillPower(SkillId.MoreExperience)) / 100f;
 		friendshipMult = (float)(100 + WizardManager.instance.GetSkillPower(SkillId.MoreFriendship)) / 100f;
-		interactionRangeMult = 1f + (float)WizardManager.instance.GetSkillPower(SkillId.InteractionRangeBuff) / 100f;
+		interactionRangeMult = 1f + WizardManager.instance.GetSkillPower(SkillId.InteractionRangeBuff) / 100f;
 		maxStacks = 3 + Game.current.wizardSkillLevels[48];
 	}
 

@@ -92,7 +92,7 @@ public class WizardPanel : MonoBehaviour
 
     void Update()
     {
-        expBar.setValues(wizard.exp, (double)wizard.maxExp);
+        expBar.setValues(wizard.exp, wizard.maxExp);
         friendshipBar.setValues(wizard.friendship, 100f);
     }
 

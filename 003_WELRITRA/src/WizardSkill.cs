@@ -161,7 +161,7 @@ public class WizardSkill
         power = level + 5;
         duration = level * 5;
         // 600 at level 1, dropping 30 per level to 330 at level 10.
-        cooldown = (float)(600 - (level - 1) * 0x1E);
+        cooldown = 600 - (level - 1) * 0x1E;
         // A ten-level spell ends at 300 rather than 330.
         if (level == 10 && maxLevel == 10)
         {
@@ -170,7 +170,7 @@ public class WizardSkill
         else if (level > 0xA)
         {
             // Past level 10 the cooldown falls 3 per level from 330, e.g. level 12 gives 324.
-            cooldown = (float)(0x14A - (level - 0xA) * 3);
+            cooldown = 0x14A - (level - 0xA) * 3;
         }
         // Zeroes the duration set above, so only the branches below give a spell a duration.
         duration = 0f;
@@ -182,7 +182,7 @@ public class WizardSkill
             // Level 1 cosmetic costs 32 mana and has a 92s cooldown, floored at 62s from level 11.
             mpCost = 0x23 - level * 3;
             duration = 60f;
-            cooldown = (float)(0x5F - level * 3);
+            cooldown = 0x5F - level * 3;
             if (cooldown < 62f)
             {
                 cooldown = 62f;
@@ -301,7 +301,7 @@ public class WizardSkill
         else if (id == SkillId.TransformIntoRandomCreature)
         {
             buffType = BuffType.TransformIntoRandomCreature;
-            cooldown = (float)(120 - level * 12);
+            cooldown = 120 - level * 12;
             // Overwrites the level-based value, so every level has a 30s cooldown.
             cooldown = 30f;
             duration = 30f;
@@ -309,7 +309,7 @@ public class WizardSkill
         else if (id == SkillId.TurnEveryoneIntoSkeletons)
         {
             settlerCount = level * 2;
-            duration = (float)(60 + 9 * level);
+            duration = 60 + 9 * level;
         }
         else if (id == SkillId.InstaSeagull)
         {
@@ -325,7 +325,7 @@ public class WizardSkill
         {
             buffType = BuffType.FrenzyBuildings;
             power2 = 5f + level * 0.5f;
-            duration = (float)(20 + level);
+            duration = 20 + level;
             // Overwritten at the end of this method by the mpCost check.
             isCastable = true;
         }
@@ -334,19 +334,19 @@ public class WizardSkill
             name = name.Replace("{playerName}", Game.current.savefileName);
             buffType = BuffType.FrenzyPlayer;
             power = 10;
-            duration = (float)(20 + level * 4);
+            duration = 20 + level * 4;
         }
         else if (id == SkillId.InteractionRangeBuff)
         {
             buffType = BuffType.InteractionRangeBuff;
             power = 20 + 3 * level;
-            duration = (float)(30 + level * 12);
+            duration = 30 + level * 12;
         }
         else if (id == SkillId.Wraith)
         {
             buffType = BuffType.Wraith;
             power = 10;
-            duration = (float)(20 + level * 4);
+            duration = 20 + level * 4;
         }
         else if (id == SkillId.MirrorClones)
         {
@@ -356,7 +356,7 @@ public class WizardSkill
         {
             buffType = BuffType.Zeus;
             power = 10;
-            duration = (float)(20 + level * 4);
+            duration = 20 + level * 4;
         }
         else if (id == SkillId.InstaRemovePollution)
         {
