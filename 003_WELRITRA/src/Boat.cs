@@ -283,8 +283,7 @@ public class Boat : MonoBehaviour
 	/// </summary>
 	public void activatePeople(BoatSettler[] settlers)
 	{
-		GameObject[] array = persons;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject gameObject in persons)
 		{
 			gameObject.SetActive(false);
 		}

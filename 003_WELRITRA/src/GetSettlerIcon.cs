@@ -60,8 +60,7 @@ public class GetSettlerIcon : MonoBehaviour
 					{
 						continue;
 					}
-					Sprite[] array = sprites;
-					foreach (Sprite sprite in array)
+					foreach (Sprite sprite in sprites)
 					{
 						// Polyperfect icons must be named after the model plus "_Icon"; Synty
 						// icons must match the model name exactly.
@@ -82,8 +81,7 @@ public class GetSettlerIcon : MonoBehaviour
 					{
 						continue;
 					}
-					Sprite[] array = syntySprites;
-					foreach (Sprite sprite2 in array)
+					foreach (Sprite sprite2 in syntySprites)
 					{
 						if (sprite2.name == item2.name)
 						{

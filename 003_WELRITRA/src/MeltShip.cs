@@ -41,8 +41,7 @@ public class MeltShip : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		MeshRenderer[] array = meltMeshes;
-		foreach (MeshRenderer obj in array)
+		foreach (MeshRenderer obj in meltMeshes)
 		{
 			Material[] materials = obj.materials;
 			foreach (Material item in materials)
@@ -50,8 +49,7 @@ public class MeltShip : MonoBehaviour
 				meltMaterials.Add(item);
 			}
 		}
-		SkinnedMeshRenderer[] array2 = meltSkinnedMeshes;
-		foreach (SkinnedMeshRenderer obj2 in array2)
+		foreach (SkinnedMeshRenderer obj2 in meltSkinnedMeshes)
 		{
 			Material[] materials2 = obj2.materials;
 			foreach (Material item2 in materials2)

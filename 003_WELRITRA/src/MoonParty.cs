@@ -83,8 +83,7 @@ public class MoonParty : MonoBehaviour
 			CanvasGlobal.instance.letterbox.SetText(LoadMessageStrings.GetKey("PartyNoSettlers_TextOverBottomBlackBar"));
 		}
 		vcam.SetActive(value: true);
-		GameObject[] array = objsToHideWhenDancing;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject gameObject in objsToHideWhenDancing)
 		{
 			gameObject.SetActive(value: false);
 		}
@@ -116,8 +115,7 @@ public class MoonParty : MonoBehaviour
 		moonPitCenterRotateScript.enabled = false;
 		vcam.SetActive(value: false);
 		Toolbox.instance.resetCamera();
-		GameObject[] array = objsToHideWhenDancing;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject gameObject in objsToHideWhenDancing)
 		{
 			gameObject.SetActive(value: true);
 		}

@@ -23,8 +23,7 @@ public class MoonforgeCinematic : MonoBehaviour
 
 	private void Start()
 	{
-		GameObject[] array = fires;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject gameObject in fires)
 		{
 			// Fires stay lit on later loads once the guard is gone.
 			gameObject.SetActive(Game.current.hasMoonBunnyGuardDisappeared);

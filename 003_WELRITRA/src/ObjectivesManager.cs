@@ -48,13 +48,11 @@ public class ObjectivesManager : MonoBehaviour
 		{
 			questlineEnabled[9] = true;
 		}
-		ObjectivesPanel[] array = objectivesPanels;
-		foreach (ObjectivesPanel objectivesPanel in array)
+		foreach (ObjectivesPanel objectivesPanel in objectivesPanels)
 		{
 			objectivesPanel.Initialize(this, -1);
 		}
-		ObjectivesPanel[] array2 = pinnedObjectivesPanels;
-		foreach (ObjectivesPanel objectivesPanel2 in array2)
+		foreach (ObjectivesPanel objectivesPanel2 in pinnedObjectivesPanels)
 		{
 			objectivesPanel2.objectivesManager = this;
 			if (objectivesPanel2.isOpen)
@@ -74,16 +72,14 @@ public class ObjectivesManager : MonoBehaviour
 
 	private void Update()
 	{
-		ObjectivesPanel[] array = pinnedObjectivesPanels;
-		foreach (ObjectivesPanel objectivesPanel in array)
+		foreach (ObjectivesPanel objectivesPanel in pinnedObjectivesPanels)
 		{
 			if (objectivesPanel.gameObject.activeSelf)
 			{
 				objectivesPanel.ManualUpdate();
 			}
 		}
-		array = objectivesPanels;
-		foreach (ObjectivesPanel objectivesPanel2 in array)
+		foreach (ObjectivesPanel objectivesPanel2 in objectivesPanels)
 		{
 			if (!objectivesPanel2.isFinished)
 			{
@@ -106,8 +102,7 @@ public class ObjectivesManager : MonoBehaviour
 
 	private void UpdatePanelsActiveSelf()
 	{
-		ObjectivesPanel[] array = objectivesPanels;
-		foreach (ObjectivesPanel objectivesPanel in array)
+		foreach (ObjectivesPanel objectivesPanel in objectivesPanels)
 		{
 			// A panel opens only with a non-negative index, an enabled questline and at least one
 			// objective; all others are closed.
@@ -156,8 +151,7 @@ public class ObjectivesManager : MonoBehaviour
 		get
 		{
 			int num = 0;
-			ObjectivesPanel[] array = pinnedObjectivesPanels;
-			foreach (ObjectivesPanel objectivesPanel in array)
+			foreach (ObjectivesPanel objectivesPanel in pinnedObjectivesPanels)
 			{
 				if (!objectivesPanel.gameObject.activeSelf)
 				{
@@ -177,8 +171,7 @@ public class ObjectivesManager : MonoBehaviour
 		}
 		if (!hasMaximumPins)
 		{
-			ObjectivesPanel[] array = objectivesPanels;
-			foreach (ObjectivesPanel objectivesPanel in array)
+			foreach (ObjectivesPanel objectivesPanel in objectivesPanels)
 			{
 				if (objectivesPanel.isPinnable && objectivesPanel.index == index && !objectivesPanel.isPinned)
 				{
@@ -193,8 +186,7 @@ public class ObjectivesManager : MonoBehaviour
 	{
 		// Pins the first pinnable, unpinned panel in overview order, if any; nothing happens
 		// otherwise.
-		ObjectivesPanel[] array = objectivesPanels;
-		foreach (ObjectivesPanel objectivesPanel in array)
+		foreach (ObjectivesPanel objectivesPanel in objectivesPanels)
 		{
 			if (objectivesPanel.isPinnable && !objectivesPanel.isPinned)
 			{
@@ -207,8 +199,7 @@ public class ObjectivesManager : MonoBehaviour
 	[Button]
 	private void CheatInstaCompletePinnedObjective()
 	{
-		ObjectivesPanel[] array = objectivesPanels;
-		foreach (ObjectivesPanel objectivesPanel in array)
+		foreach (ObjectivesPanel objectivesPanel in objectivesPanels)
 		{
 			if (objectivesPanel.gameObject.activeInHierarchy && objectivesPanel.isPinned)
 			{

@@ -136,8 +136,7 @@ public class SnowManager : Singleton<SnowManager>
 	{
 		MeshFilter[] array = UnityEngine.Object.FindObjectsOfType<MeshFilter>();
 		List<MeshFilter> list = new List<MeshFilter>();
-		MeshFilter[] array2 = array;
-		foreach (MeshFilter meshFilter in array2)
+		foreach (MeshFilter meshFilter in array)
 		{
 			if (meshFilter.sharedMesh == cliffMeshGreen)
 			{
@@ -151,8 +150,7 @@ public class SnowManager : Singleton<SnowManager>
 	{
 		oakWoodMat.color = Color.Lerp(woodColor, Color.white, snowAmount);
 		brownMat.color = Color.Lerp(brownColor, snowColor, snowAmount);
-		MeshFilter[] array = islandMeshes;
-		foreach (MeshFilter meshFilter in array)
+		foreach (MeshFilter meshFilter in islandMeshes)
 		{
 			// The cliff meshes switch all at once at the halfway point, while the colours fade
 			// smoothly.

@@ -23,8 +23,7 @@ public class TeleportWizardsToAsteria : MonoBehaviour
 		positions = new Vector3[componentsInChildren.Length];
 		rotations = new Quaternion[componentsInChildren.Length];
 		int num = 0;
-		Wizard[] array = componentsInChildren;
-		foreach (Wizard wizard in array)
+		foreach (Wizard wizard in componentsInChildren)
 		{
 			positions[num] = wizard.transform.localPosition;
 			rotations[num] = wizard.transform.localRotation;
@@ -81,8 +80,7 @@ public class TeleportWizardsToAsteria : MonoBehaviour
 		// wrong wizard or indexing runs past the array.
 		Wizard[] componentsInChildren = GetComponentsInChildren<Wizard>(includeInactive: true);
 		int num = 0;
-		Wizard[] array = componentsInChildren;
-		foreach (Wizard wizard in array)
+		foreach (Wizard wizard in componentsInChildren)
 		{
 			wizard.transform.localPosition = positions[num];
 			wizard.transform.localRotation = rotations[num];

@@ -271,8 +271,7 @@ public class Wallpaper : MonoBehaviour
 
 	private void UpdateVisuals()
 	{
-		GameObject[] array = nightObjs;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject gameObject in nightObjs)
 		{
 			gameObject.SetActive(isNight);
 		}
