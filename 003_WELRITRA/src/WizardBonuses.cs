@@ -16,20 +16,20 @@ public class WizardBonuses : MonoBehaviour
 	public static int maxStacks = 3;
 
 	/// <summary>
-	/// Each level of skill 47 cuts cooldowns by 5%: level 4 gives 0.8.
+	/// Each level of ReduceSkillCooldown cuts cooldowns by 5%: level 4 gives 0.8.
 	/// </summary>
-	public static float skillCooldownMultiplier => 1f - 0.05f * Game.current.wizardSkillLevels[47];
+	public static float skillCooldownMultiplier => 1f - 0.05f * Game.current.wizardSkillLevels[(int)SkillId.ReduceSkillCooldown];
 
 	public static void RecalculateBonuses()
 	{
 		passiveManaRegen = WizardManager.instance.GetSkillPower(SkillId.ManaRegen);
-		// This value is overwritten below; the stack cap is always 3 plus the level of skill 48.
+		// This value is overwritten below; the stack cap is always 3 plus the level of IncreaseMaxStacks.
 		maxStacks = WizardManager.instance.GetSkillPower(SkillId.IncreaseMaxStacks);
 		// Powers are percent bonuses: 20 gives a 1.2 multiplier.
 		expMult = (float)(100 + WizardManager.instance.GetSkillPower(SkillId.MoreExperience)) / 100f;
 		friendshipMult = (float)(100 + WizardManager.instance.GetSkillPower(SkillId.MoreFriendship)) / 100f;
 		interactionRangeMult = 1f + WizardManager.instance.GetSkillPower(SkillId.InteractionRangeBuff) / 100f;
-		maxStacks = 3 + Game.current.wizardSkillLevels[48];
+		maxStacks = 3 + Game.current.wizardSkillLevels[(int)SkillId.IncreaseMaxStacks];
 	}
 
 	[Button(null, EButtonEnableMode.Always)]
