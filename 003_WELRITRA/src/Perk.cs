@@ -1822,7 +1822,7 @@ public class Perk
         string text = "";
         if (baseLevel > 0)
         {
-            string text2 = Smart.Format(LoadPerkStrings.GetKey("(Current) Level {skillLevel}"), new d<int>(effectiveLevel));
+            string text2 = Smart.Format(LoadPerkStrings.GetKey("(Current) Level {skillLevel}"), new { skillLevel = effectiveLevel });
             text = text + "<color=grey>" + text2 + ":</color> " + effectString + " " + staticSuffix + realtimeSuffix + durationAndCooldownString + "\n\n";
         }
         if (!isMaxed)
@@ -1830,7 +1830,7 @@ public class Perk
             // Builds a throwaway perk one level higher to preview its text. It reads the same
             // equipment and game state.
             Perk perk = new Perk(id, baseLevel + 1);
-            string text3 = Smart.Format(LoadPerkStrings.GetKey("(Next) Level {skillLevel}"), new d<int>(perk.effectiveLevel));
+            string text3 = Smart.Format(LoadPerkStrings.GetKey("(Next) Level {skillLevel}"), new { skillLevel = perk.effectiveLevel });
             text = text + "<color=grey>" + text3 + ":</color> " + perk.effectString + " " + perk.staticSuffix + perk.realtimeSuffix + perk.durationAndCooldownString + "\n\n";
         }
         return text;
