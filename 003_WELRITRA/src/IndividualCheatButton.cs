@@ -19,7 +19,7 @@ public class IndividualCheatButton : MonoBehaviour
         if (index == 32) //unlock 500 buildings achiev
         {
             // Clears the flag first so GainAchievement grants it again.
-            Game.current.achievements[0] = false;
+            Game.current.achievements[(int)AchievementType.Buildings500] = false;
             AchievementManager.instance.GainAchievement(AchievementType.Buildings500);
         }
     }
