@@ -19,7 +19,7 @@ namespace UnityEngine.Localization.Tables
         {
             StringTableEntry entry;
             if (key == null) return null;
-            // No table here holds the game's strings (PLAN.md): an entry that is missing reads as its key.
+            // No table here holds the game's strings: an entry that is missing reads as its key.
             return m_Entries.TryGetValue(key, out entry) ? entry : new StringTableEntry(key, key);
         }
 
