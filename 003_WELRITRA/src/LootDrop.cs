@@ -115,8 +115,7 @@ public class LootDrop : MonoBehaviour, IPointerEnterHandler
         this.startPos = Singleton<Enemy>.instance.transform.position + new Vector3(0f, 0.2f, 0f);
         Vector2 vector = UnityEngine.Random.insideUnitCircle.normalized * this.dropDistance;
         // This shifts the landing point 0.2 toward negative z, relative to the random offset.
-        float num = 0f - 0.2f;
-        this.endPos = this.startPos + new Vector3(vector.x, 0f, vector.y + num);
+        this.endPos = this.startPos + new Vector3(vector.x, 0f, vector.y - 0.2f);
         // The landing x is pinned to 0.15 whatever the random direction was, so only the depth
         // offset varies from drop to drop.
         this.endPos.x = 0.15f;
