@@ -51,8 +51,8 @@ public class TurtleMovement : MonoBehaviour
         // Animator speed
         if (animator)
         {
-            float isFlying = new Vector2(rb.velocity.x, rb.velocity.z).magnitude;
-            animator.SetBool("isFlying", isFlying > 0.1f);
+            float horizontalSpeed = new Vector2(rb.velocity.x, rb.velocity.z).magnitude;
+            animator.SetBool("isFlying", horizontalSpeed > 0.1f);
         }
     }
 
