@@ -194,8 +194,7 @@ public class EnemySpawner : MonoBehaviour
 	{
 		get
 		{
-			// Same 50m step as DistancePerAreaBoss.
-			int numBosses = Mathf.FloorToInt(Game.current.distance / 50f);
+			int numBosses = Mathf.FloorToInt(Game.current.distance / DistancePerAreaBoss);
 			return Game.current.areaBossesAndNaturalSentinelsKilled < numBosses;
 		}
 	}

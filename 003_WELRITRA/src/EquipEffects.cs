@@ -7,7 +7,7 @@ public class EquipEffects : MonoBehaviourPunCallbacks
 	public List<ItemData> equips = new List<ItemData>();
 
 	/// <summary>
-	/// AddEquip rejects a third item; the check uses the literal 2.
+	/// AddEquip rejects a third item.
 	/// </summary>
 	public const int maxEquips = 2;
 
@@ -56,7 +56,7 @@ public class EquipEffects : MonoBehaviourPunCallbacks
 	{
 		// The count is checked only on the calling client before the RPC is sent to all clients.
 		// Each client then adds the item in its own list.
-		if (equips.Count < 2)
+		if (equips.Count < maxEquips)
 		{
 			if (PhotonNetwork.OfflineMode)
 			{

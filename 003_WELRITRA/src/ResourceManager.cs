@@ -136,7 +136,7 @@ public class ResourceManager : MonoBehaviour
 			plantHope = BuildingManager.instance.GetBuildingCount(BuildingType.Sunflower_Pot) * BuildingData.PlantHopeBoost;
 			// Happiness is capped at 80 (MaxTownHappiness) and halved, so at most 40 hope; for
 			// example 65 gives floor(32.5) = 32.
-			happinessHopeBonus = Mathf.FloorToInt(Mathf.Min(80f, Game.current.avgHappiness) / 2f);
+			happinessHopeBonus = Mathf.FloorToInt(Mathf.Min(MaxTownHappiness, Game.current.avgHappiness) / 2f);
 			dogHope = 0;
 			catHope = 0;
 			if (Game.current.hasBoughtGoldenRetrieverFromFarmer)
