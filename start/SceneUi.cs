@@ -129,6 +129,7 @@ public static partial class SceneBuilders
     static CharactersPanel CharactersPanelParts(SceneKit k, CharactersPanel panel)
     {
         GameObject tabs = k.Go("CharTypeButtons", panel.gameObject);
+        k.Add<TabButtons>(tabs);
         foreach (CharacterType type in new[] { CharacterType.Human, CharacterType.Bot, CharacterType.DeadSettler })
         {
             Button b = k.Button("Tab" + (int)type, tabs);

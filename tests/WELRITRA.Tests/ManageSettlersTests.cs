@@ -128,8 +128,7 @@ public class ManageSettlersTests
         Toolbox.instance.menuPanelContainer.ToggleTab(MenuPanel.CHARACTERS_PANEL_TAB);
         Loop.RunFrames(1);
         CharactersPanel panel = Toolbox.instance.charactersPanel;
-        // What the dead settlers' tab calls (SelectCharTypeBtn.ClickedBtn).
-        panel.SetCharacterType(CharacterType.DeadSettler);
+        Object.FindObjectsOfType<SelectCharTypeBtn>().Single(t => t.characterType == CharacterType.DeadSettler).button.onClick.Invoke();
         Loop.RunFrames(1);
         CharacterButton row = panel.characterButtonsGroup.GetComponentsInChildren<CharacterButton>().First();
         Assert.Equal("Dee", row.nameText.text);
