@@ -12,9 +12,17 @@ public static class TestScenes
 {
     static readonly List<string> exceptions = new List<string>();
 
-    static TestScenes()
+    /// <summary>
+    /// The engine reads its data folder once, at the first touch of a save, which may come before any scene loads.
+    /// </summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void UseADataFolderOfTheirOwn()
     {
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "welritra-tests-" + Guid.NewGuid().ToString("N")));
+    }
+
+    static TestScenes()
+    {
         Application.logMessageReceived += (text, stack, type) =>
         {
             if (type == LogType.Exception) exceptions.Add(text + "\n" + stack);
