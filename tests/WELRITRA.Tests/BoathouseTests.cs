@@ -46,7 +46,8 @@ public class BoathouseTests
         Assert.Equal(count, placer.placeableObjects.Count);
         Assert.Equal(20, Inventory.instance.getItemCount(ItemType.Wood));
 
-        // At the wheel: sail out, then travel to the map's fishing spot.
+        // At the wheel: sail out, then travel to the map's fishing spot (where the fish comes up: in view, not behind the player).
+        Random.InitState(1);
         Object.FindObjectOfType<WheelEndTurnButton>().button.onClick.Invoke();
         Assert.Equal(182, Dialog.instance.index);
         Dialog.instance.btn1.onClick.Invoke();
