@@ -126,7 +126,6 @@ public class TakeScreenshot : MonoBehaviour
 
         if (showMessageAfterTaking)
             MessageScript.instance.displayMessage("Screenshot saved to " + filename, 4, false, "");
-        takeHiResShot = false;
     }
 
 
