@@ -78,29 +78,12 @@ public class ExploringTests
     [Fact]
     public void ASlimeStruckWithSpaceInTheCaveDiesItsRewardFliesToTheInventoryAndANewOneComes()
     {
-        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
-        Dialog.instance.Display(119);
-        Dialog.instance.btn1.onClick.Invoke();
-        Assert.True(Program.RunUntil(() => Scenes.isCaveScene && !FadeBlackscreen.instance.enabled, 400));
-        Loop.RunFrames(30);
-        Monster player = PlayerManager.LocalPlayerInstance.GetComponent<Monster>();
+        Monster player = EnterTheCave();
         Monster slime = Object.FindObjectsOfType<Monster>().Single(m => m != player);
         long gold = Inventory.instance.getItemCount(ItemType.Gold);
         // The player holds Space (a strike each attack interval, 500 damage on its 20 health) and walks up to the slime
         // with the movement keys, each pointing its own way as the camera sees it, following it where it wanders.
-        Input.PressKey(KeyCode.Space);
-        for (int i = 0; i < 30 * 60 && slime != null; i++)
-        {
-            Vector3 to = slime.transform.position - player.transform.position, forward = Camera.main.transform.forward, right = Camera.main.transform.right;
-            forward.y = right.y = 0;
-            if (to.magnitude <= player.range * 0.9f) { Loop.RunFrames(1); continue; }
-            KeyCode key = new[] { (SaveLoad.shortcutKeys.up, forward), (SaveLoad.shortcutKeys.down, -forward), (SaveLoad.shortcutKeys.right, right),
-                (SaveLoad.shortcutKeys.left, -right) }.OrderByDescending(k => Vector3.Dot(k.Item2.normalized, to)).First().Item1;
-            Input.PressKey(key);
-            Loop.RunFrames(1);
-            Input.ReleaseKey(key);
-        }
-        Input.ReleaseKey(KeyCode.Space);
+        StrikeUntilGone(player, slime);
         Assert.True(slime == null);
         // It drops its gold, which flies into the cave's inventory.
         Assert.True(Program.RunUntil(() => Inventory.instance.getItemCount(ItemType.Gold) == gold + 1, 90));
@@ -195,6 +178,17 @@ public class ExploringTests
         TestScenes.AssertNoException();
     }
 
+    /// <summary>Dialog 119's yes takes the player from the game scene into the cave; her fighter there.</summary>
+    static Monster EnterTheCave()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Dialog.instance.Display(119);
+        Dialog.instance.btn1.onClick.Invoke();
+        Assert.True(Program.RunUntil(() => Scenes.isCaveScene && !FadeBlackscreen.instance.enabled, 400));
+        Loop.RunFrames(30);
+        return PlayerManager.LocalPlayerInstance.GetComponent<Monster>();
+    }
+
     /// <summary>The player holds Space and walks up to the monster with the movement keys until it is gone.</summary>
     static void StrikeUntilGone(Monster player, Monster monster)
     {
@@ -216,12 +210,7 @@ public class ExploringTests
     [Fact]
     public void ASlimeKilledAgainAfterItsRespawnComesBackAgain()
     {
-        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
-        Dialog.instance.Display(119);
-        Dialog.instance.btn1.onClick.Invoke();
-        Assert.True(Program.RunUntil(() => Scenes.isCaveScene && !FadeBlackscreen.instance.enabled, 400));
-        Loop.RunFrames(30);
-        Monster player = PlayerManager.LocalPlayerInstance.GetComponent<Monster>();
+        Monster player = EnterTheCave();
         for (int kill = 0; kill < 2; kill++)
         {
             Monster slime = Object.FindObjectsOfType<Monster>().Single(m => m != player && !m.isDead);
