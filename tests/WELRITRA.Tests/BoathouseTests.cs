@@ -211,9 +211,7 @@ public class BoathouseTests
         Assert.True(SavefileManager.GetLatestSavefile().isInBoathouseScene);
 
         // A continue of that save lands in the game scene, the player on the boathouse's boat.
-        TestScenes.Load(Scenes.MAINMENU_SCENE, null, 2);
-        Object.FindObjectOfType<ContinueLatestSaveButton>().button.onClick.Invoke();
-        Assert.True(Program.RunUntil(() => Scenes.IsGameScene && Toolbox.instance != null && Toolbox.instance.hasStarted, 300));
+        TestScenes.ContinueTheLatestSave();
         Assert.Equal(Toolbox.instance.visualBoatEntity.position, Toolbox.instance.player.transform.position);
         TestScenes.AssertNoException();
         SaveLoad.savedGames.RemoveAll(g => g.fileName.StartsWith("Autosave_"));

@@ -53,9 +53,7 @@ public class FarmingTests
         SaveLoad.Save();
 
         // Back in the main menu the player clicks continue; the scene's starts (Underwater, OuterSpace) show the farm.
-        TestScenes.Load(Scenes.MAINMENU_SCENE, null, 2);
-        Object.FindObjectOfType<ContinueLatestSaveButton>().button.onClick.Invoke();
-        Assert.True(Program.RunUntil(() => Scenes.IsGameScene && Toolbox.instance != null && Toolbox.instance.hasStarted, 300));
+        TestScenes.ContinueTheLatestSave();
         Loop.RunFrames(2);
         Assert.Contains(BuildingManager.instance.buildings, b => b.buildingType == BuildingType.Farm);
         TestScenes.AssertNoException();

@@ -100,9 +100,7 @@ public class GuidanceTests
     {
         SaveGame.DoSaveOperations();
         SaveLoad.Save();
-        TestScenes.Load(Scenes.MAINMENU_SCENE, null, 2);
-        Object.FindObjectOfType<ContinueLatestSaveButton>().button.onClick.Invoke();
-        Assert.True(Program.RunUntil(() => Scenes.IsGameScene && Toolbox.instance != null && Toolbox.instance.hasStarted, 300));
+        TestScenes.ContinueTheLatestSave();
         Loop.RunFrames(2);
     }
 

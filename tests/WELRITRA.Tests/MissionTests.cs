@@ -64,9 +64,7 @@ public class MissionTests
         SaveGame.DoSaveOperations();
         SaveLoad.Save();
 
-        TestScenes.Load(Scenes.MAINMENU_SCENE, null, 2);
-        Object.FindObjectOfType<ContinueLatestSaveButton>().button.onClick.Invoke();
-        Assert.True(Program.RunUntil(() => Scenes.IsGameScene && Toolbox.instance != null && Toolbox.instance.hasStarted, 300));
+        TestScenes.ContinueTheLatestSave();
         tent = BuildingManager.instance.GetBuildingByType(BuildingType.Scavenging_Tent);
         // The mission is back with both its settlers (their two coconuts), and they come back with its loot.
         Assert.Equal(0, tent.mission.index);

@@ -38,9 +38,7 @@ public class StartTests
 
         // The next launch reads the saves from disk, then the player clicks continue.
         SaveLoad.Load();
-        TestScenes.Load(Scenes.MAINMENU_SCENE, null, 2);
-        UnityEngine.Object.FindObjectOfType<ContinueLatestSaveButton>().button.onClick.Invoke();
-        Assert.True(Program.RunUntil(GameSceneIsUp, 300));
+        TestScenes.ContinueTheLatestSave();
 
         Assert.Equal("Tess", Game.current.savefileName);
         Assert.True(Game.current.totalPlaytime >= 1);

@@ -50,6 +50,14 @@ public static class TestScenes
         Loop.RunFrames(1);
     }
 
+    /// <summary>Back in the main menu, the player clicks continue; the game scene is up with the latest save.</summary>
+    public static void ContinueTheLatestSave()
+    {
+        Load(Scenes.MAINMENU_SCENE, null, 2);
+        UnityEngine.Object.FindObjectOfType<ContinueLatestSaveButton>().button.onClick.Invoke();
+        Assert.True(Program.RunUntil(() => Scenes.IsGameScene && Toolbox.instance != null && Toolbox.instance.hasStarted, 300));
+    }
+
     public static void AssertNoException()
     {
         Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
