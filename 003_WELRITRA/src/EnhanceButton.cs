@@ -245,7 +245,7 @@ public class EnhanceButton : BuyButton
                 }
                 else if (attributePanel.attributeType == AttributeType.INT)
                 {
-                    Turtle.instance.hpBar.gainHealth(Turtle.instance.mpBar.maxValue - previousMaxMana, true, false);
+                    Turtle.instance.mpBar.gainHealth(Turtle.instance.mpBar.maxValue - previousMaxMana, true, false);
                 }
 
                 foreach (var item in UIManager.instance.attributePanelManager.attributePanels)
