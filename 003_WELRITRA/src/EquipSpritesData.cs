@@ -54,9 +54,9 @@ public class EquipSpritesData : ScriptableObject
             case EquipType.Ring: return GetCapped(rings);
             case EquipType.Fishing_Rod: return GetCapped(fishingRods);
             case EquipType.Book: return GetCapped(books);
+            case EquipType.Weapon: return GetCapped(weapons);
             default:
-                // Types with no case here, including the weapons array, log an error and give no
-                // icon.
+                // Types with no case here log an error and give no icon.
                 Debug.LogError("Icon does not exist for EquipType." + type.ToString());
                 return null;
         }
