@@ -566,14 +566,15 @@ public class BuildingData : ScriptableObject
     {
         get
         {
-            // This is not a copy: it swaps the asset's first cost item to Spam directly. The
-            // change lasts after the trait is gone, and it assumes itemCosts has at least one
-            // entry.
+            // The trait swaps the first cost item to Spam in a copy, so the asset keeps its own
+            // costs for games without the trait. It assumes itemCosts has at least one entry.
+            CostData[] baseCosts = itemCosts;
             if(buildingType == BuildingType.House || buildingType == BuildingType.Shanty_House)
             {
                 if (Game.current.HasTrait(TraitType.Max_Aki )== true)
                 {
-                    itemCosts[0].itemData = Inventory.instance.getItemData(ItemType.Spam);
+                    baseCosts = System.Array.ConvertAll(itemCosts, c => c.Clone());
+                    baseCosts[0].itemData = Inventory.instance.getItemData(ItemType.Spam);
                 }
             }
             // A cloned array is built only when a sandbox percent or demo multiplier applies, so
@@ -581,10 +582,10 @@ public class BuildingData : ScriptableObject
             // multiplier 0.25 gives RoundToInt(40 * 0.5 * 0.25) = 5.
             if (Game.current.sandboxData.buildingCostPercent != 100 || costMultiplier != 1)
             {
-                CostData[] newFinalCosts = new CostData[itemCosts.Length];
+                CostData[] newFinalCosts = new CostData[baseCosts.Length];
                 for (int i = 0; i < newFinalCosts.Length; i++)
                 {
-                    newFinalCosts[i] = itemCosts[i].Clone();
+                    newFinalCosts[i] = baseCosts[i].Clone();
                     // The rounding can bring small costs down to 0. costString skips zero costs,
                     // but cost and GetSpecificItemCost still return 0.
                     newFinalCosts[i].cost = Mathf.RoundToInt(newFinalCosts[i].cost * Game.current.sandboxData.buildingCostPercent / 100f * costMultiplier);
@@ -592,7 +593,7 @@ public class BuildingData : ScriptableObject
                 return newFinalCosts;
             }
             else
-                return itemCosts;
+                return baseCosts;
         }
     }
     public ItemType itemCost

@@ -121,4 +121,19 @@ public class BuildingTests
         // What leaving the game scene does: the menu panel gives the global settings panel back.
         CanvasGlobal.instance.settingsPanel.CleanUpGameSceneObjects();
     }
+
+    [Fact]
+    public void TheMaxAkiTraitsSpamHouseCostStaysInItsOwnGame()
+    {
+        // A game whose player picked Max Aki reads the house's costs (in Spam).
+        BuildingManager bm = StartGame(null);
+        Game.current.traits.Add((int)TraitType.Max_Aki);
+        _ = bm.GetBuildingData(BuildingType.House).finalItemCosts;
+
+        // A new game without the trait: the house is built for its 10 wood.
+        bm = StartGame(null);
+        Inventory.instance.AddItem(ItemType.Wood, 10, false);
+        Assert.NotNull(BuildBarTests.Place(bm, BuildingType.House, bm.gridButtons[1]));
+        Assert.Equal(0, Wood);
+    }
 }
