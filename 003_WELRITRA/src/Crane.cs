@@ -154,27 +154,27 @@ public class Crane : MonoBehaviour {
                                 }
                             }
                         }
+                    }
 
-                        // check for fuel around
-                        if (itemToDeliver == (ItemType)(-1) && building.data.fuelConsumed != (ItemType)(-1) && building.currFuel < building.data.maxFuel) {
-                            // look for any dropoff detecting this food type in their adjacent buildings
-                            ItemType demandedConsumable = building.data.fuelConsumed;
-                            // Unlike consumables, this search does not skip the destination or
-                            // storage-box pairs.
-                            foreach (BuildingScript building2 in adjacentBuildings) {
-                                for (int j = 0; j < building2.resourcesProduced.Length; j++) {
-                                    if (building2.currResources[j] > 0 && building2.resourcesProduced[j] == demandedConsumable) {
-                                        // start assembling the trip
-                                        itemToDeliver = demandedConsumable;
-                                        sourceBuilding = building2;
-                                        destinationBuilding = building;
-                                        resourceIndexToTake = j;
-                                        resourceIndexToDeposit = i;
-                                        isDeliveringFuel = true;
-                                        state = CraneState.RotatingToSource;
-                                        faceTowards.SetTargetToLookAt(sourceBuilding.transform);
-                                        return;
-                                    }
+                    // check for fuel around
+                    if (itemToDeliver == (ItemType)(-1) && building.data.fuelConsumed != (ItemType)(-1) && building.currFuel < building.data.maxFuel) {
+                        // look for any dropoff detecting this food type in their adjacent buildings
+                        ItemType demandedConsumable = building.data.fuelConsumed;
+                        // Unlike consumables, this search does not skip the destination or
+                        // storage-box pairs.
+                        foreach (BuildingScript building2 in adjacentBuildings) {
+                            for (int j = 0; j < building2.resourcesProduced.Length; j++) {
+                                if (building2.currResources[j] > 0 && building2.resourcesProduced[j] == demandedConsumable) {
+                                    // start assembling the trip
+                                    itemToDeliver = demandedConsumable;
+                                    sourceBuilding = building2;
+                                    destinationBuilding = building;
+                                    resourceIndexToTake = j;
+                                    resourceIndexToDeposit = 0;
+                                    isDeliveringFuel = true;
+                                    state = CraneState.RotatingToSource;
+                                    faceTowards.SetTargetToLookAt(sourceBuilding.transform);
+                                    return;
                                 }
                             }
                         }
