@@ -406,7 +406,7 @@ public class BuildingPlacer : MonoBehaviour {
 
 	private bool useArrayIndexToDelete {
 		get {
-			return PhotonNetwork.OfflineMode;
+			return true;
 		}
 	}
 	
@@ -415,8 +415,8 @@ public class BuildingPlacer : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// In offline mode viewId is the building's index in the decks or buildings list, so those
-	/// indexes must be current.
+	/// viewId is the building's index in the decks or buildings list, so those indexes must be
+	/// current; online they are renumbered first.
 	/// </summary>
 	public void deleteBuildingRpc(int viewId, bool isDeck) {
 		if(! PhotonNetwork.OfflineMode) {
