@@ -108,8 +108,10 @@ public class GuidebookUI : MonoBehaviour
 
 	private void AssignText(GuidebookButton gbb) {
 		int index = gbb.index;
-		// Reset for each button so the single localization pass below can run once per button.
+		// Reset for each button so the single localization pass below can run once per button,
+		// and no button keeps the text of the one before it.
 		hasGuidebookBtnBeenLocalized = false;
+		title = body = bodyRaw = tooltip = "";
 		if (index == 0) {
 			title = "Movement";
 			body = bodyRaw = "1. Move with the " + cyan + "[W, A, S, D]</color> keys.\n" +
@@ -228,8 +230,8 @@ public class GuidebookUI : MonoBehaviour
 			body = string.Format(bodyRaw, SaveLoad.shortcutKeys.characterPanelKey);
 		}
 		else if (index == 12) {
-			// Entries 12 and 13 have no English text here, so without localization they format the
-			// text left over from the previous button.
+			// Entries 12 and 13 have no English text here, so without localization they show no
+			// text.
 			LocalizeTitleBodyTooltip(index);
 			// Building ids 185/187 and 198/200 fill the {0} and {1} placeholders in the localized
 			// body.

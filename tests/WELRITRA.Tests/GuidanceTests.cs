@@ -124,4 +124,24 @@ public class GuidanceTests
         foreach (Game g in SaveLoad.savedGames) ReadWriteTextFile.Delete(g.fileName);
         SaveLoad.savedGames.Clear();
     }
+
+    [Fact]
+    public void WithoutLocalizationTheGuidebookPagesWithoutEnglishTextKeepNoOtherPagesText()
+    {
+        Game.useLocalization = false;
+        try
+        {
+            TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+            Press(SaveLoad.shortcutKeys.guidebook, 1);
+            GuidebookUI ui = Toolbox.instance.guidebook.guidebookUi;
+            Assert.Equal("Equipment", ui.GetGuidebookButton(10).title);
+            foreach (int index in new[] { 11, 12, 13 })
+                Assert.NotEqual("Equipment", ui.GetGuidebookButton(index).title);
+            TestScenes.AssertNoException();
+        }
+        finally
+        {
+            Game.useLocalization = true;
+        }
+    }
 }
