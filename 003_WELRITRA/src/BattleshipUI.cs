@@ -19,7 +19,6 @@ public class BattleshipUI : MonoBehaviour
     {
         healthBar.setValues(battleship.health, battleship.maxHp);
         battlePointsBar.setValues(battleship.stamina, battleship.maxBp);
-        // This bar is fed from health and maxHp, the same values as the health bar.
-        buildPointsBar.setValues(battleship.health, battleship.maxHp);
+        buildPointsBar.setValues(battleship.stamina, battleship.maxBp);
     }
 }

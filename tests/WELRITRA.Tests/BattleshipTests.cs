@@ -53,4 +53,18 @@ public class BattleshipTests
         Assert.Equal(gold + 50, Game.current.gold);
         TestScenes.AssertNoException();
     }
+
+    [Fact]
+    public void TheBuildPointsBarShowsTheShipsPointsNotItsHealth()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        BattleshipManager bm = BattleshipManager.instance;
+        StartLevelOne();
+        bm.playerBattleship.TryToShootCannonballs();
+        Loop.RunFrames(1);
+        BarScript bar = bm.playerShipUI.buildPointsBar;
+        Assert.Equal(bm.playerBattleship.stamina, bar.currValue, 3);
+        Assert.Equal(bm.playerBattleship.maxBp, bar.maxValue);
+        TestScenes.AssertNoException();
+    }
 }
