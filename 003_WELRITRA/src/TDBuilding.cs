@@ -180,9 +180,9 @@ public class TDBuilding : AirEntity
             float critChance = new TDUpgrade(UpgType.Criticals).var1;
             if (UnityEngine.Random.Range(0, 100) < critChance)
             {
-                // The crit doubles this building's own dmg, which stays until RecalculateStats
-                // runs; the hit taken uses b.dmg.
-                dmg *= 2;
+                // The crit doubles the hit taken; an enemy bullet has one life and gets its dmg
+                // anew at each shot, so the doubling does not stack.
+                b.dmg *= 2;
                 b.isCrit = true;
             }
             else
