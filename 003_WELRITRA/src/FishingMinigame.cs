@@ -166,9 +166,9 @@ public class FishingMinigame : MonoBehaviour {
   [PunRPC]
   void HideBlueLineRpc(int photonPlayerActorNumber) {
     for (int i = charactersCurrentlyFishing.Count - 1; i >= 0; i--) {
-      // The stored character's PhotonView ID is compared with the number passed in, so callers
-      // must send that same value.
-      if (charactersCurrentlyFishing[i].photonView.ViewID == photonPlayerActorNumber) {
+      // The stored character's actor number is compared with the one passed in, as
+      // ShowBlueLineRpc looked the character up by it.
+      if (charactersCurrentlyFishing[i].photonPlayer.ActorNumber == photonPlayerActorNumber) {
         charactersCurrentlyFishing.RemoveAt(i);
         // Both lists are removed from at the same index to keep them paired.
         fishesBeingFished.RemoveAt(i);
