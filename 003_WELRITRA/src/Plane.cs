@@ -23,6 +23,7 @@ public class Plane : MonoBehaviour
     {
         // Hangar level 0 keeps baseSpeed; level 2 gives 2 * 3 = 6.
         speed = baseSpeed * (hangarLevel + 1);
+        resourcesCarried = 0;
     }
 
     // Start is called before the first frame update
@@ -74,6 +75,10 @@ public class Plane : MonoBehaviour
                 Dock();
                 return;
             }
+
+            //Hand the carried resources to the base
+            Inventory.instance.AddItem(island.itemData.itemType, resourcesCarried);
+            resourcesCarried = 0;
 
             if (island.resourcesLeft <= 0) //Destroy (dock) this plane because depleted island
             {

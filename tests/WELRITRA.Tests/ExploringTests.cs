@@ -239,4 +239,21 @@ public class ExploringTests
         Assert.True(tools.gameObject.activeSelf);
         TestScenes.AssertNoException();
     }
+
+    [Fact]
+    public void APlaneHandsTheCottonItGathersToTheBase()
+    {
+        LoadAGameWithTheAirEngineBuilt();
+        BuildingManager bm = BuildingManager.instance;
+        Inventory.instance.AddItem(ItemType.Wood, 10, false);
+        BuildBarTests.Place(bm, BuildingType.Hangar, System.Array.Find(bm.gridButtons, g => g.transform.position == new Vector3(1, 0, 0)));
+        Island island = Object.FindObjectOfType<Island>();
+        int cotton = Inventory.instance.getItemCount(ItemType.Cotton);
+        TestScenes.MouseClick(island.transform.position);
+        AirUI.instance.plusBtn.onClick.Invoke();
+        // Two trips of one cotton each: the base holds what the island gave.
+        Assert.True(Program.RunUntil(() => Inventory.instance.getItemCount(ItemType.Cotton) >= cotton + 2, 30 * 60));
+        Assert.Equal(18, island.resourcesLeft);
+        TestScenes.AssertNoException();
+    }
 }
