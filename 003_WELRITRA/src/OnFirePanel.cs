@@ -71,7 +71,7 @@ public class OnFirePanel : MonoBehaviour
     }
     public void UseSeawaterToExtinguish()
     {
-        // Only checks the stock; nothing in this panel removes the items.
+        // CheckIfEnoughItems takes the items when there are enough.
         if (Inventory.instance.CheckIfEnoughItems(ItemType.Seawater, seawaterCost))
         {
             ExtinguishFire();
