@@ -234,7 +234,7 @@ public class WizardManager : MonoBehaviour
             return;
         }
         // Builds semicolon-separated key/value lines, such as skillEffect007;text, for pasting
-        // into a string table. Effect2 reuses the same key as the first effect.
+        // into a string table. Effect2 takes the skillEffect2 key that GetWizardSkillEffect2 reads.
         string copy = "";
         foreach (var wizard in wizards)
         {
@@ -244,7 +244,7 @@ public class WizardManager : MonoBehaviour
                 copy += $"skillEffect{skill.saveIndex:D3};{skill.rawEffect}\n";
                 if(skill.rawEffect2 != "")
                 {
-                    copy += $"skillEffect{skill.saveIndex:D3};{skill.rawEffect2}\n";
+                    copy += $"skillEffect2{skill.saveIndex:D3};{skill.rawEffect2}\n";
                 }
             }
         }
