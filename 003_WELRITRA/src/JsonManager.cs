@@ -63,15 +63,15 @@ public static class JsonManager
     {
         try
         {
-            if (!File.Exists(filePathHavendock))
+            if (!File.Exists(filePath))
             {
-                Debug.LogWarning("Save file not found at: " + filePathHavendock);
+                Debug.LogWarning("Save file not found at: " + filePath);
                 return null;
             }
 
-            string json = File.ReadAllText(filePathHavendock);
+            string json = File.ReadAllText(filePath);
             Game game = JsonUtility.FromJson<Game>(json);
-            Debug.Log("Game loaded from: " + filePathHavendock);
+            Debug.Log("Game loaded from: " + filePath);
             return game;
         }
         catch (Exception e)
