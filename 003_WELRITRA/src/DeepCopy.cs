@@ -111,6 +111,17 @@ public static class DeepCopy
 			return dstDict;
 		}
 
+		// HashSet<T>: the cloned elements are added anew, so the copy holds their own hash codes.
+		if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(HashSet<>))
+		{
+			object     dstSet = Activator.CreateInstance(t, t.GetProperty("Comparer").GetValue(source, null));
+			MethodInfo add    = t.GetMethod("Add");
+			visited[source] = dstSet;
+			foreach (object elem in (IEnumerable)source)
+				add.Invoke(dstSet, new object[] { CloneObject(elem, visited) });
+			return dstSet;
+		}
+
 		// Any other IList.
 		if (typeof(IList).IsAssignableFrom(t))
 		{

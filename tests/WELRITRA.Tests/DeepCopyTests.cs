@@ -38,4 +38,16 @@ public class DeepCopyTests
         var names = new Dictionary<string, int>(System.StringComparer.OrdinalIgnoreCase) { { "Wood", 3 } };
         Assert.Equal(3, DeepCopy.Clone(names)["WOOD"]);
     }
+
+    [Fact]
+    public void CloneOfAHashSetFindsAndRemovesItsClonedElements()
+    {
+        Node a = new Node();
+        var set = new HashSet<Node> { a };
+        var pair = new List<object> { a, set };
+        var copy = DeepCopy.Clone(pair);
+        var setCopy = (HashSet<Node>)copy[1];
+        Assert.Contains((Node)copy[0], setCopy);
+        Assert.True(setCopy.Remove((Node)copy[0]));
+    }
 }
