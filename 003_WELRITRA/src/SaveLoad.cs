@@ -137,7 +137,7 @@ public static class SaveLoad
                 d = encryptedString;
             }
 
-            BinaryFormatter binaryFormatter = new BinaryFormatter();
+            BinaryFormatter binaryFormatter = new BinaryFormatter { Binder = new SaveFileBinder() };
             MemoryStream memoryStream = new MemoryStream(Convert.FromBase64String(d));
             return (T)binaryFormatter.Deserialize(memoryStream);
 
@@ -167,7 +167,7 @@ public static class SaveLoad
     {
         try
         {
-            BinaryFormatter binaryFormatter = new BinaryFormatter();
+            BinaryFormatter binaryFormatter = new BinaryFormatter { Binder = new SaveFileBinder() };
             string loadedString = PlayerPrefs.GetString(filename, string.Empty);
             if (loadedString == string.Empty) return default(T);
             MemoryStream memoryStream = new MemoryStream(Convert.FromBase64String(loadedString));
@@ -259,7 +259,7 @@ public static class SaveLoad
                 file.Read(bytes, 0, (int)file.Length);
                 file.Close();
                 MemoryStream ms = new MemoryStream(bytes);
-                return new BinaryFormatter().Deserialize(ms) as T;
+                return new BinaryFormatter { Binder = new SaveFileBinder() }.Deserialize(ms) as T;
             }
         }
         catch (System.Exception)
@@ -733,4 +733,33 @@ public static class SaveLoad
     const string extension = ".st";
 
     const string passPhrase = "PASSPHRASE_PLACEHOLDER";
+
+    /// <summary>
+    /// Lets a save or settings file build only the game's own types and the framework types saves hold
+    /// (primitives, strings, dates, lists, enum-keyed dictionaries, key codes); any other type is refused.
+    /// </summary>
+    sealed class SaveFileBinder : System.Runtime.Serialization.SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(typeName + ", " + assemblyName);
+            if (type == null || !IsSaveType(type))
+                throw new System.Runtime.Serialization.SerializationException("A save may not hold " + typeName);
+            return type;
+        }
+
+        static bool IsSaveType(Type type)
+        {
+            if (type.IsArray) return IsSaveType(type.GetElementType());
+            if (type.IsGenericType)
+            {
+                foreach (Type argument in type.GetGenericArguments())
+                    if (!IsSaveType(argument)) return false;
+                type = type.GetGenericTypeDefinition();
+            }
+            return type.Assembly == typeof(SaveLoad).Assembly || type.IsPrimitive || type == typeof(string) || type == typeof(DateTime) || type == typeof(KeyCode)
+                || type == typeof(List<>) || type == typeof(Dictionary<,>) || type == typeof(KeyValuePair<,>)
+                || (type.Assembly == typeof(object).Assembly && type.FullName == "System.Collections.Generic.EnumEqualityComparer`1");
+        }
+    }
 }

@@ -40,4 +40,13 @@ public class SaveLoadTests
         Assert.Equal(4, saved.daysSurvived);
         Assert.Equal(5, clone.daysSurvived);
     }
+
+    [Fact]
+    public void ASaveStringBuildsTheTypesSavesHoldAndNoOther()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Assert.NotNull(SaveLoad.GetGameFromString<Game>(SaveLoad.getSaveFileStringEncrypted(Game.current)));
+        Assert.NotNull(SaveLoad.GetGameFromString<ShortcutKeys>(SaveLoad.getSaveFileStringEncrypted(SaveLoad.shortcutKeys)));
+        Assert.Null(SaveLoad.GetGameFromString<object>(SaveLoad.getSaveFileStringEncrypted(new SortedSet<int> { 1 })));
+    }
 }
