@@ -78,8 +78,8 @@ public class Mission
             recipe.ingredients = new[] { ItemType.Axe };
             recipe.ingredientCounts = new[] { 1 };
             recipe.outputs = new[] { ItemType.Diamond, ItemType.Gold_Bar, ItemType.Gold_Ore, ItemType.Silver_Ore };
-            recipe.chances = new[] { 7103854, 234881024, 1751335292, 1702258025 };
-            recipe.outputCounts = new[] { 6400, 0, 1280, 1280 };
+            recipe.chances = new[] { 5, 10, 40, 60 };
+            recipe.outputCounts = new[] { 1, 1, 3, 3 };
         }
         else if(index == 4) // Treasure Island
         {

@@ -74,4 +74,20 @@ public class MissionTests
         foreach (Game g in SaveLoad.savedGames) ReadWriteTextFile.Delete(g.fileName);
         SaveLoad.savedGames.Clear();
     }
+
+    /// <summary>Mission button i picked in the tent's raid panel: every reward it shows is a percent chance of some items.</summary>
+    static void AssertTheMissionOffersPercentChancesOfSomeOfEachReward(int i)
+    {
+        TentOnFirstMission();
+        Object.FindObjectsOfType<MissionButton>().First(b => b.name == "MissionButton (" + i + ")").GetComponent<Button>().onClick.Invoke();
+        Loop.RunFrames(1);
+        Assert.All(RaidUI.instance.displayRewards.costDatas, cd => Assert.True(cd.cost > 0 && cd.success > 0 && cd.success <= 100, cd.itemType + ": " + cd.cost + " at " + cd.success + "%"));
+        TestScenes.AssertNoException();
+    }
+
+    [Fact]
+    public void TheUnderwaterGraveyardOffersPercentChancesOfSomeOfEachReward()
+    {
+        AssertTheMissionOffersPercentChancesOfSomeOfEachReward(3);
+    }
 }
