@@ -87,8 +87,8 @@ public class Mission
             recipe.ingredients = new[] { ItemType.Backpack };
             recipe.ingredientCounts = new[] { 1 };
             recipe.outputs = new[] { ItemType.Bolt_Of_Fabric, ItemType.Feather, ItemType.Jade };
-            recipe.chances = new[] { 4352, 44544, 43008 };
-            recipe.outputCounts = new[] {14336,26368,0};
+            recipe.chances = new[] { 40, 40, 10 };
+            recipe.outputCounts = new[] {3,3,1};
         }
         name = LoadMessageStrings.GetKey(name);
 

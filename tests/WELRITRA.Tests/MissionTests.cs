@@ -90,4 +90,10 @@ public class MissionTests
     {
         AssertTheMissionOffersPercentChancesOfSomeOfEachReward(3);
     }
+
+    [Fact]
+    public void TreasureIslandOffersPercentChancesOfSomeOfEachReward()
+    {
+        AssertTheMissionOffersPercentChancesOfSomeOfEachReward(4);
+    }
 }
