@@ -70,7 +70,7 @@ public class Mission
             recipe.ingredientCounts = new[] { 1 };
             recipe.outputs = new[] { ItemType.Iron, ItemType.Nails, ItemType.Hemp };
             recipe.outputCounts = new int[] { 1, 1, 1};
-            recipe.chances = new[] { 29952, 16640, 17664 };
+            recipe.chances = new[] { 60, 30, 30 };
         }
         else if(index == 3) // Underwater Graveyard
         {

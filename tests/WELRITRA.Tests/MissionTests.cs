@@ -96,4 +96,10 @@ public class MissionTests
     {
         AssertTheMissionOffersPercentChancesOfSomeOfEachReward(4);
     }
+
+    [Fact]
+    public void SkullIslandOffersPercentChancesOfSomeOfEachReward()
+    {
+        AssertTheMissionOffersPercentChancesOfSomeOfEachReward(2);
+    }
 }
