@@ -46,8 +46,7 @@ public class SelectCharTypeBtn : MonoBehaviour {
     void UpdateCharacterCountText() {
         switch (characterType) {
             case CharacterType.Settler:
-                // The Settler button shows deadSettlerCount.
-                characterCount = CharacterManager.instance.deadSettlerCount;
+                characterCount = CharacterManager.instance.humanCount;
                 break;
             case CharacterType.Human:
                 characterCount = CharacterManager.instance.humanCount;
