@@ -48,6 +48,9 @@ public class SelectCharTypeBtn : MonoBehaviour {
             case CharacterType.Settler:
                 characterCount = CharacterManager.instance.humanCount;
                 break;
+            case CharacterType.DeadSettler:
+                characterCount = CharacterManager.instance.deadSettlerCount;
+                break;
             case CharacterType.Human:
                 characterCount = CharacterManager.instance.humanCount;
                 break;

@@ -139,4 +139,17 @@ public class ManageSettlersTests
         // The game scene left as the game leaves it (the menu hands the settings panel back).
         CanvasGlobal.instance.settingsPanel.CleanUpGameSceneObjects();
     }
+
+    [Fact]
+    public void TheDeadSettlersTabCountsTheDead()
+    {
+        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
+        Game.current.deadSettlers.Add(new DeadSettlerData("Dee", ItemType.Hunger, false, 3));
+        Toolbox.instance.menuPanelContainer.ToggleTab(MenuPanel.CHARACTERS_PANEL_TAB);
+        Loop.RunFrames(1);
+        string count = Object.FindObjectsOfType<SelectCharTypeBtn>().Single(t => t.characterType == CharacterType.DeadSettler).countText.text;
+        TestScenes.AssertNoException();
+        CanvasGlobal.instance.settingsPanel.CleanUpGameSceneObjects();
+        Assert.Equal("1", count);
+    }
 }
