@@ -1370,7 +1370,7 @@ public class CharacterManager : MonoBehaviour
                 }
                 else
                 {
-                    PhotonView.Get(this).RPC(nameof(SetCharacterTraitsRpc), RpcTarget.All, newCharacter.index, (traitsToSpawn.Count > 0 ? traitsToSpawn[0] : 0), (traitLevelsToSpawn.Count > 0 ? traitLevelsToSpawn[0] : 1), csd.skinColor);
+                    PhotonView.Get(this).RPC(nameof(SetCharacterTraitsRpc), RpcTarget.All, newCharacter.index, traitsToSpawn.ToArray(), traitLevelsToSpawn.ToArray(), csd.skinColor);
                 }
             }
         }
@@ -1408,7 +1408,7 @@ public class CharacterManager : MonoBehaviour
     }
 
     [PunRPC]
-    void SetCharacterTraitsRpc(int characterIndex, int traitType, int traitLevel, int skinColor)
+    void SetCharacterTraitsRpc(int characterIndex, int[] traitTypeArray, int[] traitLevelArray, int skinColor)
     {
         if (characterIndex < 0 || characterIndex >= characters.Count)
         {
@@ -1417,10 +1417,10 @@ public class CharacterManager : MonoBehaviour
         }
         List<int> traitTypes = new List<int>();
         List<int> traitLevels = new List<int>();
-        if (traitType != 0)
+        for (int i = 0; i < traitTypeArray.Length; i++)
         {
-            traitTypes.Add(traitType);
-            traitLevels.Add(traitLevel);
+            traitTypes.Add(traitTypeArray[i]);
+            traitLevels.Add(traitLevelArray[i]);
         }
         SetCharacterTraits(characterIndex, traitTypes, traitLevels, skinColor);
     }
