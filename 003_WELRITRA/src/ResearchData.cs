@@ -292,7 +292,7 @@ public class ResearchData : ScriptableObject
 
             if (researchType == ResearchType.Power_Generators)
             {
-                int[] costs = { 15360, 22528, 0, 35072, 35328 };
+                int[] costs = { 15360, 22528, 28800, 35072, 35328 };
                 cf = costs[level];
             } else if (isAdditiveCostPerLevel){
                 cf *= (level + 1); // This gives an integer additive growth!
