@@ -153,14 +153,20 @@ public class ExploringTests
         TestScenes.AssertNoException();
     }
 
-    [Fact]
-    public void AHangarsPlaneIsSentToAClickedIslandAndCalledBackFromTheAirUI()
+    /// <summary>A game with the air engine built, and a hangar beside it for 10 wood; gives the island its planes fly to.</summary>
+    static Island BuildAHangarInTheAir()
     {
         LoadAGameWithTheAirEngineBuilt();
         BuildingManager bm = BuildingManager.instance;
         Inventory.instance.AddItem(ItemType.Wood, 10, false);
         BuildBarTests.Place(bm, BuildingType.Hangar, System.Array.Find(bm.gridButtons, g => g.transform.position == new Vector3(1, 0, 0)));
-        Island island = Object.FindObjectOfType<Island>();
+        return Object.FindObjectOfType<Island>();
+    }
+
+    [Fact]
+    public void AHangarsPlaneIsSentToAClickedIslandAndCalledBackFromTheAirUI()
+    {
+        Island island = BuildAHangarInTheAir();
         PlaneManager planes = Air.instance.planeManager;
 
         TestScenes.MouseClick(island.transform.position);
@@ -243,11 +249,7 @@ public class ExploringTests
     [Fact]
     public void APlaneHandsTheCottonItGathersToTheBase()
     {
-        LoadAGameWithTheAirEngineBuilt();
-        BuildingManager bm = BuildingManager.instance;
-        Inventory.instance.AddItem(ItemType.Wood, 10, false);
-        BuildBarTests.Place(bm, BuildingType.Hangar, System.Array.Find(bm.gridButtons, g => g.transform.position == new Vector3(1, 0, 0)));
-        Island island = Object.FindObjectOfType<Island>();
+        Island island = BuildAHangarInTheAir();
         int cotton = Inventory.instance.getItemCount(ItemType.Cotton);
         TestScenes.MouseClick(island.transform.position);
         AirUI.instance.plusBtn.onClick.Invoke();

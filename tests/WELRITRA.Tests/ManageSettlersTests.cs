@@ -119,16 +119,22 @@ public class ManageSettlersTests
         TestScenes.AssertNoException();
     }
 
-    [Fact]
-    public void ADeadSettlersRowInTheCharactersPanelTakesAClick()
+    /// <summary>A game whose save lists one dead settler, with the characters panel opened; gives the dead settlers' tab.</summary>
+    static SelectCharTypeBtn OpenTheCharactersPanelWithADeadSettler()
     {
         TestScenes.Load(Scenes.GAME_SCENE, null, 30);
-        // A settler the save lists as dead.
         Game.current.deadSettlers.Add(new DeadSettlerData("Dee", ItemType.Hunger, false, 3));
         Toolbox.instance.menuPanelContainer.ToggleTab(MenuPanel.CHARACTERS_PANEL_TAB);
         Loop.RunFrames(1);
+        return Object.FindObjectsOfType<SelectCharTypeBtn>().Single(t => t.characterType == CharacterType.DeadSettler);
+    }
+
+    [Fact]
+    public void ADeadSettlersRowInTheCharactersPanelTakesAClick()
+    {
+        SelectCharTypeBtn deadTab = OpenTheCharactersPanelWithADeadSettler();
         CharactersPanel panel = Toolbox.instance.charactersPanel;
-        Object.FindObjectsOfType<SelectCharTypeBtn>().Single(t => t.characterType == CharacterType.DeadSettler).button.onClick.Invoke();
+        deadTab.button.onClick.Invoke();
         Loop.RunFrames(1);
         CharacterButton row = panel.characterButtonsGroup.GetComponentsInChildren<CharacterButton>().First();
         Assert.Equal("Dee", row.nameText.text);
@@ -143,11 +149,7 @@ public class ManageSettlersTests
     [Fact]
     public void TheDeadSettlersTabCountsTheDead()
     {
-        TestScenes.Load(Scenes.GAME_SCENE, null, 30);
-        Game.current.deadSettlers.Add(new DeadSettlerData("Dee", ItemType.Hunger, false, 3));
-        Toolbox.instance.menuPanelContainer.ToggleTab(MenuPanel.CHARACTERS_PANEL_TAB);
-        Loop.RunFrames(1);
-        string count = Object.FindObjectsOfType<SelectCharTypeBtn>().Single(t => t.characterType == CharacterType.DeadSettler).countText.text;
+        string count = OpenTheCharactersPanelWithADeadSettler().countText.text;
         TestScenes.AssertNoException();
         CanvasGlobal.instance.settingsPanel.CleanUpGameSceneObjects();
         Assert.Equal("1", count);
